@@ -1,0 +1,12 @@
+using System.Web;
+
+namespace Controller
+{
+    public class CExtendedFilterLookup : CExtendedLookupBase
+    {
+        public CExtendedFilterLookup() : base()
+        {
+
+        }
+    }
+}
