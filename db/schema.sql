@@ -1,0 +1,1 @@
+-- Tables of the stored entities; the data layer fills this in.

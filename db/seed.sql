@@ -1,0 +1,1 @@
+-- The first administrator and the lookup rows the jobs need.
