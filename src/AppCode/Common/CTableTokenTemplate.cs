@@ -5,7 +5,7 @@ using System.Linq;
 using Aspose.Words;
 using Aspose.Words.Tables;
 
-using Dymaxium.Library.Utils;
+using Welravia.Library.Utils;
 
 /// <summary>
 /// Complex token template for tables

@@ -6,8 +6,8 @@ using System.Reflection;
 using System.Web;
 using System.Web.Caching;
 
-using Dymaxium.Library.Utils;
-using Dymaxium.Library.Comparison;
+using Welravia.Library.Utils;
+using Welravia.Library.Comparison;
 
 using Base.Business.Entities;
 using Base.Service.Client;

@@ -3,18 +3,18 @@ using System.Linq;
 using System.Text;
 using System.Web;
 
-using Dymaxium.Library.Config;
-using Dymaxium.Library.Utils;
-using Dymaxium.Library.Data.Transform;
-using Dymaxium.Library.Data;
-using Dymaxium.Library;
-using Dymaxium.Library.Comparison;
-using Dymaxium.Library.Diagnostics;
+using Welravia.Library.Config;
+using Welravia.Library.Utils;
+using Welravia.Library.Data.Transform;
+using Welravia.Library.Data;
+using Welravia.Library;
+using Welravia.Library.Comparison;
+using Welravia.Library.Diagnostics;
 
 using Model.Base;
 
-using Dymaxium.Web.Utils;
-using Dymaxium.Web.Base;
+using Welravia.Web.Utils;
+using Welravia.Web.Base;
 
 using Project977.Business.Service;
 using Project977.Service.Client;

@@ -17,9 +17,9 @@ namespace Controller {
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
 
-    using Dymaxium.Library;
-    using Dymaxium.Library.Utils;
-    using Dymaxium.Web.Utils;
+    using Welravia.Library;
+    using Welravia.Library.Utils;
+    using Welravia.Web.Utils;
 
     using Base.Business.Entities;
     using Base.Service.Client;
@@ -216,7 +216,7 @@ namespace Controller {
         public static string ConstructModuleRedirectEntity(enCPluginEditorDataEntityType type, int ItemID, string action = "viewer", string trigger = null, string routeName = "PluginEditor") {
             NameValueCollection args = new NameValueCollection();
             args.Add("rn", routeName);
-            args.Add("action", Dymaxium.Web.Utils.CUtils.URLEncode(CUtils.Encrypt(action)));
+            args.Add("action", Welravia.Web.Utils.CUtils.URLEncode(CUtils.Encrypt(action)));
             object jsonobj = null;
             switch (type){
                 default:
@@ -227,7 +227,7 @@ namespace Controller {
                     };
                     break;
             }
-            args.Add("ctx", Dymaxium.Web.Utils.CUtils.URLEncode(CUtils.Encrypt(CEntitiesRenderer.SerializeJSON(jsonobj))));
+            args.Add("ctx", Welravia.Web.Utils.CUtils.URLEncode(CUtils.Encrypt(CEntitiesRenderer.SerializeJSON(jsonobj))));
 
             return CUtils.ConstructModuleRedirectURL("controller", args);
         }

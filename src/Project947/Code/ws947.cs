@@ -182,7 +182,7 @@ public partial class ws947 : CBaseWebService
             oUserDetail.AccountStatusID = (int)AccountStatus;
             oUserDetail = Project947.Service.Client.CSCUserDetail947.Instance().Save(CAppManager.AppSettings, oUserDetail, "user edit - account status");
 
-            Welravia.Web.Utils.CEmailDetail oEmailDetail = null;
+            CEmailDetail oEmailDetail = null;
             NameValueCollection oParams = new NameValueCollection();
             oParams.Add("%%FIRST_NAME%%", Welravia.Web.Utils.CUtils.HtmlEncode(oUser.FirstName));
             oParams.Add("%%LAST_NAME%%", Welravia.Web.Utils.CUtils.HtmlEncode(oUser.LastName));

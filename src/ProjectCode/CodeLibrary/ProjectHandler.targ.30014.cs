@@ -22,9 +22,9 @@ public class CProjectHandler891 : CProjectHandlerBase
     {
         return null;
     }
-    public override Welravia.Web.Base.CPropertyDetails GetEntityMetadata(int moduleID, string strParams)
+    public override CPropertyDetails GetEntityMetadata(int moduleID, string strParams)
     {
-        Welravia.Web.Base.CPropertyDetails pd = new Welravia.Web.Base.CPropertyDetails();
+        CPropertyDetails pd = new CPropertyDetails();
 
         // Process those params (they're a JSON string that can represent
         // basically anything the sender wants)

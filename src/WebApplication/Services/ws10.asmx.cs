@@ -384,7 +384,7 @@ public partial class ws10 : CBaseWebService
                 if (unmetNeeds.Count == 2 &&
                     ! unmetNeeds.Any((o) => o.AccessPlanUnmetNeedID == AccessPlanUnmetNeed.AccessPlanUnmetNeedID))
                 {
-                    throw (new Welravia.Web.Utils.CRequestValidationEx("Max number of allowable unmet need items to be included has been reached."));
+                    throw (new CRequestValidationEx("Max number of allowable unmet need items to be included has been reached."));
                 }
             }
 
@@ -551,7 +551,7 @@ public partial class ws10 : CBaseWebService
                 if (accessRbms.Count == 2 &&
                     ! accessRbms.Any((o) => o.PriceRbmAccessID == PriceRbmAccess.PriceRbmAccessID))
                 {
-                    throw (new Welravia.Web.Utils.CRequestValidationEx("Max number of allowable price reimbursement access items to be included has been reached."));
+                    throw (new CRequestValidationEx("Max number of allowable price reimbursement access items to be included has been reached."));
                 }
             }
 

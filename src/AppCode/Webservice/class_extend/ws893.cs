@@ -1,14 +1,14 @@
 using System;
 using System.Web;
 using System.Web.Services;
-using Dymaxium.Library.Data;
+using Welravia.Library.Data;
 using Project893.Business.Entities;
 using Project893.Service.Client;
 using Base.Business.Entities;
 using Base.Service.Client;
-using Dymaxium.Library;
-using Dymaxium.Web.Base;
-using Dymaxium.Web.Utils;
+using Welravia.Library;
+using Welravia.Web.Base;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Summary description for ws893

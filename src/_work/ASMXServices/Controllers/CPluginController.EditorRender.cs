@@ -10,9 +10,9 @@ namespace Controller
 {
   public partial class CPluginEditorController : CControllerBase
   {
-    public virtual _CEE.CEditorRenderFields KOL_RenderOptionsSearchListViewEntities(string EntityType, string ViewGroup = null)
+    public virtual CEditorRenderFields KOL_RenderOptionsSearchListViewEntities(string EntityType, string ViewGroup = null)
     {
-      var ret = new _CEE.CEditorRenderFields();
+      var ret = new CEditorRenderFields();
       switch(EntityType) {
         case "KOL_Activity":
           ret.AddDropdown<_CEE.CEKeyOpinionLeaderActivity, _CEE.CEKeyOpinionLeader>("KOL", _DC.CLibraryUtils.GetPropertyPath<_CEE.CEActivity>(o => o.KeyOpinionLeaders), o => o.Name, o => o.KeyOpinionLeaderID, x => x.KeyOpinionLeaderID, null, _CEE.enCEEditorDataType.m2m, false, true, CEditorRenderField.GetAttributes("data-popup-action-button-id", "popup_KOL_ActivitySearch", "data-view-entity-type", "KOL"));

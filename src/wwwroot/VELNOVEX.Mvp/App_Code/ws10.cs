@@ -139,7 +139,7 @@ public partial class ws10 : CBaseWebService {
                 CEAccessPlanReview10 review = CSCAccessPlanReview10.Instance().GetByPrimaryKey(planID);
                 if (review == null || review.AccessPlanID == 0)
                 {
-                    throw new Welravia.Web.Utils.CRequestValidationEx("Market Access Plan has not been reviewed and approved for submission.");
+                    throw new CRequestValidationEx("Market Access Plan has not been reviewed and approved for submission.");
                 }
                 if (oPlan.StatusID == (int)NewStatus)
                 {
@@ -176,7 +176,7 @@ public partial class ws10 : CBaseWebService {
             CEAccessPlanReview10 review = CSCAccessPlanReview10.Instance().GetByPrimaryKey(PlanID);
             if (review == null || review.AccessPlanID == 0)
             {
-                throw new Welravia.Web.Utils.CRequestValidationEx("Market Access Plan has not been reviewed and approved for submission.");
+                throw new CRequestValidationEx("Market Access Plan has not been reviewed and approved for submission.");
             }
             review.MeetingRequest = DateTime.Now;
             review = CSCAccessPlanReview10.Instance().Save(CAppManager.AppSettings, review, "save - submit review");

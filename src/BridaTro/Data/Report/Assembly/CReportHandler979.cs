@@ -1,7 +1,7 @@
 using Aspose.Slides;
 using Aspose.Slides.Export;
-using Dymaxium.Library.Utils;
-using Dymaxium.Web.Utils;
+using Welravia.Library.Utils;
+using Welravia.Web.Utils;
 using System;
 using System.IO;
 
@@ -59,7 +59,7 @@ public class CReportHandler979 : CReportHandlerBase
         var exportFilePath = String.Concat(this.UserExportPathBase, exportFileName);
 
         if(!Directory.Exists(this.UserExportPathBase))
-            Dymaxium.Web.Utils.CUtils.CreateDirectory(this.UserExportPathBase);
+            Welravia.Web.Utils.CUtils.CreateDirectory(this.UserExportPathBase);
 
         CPresentation pres = null;
         setLicensePPT();

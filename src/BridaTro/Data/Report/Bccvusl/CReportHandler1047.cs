@@ -4,9 +4,9 @@ using System.Linq;
 using System.Web.Services;
 using CalculationEngine;
 using Aspose.Slides;
-using Dymaxium.Library.Utils;
+using Welravia.Library.Utils;
 using System.IO;
-using Dymaxium.Web.Utils;
+using Welravia.Web.Utils;
 using Base.Business.Entities;
 using System.Collections;
 using Aspose.Slides.Export;
@@ -82,7 +82,7 @@ namespace Project1047
             var exportFilePath = String.Concat(this.UserExportPathBase, exportFileName);
 
             if(!Directory.Exists(this.UserExportPathBase))
-                Dymaxium.Web.Utils.CUtils.CreateDirectory(this.UserExportPathBase);
+                Welravia.Web.Utils.CUtils.CreateDirectory(this.UserExportPathBase);
 
             CPresentation pres = null;
             setLicensePPT();

@@ -6,7 +6,7 @@ using System.Linq.Expressions;
 using System.Web;
 using System.Web.Services;
 using System.Xml.Serialization;
-using Dymaxium.Library.Utils;
+using Welravia.Library.Utils;
 using Controller;
 using Project10.Business.Entities;
 using Project947.Business.Entities;
@@ -133,7 +133,7 @@ namespace Project947
             }
 
             // Split between global claims and un-mapped claims
-            SelectedCountry = Dymaxium.Library.Utils.CLibraryUtils.ForceString(SelectedCountry);
+            SelectedCountry = Welravia.Library.Utils.CLibraryUtils.ForceString(SelectedCountry);
             if (SelectedCountry.Equals("_global", StringComparison.InvariantCultureIgnoreCase))
             {
                 IsGlobal = 1;

@@ -1,9 +1,9 @@
 using System;
-using Dymaxium.Library;
-using Dymaxium.Library.Database;
-using Dymaxium.Library.Utils;
-using Dymaxium.Library.Search;
-using Dymaxium.Web;
+using Welravia.Library;
+using Welravia.Library.Database;
+using Welravia.Library.Utils;
+using Welravia.Library.Search;
+using Welravia.Web;
 using Project10.Business.Entities;
 using Project10.Service.Client;
 
@@ -13,7 +13,7 @@ namespace Project10.Business.Logic
     {
         #region OneView Component Interface Methods
 
-        public override Dymaxium.Web.CPropertyDetails GetEntityMetadata(int moduleID, string strParams)
+        public override CPropertyDetails GetEntityMetadata(int moduleID, string strParams)
         {
             CPropertyDetails propertyDetails = new CPropertyDetails();
             bool bFound = true;

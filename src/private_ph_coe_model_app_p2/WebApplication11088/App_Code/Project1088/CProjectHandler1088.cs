@@ -1,9 +1,9 @@
 namespace Project1088
 {
-    using Dymaxium.Library.Entities;
-    using Dymaxium.Library.Utils;
-    using Dymaxium.Web.Base;
-    using Dymaxium.Web.Utils;
+    using Welravia.Library.Entities;
+    using Welravia.Library.Utils;
+    using Welravia.Web.Base;
+    using Welravia.Web.Utils;
     using System;
     using System.Collections.Generic;
     using System.Collections.Specialized;

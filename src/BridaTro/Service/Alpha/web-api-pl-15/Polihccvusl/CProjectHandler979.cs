@@ -32,10 +32,10 @@ public class CProjectHandler979 : CProjectHandlerBase
     {
         return null;
     }
-    public override Dymaxium.Web.Base.CPropertyDetails GetEntityMetadata(int moduleID, string strParams)
+    public override CPropertyDetails GetEntityMetadata(int moduleID, string strParams)
     {
-        Dymaxium.Web.Base.CPropertyDetails ret = new Dymaxium.Web.Base.CPropertyDetails();
-        strParams = Dymaxium.Library.Utils.CLibraryUtils.ForceString(strParams);
+        CPropertyDetails ret = new CPropertyDetails();
+        strParams = Welravia.Library.Utils.CLibraryUtils.ForceString(strParams);
 
         return ret;
     }
@@ -67,7 +67,7 @@ public class CProjectHandler979 : CProjectHandlerBase
         switch(downloadTypeID)
         {
             case "ModelFlowVideo":
-                string forceString = Dymaxium.Library.Utils.CLibraryUtils.ForceString(System.Web.HttpContext.Current.Request.QueryString["FN"], "");
+                string forceString = Welravia.Library.Utils.CLibraryUtils.ForceString(System.Web.HttpContext.Current.Request.QueryString["FN"], "");
                 forceString = System.IO.Path.GetFileName(forceString);
                 if(forceString != "")
                 {

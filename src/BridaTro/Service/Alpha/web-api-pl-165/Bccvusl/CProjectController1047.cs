@@ -5,8 +5,8 @@ using System.Web;
 using Base.Business.Entities;
 using Base.Service.Client;
 using Controller;
-using Dymaxium.Library.Utils;
-using Dymaxium.Web.Utils;
+using Welravia.Library.Utils;
+using Welravia.Web.Utils;
 using Project1047.Business.Entities;
 using Project1047.Service.Client;
 
@@ -130,7 +130,7 @@ namespace Project1047
             {
                 var file = ConstructProductResourceFile(item, true);
                 if(!System.IO.Directory.Exists(file))
-                    Dymaxium.Web.Utils.CUtils.CreateDirectory(file);
+                    Welravia.Web.Utils.CUtils.CreateDirectory(file);
 
                 using(var webClient = new System.Net.WebClient())
                 {

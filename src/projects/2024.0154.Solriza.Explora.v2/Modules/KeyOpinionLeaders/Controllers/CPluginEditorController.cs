@@ -1,10 +1,10 @@
 using System.Web;
 
-using Dymaxium.Web.Utils;
+using Welravia.Web.Utils;
 
-using Dymaxium.Library.Utils;
-using Dymaxium.Library.Types;
-using Dymaxium.Library.Types.Filters;
+using Welravia.Library.Utils;
+using Welravia.Library.Types;
+using Welravia.Library.Types.Filters;
 
 using Base.Business.Config;
 using Base.Business.Entities;
@@ -16,7 +16,7 @@ using Controller.Types.Filters;
 using Controller.Types.Report;
 
 using Project1010.Business.Service;
-using Dymaxium.Web.Base.UI.Editor;
+using Welravia.Web.Base.UI.Editor;
 using Controller.Attributes;
 
 namespace Controller
