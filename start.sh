@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the Welravia site for one project: ./start.sh P947 (or 947). Serves http://127.0.0.1:8080/
 # PostgreSQL 15 (cluster 15/main) is started when down; the site's role and database are made from db/ when missing.
-# Runs in the foreground until stopped (Ctrl-C or SIGTERM); build first with: dotnet build tests/Tests.csproj
+# WELRAVIA_FRESH_DB=1 makes the database anew from db/. Runs in the foreground until stopped (Ctrl-C or SIGTERM); build first with: dotnet build tests/Tests.csproj
 set -euo pipefail
 cd "$(dirname "$0")"
 root=$(pwd)
@@ -13,6 +13,9 @@ if ! pg_lsclusters -h | awk '$1=="15" && $2=="main" {print $4}' | grep -q online
   pg_ctlcluster 15 main start
 fi
 psql_pg() { su postgres -c "psql -v ON_ERROR_STOP=1 -qtA $*"; }
+if [ "${WELRAVIA_FRESH_DB:-0}" = 1 ]; then   # the test command starts from db/ each time
+  su postgres -c "dropdb --if-exists welravia"
+fi
 if [ -z "$(psql_pg "-c \"SELECT 1 FROM pg_roles WHERE rolname='welravia'\"")" ]; then
   psql_pg "-c \"CREATE ROLE welravia LOGIN PASSWORD 'welravia'\""
 fi

@@ -5,7 +5,7 @@ set -uo pipefail
 cd "$(dirname "$0")"
 dotnet build tests/Tests.csproj -nologo -v q || exit 1
 mkdir -p run
-./start.sh "${1:-P10}" > run/start.log 2>&1 &
+WELRAVIA_FRESH_DB=1 ./start.sh "${1:-P10}" > run/start.log 2>&1 &
 site=$!
 trap 'kill $site 2>/dev/null; wait $site 2>/dev/null' EXIT
 for i in $(seq 1 60); do

@@ -1150,6 +1150,7 @@ namespace Controller
     public enum enCPluginEditorClassificationFilterType
     {
         None = 0,
+        ALL = None,
 
         /// <summary>
         /// Not searchable classification.
@@ -1166,6 +1167,7 @@ namespace Controller
     public enum enCPluginEditorComponentFilterType
     {
         None = 0,
+        Default = None,
         ResourceCategory = 2,
 
         /// <summary>
@@ -1178,6 +1180,7 @@ namespace Controller
     public enum enCPluginEditorPlatformFilterType
     {
         None = 0,
+        All = None,
 
         /// <summary>
         /// No associated entities.

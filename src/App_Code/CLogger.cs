@@ -5,6 +5,7 @@ using System.Text;
 using System.Web;
 using Base.Business.Entities;
 using Welravia.Library.Utils;
+using Welravia.Web.Utils;
 
 public class CLoggerBase
 {

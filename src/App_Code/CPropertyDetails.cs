@@ -74,12 +74,12 @@ public class CPropertyDetail
         Validation = new CFieldValidation();
         RenderDetail = new CFieldRenderDetail();
     }
-    public CPropertyDetail(string mName, enCDataFormat mDataType, bool mIsEditable)
+    public CPropertyDetail(string mName, enCDataFormat mDataType, bool mIsEditable = true, bool? readOnly = null)
     {
         Name = mName;
         DisplayName = mName;
         DataType = mDataType;
-        IsEditable = mIsEditable;
+        IsEditable = readOnly.HasValue ? !readOnly.Value : mIsEditable;
         IsNullable = false;
         Validation = new CFieldValidation();
         RenderDetail = new CFieldRenderDetail();

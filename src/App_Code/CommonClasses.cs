@@ -754,7 +754,7 @@ namespace Controller
         /// </summary>
         /// <param name="arrKeyValue">The array key value.</param>
         /// <returns>The routing map attributes</returns>
-        public static Dictionary<string, string> GetAttributes(string[] arrKeyValue)
+        public static Dictionary<string, string> GetAttributes(params string[] arrKeyValue)
         {
             var attrb = new Dictionary<string, string>();
             for (var i = 0; i < arrKeyValue.Length; i = i + 2)
@@ -825,7 +825,7 @@ namespace Controller
         /// <param name="isListBoxPopup">if set to <c>true</c> [is_popup_list_box].</param>
         /// <param name="mAttributes">The m attributes.</param>
         /// <returns>CEditorRenderField.</returns>
-        public static CEditorRenderField InstanceFieldDropdown<TBridge, TLookup>(string mTitle, string mPropertyPath, Expression<Func<TLookup, object>> propertyPathText, Expression<Func<TLookup, object>> propertyPathValue, Expression<Func<TBridge, object>> propertyBridgePathValue, object listData = null, enCEEditorDataType dataType = enCEEditorDataType.DropdownField, bool mRequired = false, bool isListBoxPopup = false, object mAttributes = null) where TBridge: class  where TLookup:class
+        public static CEditorRenderField InstanceFieldDropdown<TBridge, TLookup>(string mTitle, string mPropertyPath, Expression<Func<TLookup, object>> propertyPathText, Expression<Func<TLookup, object>> propertyPathValue, Expression<Func<TBridge, object>> propertyBridgePathValue, object listData = null, enCEEditorDataType dataType = enCEEditorDataType.DropdownField, bool mRequired = false, bool isListBoxPopup = false, object mAttributes = null, bool includeBlank = true) where TBridge: class  where TLookup:class
         {
             // ajust the data type if empty
             if (isListBoxPopup)
@@ -842,6 +842,7 @@ namespace Controller
                 pEntityName = typeof(TBridge).Name,
                 pIsListBoxPopup = isListBoxPopup,
                 pAttributes = mAttributes,
+                pIncludeBlank = includeBlank,
             });
 
             return field;
@@ -918,9 +919,9 @@ namespace Controller
         /// <param name="options">The options.</param>
         /// <param name="fieldID">The field identifier.</param>
         /// <returns>CEditorRenderField.</returns>
-        public CEditorRenderField AddField<T>(string mTitle, Expression<Func<T, object>> mPropertyPath, enCEEditorDataType dataType, bool mRequired = false, object options = null, string fieldID = null) where T: class
+        public CEditorRenderField AddField<T>(string mTitle, Expression<Func<T, object>> mPropertyPath, enCEEditorDataType dataType = enCEEditorDataType.TextField, bool mRequired = false, object optionsIn = null, string fieldID = null) where T: class
         {
-            var field = this.AddField(mTitle, CUtils.GetPropertyPath<T>(mPropertyPath), dataType, mRequired, false, options, fieldID);
+            var field = this.AddField(mTitle, CUtils.GetPropertyPath<T>(mPropertyPath), dataType, mRequired, false, optionsIn, fieldID);
             return field;
         }
 
@@ -959,9 +960,9 @@ namespace Controller
         /// <param name="isListBoxPopup">if set to <c>true</c> [is_popup_list_box].</param>
         /// <param name="mAttributes">The m attributes.</param>
         /// <returns>CEditorRenderField.</returns>
-        public CEditorRenderField AddDropdown<TBridge, TLookup>(string mTitle, string mPropertyPath, Expression<Func<TLookup, object>> propertyPathText, Expression<Func<TLookup, object>> propertyPathValue, Expression<Func<TBridge, object>> propertyBridgePathValue, object listData = null, enCEEditorDataType dataType = enCEEditorDataType.DropdownField, bool mRequired = false, bool isListBoxPopup = false, object mAttributes = null) where TBridge: class where TLookup : class
+        public CEditorRenderField AddDropdown<TBridge, TLookup>(string mTitle, string mPropertyPath, Expression<Func<TLookup, object>> propertyPathText, Expression<Func<TLookup, object>> propertyPathValue, Expression<Func<TBridge, object>> propertyBridgePathValue = null, object listData = null, enCEEditorDataType dataType = enCEEditorDataType.DropdownField, bool mRequired = false, bool isListBoxPopup = false, object mAttributes = null, bool includeBlank = true) where TBridge: class where TLookup : class
         {
-            var field = CEditorRenderField.InstanceFieldDropdown(mTitle, mPropertyPath, propertyPathText, propertyPathValue, propertyBridgePathValue, listData, dataType, mRequired, isListBoxPopup, mAttributes);
+            var field = CEditorRenderField.InstanceFieldDropdown(mTitle, mPropertyPath, propertyPathText, propertyPathValue, propertyBridgePathValue, listData, dataType, mRequired, isListBoxPopup, mAttributes, includeBlank);
             base.Add(field);
             return field;
         }

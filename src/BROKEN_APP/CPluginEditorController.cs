@@ -465,7 +465,7 @@ namespace Controller
             // capture most important adjustment - outside of EnableSession, Page.Request, etc. - for query to work!
             m_contextRepositoryUserView = UserViewItem2;
 
-            result = ExecuteTemplateSQL("csp_RepositoryResource.sql", RepositoryResourcePopulateFromDataReader, FilterID, Search, SortColumn, SortAscending, PageNum, PageSize, queryParams, typeof(enColRepositoryResource));
+            result = ExecuteTemplateSQL("csp_RepositoryResource.sql", RepositoryResourcePopulateFromDataReader, FilterID, Search, SortColumn, SortAscending, PageNum, PageSize, queryParams, new[] { typeof(enColRepositoryResource) });
 
             if (result == null) 
             {

@@ -17,6 +17,7 @@ using System.Drawing.Drawing2D;
 using Base.Business.Entities;
 using Base.Service.Client;
 using Project947.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Project947
 {

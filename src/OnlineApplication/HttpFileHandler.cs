@@ -10,6 +10,7 @@ using System.Web.SessionState;
 using Base.Business.Entities;
 using Base.Business.Entities.ModuleSetting;
 using Welravia.Library.Utils;
+using Welravia.Web.Utils;
 
 public class HttpFileHandler : IHttpHandler, IRequiresSessionState
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Project10.Business.Entities;
 using Project10.Service.Client;
+using Welravia.Web.Utils;
 
 public partial class CProjectHandler10 : CProjectHandlerBase
 {

@@ -8,6 +8,7 @@ using System.Runtime.Serialization;
 using Project1024.Service.Client;
 using Controller;
 using Welravia.Library;
+using Welravia.Web.Utils;
 
 namespace Project1024
 {

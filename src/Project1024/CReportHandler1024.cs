@@ -16,6 +16,7 @@ using Aspose.Slides;
 using Project1024.Business.Entities;
 using Aspose.Slides.Export;
 using AsposePortion = Aspose.Slides.Portion;
+using Table = Aspose.Slides.Table;
 using Aspose.Slides.Util;
 using Welravia.Library.Utils;
 using Welravia.Web.Utils;

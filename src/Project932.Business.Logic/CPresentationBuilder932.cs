@@ -1137,7 +1137,7 @@ namespace Project932
                 {                    
                     if (tmpShape.TextFrame == null || tmpShape.TextFrame.Paragraphs.Count == 0)
                     {
-                        tmpShape.TextFrame.AddTextFrame("");
+                        tmpShape.AddTextFrame("");
                         setTextFrame(tmpShape.TextFrame, "", enCSlideTextFontSize10.Small);
                     }                    
                     tmpShape.TextFrame.Paragraphs[0].Portions[0].Text = tokenLookup[key];

@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using Welravia.Library.Utils;
 using Project895.Business.Entities;
 using Project895.Service.Client;
+using Welravia.Web.Utils;
 
 [Serializable]
 public class CReportHandler895 : CReportHandlerBase

@@ -94,7 +94,7 @@ public class ws974 : CBaseWebService
 
             CEUserDetail974 userDetail974 = new CEUserDetail974();
 
-            CUserManager Mgr = ProjectHandler.UserManager;
+            CUserHandler Mgr = ProjectHandler.UserManager;
             List<string> errors = Mgr.Validate(User, ValidationSetting);
             if (errors != null && errors.Any()) {
                 throw new CRequestValidationEx(errors.First());
@@ -387,7 +387,7 @@ public class ws974 : CBaseWebService
                     throw new CRequestValidationEx("One or more email address is duplicated; require unique email addresses for the user list.");
                 }
 
-                CUserManager userMgr = ProjectHandler.UserManager;
+                CUserHandler userMgr = ProjectHandler.UserManager;
 
                 // remove the duplicated entries from the database
                 CEUsers existingUsers = userMgr.UserByForeignKey();

@@ -17,6 +17,7 @@ using Project10.Service.Client;
 using Project10.Business.Entities.Generated;
 using Project10.Business.Entities;
 using WebApplication;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Summary description for the ws10 class.

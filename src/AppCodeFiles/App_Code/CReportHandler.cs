@@ -15,6 +15,7 @@ using Aspose.Slides;
 using Svg;
 
 using Base.Business.Entities;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Summary description for CReportHandler922

@@ -3,6 +3,7 @@ using System.Web;
 using System.Reflection;
 using Welravia.Library.Utils;
 using Newtonsoft.Json.Linq;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Summary description for Misc_Tokens

@@ -22,6 +22,7 @@ using Base.RoleManagement.BusinessEntities;
 using Project1010.Service.Client.Generated;
 using System.Linq;
 using SpreadsheetGear;
+using Welravia.Web.Utils;
 
 
 

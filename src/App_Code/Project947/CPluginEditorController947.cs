@@ -18,6 +18,7 @@ using WebApplication.Base;
 using Base.Business.Service;
 using Welravia.AppCode;
 using Utils.DB;
+using Welravia.Library.Utils;
 
 
     namespace Project947

@@ -9,6 +9,7 @@ using Project974.Business.Entities;
 using Project974.Service.Client;
 using System.Xml.XPath;
 using System.Xml.Xsl;
+using Welravia.Web.Utils;
 
 
 /// <summary>

@@ -6,6 +6,7 @@ using Welravia.Library.Utils;
 using Aspose.Slides;
 using System;
 using System.IO;
+using Welravia.Web.Utils;
 
 namespace Project1088
 {

@@ -156,6 +156,7 @@ using SCProject984 = Project984.Service.Client.CSCProject984;
 using CEProject984 = Project984.Business.Entities.CEProject984;
 
 using App.DynamicForm.ProjectExtension947;
+using Welravia.Web.Utils;
 #endregion
 
 [WebService(Namespace = "http://tempuri.org/")]

@@ -26,6 +26,7 @@ using System.IO;
 using System.DirectoryServices.AccountManagement;
 using System.Security.Cryptography;
 using HtmlAgilityPack;
+using Welravia.Web.Utils;
 
 public class CProjectHandler969 : CProjectHandlerBase
 {

@@ -13,6 +13,8 @@ using Welravia.Library.Entities;
 using Newtonsoft.Json;
 using System.Linq.Expressions;
 using Newtonsoft.Json.Linq;
+using Welravia.Web.Utils;
+using Base.Business.Entities;
 
 namespace Project993
 {

@@ -33,6 +33,7 @@ using Project922.Service.Client;
 using Project865.Service.Client;
 using Project932.Service.Client;
 using Project974.Business.Entities;
+using Welravia.Web.Utils;
 
 [WebService(Namespace = "http://tempuri.org/")]
 [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]

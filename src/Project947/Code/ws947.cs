@@ -307,7 +307,7 @@ public partial class ws947 : CBaseWebService
     {
         Boolean bIsAuthorize = true;
 
-        if (MethodRequest != null && MethodRequest.ModuleID == (int)Welravia.ProjectModuleHandler.enCEModule.MENA_Platform)
+        if (MethodRequest != null && MethodRequest.ModuleID == (int)Base.Business.Entities.enCEModule.MENA_Platform)
         {
             bIsAuthorize = false;
         }

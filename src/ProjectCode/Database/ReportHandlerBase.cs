@@ -459,7 +459,7 @@ public class CReportHandlerBase
             foreach (CReportMergeField mergeField in textMergeFields)
             {
                 CTokenTemplateBase token = CTokenTemplateBase.GetTokenTemplate(mergeField.FieldName);
-                if (token != null && token.TemplateType != eTokenType.Text)
+                if (token != null && token.TemplateType != enCTokenTemplateType.None)
                 {
                     mergeField.FieldType = enCReportMergeFieldType.Callback;
                 }
@@ -550,7 +550,7 @@ public class CReportHandlerBase
         this.IsPrint = enCETriState.Any;
     }
 
-    public virtual string GetTemplateFilePath(string fileNameWithoutExtension, string[] arrExt)
+    public virtual string GetTemplateFilePath(string fileNameWithoutExtension, params string[] arrExt)
     {
         string filePath = "";
         if (arrExt != null && arrExt.Any())

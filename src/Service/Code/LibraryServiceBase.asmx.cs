@@ -7,6 +7,7 @@ using System.Linq;
 using WebApplication;
 using Project10.Business.Entities;
 using Project10.Service.Client;
+using Welravia.Library.Utils;
 
 public partial class CProjectHandler10 : CProjectHandlerBase
 {

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Net.Mail;
 using System.Web;
 using System.Web.Services;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Base class for web service, note this class (and all children inheriting) currently relies on LazyLoading session value from database on accessing property - not best practice but this is a web service
@@ -225,13 +226,13 @@ public class CBaseWebService : WebService
     /// <summary>
     /// Get blank service result to use
     /// </summary>
-    /// <param name="isCheckUserSession">should the user session be checked?</param>
+    /// <param name="validateSessionUser">should the user session be checked?</param>
     /// <returns></returns>
-    protected CServiceResult GetServiceResult(bool isCheckUserSession)
+    protected CServiceResult GetServiceResult(bool validateSessionUser)
     {
         var retVal = new CServiceResult();
         retVal.ErrorType = enCEServiceErrorType.None;
-        if (isCheckUserSession)
+        if (validateSessionUser)
         {
             try
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Welravia.Web.Utils;
 
 public partial class ws10 : CBaseWebService{ 
  	[System.Web.Services.WebMethod(EnableSession = true)]

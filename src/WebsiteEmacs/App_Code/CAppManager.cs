@@ -35,6 +35,7 @@ using Base.Service.Proxy;
 using Base.Business.Service;
 using CalculationEngine;
 using Welravia.Library;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Summary description for CAppManager
@@ -76,7 +77,7 @@ public class CAppManager : Welravia.Web.Base.CAppManager
     {
         get 
         {
-            return "<ENCRYPTION_KEY>"; 
+            return ConfigurationManager.AppSettings["EncryptionKey"];
         } 
     }
 
@@ -796,7 +797,7 @@ public class CAppManager : Welravia.Web.Base.CAppManager
     /// <param name="key"></param>
     /// <param name="defaultVal"></param>
     /// <returns></returns>
-    public static string GetApplicationSetting(string key, string defaultVal)
+    public static string GetApplicationSetting(string key, string defaultVal = "")
     {
         return CLibraryUtils.ForceString(ConfigurationManager.AppSettings[key], defaultVal);
     }//end method

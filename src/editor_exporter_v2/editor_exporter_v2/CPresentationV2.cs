@@ -22,6 +22,7 @@ using Project993.Business.Entities;
 using Project1010.Business.Entities;
 using Project1024.Business.Entities;
 using Project1047.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace EditorExporter
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Allows the specification of the include resource and the version number and folder of the resource.

@@ -2,6 +2,7 @@ using Welravia.Library.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using Welravia.Web.Utils;
 
 namespace Controller
 {

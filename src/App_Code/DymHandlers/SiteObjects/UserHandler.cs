@@ -86,7 +86,7 @@ public class CUserHandler
     /// <param name="pageSize"></param>
     /// <param name="pageNum"></param>
     /// <returns></returns>
-    public virtual CEUsers UserByForeignKey(int isDeleted, string username, string email, enColUser sortColumn, bool sortASC, int pageSize, int pageNum)
+    public virtual CEUsers UserByForeignKey(int isDeleted = 0, string username = null, string email = null, enColUser sortColumn = enColUser.None, bool sortASC = true, int pageSize = 0, int pageNum = 0)
     {
         CEUsers dataSource = CSCUser.Instance().GetByForeignKey(isDeleted, username, email, -1, sortColumn, sortASC, pageSize, pageNum);
 
@@ -218,7 +218,7 @@ public class CUserHandler
     /// <param name="comment"></param>
     /// <param name="isDeepSave"></param>
     /// <returns></returns>
-    public virtual CEUser Save(CEUser item, string comment, bool isDeepSave)
+    public virtual CEUser Save(CEUser item, string comment, bool isDeepSave = false)
     {
         CEUser result = null;
 
@@ -448,7 +448,7 @@ public class CUserHandler
             // Process if native mode...
             if (!CModuleManager.SplashSettings.ForceWebFormSplashMode)
             {
-                urlLink = CUtils.ConstructModuleURL(enCEModule.ForgotPassword, enCEModuleViewType.Process);
+                urlLink = CUtils.ConstructModuleURL(enCEModule.ForgotPassword, WebApplication.enCEModuleViewType.Process);
                 isAbsoluteURL = true;
             }
             // Web form mode...

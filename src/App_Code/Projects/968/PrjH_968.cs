@@ -5,6 +5,7 @@ using System.Text;
 using Base.Business.Entities.v2;
 using Welravia.Library.Utils;
 using Welravia.Web.Utils;
+using Base.Business.Entities;
 
 
 public class CProjectHandler968 : CProjectHandlerBase

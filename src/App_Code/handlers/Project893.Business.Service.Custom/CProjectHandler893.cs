@@ -13,6 +13,7 @@ using Welravia.Library.Utils;
 using Base.Business.Entities;
 using Project893.Business.Entities;
 using Project893.Service.Client;
+using Welravia.Web.Utils;
 
 
 public class CProjectHandler893 : CProjectHandlerBase

@@ -3,6 +3,7 @@ using Welravia.Library.Utils;
 using System;
 using System.Collections.Generic;
 using System.Net.Mail;
+using Welravia.Web.Utils;
 
 [Serializable]
 public class CReportHandler887 : CReportHandlerBase
@@ -24,7 +25,7 @@ public class CReportHandler887 : CReportHandlerBase
     {
         get
         {
-            return this.GetTemplateFilePath("Template_PresentationReport", ".ppt", ".pptx");
+            return this.GetTemplateFilePath("Template_PresentationReport", new string[] { ".ppt", ".pptx" });
         }
     }
 
@@ -35,9 +36,9 @@ public class CReportHandler887 : CReportHandlerBase
             switch (this.DocumentId)
             {
         	    case "costs_details":
-                    return this.GetTemplateFilePath("Template_ModelCosts", ".doc", ".docx");
+                    return this.GetTemplateFilePath("Template_ModelCosts", new string[] { ".doc", ".docx" });
         	    default:
-                    return this.GetTemplateFilePath("Template_ModelReport", ".doc", ".docx");
+                    return this.GetTemplateFilePath("Template_ModelReport", new string[] { ".doc", ".docx" });
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using System.Web.SessionState;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Summary description for CSessionIDManager

@@ -9,6 +9,7 @@ using Aspose.Slides.Pptx;
 
 using Image = System.Drawing.Image;
 using Math = System.Math;
+using Welravia.Web.Utils;
 
 namespace Project993
 {

@@ -7,6 +7,7 @@ using System.IO;
 using Welravia.Library.Utils;
 using System.Web;
 using SpreadsheetGear.Shapes;
+using Welravia.Web.Utils;
 
 public class CExcel : CExportBase
 {
@@ -257,7 +258,7 @@ public class CExcel : CExportBase
         this.SetWorksheetCellText(ref rowOffset, ref colOffset, value, 0, false, false, -1);
     }
 
-    public void SetWorksheetCellText(ref int rowOffset, ref int colOffset, String value, int worksheetIndex, bool incrementRow, bool incrementCol, double colWidth)
+    public void SetWorksheetCellText(ref int rowOffset, ref int colOffset, String value, int worksheetIndex, bool incrementRow = false, bool incrementCol = true, double colWidth = -1)
     {
         IWorksheet ws = null;
         if (Workbook != null)
@@ -289,7 +290,7 @@ public class CExcel : CExportBase
         SetCellsBackgroundColour(ref rowOffset, ref colOffset, 0, 0, 0, false, false, false, false);
     }
 
-    public IRange ApplyCellRangeRenderStyles(int rowOffset, int colOffset, int rowCount, int colCount, bool isHeader, bool isEvenRow)
+    public IRange ApplyCellRangeRenderStyles(int rowOffset, int colOffset, int rowCount, int colCount, bool isHeader, bool isEvenRow = false)
     {
         IRange cell = SetCellsBackgroundColour(ref rowOffset, ref colOffset, rowCount, colCount, ActiveWorksheet.Index, isHeader, isEvenRow, false, false);
         if (cell != null) {
@@ -317,7 +318,7 @@ public class CExcel : CExportBase
         return cell;
     }
 
-    public IRange SetCellsBackgroundColour(ref int rowOffset, ref int colOffset, int rowCount, int colCount, int worksheetIndex, bool isHeader, bool isEvenRow, bool incrementRow, bool incrementCol)
+    public IRange SetCellsBackgroundColour(ref int rowOffset, ref int colOffset, int rowCount, int colCount, int worksheetIndex, bool isHeader, bool isEvenRow = false, bool incrementRow = false, bool incrementCol = false)
     {
         IWorksheet ws = GetWorksheetByIndex(worksheetIndex);
         IRange cell = null;

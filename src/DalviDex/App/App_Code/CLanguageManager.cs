@@ -6,6 +6,7 @@ using System.Web;
 
 using Base.Business.Entities;
 using Welravia.Library.Utils;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Utility class for language strings and content.

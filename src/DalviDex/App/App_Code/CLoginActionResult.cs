@@ -4,6 +4,7 @@ using System.Web;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 using Welravia.Library.Utils;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Cookie state that identifies the results of a Login action (LoginSSPI or AssertionUser (ACS))

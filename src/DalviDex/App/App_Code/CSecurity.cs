@@ -58,7 +58,7 @@ public static class CSecurity
     /// <summary>
     /// Validates a password according to application rules
     /// </Summary>
-    public static List<string> ValidatePassword(string password, string confirmPassword, string currentPassword, bool checkCurrentPassword)
+    public static List<string> ValidatePassword(string password, string confirmPassword, string currentPassword = null, bool checkCurrentPassword = false)
     {
         List<string> _invalidPasswordMessages = new List<string>();
 

@@ -7,6 +7,7 @@ using Base.Service.Client;
 using CalculationEngine;
 using Welravia.Library.Utils;
 using SpreadsheetGear;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// In the model files, note that each worksheet can be named differently for different versions.

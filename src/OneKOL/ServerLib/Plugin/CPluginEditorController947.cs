@@ -241,7 +241,7 @@ namespace Project947
             bool updateProfilePic = keyOpinionLeader.IsDeleteProfileImage || (CLibraryUtils.ForceString(keyOpinionLeader.UploadProfileImageFileName) != "");
 
             PopulateFileEntityValues(keyOpinionLeader);
-            CSCKeyOpinionLeader.Instance().Save(CAppManager.AppSettings, keyOpinionLeader, enableValidation: DeepSave);
+            CSCKeyOpinionLeader.Instance().Save(CAppManager.AppSettings, keyOpinionLeader, "save", DeepSave);
 
             if (updateProfilePic)
             {

@@ -1,4 +1,6 @@
 using System;
+using Welravia.Web.Utils;
+using Welravia.Library.Utils;
 
 [Serializable]
 public class CReportHandler948 : CReportHandlerBase

@@ -13,6 +13,7 @@ using Svg;
 using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
 using HtmlAgilityPack;
+using Welravia.Web.Utils;
 
 
 public partial class CPresentationBuilder10

@@ -559,7 +559,7 @@ namespace Project947
         /// <summary>
         /// Sends an email using a template file name.
         /// </summary>
-        public bool EmailFromTemplate(string templateFileName, string paramJSON, NameValueCollection tokens)
+        public bool EmailFromTemplate(string templateFileName, string paramJSON, NameValueCollection tokens = null)
         {
             CEmailDetail ed = null;
             bool sent = true;

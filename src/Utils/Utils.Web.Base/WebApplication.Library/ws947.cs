@@ -30,6 +30,7 @@ using Project1047.Business.Entities;
 using Project1047.Service.Client;
 using Project1047.Business.Entities.Extensions;
 using Project1010.Service.Client;
+using Welravia.Web.Utils;
 
 public partial class ws947 : CBaseWebService
 {

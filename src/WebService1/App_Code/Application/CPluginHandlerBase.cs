@@ -20,7 +20,7 @@ public class CPluginHandlerBase
     /// <param name="deepLoad"></param>
     /// <param name="extParams"></param>
     /// <returns></returns>
-    public virtual T GetByPrimaryKey<T>(T item, object id, bool deepLoad, object extParams) where T : class
+    public virtual T GetByPrimaryKey<T>(T item, object id, bool deepLoad, object extParams = null) where T : class
     {
         if (item == null)
         {
@@ -55,7 +55,7 @@ public class CPluginHandlerBase
     /// <param name="item"></param>
     /// <param name="deepSave"></param>
     /// <param name="extParams"></param>
-    public virtual void OnPreSave<T>(T item, bool deepSave, object extParams) where T : class
+    public virtual void OnPreSave<T>(T item, bool deepSave, object extParams = null) where T : class
     {
         
     }

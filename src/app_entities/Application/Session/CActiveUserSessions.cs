@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.SessionState;
 using Base.Business.Entities;
+using Welravia.Web.Utils;
 
 [Serializable]
 public class CActiveUserSessions : Dictionary<string, CSessionDetail>

@@ -1443,7 +1443,7 @@ public class CReportHandler969 : CReportHandlerBase
 
             // expand the ref index
             CEModelSectionProperty969s propList = new CEModelSectionProperty969s();
-            CServiceResult result = (new wsGlobal().ModelPropertyGetByForeignKey(ModelID, EnColModelProperty.None, true, 0, 0));
+            CServiceResult result = (new wsGlobal().ModelPropertyGetByForeignKey(ModelID, enColModelProperty.None, true, 0, 0));
             CEModelPropertys refIndexLookupList = (result.Data is CServiceDataEnumerable ? (((CServiceDataEnumerable)result.Data).List as CEModelPropertys) : null);
             Dictionary<int, CEModelProperty> modelRefLookupList = new Dictionary<int, CEModelProperty>();
             if (refIndexLookupList == null)

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text;
 using Project947.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Project947 {
     public partial class CProjectHandler947 : CProjectHandlerBase {

@@ -6,6 +6,7 @@ using Base.Business.Entities;
 using Base.Service.Client;
 using Welravia.Library.Utils;
 using HtmlAgilityPack;
+using Welravia.Web.Utils;
 
 [Serializable]
 public class CExtPresentationVersionSectionNavigations : List<CExtPresentationVersionSectionNavigation>

@@ -15,6 +15,7 @@ using Project993.Service.Client;
 using Base.Business.Entities;
 using Base.Service.Client;
 using WebApplication;
+using Welravia.Web.Utils;
 
 namespace Project947
 {

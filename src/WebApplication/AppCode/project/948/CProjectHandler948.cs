@@ -6,6 +6,7 @@ using Welravia.Library.Utils;
 using Project948.Business.Entities;
 using Project948.Service.Client;
 using Base.Business.Entities;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Summary description for CProjectHandler948

@@ -6,6 +6,7 @@ using Welravia.Library.Search;
 using Welravia.Web;
 using Project10.Business.Entities;
 using Project10.Service.Client;
+using Welravia.Web.Utils;
 
 namespace Project10.Business.Logic
 {

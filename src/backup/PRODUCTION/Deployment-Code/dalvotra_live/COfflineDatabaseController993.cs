@@ -11,6 +11,7 @@ using System.Linq.Expressions;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
+using Welravia.Web.Utils;
 
 namespace Project993
 {

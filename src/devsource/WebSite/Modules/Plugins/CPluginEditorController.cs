@@ -637,9 +637,10 @@ namespace Controller
 		/// <param name="dataList">データリスト。</param>
 		/// <param name="row">行。</param>
 		/// <param name="col">列。</param>
-		/// <param name="isMergeBlankSuffixCells">空白の末尾セルを結合するかどうか。</param>
-		public virtual void OnRenderExcelPropertyDataRows(CExcel builder, System.Type entityType, CPropertyDetails properties, IExportCacheEditorReport exportCache, List<object> dataList, ref int row, ref int col, bool isMergeBlankSuffixCells = false)
+		/// <param name="isSectionDetail">空白の末尾セルを結合するかどうか。</param>
+		public virtual void OnRenderExcelPropertyDataRows(CExcel builder, System.Type entityType, CPropertyDetails properties, IExportCacheEditorReport exportCache, List<object> dataList, ref int row, ref int col, bool isSectionDetail = false)
 		{
+			bool isMergeBlankSuffixCells = isSectionDetail; // section detail sheets merge the blank suffix cells
 			for (int vwTimeIndex = 0; vwTimeIndex < dataList.Count; vwTimeIndex++)
 			{
 				bool _odd = vwTimeIndex % 2 == 0;

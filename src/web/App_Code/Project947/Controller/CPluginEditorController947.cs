@@ -8,6 +8,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Hosting;
 using WebApplication;
+using Welravia.Web.Utils;
 
 namespace Project947 {
 	//The CPluginEditorController947 class contains the logic and code to support Editor entities.

@@ -7,6 +7,7 @@ using Base.Business.Entities;
 using Base.Service.Client;
 using Controller;
 using Project1047.Service.Client;
+using Welravia.Web.Utils;
 
 namespace Project1047
 {

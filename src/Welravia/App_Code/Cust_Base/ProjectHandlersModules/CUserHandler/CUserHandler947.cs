@@ -11,6 +11,7 @@ using System.Web;
 using Project947.Business.Entities;
 using System.DirectoryServices.AccountManagement;
 using Project947.Service.Client;
+using Welravia.Web.Utils;
 using static Project947.Business.Entities.CConstants947;
 
 namespace Project947

@@ -218,7 +218,7 @@ public class CProjectHandlerBase
     public CProjectHandlerBase()
         : base()
     {
-        setProject(CAppManager.ProjectNo);
+        setProject((int)CAppManager.ProjectNo);
         Init();
     }
 

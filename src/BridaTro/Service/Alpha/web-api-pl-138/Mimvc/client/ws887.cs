@@ -4,6 +4,7 @@ using System.Web.Services;
 using Base.Business.Entities;
 using Base.Service.Client;
 using CalculationEngine;
+using Welravia.Web.Utils;
 
 /// <summary>
 /// Summary description for ws887

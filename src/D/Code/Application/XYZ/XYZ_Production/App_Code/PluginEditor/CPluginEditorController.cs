@@ -16,6 +16,7 @@ using Welravia.Library.Web.Utils;
 using Base.Business.Entities;
 using Base.Service.Client;
 using Base.Service.Client.Generated;
+using Welravia.Web.Utils;
 
 namespace Controller
 {

@@ -101,6 +101,7 @@ using Project1047.Service.Client;
 
 using Project1047.Business.Entities;
 using Project1047.Business.Service;
+using Welravia.Web.Utils;
 
 [WebService(Namespace = "http://tempuri.org/")]
 [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]

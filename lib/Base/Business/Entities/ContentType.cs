@@ -1,0 +1,25 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Base.Business.Entities
+{
+    /// <summary>
+    /// Columns of CEContentType.
+    /// </summary>
+    public enum enColContentType
+    {
+        None,
+        ContentTypeID,
+        Name
+    }
+
+    /// <summary>
+    /// Types of content (ContentTypeID).
+    /// </summary>
+    public enum enCEContentType
+    {
+        None = 0,
+        Content = 1,
+        Html = 2
+    }
+}

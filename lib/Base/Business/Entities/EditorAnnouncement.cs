@@ -1,0 +1,133 @@
+using System;
+using System.Runtime.Serialization;
+using System.Linq;
+using Base.Business.Entities;
+
+namespace Base.Business.Entities
+{
+    /// <summary>
+    /// Announcement of the editor.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class CEEditorAnnouncement
+    {
+        [DataMember]
+        public int AnnouncementID { get; set; }
+
+        [DataMember]
+        public int ClassificationID { get; set; }
+
+        [DataMember]
+        public int ClassificationPlatformID { get; set; }
+
+        [DataMember]
+        public int ComponentID { get; set; }
+
+        [DataMember]
+        public int ContentID { get; set; }
+
+        [DataMember]
+        public int? VersionID { get; set; }
+
+        [DataMember]
+        public int UserID { get; set; }
+
+        [DataMember]
+        public string HeadingTitle { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string GroupName { get; set; }
+
+        [DataMember]
+        public string ForeignItemName { get; set; }
+
+        [DataMember]
+        public DateTime? ExpirationDate { get; set; }
+
+        [DataMember]
+        public DateTime? DateAdded { get; set; }
+
+        [DataMember]
+        public DateTime? DateModified { get; set; }
+
+        [DataMember]
+        public bool UserIsViewed { get; set; }
+    }
+
+    /// <summary>
+    /// List of CEEditorAnnouncement.
+    /// </summary>
+    [Serializable]
+    public class CEEditorAnnouncements : CEntityListBase<CEEditorAnnouncement>
+    {
+    }
+
+    /// <summary>
+    /// Columns of CEEditorAnnouncement.
+    /// </summary>
+    public enum enColEditorAnnouncement
+    {
+        None,
+        AnnouncementID,
+        ClassificationID,
+        ClassificationPlatformID,
+        ComponentID,
+        ContentID,
+        VersionID,
+        UserID,
+        HeadingTitle,
+        Name,
+        GroupName,
+        ForeignItemName,
+        ExpirationDate,
+        DateAdded,
+        DateModified,
+        _Unexpected
+    }
+}
+
+namespace Base.Service.Client
+{
+    /// <summary>
+    /// Client of the "EditorAnnouncement" table.
+    /// </summary>
+    public class CSCEditorAnnouncement : CSCBase<CSCEditorAnnouncement, CEEditorAnnouncement, CEEditorAnnouncements, enColEditorAnnouncement>
+    {
+        /// <summary>The row with this key, or null.</summary>
+        public CEEditorAnnouncement GetByPrimaryKey(int AnnouncementID, bool DeepLoad = false)
+        {
+            return GetByPrimaryKeyBase(AnnouncementID, DeepLoad);
+        }
+
+        /// <summary>The announcements of the user, classification, platform, component and content (0: any) whose heading or message holds Search; IsFilterExpireDate 1 keeps the unexpired ones.</summary>
+        public CEEditorAnnouncements GetByForeignKey(int UserID = 0, int ClassificationID = 0, int ContextClassificationPlatformID = 0, int ClassificationPlatformComponentID = 0, int ContentID = 0, string Search = null, int IsViewed = -1, int IsFilterExpireDate = -1, int ClassificationPlatformID = 0, int IsFilterUserPermission = -1, enColEditorAnnouncement SortColumn = enColEditorAnnouncement.DateAdded, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        {
+            int platformID = ClassificationPlatformID != 0 ? ClassificationPlatformID : ContextClassificationPlatformID;
+            CEEditorAnnouncements all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "UserID", UserID, "ClassificationID", ClassificationID, "ClassificationPlatformID", platformID, "ComponentID", ClassificationPlatformComponentID, "ContentID", ContentID);
+            return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || Contains(o.HeadingTitle, Search) || Contains(o.Name, Search))
+                && (IsFilterExpireDate != 1 || o.ExpirationDate == null || o.ExpirationDate >= DateTime.Today)), PageSize, PageNum);
+        }
+
+        /// <summary>Inserts or updates the item; returns it with its key.</summary>
+        public CEEditorAnnouncement Save(CEAppSettings appSettings, CEEditorAnnouncement item, string comment = "", bool deepSave = false)
+        {
+            return SaveBase(item, deepSave);
+        }
+
+        /// <summary>Deletes the item.</summary>
+        public bool Delete(CEAppSettings appSettings, CEEditorAnnouncement item)
+        {
+            return DeleteBase(item);
+        }
+
+        /// <summary>True when the text holds the search text, ignoring case.</summary>
+        private static bool Contains(string text, string search)
+        {
+            return text != null && text.IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+    }
+}

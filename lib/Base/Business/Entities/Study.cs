@@ -1,0 +1,123 @@
+using System;
+using System.Runtime.Serialization;
+using Base.Business.Entities;
+using Base.Business.Entities.Generated;
+
+namespace Base.Business.Entities
+{
+    /// <summary>
+    /// A (clinical) study, with its platforms and users.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class CEStudy : CEStudyGenerated
+    {
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public int Status { get; set; }
+
+        [DataMember]
+        public bool IsCompleted { get; set; }
+
+        [DataMember]
+        public DateTime? DueDate { get; set; }
+
+        [DataMember]
+        public string IntroSplashMediaFile { get; set; }
+
+        [DataMember]
+        public int EditorGroupID { get; set; }
+
+        [DataMember]
+        public object ExtDetail { get; set; }
+
+        [DataMember]
+        public CEStudyPlatforms StudyPlatforms { get; set; }
+
+        [DataMember]
+        public CEStudyUsers StudyUsers { get; set; }
+    }
+
+    /// <summary>
+    /// CEStudy as the front end posts it.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class CEStudy_JSON : CEStudy
+    {
+    }
+
+    /// <summary>
+    /// List of CEStudy.
+    /// </summary>
+    [Serializable]
+    public class CEStudys : CEntityListBase<CEStudy>
+    {
+    }
+
+    /// <summary>
+    /// Columns of CEStudy, for sorting and filtering.
+    /// </summary>
+    public enum enColStudy
+    {
+        StudyID,
+        Name,
+        Status,
+        IsCompleted,
+        DueDate,
+        IntroSplashMediaFile,
+        EditorGroupID
+    }
+}
+
+namespace Base.Business.Entities.Generated
+{
+    /// <summary>
+    /// The generated part of a study: its key.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class CEStudyGenerated
+    {
+        [DataMember]
+        public int StudyID { get; set; }
+    }
+}
+
+namespace Base.Service.Client
+{
+    /// <summary>
+    /// Client of the "Study" table.
+    /// </summary>
+    public class CSCStudy : CSCBase<CSCStudy, CEStudy, CEStudys, enColStudy>
+    {
+        /// <summary>Name of the role that edits studies.</summary>
+        public const string ROLE_NAME_EDITOR_STUDY = "Editor Study";
+
+        /// <summary>The row with this key, or null.</summary>
+        public CEStudy GetByPrimaryKey(int StudyID, bool DeepLoad = false)
+        {
+            return GetByPrimaryKeyBase(StudyID, DeepLoad);
+        }
+
+        /// <summary>The rows that match the filters (0, -1 or null: any), sorted and paged.</summary>
+        public CEStudys GetByForeignKey(int FilterPlatformID = 0, int IsCompleted = -1, DateTime? DueDate = null, string FilterID = null, int ClassificationID = 0, int ComponentID = 0, enColStudy SortColumn = enColStudy.Status, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        {
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "IsCompleted", IsCompleted, "DueDate", DueDate);
+        }
+
+        /// <summary>Inserts or updates the row; returns it with its key.</summary>
+        public CEStudy Save(CEAppSettings appSettings, CEStudy item, string comment = "", bool deepSave = false)
+        {
+            return SaveBase(item, deepSave);
+        }
+
+        /// <summary>Deletes the row.</summary>
+        public bool Delete(CEAppSettings appSettings, CEStudy item)
+        {
+            return DeleteBase(item);
+        }
+    }
+}
