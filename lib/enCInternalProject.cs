@@ -27,5 +27,7 @@ public enum enCInternalProject
     P1010 = 1010,
     P1024 = 1024,
     P1047 = 1047,
-    P1088 = 1088
+    P1088 = 1088,
+    /// <summary>The site is closed for maintenance: every request is refused.</summary>
+    Maintenance = -1
 }

@@ -16,7 +16,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 namespace Project947
 {
-    public class CPluginEditorController947 : Controller.CPluginEditorController
+    public partial class CPluginEditorController947 : Controller.CPluginEditorController
     {
         private const string NOTIFICATION_ENTITY_TYPE_PROJECT_ANNOUNCEMENT = "project_announcement";
 

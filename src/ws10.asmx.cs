@@ -15,7 +15,6 @@ using Welravia.Library;
 using Base.Service.Client;
 using Base.Service.Client.Tables.Generated;
 using Base.Service.Client.Generated;
-using Base.Service.Client.Base.Tables.Generated;
 using Base.Business.Entities.Tables.Generated;
 using Newtonsoft.Json;
 using Welravia.Web.Base;

@@ -17,7 +17,7 @@ using Base.Business.Entities;
 using Base.Service.Client;
 
 
-public class CProjectHandler10 : CProjectHandlerBase
+public partial class CProjectHandler10 : CProjectHandlerBase
 {
     public override CFileDownloadDetail GetDownloadFileDetail(string downloadTypeID)
     {
@@ -54,9 +54,6 @@ public class CProjectHandler10 : CProjectHandlerBase
     }
 
 
-    public const string CACHE_KEY_PLANNER_TEMPLATE_PREFIX = "PRIVATE_PLANNER_TEMPLATE_";
-    public const string CACHE_KEY_PLANNER_TEMPLATE_SECTIONS_FORMAT = "PRIVATE_PLANNER_TEMPLATE_{0}_SECTIONS";
-    public const string CACHE_KEY_PLANNER_STATUS_LIST_FORMAT = "PRIVATE_PLANNER_STATUS_LIST_FILTERED_{0}";
 
     public static void ClearStatusCache()
     {
@@ -117,7 +114,7 @@ public class CProjectHandler10 : CProjectHandlerBase
         return path;
     }
 
-    public string GetAccessPlanSectionFilePath(CEAccessPlanSectionFile10 sectionFile, string fileExt)
+    public string GetAccessPlanSectionFilePath(CEAccessPlanSectionFile10 sectionFile, string fileExt = null)
     {
         string filePath = null;
         if (sectionFile != null && sectionFile.FileID != 0)

@@ -1000,7 +1000,7 @@ public class CReportHandler984 : CReportHandlerBase
 
         public CExternalTokenReference(CEExternalToken token)
         {
-            if (token == null || token.TokenTypeID != (int)enCTokenType.Reference)
+            if (token == null || token.TokenTypeID != (int)enCEExternalTokenType.Reference)
             {
                 throw new InvalidOperationException("CExternalTokenReference :: expected token type must be a Reference");
             }
@@ -1094,7 +1094,7 @@ public class CReportHandler984 : CReportHandlerBase
                 m_lookupExportOptionJSON.Add(valueMessage.ValueMessageID, valueMessage.ExportOptionJSON);
             }
 
-            CEExternalTokens lstToken = CSCExternalToken.Instance().GetByForeignKey((int)enCTokenType.Reference, null, null);
+            CEExternalTokens lstToken = CSCExternalToken.Instance().GetByForeignKey((int)enCEExternalTokenType.Reference, null, null);
             if (lstToken == null)
             {
                 lstToken = new CEExternalTokens();

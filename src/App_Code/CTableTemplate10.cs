@@ -138,7 +138,7 @@ public partial class CPresentationBuilder10 : CPresentationBuilderBase10
         _products.Add(new CSectionDataItemBase10<enCEProduct10>(enCEProduct10.Ryzodegv2, ""));
 
         // pull the evidence type color lookup from the value stack
-        var _evidenceTypeResult = ProjectService.EvidenceTypeGetByForeignKey(0, true);
+        var _evidenceTypeResult = ProjectService.EvidenceTypeGetByForeignKey(0, true, 0, 0);
         var _evidenceTypes = new CEEvidenceType10s();
         var _evidenceColor = getCacheData("EvidenceTypeColorLookup") as Dictionary<int, System.Drawing.Color>;
 

@@ -936,7 +936,7 @@ namespace Controller
         /// <param name="mOptions">The options.</param>
         /// <param name="mFieldID">The field identifier.</param>
         /// <returns>CEditorRenderField.</returns>
-        public CEditorRenderField AddField(string mTitle, string mPropertyPath, enCEEditorDataType dataType, bool @required = false, bool divider = false, object mOptions = null, string mFieldID = null)
+        public CEditorRenderField AddField(string mTitle, string mPropertyPath, enCEEditorDataType dataType = enCEEditorDataType.TextField, bool @required = false, bool divider = false, object mOptions = null, string mFieldID = null)
         {
             var field = CEditorRenderField.InstanceFromField(mTitle, mPropertyPath, dataType, @required, divider, mOptions, mFieldID);
             base.Add(field);
@@ -958,11 +958,11 @@ namespace Controller
         /// <param name="dataType">Type of the data.</param>
         /// <param name="mRequired">if set to <c>true</c> [m required].</param>
         /// <param name="isListBoxPopup">if set to <c>true</c> [is_popup_list_box].</param>
-        /// <param name="mAttributes">The m attributes.</param>
+        /// <param name="Attributes">The attributes.</param>
         /// <returns>CEditorRenderField.</returns>
-        public CEditorRenderField AddDropdown<TBridge, TLookup>(string mTitle, string mPropertyPath, Expression<Func<TLookup, object>> propertyPathText, Expression<Func<TLookup, object>> propertyPathValue, Expression<Func<TBridge, object>> propertyBridgePathValue = null, object listData = null, enCEEditorDataType dataType = enCEEditorDataType.DropdownField, bool mRequired = false, bool isListBoxPopup = false, object mAttributes = null, bool includeBlank = true) where TBridge: class where TLookup : class
+        public CEditorRenderField AddDropdown<TBridge, TLookup>(string mTitle, string mPropertyPath, Expression<Func<TLookup, object>> propertyPathText, Expression<Func<TLookup, object>> propertyPathValue, Expression<Func<TBridge, object>> propertyBridgePathValue = null, object listData = null, enCEEditorDataType dataType = enCEEditorDataType.DropdownField, bool mRequired = false, bool isListBoxPopup = false, object Attributes = null, bool includeBlank = true) where TBridge: class where TLookup : class
         {
-            var field = CEditorRenderField.InstanceFieldDropdown(mTitle, mPropertyPath, propertyPathText, propertyPathValue, propertyBridgePathValue, listData, dataType, mRequired, isListBoxPopup, mAttributes, includeBlank);
+            var field = CEditorRenderField.InstanceFieldDropdown(mTitle, mPropertyPath, propertyPathText, propertyPathValue, propertyBridgePathValue, listData, dataType, mRequired, isListBoxPopup, Attributes, includeBlank);
             base.Add(field);
             return field;
         }

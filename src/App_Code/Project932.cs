@@ -519,11 +519,6 @@ public class CDataImportDefinition932
 #endregion
 
 #region DataImport Validation
-public enum enCDataImportValidationError932
-{
-    NotAvailable,
-    Duplicate
-}
 
 [Serializable]
 public class CDataImportValidationResult932s : List<CDataImportValidationResult932>

@@ -75,11 +75,11 @@ public class CPlannerMapPresentationBuilder10 : CPresentationBuilder10
             }
 
             //clone:
-            newSlide = cloneTemplateSlide(enCSlideTemplateType10.Content, offset, null, out offset);
+            newSlide = cloneTemplateSlide(enCSlideTemplateType10.Content, offset, null, ref offset);
 
             //render:
             var initialOffset = offset;
-            Render(ref newSlide, null, legend, out offset);
+            Render(ref newSlide, null, legend, ref offset);
 
             //configure:
             configureLegendSlide(newSlide, itemList);
@@ -177,9 +177,9 @@ public class CPlannerMapPresentationBuilder10 : CPresentationBuilder10
                 mapimage.ApplySlideOffset = true;
                 mapimage.SetBoxRatio(0.87f, 0.87f);
 
-                newSlide = cloneTemplateSlide(enCSlideTemplateType10.Content, newOffset, null, out newOffset);
+                newSlide = cloneTemplateSlide(enCSlideTemplateType10.Content, newOffset, null, ref newOffset);
 
-                Render(ref newSlide, null, mapimage, out newOffset);
+                Render(ref newSlide, null, mapimage, ref newOffset);
             }
 
 

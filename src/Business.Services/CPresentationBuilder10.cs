@@ -13,7 +13,6 @@ using Welravia.Library.Utils;
 
 public partial class CPresentationBuilder10
 {
-    public string CompanyProductName { get; set; }
 
     #region [SubClasses]
 

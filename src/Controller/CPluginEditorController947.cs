@@ -55,7 +55,7 @@ namespace Project947
 
             if (sortOptions == null || lineItemFields == null || groupToggleSettingTitle == null || subtitleTooltip == null)
             {
-                properties = ProjectHandler.GetEntityMetadata("CEStudy", "EditorStudy");  // using CEStudy so data access picks up the actual instance it is operating on (even when secured to a different type)
+                properties = ProjectHandler.GetEntityMetadata(0, "EditorStudy");  // using CEStudy so data access picks up the actual instance it is operating on (even when secured to a different type)
             }
 
             if (sortOptions == null)
@@ -180,7 +180,7 @@ namespace Project947
 
         #endregion
 
-        private void addStudyListViewProperty(ref List<object> list, CPropertyDetails properties, Expression<Func<CEStudy947, object>> expression, Expression<Func<CEStudy947, object>> overrideColumnPropPath = null, object columnArgs = null)
+        private void addStudyListViewProperty(ref List<object> list, CPropertyDetails properties, Expression<Func<CEStudy947, object>> expression, Expression<Func<CEStudy947, object>> overrideColumnPropPath = null, object onFormat = null)
         {
             string _propertyPath = CLibraryUtils.GetPropertyPath<CEStudy947>(expression);
             if (properties != null)
@@ -194,7 +194,7 @@ namespace Project947
                         Text = CLibraryUtils.ForceString(prop.DisplayName) != "" ? prop.DisplayName : prop.Name,
                         Property = _propertyPath,
                         Value = _propertyPath,
-                        ColumnArgs = columnArgs
+                        ColumnArgs = onFormat
                     });
                 }
             }

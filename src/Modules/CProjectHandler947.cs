@@ -210,13 +210,13 @@ namespace Project947
                         property.RenderDisplayOrder = num947DisplayOrder++;
                         property.RenderDetail.EditorRenderField = CEditorRenderField.InstanceFieldDropdown<CEProductCountry947, CECountry947>
                         (
-                            title: "Countries",
-                            propertyPath: property.Name,
-                            sourcePropertyPath: o => o.Name,
-                            sourceValuePropertyPath: o => o.CountryID,
-                            destinationPropertyPath: x => x.CountryID,
-                            editorDataTypeID: (enCEEditorDataType)enCDataFormat.SelectEfficient,
-                            multipleSelect: true
+                            mTitle: "Countries",
+                            mPropertyPath: property.Name,
+                            propertyPathText: o => o.Name,
+                            propertyPathValue: o => o.CountryID,
+                            propertyBridgePathValue: x => x.CountryID,
+                            dataType: (enCEEditorDataType)enCDataFormat.SelectEfficient,
+                            isListBoxPopup: true
                         );
                     }
                     else
@@ -438,7 +438,7 @@ namespace Project947
                         "Products", 
                         property.Name, 
                         enCEEditorDataType.Editor, 
-                        substyle: "CSubmissionProductSummaryUserControl947"
+                        mOptions: new { UserControl = "CSubmissionProductSummaryUserControl947" }
                     );
 
                     break;

@@ -420,7 +420,7 @@ public class HttpFileHandler : IHttpHandler, IRequiresSessionState
 
                     #region Check if under maintenance
 
-                    if (CAppManager.ProjectNo == enCEProject.Maintenance)
+                    if (CAppManager.ProjectNo == enCInternalProject.Maintenance)
                     {
                         Response.Clear();
                         Response.StatusCode = 403;

@@ -32,9 +32,10 @@ namespace Project1024
         {
             List<COfflineTableBase> resItem = base.SyncTableList();
             COfflineTable<CEModelScenario> table = new COfflineTable<CEModelScenario>("INDX_ModelScenario_" + CUtils.GetEnumValueString(enColModelScenario.Name),
-                o => o.ScenarioID,
+                null,
                 null);
             {
+                table.PrimaryKeyProperty = CUtils.GetPropertyName<CEModelScenario>(o => o.ScenarioID);
                 table.RenderViewID = VIEW_ID_SCENARIO;
                 table.DisplayName = "Analysis";
                 table.SyncType = enCOfflineDataSync.Update;

@@ -2023,7 +2023,7 @@ namespace Project932
                 {
                     foreach (Portion v in paragraph.Portions)
                     {
-                        v.FontHeight = (float)fontPt.Value;
+                        v.FontHeight = fontPt.Value;
                     }
                 }                
             }

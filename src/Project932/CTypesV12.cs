@@ -166,6 +166,7 @@ namespace Project932
     {
         Grid = 2,
         List = 4,
+        Slides = 6,
     }
 
     [Serializable]

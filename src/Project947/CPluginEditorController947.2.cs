@@ -27,7 +27,7 @@ namespace Project947
     /// <summary>
     /// Controls how event data is rendered in the Editor (aka Renderer).
     /// </summary>
-    public class CPluginEditorController947 : CPluginEditorController
+    public partial class CPluginEditorController947 : CPluginEditorController
     {
         public override CEditorRenderFields KOL_EventRenderOptionsDetailView(bool IsPopupDetails, bool IsExportMode = false) // CEvent947
         {
@@ -41,9 +41,9 @@ namespace Project947
             view.AddField<CEvent947>("Address Line 2", o => o.Detail.AddressLine2);
             view.AddField<CEvent947>("City", o => o.Detail.City);
             view.AddField<CEvent947>("State/Province", o => o.Detail.StateProvince);
-            view.AddDropdown<CECountry947>("Country", CLibraryUtils.GetPropertyPath<CEvent947>(o => o.Detail.CountryID), o => o.Name, o => o.CountryID, CLibraryUtils.GetPropertyPath<CEvent947>(o => o.Detail.CountryIDName), typeof(CEvent947), null, editorDataType: enCEEditorDataType.DropDownList, isCompactView: false, key: "project_country");
-            view.AddDropdown<CEEventPlatform, CEPlatform>(TypedProjectHandler.IsDemoMode ? "Products" : "Platforms", CLibraryUtils.GetPropertyPath<CEEvent>(o => o.Platforms), o => o.Name, o => o.PlatformID, x => x.PlatformID, PlatformListRepositorySupported(), enCEEditorDataType.DropDownList, isPopupAction: false, 
-                                                        isClickableDetailLabel: true, optionsIn: ControllerUtils.GetAttributes("data-popup-action-button-id", "popup_eventListStatic", "data-is-clickable-detail-label", "0"));
+            view.AddDropdown<CECountry947>("Country", CLibraryUtils.GetPropertyPath<CEvent947>(o => o.Detail.CountryID), o => o.Name, o => o.CountryID, CLibraryUtils.GetPropertyPath<CEvent947>(o => o.Detail.CountryIDName), typeof(CEvent947), null, dataType: enCEEditorDataType.DropDownList, fieldID: "project_country");
+            view.AddDropdown<CEEventPlatform, CEPlatform>(TypedProjectHandler.IsDemoMode ? "Products" : "Platforms", CLibraryUtils.GetPropertyPath<CEEvent>(o => o.Platforms), o => o.Name, o => o.PlatformID, x => x.PlatformID, PlatformListRepositorySupported(), enCEEditorDataType.DropDownList, 
+                                                        Attributes: CEditorRenderField.GetAttributes("data-popup-action-button-id", "popup_eventListStatic", "data-is-clickable-detail-label", "0"));
             if (IsPopupDetails)
             {
                 if (IsExportMode)
@@ -84,9 +84,9 @@ namespace Project947
                     };
                     view.Add(new CEditorRenderField() { EditorDataTypeID = (int)enCEEditorDataType.ExportSection, Title = "Involved", PropertyPath = Welravia.Library.Utils.CLibraryUtils.GetPropertyPath<CEEvent>(o => o.SummaryKeyOpinionLeaderList), Options = new TupleC5("CExportSectionUserControl", new TupleC5(CLibraryUtils.GetPropertyPath<CEntitySummaryBase>(o => o.EntityID), CLibraryUtils.GetPropertyPath<CEntitySummaryBase>(o => o.Name), new TupleC5(true, string.Concat("Involved"), 2.2f, fnOnExportGetFieldValue))) });
                 }else{
-                    view.AddDropdown<CEActivityEvent, CEActivity>("Activities", CLibraryUtils.GetPropertyPath<CEEvent>(o => o.Activities), o => o.Name, o => o.ActivityID, x => x.ActivityID, editorDataType: enCEEditorDataType.DropDownList, hideDropdown: false, isClickableLabels: true, optionsIn: ControllerUtils.GetAttributes("data-view-entity-type", "Activity", "data-is-clickable-labels", "1"));
-                    view.AddDropdown<CERepositoryResourceEvent, CERepositoryResource>("Documents", CLibraryUtils.GetPropertyPath<CEEvent>(o => o.Resources), o => o.Name, o => o.ResourceID, x => x.ResourceID, editorDataType: enCEEditorDataType.DropDownList, hideDropdown: false, isClickableLabels: true, optionsIn: ControllerUtils.GetAttributes("data-view-entity-type", "Resource", "data-is-clickable-labels", "1"));
-                    view.AddDropdown<CEKeyOpinionLeaderEvent, CEKeyOpinionLeader>("Involved", CLibraryUtils.GetPropertyPath<CEEvent>(o => o.KeyOpinionLeaders), o => o.Name, o => o.KeyOpinionLeaderID, x => x.KeyOpinionLeaderID, editorDataType: enCEEditorDataType.DropDownList, hideDropdown: false, isClickableLabels: true, optionsIn: ControllerUtils.GetAttributes("data-view-entity-type", "KOL", "data-is-clickable-labels", "1"));
+                    view.AddDropdown<CEActivityEvent, CEActivity>("Activities", CLibraryUtils.GetPropertyPath<CEEvent>(o => o.Activities), o => o.Name, o => o.ActivityID, x => x.ActivityID, dataType: enCEEditorDataType.DropDownList, Attributes: CEditorRenderField.GetAttributes("data-view-entity-type", "Activity", "data-is-clickable-labels", "1"));
+                    view.AddDropdown<CERepositoryResourceEvent, CERepositoryResource>("Documents", CLibraryUtils.GetPropertyPath<CEEvent>(o => o.Resources), o => o.Name, o => o.ResourceID, x => x.ResourceID, dataType: enCEEditorDataType.DropDownList, Attributes: CEditorRenderField.GetAttributes("data-view-entity-type", "Resource", "data-is-clickable-labels", "1"));
+                    view.AddDropdown<CEKeyOpinionLeaderEvent, CEKeyOpinionLeader>("Involved", CLibraryUtils.GetPropertyPath<CEEvent>(o => o.KeyOpinionLeaders), o => o.Name, o => o.KeyOpinionLeaderID, x => x.KeyOpinionLeaderID, dataType: enCEEditorDataType.DropDownList, Attributes: CEditorRenderField.GetAttributes("data-view-entity-type", "KOL", "data-is-clickable-labels", "1"));
                 }
             }
             view.AddField<CEvent947>("Last Modified", o => o.DateModified, (IsExportMode ? enCEEditorDataType.DateTimeDate : enCEEditorDataType.DateTime), optionsIn: new { render_label_type = "datetime" });

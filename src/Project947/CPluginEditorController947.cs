@@ -4,6 +4,7 @@ using Base.Business.Entities;
 using Welravia.Library.Utils;
 using Welravia.Web.Base.Controllers;
 using System.Web;
+using Project947.Business.Entities;
 
 namespace Project947
 {

@@ -59,7 +59,7 @@ namespace Project993
                 }
                 else
                 {
-                    IS_EXPORT_MULTIPLE_SIMPLE_WORKFLOW_SUMMARY = ExportOption.IsAllScenario || ExportMultipleScenarioWorkflowModeType == enScenarioWorkflowMode993.IncrementalSimple || ExportMultipleScenarioWorkflowModeType == enScenarioWorkflowMode993.Simple;
+                    IS_EXPORT_MULTIPLE_SIMPLE_WORKFLOW_SUMMARY = ExportOption.IsAllScenario || ExportMultipleScenarioWorkflowModeType == (int)enScenarioWorkflowMode993.IncrementalSimple || ExportMultipleScenarioWorkflowModeType == (int)enScenarioWorkflowMode993.Simple;
                 }
             }
 

@@ -460,7 +460,7 @@ public partial class CPresentationBuilder10
                     }
 
                     int? _refID = _situation.ReferenceID;
-                    _dataRow.AddCell(this.FormatPercentage(_situation.Pct, false, this.UserLocalization) + 
+                    _dataRow.AddCell(FormatPercentage(_situation.Pct, false, this.UserLocalization) + 
                         ((_refID.HasValue && _refID != null)? System.Environment.NewLine + String.Format("Ref. {0}", _depReferences[_refID.Value].ID):""));
                 }
             }

@@ -421,7 +421,7 @@ public class ws1010 : CBaseWebService
                 userDetail = new CEUserDetail1010();
             }
 
-            userDetail.AccountStatusID = (int)CUserHandler1010.enAccountStatus.PendingApproval;
+            userDetail.AccountStatusID = (int)enAccountStatus.PendingApproval;
             userDetail.VerificationCode = Guid.NewGuid().ToString();
 
             _user = (CUserItem1010)ProjectHandler.UserManager.Save(_user, "registration", true);
@@ -680,14 +680,14 @@ public class ws1010 : CBaseWebService
                 if (IsGrantAccess == enCETriState.Yes)
                 {
                     _user.IsLocked = false;
-                    _user.UserDetail.AccountStatusID = (int)CUserHandler1010.enAccountStatus.Approved;
+                    _user.UserDetail.AccountStatusID = (int)enAccountStatus.Approved;
                 }
                 else
                 {
                     // delete user account
                     _user.IsDeleted = true;
                     _user.IsLocked = true;
-                    _user.UserDetail.AccountStatusID = (int)CUserHandler1010.enAccountStatus.Rejected;
+                    _user.UserDetail.AccountStatusID = (int)enAccountStatus.Rejected;
                 }
 
                 _user = (CUserItem1010)ProjectHandler.UserManager.Save(_user, "Process Registration - " + _userActivationType, true);
@@ -2644,7 +2644,7 @@ public class ws1010 : CBaseWebService
                 if (_detail == null || _detail.UserID == 0)
                 {
                     _detail = new CEUserDetail1010();
-                    _detail.AccountStatusID = (int)CUserHandler1010.enAccountStatus.Approved;
+                    _detail.AccountStatusID = (int)enAccountStatus.Approved;
                     _detail.UserID = AuthUserID;
                 }
 

@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.Services;
 using System.Web.Script.Serialization;
 using System.Collections.Specialized;
-using System.Json;
 using System.Text;
 using System.Data;
 using Welravia.Web.Utils;

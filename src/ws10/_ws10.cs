@@ -16,9 +16,6 @@ using Project10.Business.Service;
 /// <summary>
 /// Works with the services and common logic used by the ws10 webservice.
 /// </summary>
-[WebService(Namespace = "http://tempuri.org/")]
-[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
-[System.Web.Script.Services.ScriptService]
 // Derives from CBaseWebService
 public partial class ws10 : CBaseWebService
 {

@@ -182,6 +182,12 @@ namespace Aspose.Words
             return false;
         }
 
+        /// <summary>The model holds no merge fields, so no move is made.</summary>
+        public bool MoveToMergeField(string fieldName, bool isAfter, bool isDeleteField)
+        {
+            return false;
+        }
+
         private void copyFont(Font target)
         {
             target.Name = Font.Name;

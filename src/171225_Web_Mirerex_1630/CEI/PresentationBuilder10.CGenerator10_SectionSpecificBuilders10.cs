@@ -167,7 +167,7 @@ public partial class CPresentationBuilder10
             setTextFrameFontSize(pctAgedAndMinorityShape.TextFrame, enCSlideTextFontSize10.ExtraSmall);
         }
 
-        slide = cloneTemplateSlide(enCSlideTemplateType10.Content, slide.SlidePosition, slideDetail, out slidesAdded);
+        slide = cloneTemplateSlide(enCSlideTemplateType10.Content, slide.SlidePosition, slideDetail, ref slidesAdded);
 
         CTextTemplate10 textTemplate = new CTextTemplate10();
         if (this.ExportItem.PlanPopulationDetailComment != null)
@@ -175,7 +175,7 @@ public partial class CPresentationBuilder10
         textTemplate.ApplySlideOffset = true;
         textTemplate.SetBoxRatio(0.9f, 0.75f);
 
-        Render(ref slide, slideDetail, textTemplate, out slidesAdded);
+        Render(ref slide, slideDetail, textTemplate, ref slidesAdded);
 
         return slidesAdded;
     }
@@ -309,7 +309,7 @@ public partial class CPresentationBuilder10
                     renderObjects.Add(title_textTemplate);
                     renderObjects.Add(textTemplate);
 
-                    currentTextBoxPosition = RenderGroup(ref slide, slideDetail, renderObjects, out slidesAdded);
+                    currentTextBoxPosition = RenderGroup(ref slide, slideDetail, renderObjects, ref slidesAdded);
                 }
             }
         }
@@ -317,7 +317,7 @@ public partial class CPresentationBuilder10
         if (planMilestones == null)
             planMilestones = new CEAccessPlanPayerMilestone10[0];
 
-        slide = cloneTemplateSlide(enCSlideTemplateType10.Content, slide.SlidePosition, slideDetail, out slidesAdded);
+        slide = cloneTemplateSlide(enCSlideTemplateType10.Content, slide.SlidePosition, slideDetail, ref slidesAdded);
         CTextTemplate10 textTemplate2 = new CTextTemplate10("Key Launch Milestones");
         textTemplate2.TextType = enCTextTemplateType10.Subheading;
 
@@ -326,7 +326,7 @@ public partial class CPresentationBuilder10
 
         textTemplate2.ApplySlideOffset = true;
         textTemplate2.SetBoxRatio(0.9f, 0.05f);
-        currentTextBoxPosition = Render(ref slide, slideDetail, textTemplate2, out slidesAdded);
+        currentTextBoxPosition = Render(ref slide, slideDetail, textTemplate2, ref slidesAdded);
 
         tableTemplate.RowHeight = ConvertFromCM(1.0);
 
@@ -396,9 +396,9 @@ public partial class CPresentationBuilder10
 
         tableTemplate.ApplySlideOffset = false;
         tableTemplate.SetPosition(currentTextBoxPosition);
-        Render(ref slide, slideDetail, tableTemplate, out slidesAdded);
+        Render(ref slide, slideDetail, tableTemplate, ref slidesAdded);
 
-        configureChartSlides(slide, section.SectionID, slideDetail, out slidesAdded);
+        configureChartSlides(slide, section.SectionID, slideDetail, ref slidesAdded);
 
         return slidesAdded;
     }

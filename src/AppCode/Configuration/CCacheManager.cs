@@ -52,7 +52,7 @@ public class CCacheManager
         get { return HttpContext.Current.Cache; }
     }
 
-    public static void ClearCacheTypeForAllUsers(enCECacheType cacheType, List<long> lstUserIDs)
+    public static void ClearCacheTypeForAllUsers(enCECacheType cacheType, List<int> lstUserIDs)
     {
         if (cacheType == enCECacheType.All)
         {

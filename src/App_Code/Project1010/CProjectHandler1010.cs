@@ -23,6 +23,7 @@ using Project1010.Service.Client.Generated;
 using System.Linq;
 using SpreadsheetGear;
 using Welravia.Web.Utils;
+using Base.Business.Entities;
 
 
 

@@ -641,7 +641,7 @@ namespace Project993
             ConfigureGlobalIncludeFileVersion(ref _result, enCResourceIncludeType.Dragula, "3.6.8");
             ConfigureGlobalIncludeFileVersion(ref _result, enCResourceIncludeType.Highcharts, "5.0.6");
             ConfigureGlobalIncludeFileVersion(ref _result, enCResourceIncludeType.PouchDB, "6.3.4");
-            ConfigureGlobalIncludeFileVersion(ref _result, enCResourceIncludeType.Canvg);
+            ConfigureGlobalIncludeFileVersion(ref _result, enCResourceIncludeType.Canvg, null);
 
             IEnumerable<CResourceIncludeFileBase> _matchingIncludes = _result.Where(x => x.ResourceType == enCResourceIncludeType.PouchDB);
             CResourcePouchDB _pouchDB = _matchingIncludes.FirstOrDefault() as CResourcePouchDB;

@@ -36,7 +36,7 @@ using Controller;
 
 namespace Project947
 {
-    public class CPluginEditorController947 : CPluginEditorController
+    public partial class CPluginEditorController947 : CPluginEditorController
     {
         protected override List<object> EditorExportReportDataList(CReportHandlerBase instance, enCEEditorExportReportType reportID)
         {
@@ -55,7 +55,7 @@ namespace Project947
                     int ClassificationID = CLibraryUtils.ForceInt(instance.GetReportField("ClassificationID"), 0);
                     int ComponentID = CLibraryUtils.ForceInt(instance.GetReportField("ComponentID"), 0);
 
-                    CEStudy947s studies = (CEStudy947s)base.StudyGetByForeignKeyV2(ClassificationID, ComponentID, extendFilter);
+                    CEStudy947s studies = (CEStudy947s)StudyGetByForeignKeyV2(ClassificationID, ComponentID, extendFilter);
                     if (studies != null)
                     {
                         Dictionary<int, CEStudyUsers> studyUserDict = new Dictionary<int, CEStudyUsers>();

@@ -35,9 +35,6 @@ using Project932.Service.Client;
 using Project974.Business.Entities;
 using Welravia.Web.Utils;
 
-[WebService(Namespace = "http://tempuri.org/")]
-[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
-[System.Web.Script.Services.ScriptService]
 public partial class ws10 : CBaseWebService {
     public CProjectHandler10 ProjectHandler { get { return (CProjectHandler10)CAppManager.ProjectHandler; } }
 

@@ -16,10 +16,7 @@ using System.Web.Script.Services;
 /// <summary>
 /// Summary description for ws10
 /// </summary>
-[WebService(Namespace = "http://tempuri.org/")]
-[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
-[System.Web.Script.Services.ScriptService]
-public class ws10 : CBaseWebService
+public partial class ws10 : CBaseWebService
 {
 #region WebServices
 

@@ -192,7 +192,7 @@ public partial class CProjectHandler10 : CProjectHandlerBase
         }
     }
 
-    public CEStatus10s PlannerStatusList(enCETriState isActive)
+    public CEStatus10s PlannerStatusList(enCETriState isActive = enCETriState.UNKNOWN)
     {
         string _cacheKey = string.Format(CACHE_KEY_PLANNER_STATUS_LIST_FORMAT, (int)isActive);
 

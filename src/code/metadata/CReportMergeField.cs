@@ -7,17 +7,6 @@ using Aspose.Words.Drawing;
 using SD = System.Drawing;
 
 /// <summary>
-/// The different supported types of fields that can be merged into the document template
-/// </summary>
-public enum enCReportMergeFieldType
-{
-    Text = 0,
-    Graphic,
-    Callback,
-    PostProcess
-}
-
-/// <summary>
 /// A field object used to generate the merge field list for the report export
 /// </summary>
 [Serializable]

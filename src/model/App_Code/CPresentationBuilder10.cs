@@ -12,10 +12,7 @@ using Welravia.Security;
 
 using ModelEntities = Project10.Business.Entities;
 using BusinessLogic = Project10.Business.Logic;
-using RenderUtils10 = Project10.Business.Logic.CCSRenderUtils10;
-using ModelGlobals = Project10.Globals10;
 using Project10.Business.Entities;
-using DevLib = Project10.Business.Logic.CPlatformDevelopmentLibrary10;
 
 using LinqTo = System.Linq;
 
@@ -27,7 +24,6 @@ using HtmlAgilityPack;
 using System.Web.Configuration;
 
 using CePow;
-using Presentation2 = Project10.Business.Entities.CEPresentation2;
 using Project865.Service.Client;
 using Base.Service.Client;
 using Project984.Data.DataAccess;

@@ -444,7 +444,7 @@ namespace Project993
             return stepName;
         }
 
-        public static string ConvertToTimespan(decimal durationInSeconds, bool isHumanReadable, bool minimalFormat)
+        public static string ConvertToTimespan(decimal durationInSeconds, bool isHumanReadable = false, bool minimalFormat = false)
         {
             CTimespan993 timeSpan = ConvertToTimespanDetail(durationInSeconds, isHumanReadable, minimalFormat, false);
             return timeSpan.Display;

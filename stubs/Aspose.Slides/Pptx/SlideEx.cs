@@ -99,6 +99,14 @@ namespace Aspose.Slides.Pptx
             Insert(index, retVal);
             return retVal;
         }
+
+        /// <summary>Inserts a copy of the slide at the zero-based index, laid out on the given layout slide.</summary>
+        public SlideEx InsertClone(int index, SlideEx slide, LayoutSlideEx layoutSlide)
+        {
+            SlideEx retVal = InsertClone(index, slide);
+            retVal.LayoutSlide = layoutSlide;
+            return retVal;
+        }
     }
 
     public class LayoutSlideExCollection : List<LayoutSlideEx>

@@ -10,11 +10,11 @@ namespace Aspose.Slides.Pptx
         public TableEx()
         {
             Rows = new RowExCollection();
-            Columns = new List<ColumnEx>();
+            Columns = new ColumnExCollection(this);
         }
 
         public RowExCollection Rows { get; private set; }
-        public List<ColumnEx> Columns { get; private set; }
+        public ColumnExCollection Columns { get; private set; }
         public TableStylePresetEx StylePreset { get; set; }
 
         /// <summary>The cell at the zero-based column and row.</summary>
@@ -33,6 +33,27 @@ namespace Aspose.Slides.Pptx
     public class ColumnEx
     {
         public double Width { get; set; }
+    }
+
+    /// <summary>The columns of a table.</summary>
+    public class ColumnExCollection : List<ColumnEx>
+    {
+        private readonly TableEx m_table;
+
+        public ColumnExCollection(TableEx table)
+        {
+            m_table = table;
+        }
+
+        /// <summary>Removes the column at the index and its cell in every row (columns attached by merged cells are not modelled).</summary>
+        public void RemoveAt(int index, bool withAttachedColumns)
+        {
+            RemoveAt(index);
+            foreach (RowEx row in m_table.Rows.Where(r => index < r.Count))
+            {
+                row.RemoveAt(index);
+            }
+        }
     }
 
     /// <summary>A table row: its cells.</summary>
@@ -71,6 +92,12 @@ namespace Aspose.Slides.Pptx
             RowEx retVal = templ.Clone();
             Insert(index, retVal);
             return retVal;
+        }
+
+        /// <summary>Removes the row at the index (rows attached by merged cells are not modelled).</summary>
+        public void RemoveAt(int index, bool withAttachedRows)
+        {
+            RemoveAt(index);
         }
     }
 

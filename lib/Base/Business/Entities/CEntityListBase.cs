@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 
 namespace Base.Business.Entities
@@ -45,6 +46,18 @@ namespace Base.Business.Entities
             if (isSetNumItems)
             {
                 NumItems = sorted.Count;
+            }
+        }
+
+        /// <summary>Sorts the items ascending by the property the column value names (no such property: no change).</summary>
+        public void Sort(Enum column)
+        {
+            PropertyInfo property = column == null ? null : typeof(T).GetProperty(column.ToString());
+            if (property != null)
+            {
+                List<T> sorted = this.OrderBy(item => property.GetValue(item, null)).ToList();
+                Clear();
+                AddRange(sorted);
             }
         }
 

@@ -22,4 +22,12 @@ namespace Base.Business.Entities
         Content = 1,
         Html = 2
     }
+
+    /// <summary>
+    /// Content types of static files (ContentTypeID), after those of enCEContentType.
+    /// </summary>
+    public enum enContentTypeStatic
+    {
+        IMAGE = 3
+    }
 }

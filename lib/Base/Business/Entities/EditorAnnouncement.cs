@@ -52,7 +52,7 @@ namespace Base.Business.Entities
         public DateTime? DateAdded { get; set; }
 
         [DataMember]
-        public DateTime? DateModified { get; set; }
+        public DateTime DateModified { get; set; }
 
         [DataMember]
         public bool UserIsViewed { get; set; }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 
@@ -19,6 +21,10 @@ namespace Base.Business.Entities
 
         [DataMember]
         public int StudyID { get; set; }
+
+        /// <summary>The KOL's name.</summary>
+        [DataMember]
+        public string KeyOpinionLeaderIDName { get; set; }
     }
 
     /// <summary>
@@ -52,13 +58,25 @@ namespace Base.Service.Client
         /// <summary>The links of the KOL and study (0: any); with a FilterID only the studies saved under that temporary user filter.</summary>
         public CEKeyOpinionLeaderStudys GetByForeignKey(int KeyOpinionLeaderID = 0, int StudyID = 0, string FilterID = null, enColKeyOpinionLeaderStudy SortColumn = enColKeyOpinionLeaderStudy.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
+            CEKeyOpinionLeaderStudys retVal;
             if (string.IsNullOrEmpty(FilterID))
             {
-                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "KeyOpinionLeaderID", KeyOpinionLeaderID, "StudyID", StudyID);
+                retVal = GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "KeyOpinionLeaderID", KeyOpinionLeaderID, "StudyID", StudyID);
             }
-            return QueryBase("SELECT * FROM \"KeyOpinionLeaderStudy\" WHERE (@p0 = 0 OR \"KeyOpinionLeaderID\" = @p0) AND (@p1 = 0 OR \"StudyID\" = @p1)"
-                + " AND \"StudyID\" IN (SELECT \"FilterValueNumeric\" FROM \"EditorTempUserFilterValue\" WHERE \"FilterID\" = @p2) ORDER BY \"KeyOpinionLeaderStudyID\"",
-                KeyOpinionLeaderID, StudyID, FilterID);
+            else
+            {
+                retVal = QueryBase("SELECT * FROM \"KeyOpinionLeaderStudy\" WHERE (@p0 = 0 OR \"KeyOpinionLeaderID\" = @p0) AND (@p1 = 0 OR \"StudyID\" = @p1)"
+                    + " AND \"StudyID\" IN (SELECT \"FilterValueNumeric\" FROM \"EditorTempUserFilterValue\" WHERE \"FilterID\" = @p2) ORDER BY \"KeyOpinionLeaderStudyID\"",
+                    KeyOpinionLeaderID, StudyID, FilterID);
+            }
+
+            Dictionary<int, string> kolNames = CSCKeyOpinionLeader.Instance().GetAll().ToDictionary(o => o.KeyOpinionLeaderID, o => o.Name);
+            foreach (CEKeyOpinionLeaderStudy item in retVal)
+            {
+                string name;
+                item.KeyOpinionLeaderIDName = kolNames.TryGetValue(item.KeyOpinionLeaderID, out name) ? name : null;
+            }
+            return retVal;
         }
     }
 }

@@ -40,6 +40,7 @@ namespace Base.Business.Entities
     /// </summary>
     public enum enColModelProperty
     {
+        None,
         ModelPropertyID,
         ModelID,
         Name,

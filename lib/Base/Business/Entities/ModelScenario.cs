@@ -150,6 +150,18 @@ namespace Base.Service.Client
                 "IsDefault", IsDefault, "ModelID", ModelID, "ApplicationID", ApplicationID);
         }
 
+        /// <summary>GetByForeignKey for callers that name the share type Share_Type_ID.</summary>
+        public CEModelScenarios GetByForeignKey(int Share_Type_ID, int UserID, int IsDefault, string ModelID, enColModelScenario SortColumn, bool SortAscending, int PageSize, int PageNum)
+        {
+            return GetByForeignKey(Share_Type_ID, UserID, IsDefault, ModelID, SortColumn, SortAscending, PageSize, PageNum, 0);
+        }
+
+        /// <summary>GetByForeignKey for callers that name the sort column orderByExpression.</summary>
+        public CEModelScenarios GetByForeignKey(int ShareTypeID, int UserID, int IsDefault, string ModelID, enColModelScenario orderByExpression)
+        {
+            return GetByForeignKey(ShareTypeID, UserID, IsDefault, ModelID, orderByExpression, true, 0, 0, 0);
+        }
+
         /// <summary>Inserts or updates the scenario (stamping its dates); returns it with its key.</summary>
         public CEModelScenario Save(CEAppSettings appSettings, CEModelScenario item, string comment = "", bool deepSave = false)
         {

@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using Base.Business.Entities;
+using Base.Service.Client;
 
 namespace Base.Business.Entities
 {
@@ -42,6 +44,7 @@ namespace Base.Business.Entities
     /// </summary>
     public enum enColModelScenarioPropertyDetail
     {
+        None,
         ModelScenarioPropertyDetailID,
         ScenarioID,
         ModelPropertyID,
@@ -56,5 +59,20 @@ namespace Base.Business.Entities
     public enum enColModelScenarioPropertyDetailExt
     {
 
+    }
+}
+
+namespace Base.Service.Client
+{
+    /// <summary>
+    /// Client of the "ModelScenarioPropertyDetail" table.
+    /// </summary>
+    public class CSCModelScenarioPropertyDetail : CSCBase<CSCModelScenarioPropertyDetail, CEModelScenarioPropertyDetail, CEModelScenarioPropertyDetails, enColModelScenarioPropertyDetail>
+    {
+        /// <summary>The values of the filters (0, -1 or null: any; ReferenceIndex -1: any), sorted.</summary>
+        public CEModelScenarioPropertyDetails GetByForeignKey(int ScenarioID = 0, int ModelPropertyID = 0, int ReferenceIndex = -1, string Value = null, enColModelScenarioPropertyDetail SortColumn = enColModelScenarioPropertyDetail.None, bool SortAscending = true)
+        {
+            return GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "ScenarioID", ScenarioID, "ModelPropertyID", ModelPropertyID, "ReferenceIndex", ReferenceIndex, "Value", Value);
+        }
     }
 }

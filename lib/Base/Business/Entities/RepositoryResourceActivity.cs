@@ -9,7 +9,7 @@ namespace Base.Business.Entities
     /// </summary>
     [Serializable]
     [DataContract]
-    public class CERepositoryResourceActivity
+    public class CERepositoryResourceActivity : IRepositoryResourceEntityBase
     {
         [DataMember]
         public int RepositoryResourceActivityID { get; set; }

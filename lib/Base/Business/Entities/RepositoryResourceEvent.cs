@@ -9,7 +9,7 @@ namespace Base.Business.Entities
     /// </summary>
     [Serializable]
     [DataContract]
-    public class CERepositoryResourceEvent
+    public class CERepositoryResourceEvent : IRepositoryResourceEntityBase
     {
         [DataMember]
         public int RepositoryResourceEventID { get; set; }

@@ -9,7 +9,7 @@ namespace Base.Business.Entities
     /// </summary>
     [Serializable]
     [DataContract]
-    public class CERepositoryResourceKeyOpinionLeader
+    public class CERepositoryResourceKeyOpinionLeader : IRepositoryResourceEntityBase
     {
         [DataMember]
         public int RepositoryResourceKeyOpinionLeaderID { get; set; }

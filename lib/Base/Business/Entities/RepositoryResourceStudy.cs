@@ -9,7 +9,7 @@ namespace Base.Business.Entities
     /// </summary>
     [Serializable]
     [DataContract]
-    public class CERepositoryResourceStudy
+    public class CERepositoryResourceStudy : IRepositoryResourceEntityBase
     {
         [DataMember]
         public int RepositoryResourceStudyID { get; set; }

@@ -93,8 +93,8 @@ namespace Base.Service.Client
     /// </summary>
     public class CSCStudy : CSCBase<CSCStudy, CEStudy, CEStudys, enColStudy>
     {
-        /// <summary>Name of the role that edits studies.</summary>
-        public const string ROLE_NAME_EDITOR_STUDY = "Editor Study";
+        /// <summary>Name of the editor role of studies: the metadata parameter of the study editor.</summary>
+        public const string ROLE_NAME_EDITOR_STUDY = "EditorStudy";
 
         /// <summary>The row with this key, or null.</summary>
         public CEStudy GetByPrimaryKey(int StudyID, bool DeepLoad = false)

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 
@@ -19,6 +21,10 @@ namespace Base.Business.Entities
 
         [DataMember]
         public int PlatformID { get; set; }
+
+        /// <summary>The platform's label (its proper name).</summary>
+        [DataMember]
+        public string PlatformLabelName { get; set; }
     }
 
     /// <summary>
@@ -51,7 +57,14 @@ namespace Base.Service.Client
         /// <summary>The rows that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEStudyPlatforms GetByForeignKey(int StudyID = 0, int PlatformID = 0, string MaxQueryID = null, enColStudyPlatform SortColumn = enColStudyPlatform._All, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "StudyID", StudyID, "PlatformID", PlatformID);
+            CEStudyPlatforms retVal = GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "StudyID", StudyID, "PlatformID", PlatformID);
+            Dictionary<int, string> platformNames = CSCPlatform.Instance().GetAll().ToDictionary(o => o.PlatformID, o => o.GetProperName());
+            foreach (CEStudyPlatform item in retVal)
+            {
+                string name;
+                item.PlatformLabelName = platformNames.TryGetValue(item.PlatformID, out name) ? name : null;
+            }
+            return retVal;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Base.Business.Entities
         public int UserID { get; set; }
 
         [DataMember]
-        public int NumFailedLogin { get; set; }
+        public int? NumFailedLogin { get; set; }
 
         [DataMember]
         public bool IsAccountLocked { get; set; }

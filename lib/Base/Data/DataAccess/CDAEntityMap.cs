@@ -32,6 +32,7 @@ namespace Base.Data.DataAccess
         private readonly Dictionary<PropertyInfo, string> m_columns = new Dictionary<PropertyInfo, string>();
         private readonly Dictionary<string, PropertyInfo> m_columnProperties = new Dictionary<string, PropertyInfo>(StringComparer.OrdinalIgnoreCase);
         private List<PropertyInfo> m_childLists;
+        private readonly Dictionary<Type, List<PropertyInfo>> m_childProperties = new Dictionary<Type, List<PropertyInfo>>();
 
         private CDAEntityMap(Type entityType, NpgsqlConnection conn)
         {
@@ -191,16 +192,17 @@ namespace Base.Data.DataAccess
             return rows.FirstOrDefault();
         }
 
-        /// <summary>Fills each child-list property of the entities (CEntityListBase&lt;T&gt; where T has this key's property) from its table.</summary>
+        /// <summary>Fills each child-list property of the entities (CEntityListBase&lt;T&gt; or T[] where T has this key's property) from its table.</summary>
         public void LoadChildren(NpgsqlConnection conn, IEnumerable entities)
         {
             foreach (PropertyInfo listProp in ChildLists(conn))
             {
-                CDAEntityMap childMap = Get(ListItemType(listProp.PropertyType), conn);
+                Type itemType = ListItemType(listProp.PropertyType);
+                CDAEntityMap childMap = Get(itemType, conn);
 
                 foreach (object entity in entities)
                 {
-                    IList children = (IList)Activator.CreateInstance(listProp.PropertyType);
+                    IList children = (IList)Activator.CreateInstance(listProp.PropertyType.IsArray ? typeof(List<>).MakeGenericType(itemType) : listProp.PropertyType);
 
                     using (NpgsqlCommand cmd = new NpgsqlCommand(
                         "SELECT * FROM " + childMap.m_table + " WHERE " + Quote(childMap.ColumnName(m_key.Name)) + " = @k ORDER BY " + childMap.m_keyColumn, conn))
@@ -209,16 +211,24 @@ namespace Base.Data.DataAccess
                         childMap.Read(cmd, children);
                     }
 
+                    if (listProp.PropertyType.IsArray)
+                    {
+                        Array items = Array.CreateInstance(itemType, children.Count);
+                        children.CopyTo(items, 0);
+                        children = items;
+                    }
+
                     listProp.SetValue(entity, children, null);
                 }
             }
         }
 
-        /// <summary>Inserts the entity when its key is 0 (columns left null take the table's defaults), else updates it; reads the row back into it. Null when no row was updated.</summary>
+        /// <summary>Inserts the entity when its key is 0 or null (a text key is given by the caller; columns left null take the table's defaults), else updates it; reads the row back into it. Null when no row was updated.</summary>
         public object Save(NpgsqlConnection conn, object entity, bool deepSave)
         {
             object retVal = entity;
-            bool isInsert = Convert.ToInt64(m_key.GetValue(entity, null) ?? 0) == 0;
+            object key = m_key.GetValue(entity, null);
+            bool isInsert = key == null || (!(key is string) && Convert.ToInt64(key) == 0);
             List<string> names = new List<string>();
 
             using (NpgsqlCommand cmd = new NpgsqlCommand())
@@ -266,20 +276,33 @@ namespace Base.Data.DataAccess
 
             if (retVal != null && deepSave)
             {
-                foreach (PropertyInfo listProp in ChildLists(conn))
+                foreach (PropertyInfo childProp in ChildProperties(conn, entity.GetType()))
                 {
-                    IList children = listProp.GetValue(entity, null) as IList;
+                    Type itemType = ListItemType(childProp.PropertyType);
+                    object value = childProp.GetValue(entity, null);
+                    IEnumerable children = itemType != null ? value as IEnumerable : (value != null ? new[] { value } : null);
+                    CDAEntityMap childMap = Get(itemType ?? childProp.PropertyType, conn);
+                    PropertyInfo foreignKey = childMap.m_columnProperties[m_key.Name];
 
-                    if (children != null)
+                    foreach (object child in children ?? new object[0])
                     {
-                        CDAEntityMap childMap = Get(ListItemType(listProp.PropertyType), conn);
-                        PropertyInfo foreignKey = childMap.m_columnProperties[m_key.Name];
+                        foreignKey.SetValue(child, ToProperty(m_key.GetValue(entity, null), foreignKey.PropertyType), null);
 
-                        foreach (object child in children)
+                        object childKey = childMap.m_key.GetValue(child, null);
+
+                        if (itemType == null && foreignKey != childMap.m_key && childKey != null && !(childKey is string) && Convert.ToInt64(childKey) == 0)
                         {
-                            foreignKey.SetValue(child, ToProperty(m_key.GetValue(entity, null), foreignKey.PropertyType), null);
-                            childMap.Save(conn, child, true);
+                            // A single child is one row per parent: a new one takes the key of the stored row, if any.
+                            using (NpgsqlCommand cmd = new NpgsqlCommand("SELECT " + childMap.m_keyColumn + " FROM " + childMap.m_table
+                                + " WHERE " + Quote(childMap.m_columns[foreignKey]) + " = @k LIMIT 1", conn))
+                            {
+                                cmd.Parameters.AddWithValue("k", ToDb(m_key.GetValue(entity, null)));
+                                object storedKey = cmd.ExecuteScalar();
+                                childMap.m_key.SetValue(child, ToProperty(storedKey is DBNull ? null : storedKey, childMap.m_key.PropertyType), null);
+                            }
                         }
+
+                        childMap.Save(conn, child, true);
                     }
                 }
             }
@@ -470,13 +493,43 @@ namespace Base.Data.DataAccess
             return retVal;
         }
 
+        /// <summary>
+        /// The child lists (as ChildLists) and single child entities (a CE class whose table holds this key's column) of
+        /// an entity of the given type, this map's type or a subclass of it.
+        /// </summary>
+        private List<PropertyInfo> ChildProperties(NpgsqlConnection conn, Type type)
+        {
+            List<PropertyInfo> retVal;
+
+            lock (m_childProperties)
+            {
+                if (!m_childProperties.TryGetValue(type, out retVal))
+                {
+                    retVal = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                        .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && !m_columns.ContainsKey(p))
+                        .Where(p => ListItemType(p.PropertyType) != null
+                            ? ListItemType(p.PropertyType) != m_entityType && (p.PropertyType.IsArray || p.PropertyType.GetConstructor(Type.EmptyTypes) != null)
+                            : p.PropertyType.IsClass && p.PropertyType.Name.StartsWith("CE", StringComparison.Ordinal) && !m_entityType.IsAssignableFrom(p.PropertyType))
+                        .Where(p =>
+                        {
+                            CDAEntityMap childMap = Get(ListItemType(p.PropertyType) ?? p.PropertyType, conn);
+                            return childMap.Exists && childMap.m_key != null && childMap.ColumnName(m_key.Name) != null;
+                        })
+                        .ToList();
+                    m_childProperties[type] = retVal;
+                }
+            }
+
+            return retVal;
+        }
+
         private List<PropertyInfo> ChildLists(NpgsqlConnection conn)
         {
             if (m_childLists == null)
             {
                 m_childLists = m_entityType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                     .Where(p => p.CanWrite && ListItemType(p.PropertyType) != null && ListItemType(p.PropertyType) != m_entityType
-                        && p.PropertyType.GetConstructor(Type.EmptyTypes) != null)
+                        && (p.PropertyType.IsArray || p.PropertyType.GetConstructor(Type.EmptyTypes) != null))
                     .Where(p => Get(ListItemType(p.PropertyType), conn).ColumnName(m_key.Name) != null)
                     .ToList();
             }
@@ -484,10 +537,10 @@ namespace Base.Data.DataAccess
             return m_childLists;
         }
 
-        /// <summary>T of a CEntityListBase&lt;T&gt; type, else null.</summary>
+        /// <summary>T of a CEntityListBase&lt;T&gt; type or of an array of entities T[], else null.</summary>
         private static Type ListItemType(Type type)
         {
-            Type retVal = null;
+            Type retVal = type.IsArray && type.GetElementType().IsClass && type.GetElementType() != typeof(string) ? type.GetElementType() : null;
 
             for (Type t = type; t != null && retVal == null; t = t.BaseType)
             {

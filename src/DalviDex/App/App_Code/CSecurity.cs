@@ -666,7 +666,7 @@ public static class CSecurity
                             string _userContext = CLibraryUtils.ForceString(_adUser.Context.Name);
                             string _userName = CLibraryUtils.ForceString(CSecurity.GetActiveDirectoryUsername(_adUser));
 
-                            PrincipalCollection _allMembers = _currentGroup.GetMembers(true);
+                            PrincipalSearchResult<Principal> _allMembers = _currentGroup.GetMembers(true);
                             foreach (Principal p in _allMembers)
                             {
                                 // Name is suffixed with domain - store variables minus domain

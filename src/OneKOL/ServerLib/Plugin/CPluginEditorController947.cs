@@ -26,7 +26,7 @@ using Base.Service.Client.Generated;
 
 namespace Project947
 {
-    public class CPluginEditorController947 : Controller.CPluginEditorController
+    public partial class CPluginEditorController947 : Controller.CPluginEditorController
     {
         public override string KOL_ListEntitySearchViewSortEnum(string EntityType)
         {

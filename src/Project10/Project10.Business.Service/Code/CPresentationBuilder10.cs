@@ -116,12 +116,12 @@ public partial class CPresentationBuilder10
                             int iTokenHeading = -1;
                             if (i == 0) // ex-factory
                             {
-                                txtHeadVal = this.FormatCurrency(objPriceRbm.ExFactoryPrice, UserLocalization);
+                                txtHeadVal = FormatCurrency(objPriceRbm.ExFactoryPrice, UserLocalization);
                                 iTokenHeading = 3;
                             }
                             else if (i == 1)// net price
                             {
-                                txtHeadVal = this.FormatCurrency(objPriceRbm.NetPrice, UserLocalization);
+                                txtHeadVal = FormatCurrency(objPriceRbm.NetPrice, UserLocalization);
                                 iTokenHeading = 5;
                             }
                             else if (i == 2)// access condition
@@ -131,7 +131,7 @@ public partial class CPresentationBuilder10
                             }
                             else if (i == 3) // % reimbursed
                             {
-                                txtHeadVal = this.FormatPercentage(objPriceRbm.PctReimbursed, UserLocalization);
+                                txtHeadVal = FormatPercentage(objPriceRbm.PctReimbursed, UserLocalization);
                                 iTokenHeading = 9;
                             }
                             cell = cellsTokens[string.Format("%%TOKEN_{0}%%", (iTokenHeading + j))];
@@ -246,9 +246,9 @@ public partial class CPresentationBuilder10
                     decimal? itemValue = 0;
 
                     itemValue = (objAmbitionPrice.Price ?? 0);
-                    lineFormatDict.Add("%%PRICE%%", this.FormatCurrency(itemValue, UserLocalization));
+                    lineFormatDict.Add("%%PRICE%%", FormatCurrency(itemValue, UserLocalization));
                     itemValue = (objAmbitionPrice.NetPrice ?? 0);
-                    lineFormatDict.Add("%%NET_PRICE%%", this.FormatCurrency(itemValue, UserLocalization));
+                    lineFormatDict.Add("%%NET_PRICE%%", FormatCurrency(itemValue, UserLocalization));
                     double itemDouble = 0;
                     if (objAmbitionPrice.IsProductAvailableLaunch)
                     {
@@ -257,7 +257,7 @@ public partial class CPresentationBuilder10
                             itemDouble = (double)(objAmbitionPrice.ProjectedDiscount ?? 0);
                         }
                     }
-                    lineFormatDict.Add("%%DISCOUNT%%", this.FormatPercentage(itemDouble, UserLocalization));
+                    lineFormatDict.Add("%%DISCOUNT%%", FormatPercentage(itemDouble, UserLocalization));
 
                     bulletTemplate.AddBullet(CUtils.ReplaceToks(lineFormat, lineFormatDict));
 

@@ -42,7 +42,8 @@ namespace Project947
         Type = 26,
         StateProvince = 28,
         ActivityType = 30,
-        Language = 32
+        Language = 32,
+        Concierge = 34
     }
 
     [Serializable]

@@ -18,6 +18,11 @@ public class CServiceResult
 
     public bool IsMessageHTML { get; set; }
 
+    /// <summary>
+    /// False when the request was refused as not valid (its Data then holds the reason)
+    /// </summary>
+    public bool IsValid { get; set; }
+
     public CServiceResult()
     {
         Init();
@@ -33,6 +38,7 @@ public class CServiceResult
         Data = null;
         ErrorType = enCEServiceErrorType.None;
         IsMessageHTML = false;
+        IsValid = true;
     }
 }
 

@@ -8,7 +8,7 @@ namespace Project947
     using Project947.Business.Entities;
 
 
-    public class CPluginEditorController947 : Controller.CPluginEditorController
+    public partial class CPluginEditorController947 : Controller.CPluginEditorController
     {
 
         public override Dictionary<string, object> KOL_RenderStaticListBridgeEntityOptionLookup()

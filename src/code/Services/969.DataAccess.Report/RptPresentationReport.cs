@@ -623,7 +623,7 @@ public class CReportHandler969 : CReportHandlerBase
             CEModelScenarioPropertyDetails specificScenarioPropertyList = new CEModelScenarioPropertyDetails();
             CServiceResult result = service.ModelPropertyDetailGetByForeignKey(scenario.ScenarioID, 0, null, 0,
                                                                                 null, modelSectionID, baseComparisonScenarioID,
-                                                                                EnColModelScenarioPropertyDetail.None, true, 0, 0);
+                                                                                enColModelScenarioPropertyDetail.None, true, 0, 0);
 
             specificScenarioPropertyList = (result.Data as CServiceDataEnumerable).List as CEModelScenarioPropertyDetails;
 

@@ -148,7 +148,7 @@ public class CProjectHandler984 : CProjectHandlerBase
     {
         List<CResourceIncludeFileBase> items = base.GetGlobalIncludeFiles();
 
-        ConfigureGlobalIncludeFileVersion(ref items, enCResourceIncludeType.Dragula, strVersion: "3.6.8", blnIsDebug: null);
+        ConfigureGlobalIncludeFileVersion(ref items, enCResourceIncludeType.Dragula, versionNo: "3.6.8", canEmbedExt: null);
 
         return items;
     }

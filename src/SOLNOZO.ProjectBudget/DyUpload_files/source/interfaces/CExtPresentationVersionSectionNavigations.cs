@@ -82,7 +82,7 @@ public class CExtPresentationVersionSectionNavigations : List<CExtPresentationVe
                         visibleSubsectsBySectionID.Add(sectionID, subsectCollection);
                     }
 
-                    if (subsect.IsVisible())
+                    if (subsect.IsVisible)
                     {
                         subsectCollection.Add(subsect);
                     }

@@ -14,6 +14,7 @@ using Base.Business.Entities;
 using Project865.Business.Entities;
 using Project865.Service.Client;
 using Project865.Service.Client.Generated;
+using Base.Service.Client;
 
 public class CProjectHandler865 : CProjectHandlerBase
 {

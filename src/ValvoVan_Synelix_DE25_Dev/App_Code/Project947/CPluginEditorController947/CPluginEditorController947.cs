@@ -19,14 +19,13 @@ using Welravia.Web.Utils;
 
 namespace Project947
 {
-    public class CPluginEditorController947 : CPluginEditorController
+    public partial class CPluginEditorController947 : CPluginEditorController
     {
         #region Constants
 
         public const string FILTER_GROUP_PUBLICATION_DATE = "publication_date";
         public const string FILTER_GROUP_COUNTRY = "country";
         public const string FILTER_GROUP_PATIENT_POP = "patient_population";
-        private const string NOTIFICATION_ENTITY_TYPE_PROJECT_ANNOUNCEMENT = "project_announcement";
 
         #endregion
         #region Public constructor(s).

@@ -16,10 +16,7 @@ using Project984.Service.Client;
 using Project1024.Service.Client;
 using Project1010.Service.Client;
 
-[WebService(Namespace = "http://tempuri.org/")]
-[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
-[System.Web.Script.Services.ScriptService]
-public class ws947 : CBaseWebService
+public partial class ws947 : CBaseWebService
 {
     #region ValueMessage
     [WebMethod(EnableSession = true)]

@@ -682,7 +682,7 @@ namespace Project1010
                 _result.ErrorType = enCImportValidationError1010.Length;
             }
 
-            if (_result.ErrorType == enCImportValidationError1010.NoError)
+            if (_result.ErrorType == enCImportValidationError1010.None)
             {
                 switch (colIndex)
                 {

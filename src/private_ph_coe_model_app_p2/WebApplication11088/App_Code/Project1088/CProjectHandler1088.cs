@@ -10,6 +10,7 @@ namespace Project1088
     using System.Linq;
     using System.Text;
     using System.Web;
+    using Base.Business.Entities;
 
     public class CProjectHandler1088 : CProjectHandlerBase
     {

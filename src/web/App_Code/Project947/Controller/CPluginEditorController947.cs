@@ -9,6 +9,7 @@ using System.Web;
 using System.Web.Hosting;
 using WebApplication;
 using Welravia.Web.Utils;
+using Newtonsoft.Json.Linq;
 
 namespace Project947 {
 	//The CPluginEditorController947 class contains the logic and code to support Editor entities.

@@ -558,6 +558,32 @@ public class CProjectHandlerBase
     }
 
     /// <summary>
+    /// Sets the data type override for the property whatever its current type; returns null if the property was not found.
+    /// </summary>
+    protected CPropertyDetail setPropertyDataType(ref CPropertyDetails list, String searchPropName, enCDataFormat newValue)
+    {
+        CPropertyDetail foundItem = findProperty(list, searchPropName);
+        if (foundItem != null)
+        {
+            foundItem.DataType = newValue;
+        }
+        return foundItem;
+    }
+
+    /// <summary>
+    /// Sets the data type override and the quick edit control of the property (RenderDetail.EditorRenderFieldOptions); returns null if the property was not found.
+    /// </summary>
+    protected CPropertyDetail setPropertyDataType(ref CPropertyDetails list, String searchPropName, enCDataFormat newValue, enCDataQuickEditControlType controlType)
+    {
+        CPropertyDetail foundItem = setPropertyDataType(ref list, searchPropName, newValue);
+        if (foundItem != null)
+        {
+            foundItem.RenderDetail.EditorRenderFieldOptions = new { QuickEditControlType = controlType.ToString() };
+        }
+        return foundItem;
+    }
+
+    /// <summary>
     /// Add a new Property Detail by property from path location. If the property provided by the PropertyDetail
     /// is not provided the attempt to determine the property name will be made or if the item provided has its
     /// type pre-configured then the manual specification will be preserved and the expression used specified as

@@ -991,8 +991,8 @@ namespace Controller
                     , false
                     , false
                     , KOL_MANAGER_EXPORT_PROFILE_IMAGE_SIZE
-                    , withSkin: true
-                    , isVideoMode: false
+                    , canCacheTempFile: true
+                    , cleanupTempFolder: false
                     );
             }
             return imgPath;

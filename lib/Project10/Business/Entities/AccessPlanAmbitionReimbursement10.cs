@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using Base.Business.Entities;
+using Base.Service.Client;
+using Project10.Business.Entities;
+
+namespace Project10.Business.Entities
+{
+    /// <summary>
+    /// Access plan ambition reimbursement of an access plan project (project 10).
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class CEAccessPlanAmbitionReimbursement10
+    {
+        [DataMember]
+        public int AccessPlanAmbitionReimbursementID { get; set; }
+
+        [DataMember]
+        public double? PctReimbursedT1DM { get; set; }
+
+        [DataMember]
+        public double? PctReimbursedT2DM { get; set; }
+
+        [DataMember]
+        public string RestrictionT1DM { get; set; }
+
+        [DataMember]
+        public string RestrictionT2DM { get; set; }
+
+        [DataMember]
+        public string Likelihood { get; set; }
+    }
+
+    /// <summary>
+    /// List of CEAccessPlanAmbitionReimbursement10.
+    /// </summary>
+    [Serializable]
+    public class CEAccessPlanAmbitionReimbursement10s : CEntityListBase<CEAccessPlanAmbitionReimbursement10>
+    {
+    }
+
+    /// <summary>
+    /// Columns of CEAccessPlanAmbitionReimbursement10, for sorting and filtering.
+    /// </summary>
+    public enum enColAccessPlanAmbitionReimbursement10
+    {
+        None,
+        AccessPlanAmbitionReimbursementID,
+        PctReimbursedT1DM,
+        PctReimbursedT2DM,
+        RestrictionT1DM,
+        RestrictionT2DM,
+        Likelihood
+    }
+}
+
+namespace Project10.Service.Client
+{
+    /// <summary>
+    /// Client of the "AccessPlanAmbitionReimbursement10" table.
+    /// </summary>
+    public class CSCAccessPlanAmbitionReimbursement10 : CSCBase<CSCAccessPlanAmbitionReimbursement10, CEAccessPlanAmbitionReimbursement10, CEAccessPlanAmbitionReimbursement10s, enColAccessPlanAmbitionReimbursement10>
+    {
+        /// <summary>The access plan ambition reimbursement with this key, or null.</summary>
+        public CEAccessPlanAmbitionReimbursement10 GetByPrimaryKey(int AccessPlanAmbitionReimbursementID)
+        {
+            return GetByPrimaryKeyBase(AccessPlanAmbitionReimbursementID, false);
+        }
+
+        /// <summary>Inserts or updates the access plan ambition reimbursement; returns it with its key.</summary>
+        public CEAccessPlanAmbitionReimbursement10 Save(CEAppSettings appSettings, CEAccessPlanAmbitionReimbursement10 item, string comment = "", bool deepSave = false)
+        {
+            return SaveBase(item, deepSave);
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using Base.Business.Entities;
+using Base.Service.Client;
+using Project10.Business.Entities;
+
+namespace Project10.Business.Entities
+{
+    /// <summary>
+    /// Access plan line extension of an access plan project (project 10).
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class CEAccessPlanLineExtension10
+    {
+        [DataMember]
+        public int AccessPlanLineExtensionID { get; set; }
+
+        [DataMember]
+        public int? RegisterSubtype { get; set; }
+
+        [DataMember]
+        public int? BuildProductSubtype { get; set; }
+
+        [DataMember]
+        public string Comment { get; set; }
+    }
+
+    /// <summary>
+    /// List of CEAccessPlanLineExtension10.
+    /// </summary>
+    [Serializable]
+    public class CEAccessPlanLineExtension10s : CEntityListBase<CEAccessPlanLineExtension10>
+    {
+    }
+
+    /// <summary>
+    /// Columns of CEAccessPlanLineExtension10, for sorting and filtering.
+    /// </summary>
+    public enum enColAccessPlanLineExtension10
+    {
+        None,
+        AccessPlanLineExtensionID,
+        RegisterSubtype,
+        BuildProductSubtype,
+        Comment
+    }
+}
+
+namespace Project10.Service.Client
+{
+    /// <summary>
+    /// Client of the "AccessPlanLineExtension10" table.
+    /// </summary>
+    public class CSCAccessPlanLineExtension10 : CSCBase<CSCAccessPlanLineExtension10, CEAccessPlanLineExtension10, CEAccessPlanLineExtension10s, enColAccessPlanLineExtension10>
+    {
+        /// <summary>The access plan line extension with this key, or null.</summary>
+        public CEAccessPlanLineExtension10 GetByPrimaryKey(int AccessPlanLineExtensionID)
+        {
+            return GetByPrimaryKeyBase(AccessPlanLineExtensionID, false);
+        }
+
+        /// <summary>Inserts or updates the access plan line extension; returns it with its key.</summary>
+        public CEAccessPlanLineExtension10 Save(CEAppSettings appSettings, CEAccessPlanLineExtension10 item, string comment = "", bool deepSave = false)
+        {
+            return SaveBase(item, deepSave);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Project868.Business.Entities
+{
+    /// <summary>
+    /// Project of project 868; ws947 names it in a using alias only, so it has no members yet.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public class CEProject868
+    {
+    }
+}

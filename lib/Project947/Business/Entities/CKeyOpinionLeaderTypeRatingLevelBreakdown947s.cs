@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using Base.Business.Entities;
+
+namespace Project947.Business.Entities
+{
+    /// <summary>
+    /// List of CKeyOpinionLeaderTypeRatingLevelBreakdown947.
+    /// </summary>
+    [Serializable]
+    public class CKeyOpinionLeaderTypeRatingLevelBreakdown947s : CEntityListBase<CKeyOpinionLeaderTypeRatingLevelBreakdown947>
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using Base.Business.Entities;
+
+namespace Project947.Business.Entities
+{
+    /// <summary>
+    /// List of CProductSearch947.
+    /// </summary>
+    [Serializable]
+    public class CProductSearch947s : CEntityListBase<CProductSearch947>
+    {
+    }
+}

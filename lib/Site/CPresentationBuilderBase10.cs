@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the access plan (project 10) presentation builder.
+/// </summary>
+public abstract class CPresentationBuilderBase10
+{
+}

@@ -1,0 +1,8 @@
+<%@ Application Language="C#" %>
+<script runat="server">
+    // The project handler is created once, at start (CAppManager.ProjectHandler), and told that the application is up.
+    void Application_Start(object sender, EventArgs e)
+    {
+        CAppManager.ProjectHandler.OnApplicationStartUp();
+    }
+</script>
