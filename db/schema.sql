@@ -101,8 +101,8 @@ CREATE TABLE IF NOT EXISTS "ClassificationPlatformRoleComponent" (
     "RoleComponentID" serial PRIMARY KEY,
     "RoleID" integer NOT NULL DEFAULT 0,
     "ComponentID" integer NOT NULL DEFAULT 0,
-    "UserRoleID" integer NOT NULL DEFAULT 0,
-    "IsActive" boolean NOT NULL DEFAULT false
+    "UserRoleID" integer,
+    "IsActive" boolean
 );
 
 CREATE TABLE IF NOT EXISTS "Component" (
@@ -380,7 +380,7 @@ CREATE TABLE IF NOT EXISTS "ExternalSection" (
 );
 
 CREATE TABLE IF NOT EXISTS "ExternalSectionSubsection" (
-    "SectionSubsectionID" integer NOT NULL DEFAULT 0,
+    "SectionSubsectionID" serial PRIMARY KEY,
     "SectionID" integer NOT NULL DEFAULT 0,
     "SubsectionID" integer NOT NULL DEFAULT 0,
     "SubsectionTypeID" integer NOT NULL DEFAULT 0,
@@ -531,6 +531,14 @@ CREATE TABLE "ModelScenarioContent" (
     "ModelID" text,
     "Name" text,
     "Value" text
+);
+CREATE TABLE "ModelScenarioPropertyDetail" (
+    "ModelScenarioPropertyDetailID" serial PRIMARY KEY,
+    "ScenarioID" integer NOT NULL DEFAULT 0,
+    "ModelPropertyID" integer NOT NULL DEFAULT 0,
+    "ReferenceIndex" integer NOT NULL DEFAULT 0,
+    "Value" text,
+    "IsUserModified" boolean NOT NULL DEFAULT false
 );
 CREATE TABLE "ModelScenarioTemp" (
     "ModelScenarioTempID" serial PRIMARY KEY,
@@ -727,7 +735,7 @@ CREATE TABLE "User" (
 CREATE TABLE "UserAccountHistory" (
     "UserAccountHistoryID" serial PRIMARY KEY,
     "UserID" integer NOT NULL DEFAULT 0,
-    "NumFailedLogin" integer NOT NULL DEFAULT 0,
+    "NumFailedLogin" integer,
     "IsAccountLocked" boolean NOT NULL DEFAULT false,
     "LockedOn" timestamp,
     "LastPasswordReset" timestamp
@@ -812,7 +820,6 @@ CREATE TABLE IF NOT EXISTS "AccessPlan10" (
     "AccessPlanID" serial PRIMARY KEY,
     "StatusID" integer,
     "PlanTypeID" integer,
-    "PlanReviewers" text,
     "Name" text,
     "CountryID" integer,
     "IsArchived" boolean
@@ -861,12 +868,12 @@ CREATE TABLE IF NOT EXISTS "AccessPlanAlternativePeriodTimeline10" (
 
 CREATE TABLE IF NOT EXISTS "AccessPlanAmbitionAccess10" (
     "AccessPlanAmbitionAccessID" serial PRIMARY KEY,
-    "PlanTreatmentTypeIDT1DM" text,
-    "PlanTreatmentTypeIDT2DM" text,
+    "PlanTreatmentTypeIDT1DM" integer,
+    "PlanTreatmentTypeIDT2DM" integer,
     "RestrictionT1DM" text,
     "RestrictionT2DM" text,
-    "PlanAccessAmbitionTypeIDT1DM" text,
-    "PlanAccessAmbitionTypeIDT2DM" text,
+    "PlanAccessAmbitionTypeIDT1DM" integer,
+    "PlanAccessAmbitionTypeIDT2DM" integer,
     "CustomAccessAmbitionTypeNameT1DM" text,
     "CustomAccessAmbitionTypeNameT2DM" text,
     "Likelihood" text,
@@ -886,8 +893,8 @@ CREATE TABLE IF NOT EXISTS "AccessPlanAmbitionPrice10" (
 
 CREATE TABLE IF NOT EXISTS "AccessPlanAmbitionReimbursement10" (
     "AccessPlanAmbitionReimbursementID" serial PRIMARY KEY,
-    "PctReimbursedT1DM" text,
-    "PctReimbursedT2DM" text,
+    "PctReimbursedT1DM" double precision,
+    "PctReimbursedT2DM" double precision,
     "RestrictionT1DM" text,
     "RestrictionT2DM" text,
     "Likelihood" text
@@ -961,7 +968,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlanPayerMilestone10" (
 
 CREATE TABLE IF NOT EXISTS "AccessPlanPayerType10" (
     "AccessPlanID" serial PRIMARY KEY,
-    "NumPayerTypes" text
+    "NumPayerTypes" integer
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanPayerTypeDetail10" (
@@ -1009,7 +1016,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlanPopulationDetail10" (
     "AccessPlanPopulationDetailID" serial PRIMARY KEY,
     "DisplayOrder" integer,
     "PopulationGroupID" integer,
-    "Total" text,
+    "Total" integer,
     "Pct" double precision,
     "IsAvailable" boolean,
     "IsPrimary" boolean,
@@ -1124,7 +1131,6 @@ CREATE TABLE IF NOT EXISTS "AccessPlanRiskCategory10" (
     "RiskTypeID" integer,
     "RiskCategoryID" integer,
     "Name" text,
-    "PlanRisks" text,
     "AccessPlanID" integer
 );
 
@@ -1135,7 +1141,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlanSectionComment10" (
     "BTIsReview" text,
     "BTSectionID" integer,
     "UserDisplayName" text,
-    "SubmittedOn" text,
+    "SubmittedOn" timestamp,
     "CommentText" text,
     "SectionID" integer,
     "AccessPlanID" integer,
@@ -1153,12 +1159,12 @@ CREATE TABLE IF NOT EXISTS "AccessPlanSectionFile10" (
     "FileExtension" text,
     "FilePath" text,
     "UserID" integer,
-    "IsActive" boolean,
-    "AuthUserID" integer
+    "IsActive" boolean
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanSectionProgress10" (
-    "AccessPlanID" serial PRIMARY KEY,
+    "AccessPlanSectionProgressID" serial PRIMARY KEY,
+    "AccessPlanID" integer,
     "SectionID" integer,
     "IsCompleted" boolean,
     "LastEditOn" timestamp
@@ -1197,7 +1203,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlanStakeholderMilestone10" (
 
 CREATE TABLE IF NOT EXISTS "AccessPlanStatusHistory10" (
     "AccessPlanStatusHistoryID" serial PRIMARY KEY,
-    "LastUpdated" text,
+    "LastUpdated" timestamp,
     "PlanCountryName" text,
     "StatusIsActive" boolean,
     "UserDisplayName" text,
@@ -1227,7 +1233,6 @@ CREATE TABLE IF NOT EXISTS "AccessPlanStrategyEvidence10" (
     "PatientSegmentTypeStrategyID" integer,
     "ProductID" integer,
     "CustomComparatorTreatment" text,
-    "PlanStrategyEvidenceDetails" text,
     "AccessPlanID" integer
 );
 
@@ -1321,7 +1326,8 @@ CREATE TABLE IF NOT EXISTS "Article10" (
 
 CREATE TABLE IF NOT EXISTS "ArticleCountry10" (
     "ArticleCountryID" serial PRIMARY KEY,
-    "ArticleID" integer
+    "ArticleID" integer,
+    "CountryID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "ArticleUserComment10" (
@@ -1381,7 +1387,7 @@ CREATE TABLE IF NOT EXISTS "EvidenceType10" (
 
 CREATE TABLE IF NOT EXISTS "JobAccessPlan10" (
     "JobAccessPlanID" serial PRIMARY KEY,
-    "CalculatedProgressPct" text,
+    "CalculatedProgressPct" double precision,
     "AccessPlanID" integer
 );
 
@@ -1454,7 +1460,7 @@ CREATE TABLE IF NOT EXISTS "PresentationRating10" (
     "PresentationRatingID" serial PRIMARY KEY,
     "RatingCount" integer,
     "RatingTotal" double precision,
-    "AvgRating" integer,
+    "AvgRating" double precision,
     "PresentationID" integer
 );
 
@@ -1496,10 +1502,11 @@ CREATE TABLE IF NOT EXISTS "ProfileField10" (
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileFieldCountryResult10" (
-    "CountryID" serial PRIMARY KEY,
+    "ProfileFieldCountryResultID" serial PRIMARY KEY,
+    "CountryID" integer,
     "ProfileFieldID" integer,
     "ForeignItemID" integer,
-    "NumericValue" integer,
+    "NumericValue" numeric,
     "BooleanValue" text,
     "TextValue" text,
     "DateValue" timestamp
@@ -1519,8 +1526,8 @@ CREATE TABLE IF NOT EXISTS "ProfileFieldItem10" (
 CREATE TABLE IF NOT EXISTS "ProfileFieldItemDependency10" (
     "ProfileFieldItemDependencyID" serial PRIMARY KEY,
     "ProfileFieldID" integer,
-    "LinkProfileFieldID01" text,
-    "LinkProfileFieldID02" text
+    "LinkProfileFieldID01" integer,
+    "LinkProfileFieldID02" integer
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileFieldType10" (
@@ -1552,38 +1559,35 @@ CREATE TABLE IF NOT EXISTS "ProfileMarket10" (
     "MABoardMeetings" text,
     "Launch1" text,
     "Launch2" text,
-    "iCountryID" integer,
-    "AuthUserID" integer
+    "CountryID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "ProfilePrice10" (
     "ProfilePriceID" serial PRIMARY KEY,
     "LocalCurrency" text,
-    "ExRate" text,
-    "DailyPTW01" text,
-    "ApprovedPrice01" text,
-    "DailyPTW02" text,
-    "DailyPTW03" text,
-    "DailyPTW04" text,
-    "GovernmentDiscount" text,
-    "NetPrice" text,
-    "ApprovedPrice02" text,
-    "ApprovedPrice03" text,
-    "ApprovedPrice04" text,
-    "PackSize" text,
-    "PricePerPack" text,
-    "Reimbursed" text,
-    "PatientCoPay" text,
+    "ExRate" numeric,
+    "DailyPTW01" numeric,
+    "ApprovedPrice01" numeric,
+    "DailyPTW02" numeric,
+    "DailyPTW03" numeric,
+    "DailyPTW04" numeric,
+    "GovernmentDiscount" numeric,
+    "NetPrice" numeric,
+    "ApprovedPrice02" numeric,
+    "ApprovedPrice03" numeric,
+    "ApprovedPrice04" numeric,
+    "PackSize" numeric,
+    "PricePerPack" numeric,
+    "Reimbursed" boolean,
+    "PatientCoPay" numeric,
     "OtherComparatorName" text,
-    "iCountryID" integer,
-    "AuthUserID" integer
+    "CountryID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileRegulation10" (
     "ProfileRegulationID" serial PRIMARY KEY,
     "RegulatoryIndication" text,
-    "iCountryID" integer,
-    "AuthUserID" integer
+    "CountryID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileReimbursement10" (
@@ -1591,8 +1595,7 @@ CREATE TABLE IF NOT EXISTS "ProfileReimbursement10" (
     "Reimbursement" text,
     "IsFormularyListed" boolean,
     "HasCoverage" boolean,
-    "iCountryID" integer,
-    "AuthUserID" integer
+    "CountryID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileScenario10" (
@@ -1612,8 +1615,7 @@ CREATE TABLE IF NOT EXISTS "ProfileScenarioDetail10" (
 
 CREATE TABLE IF NOT EXISTS "ProfileStatus10" (
     "ProfileStatusID" serial PRIMARY KEY,
-    "iCountryID" integer,
-    "AuthUserID" integer
+    "CountryID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileSubmissionInfo10" (
@@ -1623,8 +1625,7 @@ CREATE TABLE IF NOT EXISTS "ProfileSubmissionInfo10" (
     "AdditionalSubmission" text,
     "CommentChanges" text,
     "Findings" text,
-    "iCountryID" integer,
-    "AuthUserID" integer
+    "CountryID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileUserCountry10" (
@@ -1666,7 +1667,8 @@ CREATE TABLE IF NOT EXISTS "RegionCountry10" (
     "RegionCountryID" serial PRIMARY KEY,
     "DisplayOrder" integer,
     "RegionID" integer,
-    "IsRegionActive" boolean
+    "IsRegionActive" boolean,
+    "CountryID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "RiskType10" (
@@ -1756,8 +1758,7 @@ CREATE TABLE IF NOT EXISTS "UserPermission10" (
     "UserPermissionID" serial PRIMARY KEY,
     "PermissionID" integer,
     "UserID" integer,
-    "IsActive" boolean,
-    "UserPermissionRoles" text
+    "IsActive" boolean
 );
 
 CREATE TABLE IF NOT EXISTS "UserPermissionCountry10" (
@@ -2054,7 +2055,8 @@ CREATE TABLE IF NOT EXISTS "KeyOpinionLeaderUserRating947" (
     "KeyOpinionLeaderTypeID" integer NOT NULL DEFAULT 0,
     "UserID" integer NOT NULL DEFAULT 0,
     "DateModified" timestamp,
-    "RatedTimestamp" timestamp
+    "RatedTimestamp" timestamp,
+    "RatedValue" smallint NOT NULL DEFAULT 0
 );
 
 CREATE TABLE IF NOT EXISTS "Language947" (
@@ -3584,6 +3586,18 @@ CREATE TABLE "ModelScenarioDetail969" (
     "ModelScenarioDetailID" serial PRIMARY KEY,
     "ScenarioID" integer NOT NULL DEFAULT 0,
     "CountryID" integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE "ModelSection969" (
+    "SectionID" serial PRIMARY KEY,
+    "Name" text
+);
+
+CREATE TABLE "ModelSectionProperty969" (
+    "ModelSectionPropertyID" serial PRIMARY KEY,
+    "SectionID" integer NOT NULL DEFAULT 0,
+    "ModelPropertyID" integer NOT NULL DEFAULT 0,
+    "ReferenceIndex" integer NOT NULL DEFAULT 0
 );
 
 CREATE TABLE "AccountStatus974" (

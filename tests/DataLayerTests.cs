@@ -11,6 +11,7 @@ namespace Welravia.Tests
     /// entities in the database that the test command starts (connection string "Welravia" in App.config).
     /// Each test makes its own rows, marked by a fresh email address, and removes them.
     /// </summary>
+    [Trait("Project", "P10")]
     public class DataLayerTests : IDisposable
     {
         private readonly string m_email = Guid.NewGuid().ToString("N") + "@datalayer.test";

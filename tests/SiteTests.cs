@@ -1,17 +1,21 @@
+using System.Net;
 using System.Net.Http;
 using Xunit;
 
 namespace Welravia.Tests
 {
+    [Trait("Project", "P10")]
     public class SiteTests
     {
+        /// <summary>The start: Global.asax creates the project handler, and BasePage sends a visitor with no session to the login page.</summary>
         [Fact]
-        public void SiteAnswersFromAspNet()
+        public void LoggedOutRequest_RedirectsToLogin()
         {
-            using (var client = new HttpClient())
+            using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
             {
-                var response = client.GetAsync(TestSite.Url + "/no-such-page.aspx").Result;
-                Assert.Contains("X-AspNet-Version", response.Headers.ToString());
+                HttpResponseMessage response = client.GetAsync(TestSite.Url + "/default.aspx").Result;
+                Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+                Assert.EndsWith("/global/login.aspx", response.Headers.Location.ToString());
             }
         }
     }

@@ -61,9 +61,14 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCAccessPlanPayerType10 : CSCBase<CSCAccessPlanPayerType10, CEAccessPlanPayerType10, CEAccessPlanPayerType10s, enColAccessPlanPayerType10>
     {
-        /// <summary>Inserts or updates the access plan payer type; returns it with its key.</summary>
+        /// <summary>Inserts or updates the payer type of its access plan (the AccessPlanID the caller gives); returns it.</summary>
         public CEAccessPlanPayerType10 Save(CEAppSettings appSettings, CEAccessPlanPayerType10 item, string comment = "", bool deepSave = false)
         {
+            if (item != null && item.AccessPlanID != 0)
+            {
+                ScalarBase("INSERT INTO \"AccessPlanPayerType10\" (\"AccessPlanID\") VALUES (@p0) ON CONFLICT DO NOTHING", item.AccessPlanID);
+            }
+
             return SaveBase(item, deepSave);
         }
 

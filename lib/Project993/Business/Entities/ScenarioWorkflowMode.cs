@@ -75,9 +75,10 @@ namespace Project993.Service.Client
             return GetByPrimaryKeyBase(ScenarioID, DeepLoad);
         }
 
-        /// <summary>Inserts or updates the row; returns it with its key.</summary>
+        /// <summary>Inserts or updates the row of this ScenarioID (a key the caller gives); returns it.</summary>
         public CEScenarioWorkflowMode993 Save(CEAppSettings appSettings, CEScenarioWorkflowMode993 item, string comment = "", bool deepSave = false)
         {
+            ScalarBase("INSERT INTO \"ScenarioWorkflowMode993\" (\"ScenarioID\") VALUES (@p0) ON CONFLICT DO NOTHING", item.ScenarioID);
             return SaveBase(item, deepSave);
         }
 
