@@ -11,7 +11,7 @@ rc=0; passed=0; failed=0
 for p in $projects; do
   WELRAVIA_FRESH_DB=1 ./start.sh "$p" > "run/start-$p.log" 2>&1 &
   site=$!
-  for i in $(seq 1 60); do curl -s -o /dev/null http://127.0.0.1:8080/ && break; sleep 1; done
+  for i in $(seq 1 90); do [ "$(curl -s -o /dev/null -w "%{http_code}" http://127.0.0.1:8080/global/login.aspx)" = 200 ] && break; sleep 1; done
   dotnet test tests/Tests.csproj --no-build -nologo --filter "Project=$p" --logger "console;verbosity=normal" | tee run/test.log
   [ "${PIPESTATUS[0]}" = 0 ] || rc=1
   n=$(grep -oE '^ +Passed: +[0-9]+' run/test.log | grep -oE '[0-9]+' | tail -1); passed=$((passed + ${n:-0}))

@@ -6,6 +6,12 @@ INSERT INTO "User" ("UserID", "Username", "Email", "FirstName", "LastName", "Pas
 VALUES (1, 'admin', 'admin@welravia.local', 'Site', 'Administrator', 'oOhZpWf3JFou04E0pqcFJe83AZ6V4ayAUT5zVMExgj4fCQhSmRggi9a21bcJzM+3', 1, '1');
 SELECT setval(pg_get_serial_sequence('"User"', 'UserID'), 1);
 INSERT INTO "UserRole" ("UserID", "RoleID") VALUES (1, 1);
+-- The platform modules whose settings CModuleManager reads (ModuleID = enCEModule; no Arguments: default settings).
+INSERT INTO "Module" ("ModuleID", "Name", "DisplayName", "ModuleSettingsClass") VALUES
+    (2, 'Site', 'Site', 'Base.Business.Entities.ModuleSetting.CMSSite'),
+    (4, 'Splash', 'Splash', 'Base.Business.Entities.ModuleSetting.CMSSplash'),
+    (6, 'OnlineModel', 'Online model', 'Base.Business.Entities.ModuleSetting.CMSOnlineModel'),
+    (10, 'PluginEditor', 'Plugin editor', 'Base.Business.Entities.ModuleSetting.CMSPluginEditor');
 
 -- Lookup rows of entitiesA: configuration versions (enCEConfiguration), token and subsection types (enCEExternalTokenType, enCEExternalSubsectionType)
 INSERT INTO "Configuration" ("ConfigurationID", "Name", "Version") VALUES (1, 'AppVersion', '1.0.0.0'), (2, 'ProjectCacheVersion', '1.0.0.0') ON CONFLICT DO NOTHING;
