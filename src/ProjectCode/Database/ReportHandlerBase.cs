@@ -151,11 +151,11 @@ public class CReportHandlerBase
             if (IsExportWebsitePath == enCETriState.Yes)
             {
                 //Handle Welravia Root path bug...
-                expPath = "_export\\" + AuthUserID + "\\";
+                expPath = "_export/" + AuthUserID + "/";
             }
             else
             {
-                expPath = string.Format(@"Temp\User\{0}\Export\", AuthUserID);
+                expPath = string.Format(@"Temp/User/{0}/Export/", AuthUserID);
             }
             return expPath;
         }

@@ -118,7 +118,7 @@ public class CAppManager : Welravia.Web.Base.CAppManager
     {
         get
         {
-            return (string.Format("{0}{1}\\", FilePathBase, (int)ProjectNo));
+            return (string.Format("{0}{1}/", FilePathBase, (int)ProjectNo));
         }
     }
 
@@ -130,7 +130,7 @@ public class CAppManager : Welravia.Web.Base.CAppManager
     {
         get
         {
-            return (string.Format("{0}external\\", ProjectFilePathBase));
+            return (string.Format("{0}external/", ProjectFilePathBase));
         }
     }
     /// <summary>
@@ -142,7 +142,7 @@ public class CAppManager : Welravia.Web.Base.CAppManager
     {
         get
         {
-            return (string.Format("{0}FileUploads\\User\\", ProjectFilePathBase));
+            return (string.Format("{0}FileUploads/User/", ProjectFilePathBase));
         }
     }
 
@@ -154,7 +154,7 @@ public class CAppManager : Welravia.Web.Base.CAppManager
     {
         get
         {
-            return (string.Format("{0}editor\\", ProjectFilePathBase));
+            return (string.Format("{0}editor/", ProjectFilePathBase));
         }
     }
 
