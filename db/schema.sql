@@ -3620,3 +3620,36 @@ CREATE TABLE "ModelScenarioReference979" (
     "OrderNo" integer NOT NULL DEFAULT 0,
     "Content" text
 );
+
+-- Tables of issue 11 (project 10): the countries and field items of a profile scenario (ProfileScenarioDetail10's child lists).
+
+CREATE TABLE IF NOT EXISTS "ProfileScenarioDetailCountry10" (
+    "ProfileScenarioDetailCountryID" serial PRIMARY KEY,
+    "ScenarioID" integer,
+    "DisplayOrder" integer NOT NULL DEFAULT 0,
+    "CountryIDName" text,
+    "CountryID" integer
+);
+
+CREATE TABLE IF NOT EXISTS "ProfileScenarioDetailFieldItem10" (
+    "ProfileScenarioDetailFieldItemID" serial PRIMARY KEY,
+    "ScenarioID" integer,
+    "DisplayOrder" integer NOT NULL DEFAULT 0,
+    "ProfileFieldID" integer,
+    "ForeignItemID" integer,
+    "ProfileFieldIDName" text
+);
+
+-- The sections an access plan has one of (read by the plan's ID): the plan each row belongs to.
+ALTER TABLE "AccessPlanAmbitionAccess10" ADD COLUMN IF NOT EXISTS "AccessPlanID" integer;
+ALTER TABLE "AccessPlanAmbitionPrice10" ADD COLUMN IF NOT EXISTS "AccessPlanID" integer;
+ALTER TABLE "AccessPlanAmbitionReimbursement10" ADD COLUMN IF NOT EXISTS "AccessPlanID" integer;
+ALTER TABLE "AccessPlanLineExtension10" ADD COLUMN IF NOT EXISTS "AccessPlanID" integer;
+ALTER TABLE "AccessPlanMarketCostCurrency10" ADD COLUMN IF NOT EXISTS "AccessPlanID" integer;
+ALTER TABLE "AccessPlanPopulationDetailComment10" ADD COLUMN IF NOT EXISTS "AccessPlanID" integer;
+ALTER TABLE "AccessPlanPriceRbmTimeline10" ADD COLUMN IF NOT EXISTS "AccessPlanID" integer;
+ALTER TABLE "AccessPlanResourceAllocation10" ADD COLUMN IF NOT EXISTS "AccessPlanID" integer;
+ALTER TABLE "AccessPlanStrategyPrice10" ADD COLUMN IF NOT EXISTS "AccessPlanID" integer;
+
+-- A country's name, shown as the CountryIDName of its access plans and status history.
+ALTER TABLE "Country10" ADD COLUMN IF NOT EXISTS "Name" text;

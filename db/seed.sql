@@ -93,3 +93,207 @@ SELECT setval(pg_get_serial_sequence('"Language1024"', 'LanguageID'), 1);
 -- Account statuses of project 974 (keys of enCEAccountStatus974 / enAccountStatus974).
 INSERT INTO "AccountStatus974" ("AccountStatusID", "Name") VALUES (1, 'Pending'), (2, 'Approved'), (3, 'Denied');
 SELECT setval(pg_get_serial_sequence('"AccountStatus974"', 'AccountStatusID'), 3);
+
+-- The system user role (-1000): the platform operator's own role, above System Administrator (1); only it may read the
+-- configuration rows and active sessions, restart the application and export placeholder charts (wsGlobal).
+INSERT INTO "Role" ("RoleID", "Name", "IsAdministratorBase", "IsActive", "SortIndex") VALUES (-1000, 'System User', true, true, 40);
+
+-- r8 (issue 8): project 1024 signs in only users whose UserDetail1024 account status is Active (2): the first administrator's.
+INSERT INTO "UserDetail1024" ("UserID", "AccountStatusID") VALUES (1, 2);
+
+-- Lookup rows of issue 9 (plugin editor, 947): the KOL types that users rate KOLs by.
+INSERT INTO "KeyOpinionLeaderType947" ("Name", "Description", "IsActive") VALUES ('Scientific expertise', 'Depth of knowledge in the therapy area', true), ('Influence', 'Reach among peers and payers', true);
+-- The 947 security structure that the editor modules check (CAttributeEditorPermission*947): one classification (2: 947
+-- keeps classification 1 for external presenters, CPluginEditorController947.EffectivePermissionSummaryUserPlatformRoles) with two
+-- platforms, the editor components (keys of enCEComponent947), and a platform role that gives the first administrator
+-- administrator access to those components on the first platform only.
+INSERT INTO "Classification" ("ClassificationID", "Name", "DisplayName") VALUES (2, 'Global', 'Global') ON CONFLICT DO NOTHING;
+INSERT INTO "Platform" ("PlatformID", "Name", "DisplayName") VALUES (1, 'Market Access', 'Market Access'), (2, 'Medical Affairs', 'Medical Affairs') ON CONFLICT DO NOTHING;
+INSERT INTO "ClassificationPlatform" ("ID", "ClassificationID", "PlatformID") VALUES (1, 2, 1), (2, 2, 2) ON CONFLICT DO NOTHING;
+INSERT INTO "Component" ("ComponentID", "Name", "DisplayName") VALUES
+    (1, 'iDossier', 'iDossier'), (4, 'EvidenceRoadmap', 'Evidence Roadmap'), (5, 'BestPractices', 'Best Practices'),
+    (7, 'MarketAccessToolsResources', 'Tools & Resources')
+ON CONFLICT DO NOTHING;
+INSERT INTO "ClassificationPlatformRole" ("RoleID", "ClassificationID", "PlatformID", "Name") VALUES (1, 2, 1, 'Market Access Editor') ON CONFLICT DO NOTHING;
+INSERT INTO "ClassificationPlatformRoleComponent" ("RoleID", "ComponentID", "UserRoleID", "IsActive") VALUES (1, 1, 3, true), (1, 4, 3, true), (1, 5, 3, true), (1, 7, 3, true);
+INSERT INTO "UserClassificationPlatformRole" ("UserID", "RoleID", "ClassificationID", "PlatformID") VALUES (1, 1, 2, 1);
+SELECT setval(pg_get_serial_sequence('"Classification"', 'ClassificationID'), 2);
+SELECT setval(pg_get_serial_sequence('"Platform"', 'PlatformID'), 2);
+SELECT setval(pg_get_serial_sequence('"ClassificationPlatform"', 'ID'), 2);
+SELECT setval(pg_get_serial_sequence('"Component"', 'ComponentID'), GREATEST(7, (SELECT MAX("ComponentID") FROM "Component")));
+SELECT setval(pg_get_serial_sequence('"ClassificationPlatformRole"', 'RoleID'), 1);
+-- Dossier claim types (CSCClaimType).
+INSERT INTO "ClaimType" ("ClaimTypeCode", "Name", "IsRestrictedAccess") VALUES ('CLIN', 'Clinical', false), ('ECON', 'Economic', false);
+-- Evidence milestone progress: the groups of the evidence roadmap's home view (CSCProject947.StudyGroupSummaries).
+INSERT INTO "EvidenceMilestoneProgress947" ("Name") VALUES ('Planned'), ('In progress'), ('Published');
+
+-- Lookup rows of the project 947 portal (r10: jobs 33, 37, 38).
+-- Submission statuses and types (SubmissionStatusGetByForeignKey, SubmissionTypeGetByForeignKey; sorted by Priority).
+INSERT INTO "SubmissionStatus947" ("SubmissionStatusID", "Name", "Priority") VALUES
+    (1, 'Open', 1), (2, 'Won', 2), (3, 'Lost', 3)
+ON CONFLICT DO NOTHING;
+SELECT setval(pg_get_serial_sequence('"SubmissionStatus947"', 'SubmissionStatusID'), GREATEST(3, (SELECT MAX("SubmissionStatusID") FROM "SubmissionStatus947")));
+INSERT INTO "SubmissionType947" ("SubmissionTypeID", "Name", "Priority") VALUES
+    (1, 'Tender', 1), (2, 'Quotation', 2)
+ON CONFLICT DO NOTHING;
+SELECT setval(pg_get_serial_sequence('"SubmissionType947"', 'SubmissionTypeID'), GREATEST(2, (SELECT MAX("SubmissionTypeID") FROM "SubmissionType947")));
+-- Predefined payer/channel types of stakeholders (types users add are not predefined and go with their last stakeholder).
+INSERT INTO "StakeholderType947" ("StakeholderTypeID", "Name", "IsPredefined") VALUES
+    (1, 'Payer', true), (2, 'Channel', true), (3, 'Hospital', true)
+ON CONFLICT DO NOTHING;
+SELECT setval(pg_get_serial_sequence('"StakeholderType947"', 'StakeholderTypeID'), GREATEST(3, (SELECT MAX("StakeholderTypeID") FROM "StakeholderType947")));
+-- Types of market access tools.
+INSERT INTO "MarketAccessToolType947" ("TypeID", "Name") VALUES
+    (1, 'Value Dossier'), (2, 'Budget Impact Model'), (3, 'Objection Handler')
+ON CONFLICT DO NOTHING;
+SELECT setval(pg_get_serial_sequence('"MarketAccessToolType947"', 'TypeID'), GREATEST(3, (SELECT MAX("TypeID") FROM "MarketAccessToolType947")));
+
+-- Lookup rows of issue 11 (project 10): the planner sections (the keys of enCESection10), the status a plan is activated to (enCEStatus10.Active) and the two critical statuses every plan template must hold (CProjectHandler10.PlannerCriticalStatusIDs 3, 4).
+INSERT INTO "Section10" ("SectionID", "IsActive", "HasContent", "IsEditable", "DisplayName", "Name", "OrderText", "Order") VALUES
+(1, true, true, true, 'Email Executive Summary', 'EmailExecutiveSummary', '01', 1),
+(2, true, true, true, 'Data SWOT', 'Data_SWOT', '02', 2),
+(3, true, true, true, 'Data Unmet Need Summary', 'Data_UnmetNeedSummary', '03', 3),
+(4, true, true, true, 'Data Value Message', 'Data_ValueMessage', '04', 4),
+(5, true, true, true, 'Data Clinical Supportive', 'Data_ClinicalSupportive', '05', 5),
+(6, true, true, true, 'Data Strategy Evidence References', 'Data_StrategyEvidenceReferences', '06', 6),
+(7, true, true, true, 'Data Stakeholder Milestones', 'Data_StakeholderMilestones', '07', 7),
+(8, true, true, true, 'Data Local Milestones', 'Data_LocalMilestones', '08', 8),
+(9, true, true, true, 'Data Price Rbm Timeline', 'Data_PriceRbmTimeline', '09', 9),
+(10, true, true, true, 'Data Cost All Cost', 'Data_CostAllCost', '10', 10),
+(11, true, true, true, 'Data Market Access Strategy', 'Data_MarketAccessStrategy', '11', 11),
+(12, true, true, true, 'Guidance Evidence Guidance', 'Guidance_EvidenceGuidance', '12', 12),
+(13, true, true, true, 'Market Structure And Health Care Dynamics', 'MarketStructureAndHealthCareDynamics', '13', 13),
+(14, true, true, true, 'Population Information', 'PopulationInformation', '14', 14),
+(15, true, true, true, 'Payer Market Dynamics', 'PayerMarketDynamics', '15', 15),
+(16, true, true, true, 'Rbm Access Competitor', 'RbmAccessCompetitor', '16', 16),
+(17, true, true, true, 'Price Rbm Access Guidance', 'PriceRbmAccessGuidance', '17', 17),
+(18, true, true, true, 'Biosimilar Risk', 'BiosimilarRisk', '18', 18),
+(19, true, true, true, 'Current Situation', 'CurrentSituation', '19', 19),
+(20, true, true, true, 'Market Access Risk Assessment', 'MarketAccessRiskAssessment', '20', 20),
+(21, true, true, true, 'Payer Value Assessment', 'PayerValueAssessment', '21', 21),
+(22, true, true, true, 'Pricing', 'Pricing', '22', 22),
+(23, true, true, true, 'Strategy', 'Strategy', '23', 23),
+(24, true, true, true, 'Market Access', 'MarketAccess', '24', 24),
+(25, true, true, true, 'Miletones', 'Miletones', '25', 25),
+(26, true, true, true, 'Pricing Reimbursement Timeline', 'PricingReimbursementTimeline', '26', 26),
+(27, true, true, true, 'Access Plan', 'AccessPlan', '27', 27),
+(28, true, true, true, 'Stakeholder Plan', 'StakeholderPlan', '28', 28),
+(29, true, true, true, 'Resource Allocation', 'ResourceAllocation', '29', 29),
+(30, true, true, true, 'Roadmap', 'Roadmap', '30', 30),
+(31, true, true, true, 'Ambition', 'Ambition', '31', 31),
+(32, true, true, true, 'Executive Summary', 'ExecutiveSummary', '32', 32),
+(33, true, true, true, 'Price Setting Mechanisms', 'PriceSettingMechanisms', '33', 33),
+(34, true, true, true, 'Alternative Scenario Plan', 'AlternativeScenarioPlan', '34', 34),
+(35, true, true, true, 'Market Access Summary Tab', 'MarketAccessSummaryTab', '35', 35),
+(36, true, true, true, 'Population Details', 'PopulationDetails', '36', 36),
+(37, true, true, true, 'Market Details', 'MarketDetails', '37', 37),
+(38, true, true, true, 'Plan Payer Markets', 'PlanPayerMarkets', '38', 38),
+(39, true, true, true, 'Situation Review', 'SituationReview', '39', 39),
+(40, true, true, true, 'Situation Unmet Need', 'SituationUnmetNeed', '40', 40),
+(41, true, true, true, 'Price Guideline', 'PriceGuideline', '41', 41),
+(42, true, true, true, 'Risk', 'Risk', '42', 42),
+(43, true, true, true, 'Individual Plan', 'IndividualPlan', '43', 43),
+(44, true, true, true, 'Market Access Details Tab', 'MarketAccessDetailsTab', '44', 44),
+(45, true, true, true, 'Market Access Strategy Tab', 'MarketAccessStrategyTab', '45', 45),
+(46, true, true, true, 'Market Access Key Value Tab', 'MarketAccessKeyValueTab', '46', 46),
+(47, true, true, true, 'Market Access Action Milestones Tab', 'MarketAccessActionMilestonesTab', '47', 47),
+(48, true, true, true, 'Market Access Evidence Tab', 'MarketAccessEvidenceTab', '48', 48),
+(49, true, true, true, 'Market Access Strategy Price Tab', 'MarketAccessStrategyPriceTab', '49', 49),
+(50, true, true, true, 'Market Access Local Milestones Tab', 'MarketAccessLocalMilestonesTab', '50', 50),
+(51, true, true, true, 'Market Access Price Rbm Tab', 'MarketAccessPriceRbmTab', '51', 51),
+(52, true, true, true, 'Market Access Action Milestones Tab2', 'MarketAccessActionMilestonesTab2', '52', 52),
+(53, true, true, true, 'Stakeholder Communication Tab', 'StakeholderCommunicationTab', '53', 53),
+(54, true, true, true, 'Resource Allocation View', 'ResourceAllocationView', '54', 54),
+(55, true, true, true, 'Payer Mix View', 'PayerMixView', '55', 55),
+(56, true, true, true, 'Period Scenarios Tab', 'PeriodScenariosTab', '56', 56),
+(57, true, true, true, 'All', 'All', '57', 57),
+(58, true, true, true, 'Payer Markets', 'PayerMarkets', '58', 58),
+(59, true, true, true, 'HS Situation', 'HS_Situation', '59', 59),
+(60, true, true, true, 'Price Rbms', 'PriceRbms', '60', 60),
+(61, true, true, true, 'Price Guidelines', 'PriceGuidelines', '61', 61),
+(62, true, true, true, 'Risks', 'Risks', '62', 62),
+(63, true, true, true, 'Ambition Price', 'AmbitionPrice', '63', 63),
+(64, true, true, true, 'Strategies', 'Strategies', '64', 64),
+(65, true, true, true, 'Market Access Overviews', 'MarketAccessOverviews', '65', 65),
+(66, true, true, true, 'Value Messages', 'ValueMessages', '66', 66),
+(67, true, true, true, 'Period Scenarios Timeline', 'PeriodScenariosTimeline', '67', 67),
+(68, true, true, true, 'Strategy Prices', 'StrategyPrices', '68', 68),
+(69, true, true, true, 'Plan Local Milestones', 'PlanLocalMilestones', '69', 69),
+(70, true, true, true, 'Price Rbm Timeline', 'PriceRbmTimeline', '70', 70),
+(71, true, true, true, 'Plan Action Milestones', 'PlanActionMilestones', '71', 71),
+(72, true, true, true, 'Plan Stakeholder Milestones', 'PlanStakeholderMilestones', '72', 72),
+(73, true, true, true, 'Strategy Evidence', 'StrategyEvidence', '73', 73),
+(74, true, true, true, 'Payer Types', 'PayerTypes', '74', 74),
+(75, true, true, true, 'Alternative Period Scenarios Timeline', 'AlternativePeriodScenariosTimeline', '75', 75),
+(76, true, true, true, 'Plan Population', 'PlanPopulation', '76', 76),
+(77, true, true, true, 'Planner Market Costs', 'PlannerMarketCosts', '77', 77),
+(78, true, true, true, 'Planner Payer Market', 'PlannerPayerMarket', '78', 78),
+(79, true, true, true, 'Planner Market Overview', 'PlannerMarketOverview', '79', 79),
+(80, true, true, true, 'Planner Price Rbm', 'PlannerPriceRbm', '80', 80),
+(81, true, true, true, 'Planner Pricing Guidelines', 'PlannerPricingGuidelines', '81', 81),
+(82, true, true, true, 'Planner Risk Assessment', 'PlannerRiskAssessment', '82', 82),
+(83, true, true, true, 'Lifecycle Management', 'LifecycleManagement', '83', 83),
+(84, true, true, true, 'Joint Operating Plans', 'JointOperatingPlans', '84', 84),
+(85, true, true, true, 'Write Value Messages', 'WriteValueMessages', '85', 85),
+(86, true, true, true, 'Launch Timeline', 'LaunchTimeline', '86', 86),
+(87, true, true, true, 'Strategy Pricing', 'StrategyPricing', '87', 87),
+(88, true, true, true, 'Local Milestone', 'LocalMilestone', '88', 88),
+(89, true, true, true, 'Price Rbm Milestone', 'PriceRbmMilestone', '89', 89),
+(90, true, true, true, 'Action Milestone', 'ActionMilestone', '90', 90),
+(91, true, true, true, 'Stakeholder Milestone', 'StakeholderMilestone', '91', 91),
+(92, true, true, true, 'Market Overview Payer Type', 'MarketOverviewPayerType', '92', 92),
+(93, true, true, true, 'Alternative Period', 'AlternativePeriod', '93', 93);
+SELECT setval(pg_get_serial_sequence('"Section10"', 'SectionID'), (SELECT MAX("SectionID") FROM "Section10"));
+INSERT INTO "Status10" ("StatusID", "DisplayOrder", "Name", "IsActive", "CanModify") VALUES (1, 1, 'Active', true, true), (3, 3, 'Submitted', true, false), (4, 4, 'Approved', true, false);
+SELECT setval(pg_get_serial_sequence('"Status10"', 'StatusID'), (SELECT MAX("StatusID") FROM "Status10"));
+-- The planner's lookup lists, keyed by their enums (enCEMarketCostType10, enCEPopulationGroup10, enCEEvidenceType10, enCERiskType10,
+-- enCEOverviewCategory10, enCEPatientSegmentTypeStrategy10) and the two currencies CProjectHandler10.PlannerCurrencyList offers (1, 2).
+INSERT INTO "MarketCostType10" ("MarketCostTypeID") SELECT generate_series(1, 7);
+INSERT INTO "PopulationGroup10" ("PopulationGroupID") SELECT generate_series(1, 15);
+INSERT INTO "EvidenceType10" ("EvidenceTypeID") SELECT generate_series(1, 4);
+INSERT INTO "RiskType10" ("RiskTypeID") SELECT generate_series(1, 5);
+INSERT INTO "OverviewCategory10" ("OverviewCategoryID") SELECT generate_series(1, 8);
+INSERT INTO "PatientSegmentTypeStrategy10" ("PatientSegmentTypeStrategyID") SELECT generate_series(1, 3);
+INSERT INTO "Currency10" ("CurrencyID") VALUES (1), (2);
+SELECT setval(pg_get_serial_sequence('"' || t || '"', k), 20) FROM (VALUES ('MarketCostType10', 'MarketCostTypeID'), ('PopulationGroup10', 'PopulationGroupID'), ('EvidenceType10', 'EvidenceTypeID'), ('RiskType10', 'RiskTypeID'), ('OverviewCategory10', 'OverviewCategoryID'), ('PatientSegmentTypeStrategy10', 'PatientSegmentTypeStrategyID'), ('Currency10', 'CurrencyID')) AS s(t, k);
+
+-- Lookup rows of issue 12 (projects 948 and 1010). 948 signs in only approved users: the first administrator is approved.
+INSERT INTO "UserDetail948" ("UserID", "IsApproved", "IsRecieveRequests", "UserEmail") VALUES (1, true, true, 'admin@welravia.local');
+
+-- Lookup rows of projects 993, 895, 984 that jobs 67-80 need (r13)
+INSERT INTO "State993" ("StateID", "Name", "ShortName") VALUES (1, 'New York', 'NY'), (2, 'California', 'CA'), (3, 'Washington', 'WA');
+INSERT INTO "WorkflowTemplateStep993" ("TemplateID", "StepID", "DisplayOrder") VALUES (1, 1, 1), (1, 2, 2), (1, 6, 3), (1, 7, 4);
+SELECT setval(pg_get_serial_sequence('"State993"', 'StateID'), 100);
+-- 895: the placebo product the comparative analysis names by its key (32)
+INSERT INTO "Product895" ("ProductID", "Name", "Strength") VALUES (32, 'Placebo', '');
+SELECT setval(pg_get_serial_sequence('"Product895"', 'ProductID'), 100);
+-- 984: the payer types, their base hurdles and the links between them (no service edits these)
+INSERT INTO "PayerType984" ("PayerTypeID", "Name") VALUES (1, 'National Payer'), (2, 'Regional Payer');
+INSERT INTO "Hurdle984" ("HurdleID", "Name", "PayerComment") VALUES (1, 'Unmet need', 'Is there an unmet need?'), (2, 'Budget impact', 'Is the budget impact acceptable?');
+INSERT INTO "PayerTypeHurdle984" ("PayerTypeID", "HurdleID") VALUES (1, 1), (1, 2), (2, 2);
+SELECT setval(pg_get_serial_sequence('"' || t || '"', k), 100) FROM (VALUES ('PayerType984', 'PayerTypeID'), ('Hurdle984', 'HurdleID')) AS s(t, k);
+INSERT INTO "Country984" ("CountryID", "Name") VALUES (1, 'Canada'), (2, 'United States');
+SELECT setval(pg_get_serial_sequence('"Country984"', 'CountryID'), 100);
+
+-- r14 (issue 14): project 893's permission group and the permission types its comparator report checks (names of enCEPermissionType).
+INSERT INTO "PermissionGroupType893" ("PermissionGroupTypeID", "Name") VALUES (1, 'PowerPoint export');
+INSERT INTO "PermissionType893" ("PermissionTypeID", "PermissionGroupTypeID", "Name", "ProjectID", "ShowType") VALUES
+    (1, 1, 'PPT_All_AEDetectionCost', 893, 1), (2, 1, 'PPT_All_ARC20_163', 893, 1), (3, 1, 'PPT_All_ARC20_PCTWEEK24', 893, 1),
+    (4, 1, 'PPT_All_ARC20_PCTWEEK52', 893, 1), (5, 1, 'PPT_All_DrugCostsPerResponder', 893, 1), (6, 1, 'PPT_All_Efficacy', 893, 1),
+    (7, 1, 'PPT_All_EndOfInductionComparison', 893, 1), (8, 1, 'PPT_All_ExpectedCostPerPatient', 893, 1),
+    (9, 1, 'PPT_All_FixedBudgetAnalysis', 893, 1), (10, 1, 'PPT_All_InductionDuration', 893, 1), (11, 1, 'PPT_All_MonitoringCost', 893, 1),
+    (12, 1, 'PPT_All_PopulationCharacteristics', 893, 1), (13, 1, 'PPT_All_Price', 893, 1),
+    (14, 1, 'PPT_No_Efficacy_ExpectedCostsPerPatient', 893, 1), (15, 1, 'PPT_No_Efficacy_FiscalYearFunding', 893, 1);
+SELECT setval(pg_get_serial_sequence('"PermissionGroupType893"', 'PermissionGroupTypeID'), 1);
+SELECT setval(pg_get_serial_sequence('"PermissionType893"', 'PermissionTypeID'), 15);
+-- r14: project 865's states, facilities (one without a customer number) and a DRG group estimate.
+INSERT INTO "State865" ("StateID", "Value", "Abbrev") VALUES (1, 'Ohio', 'OH'), (2, 'Iowa', 'IA');
+INSERT INTO "Facility865" ("FacilityID", "StateID", "Name", "CustomerID", "MedicareProviderID") VALUES (1, 1, 'Ohio General', 'C100', '360001'), (2, 2, 'Iowa County', '', '160002');
+INSERT INTO "DRGTypeGroupEstimate865" ("DRG_TypeID", "FacilityID", "MedicareProviderID") VALUES (5, 1, '360001');
+SELECT setval(pg_get_serial_sequence('"State865"', 'StateID'), 2);
+SELECT setval(pg_get_serial_sequence('"Facility865"', 'FacilityID'), 2);
+-- r14: project 922's report sections (the chart groups ws922 exports: budget impact and fracture).
+INSERT INTO "Section922" ("SectionID", "Name") VALUES (1, 'Budget Impact'), (2, 'Fracture Estimator');
+SELECT setval(pg_get_serial_sequence('"Section922"', 'SectionID'), 2);
+-- r14: project 932 signs in only users whose UserDetail932 is Active (2) and activated within 30 days: the first administrator, activated as the database is made.
+INSERT INTO "UserDetail932" ("UserID", "AccountStatusID", "LastActivated") VALUES (1, 2, now());

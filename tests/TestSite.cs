@@ -5,6 +5,8 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Welravia.Tests
 {
     /// <summary>The site that the test command starts (start.sh behind nginx), and a signed-in caller of its web services.</summary>

@@ -3,6 +3,10 @@
     // Sends a file of the site's private file folder (FilePathBase): ?Path=<full path>&ExportFileName=<name to save as>
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!IsLoggedIn)
+        {
+            return; // BasePage has redirected to the login page
+        }
         string root = System.IO.Path.GetFullPath(CAppManager.FilePathBase);
         string path = System.IO.Path.GetFullPath(Welravia.Library.Utils.CLibraryUtils.ForceString(Request.QueryString["Path"]));
         if (!path.StartsWith(root) || !System.IO.File.Exists(path))

@@ -150,7 +150,7 @@ public class CLoggerBase
 
     public virtual string GetLogFilePath()
     {
-        string logPath = CAppManager.ProjectFilePathBase + "Application_Logs\\";
+        string logPath = CAppManager.ProjectFilePathBase + "Application_Logs/";
 
         if (!Directory.Exists(logPath))
         {

@@ -89,7 +89,7 @@ public partial class CProjectHandler10 : CProjectHandlerBase
 
     public string GetAccessPlanDirectoryPath(int accessPlanID, bool createIfNotFound)
     {
-        string path = string.Format(@"{0}AccessPlan\{1}\", CAppManager.ProjectFilePathBase, accessPlanID);
+        string path = string.Format(@"{0}AccessPlan/{1}/", CAppManager.ProjectFilePathBase, accessPlanID);
         if (createIfNotFound && !System.IO.Directory.Exists(path))
         {
             CUtils.CreateDirectory(path);
@@ -105,7 +105,7 @@ public partial class CProjectHandler10 : CProjectHandlerBase
 
     public string GetAccessPlanSectionFileDirectoryPath(int accessPlanID, bool createIfNotFound)
     {
-        string path = string.Format(@"{0}\SectionFile\", GetAccessPlanDirectoryPath(accessPlanID));
+        string path = string.Format(@"{0}SectionFile/", GetAccessPlanDirectoryPath(accessPlanID));
         if (createIfNotFound && !System.IO.Directory.Exists(path))
         {
             CUtils.CreateDirectory(path);

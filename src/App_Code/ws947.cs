@@ -79,7 +79,7 @@ public partial class ws947 : CBaseWebService {
             if (adminUsers == null) { adminUsers = new CEUserDetail947s(); }
             adminEmails.AddRange(adminUsers.Select(o => o.UserEmail).Distinct());
             string attachmentFileName = "";
-            string attachmentPathBase = CAppManager.ProjectFileUploadsPathBase + AuthUserID + "\\";
+            string attachmentPathBase = CAppManager.ProjectFileUploadsPathBase + AuthUserID + "/";
             try {
                 if (CLibraryUtils.ForceString(UploadFileName) != "") {
                     //If attchment responsibility falls to us, move it so people can access it

@@ -760,7 +760,7 @@ public class ws1010 : CBaseWebService
         {
             List<CEUser> _list = new List<CEUser>();
 
-            string _filePath = String.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, this.AuthUserID, Path.GetFileName(UploadFileName));
+            string _filePath = String.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, this.AuthUserID, Path.GetFileName(UploadFileName));
 
             if (File.Exists(_filePath))
             {

@@ -51,7 +51,7 @@ public class ws895 : CBaseWebService  {
     #region Protected Method(s)
     protected string GetProductLogoDirectoryPath()
     {
-        string dirPath = string.Format("{0}Product\\Logo\\", CAppManager.ProjectFilePathBase);
+        string dirPath = string.Format("{0}Product\\Logo\\", CAppManager.ProjectFilePathBase).Replace('\\', Path.DirectorySeparatorChar);
 
         if( !Directory.Exists(dirPath) ) {
             CUtils.CreateDirectory( dirPath );
@@ -244,7 +244,7 @@ public class ws895 : CBaseWebService  {
                 }
             }
             else if( !logoPath.Equals(saveLogoFilePath, StringComparison.InvariantCultureIgnoreCase) ) {
-                logoPath = string.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(logoPath));
+                logoPath = Path.Combine(CAppManager.ProjectFileUploadsPathBase + AuthUserID, Path.GetFileName(logoPath));
                 if( File.Exists(logoPath) ) {
                     CUtils.SaveImageJPEG(logoPath, saveLogoFilePath);
                     CUtils.DeleteFile(logoPath);
@@ -2058,7 +2058,7 @@ public class ws895 : CBaseWebService  {
         {
                 List<CRegistrationUserDetail895> result = new List<CRegistrationUserDetail895>();
 
-                string uploadFilePath = string.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, UploadFileName);
+                string uploadFilePath = Path.Combine(CAppManager.ProjectFileUploadsPathBase + AuthUserID, UploadFileName);
                 if( File.Exists(uploadFilePath) ) {
                     CExcel cExcel = new CExcel(uploadFilePath);
                     var activeSheet = cExcel.GetWorksheetByIndex(0);

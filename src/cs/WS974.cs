@@ -330,7 +330,7 @@ public class ws974 : CBaseWebService
 
         try {
             List<CEUser> users = new List<CEUser>();
-            string filePath = String.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, UploadFileName);
+            string filePath = String.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, UploadFileName);
             if (File.Exists(filePath)) {
                 CExcel excel = new CExcel(filePath);
                 IWorksheet ws = excel.GetWorksheetByIndex(0);

@@ -251,14 +251,36 @@ namespace SpreadsheetGear
         public double ColumnWidth
         {
             get { return ws.Column(m_col1).Width; }
-            set { ws.Columns(m_col1, m_col2).Width = value; }
+            set
+            {
+                // the whole sheet: its default width (not each of its columns)
+                if (isEntireRows && isEntireColumns)
+                {
+                    ws.ColumnWidth = value;
+                }
+                else
+                {
+                    ws.Columns(m_col1, m_col2).Width = value;
+                }
+            }
         }
 
         /// <summary>Row height in points.</summary>
         public double RowHeight
         {
             get { return ws.Row(m_row1).Height; }
-            set { ws.Rows(m_row1, m_row2).Height = value; }
+            set
+            {
+                // the whole sheet: its default height (not each of its million rows)
+                if (isEntireRows && isEntireColumns)
+                {
+                    ws.RowHeight = value;
+                }
+                else
+                {
+                    ws.Rows(m_row1, m_row2).Height = value;
+                }
+            }
         }
 
         public string NumberFormat

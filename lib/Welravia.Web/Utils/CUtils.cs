@@ -646,10 +646,10 @@ namespace Welravia.Web.Utils
             return retVal;
         }
 
-        /// <summary>The site URL of the folder of an external module ("dynamic/modules/{module}/").</summary>
+        /// <summary>The physical folder of an external module's files ("{FilePathBase}modules/{module}/").</summary>
         public static string ConstructExternalModuleFilePath(enCEModule module)
         {
-            return string.Format("{0}dynamic/modules/{1}/", getAppSetting("SiteURL"), module);
+            return string.Format("{0}modules/{1}/", getAppSetting("FilePathBase"), module);
         }
 
         /// <summary>True when a file exists at a site path ("~/..." or a site URL).</summary>

@@ -129,7 +129,7 @@ public class CChartExporter {
 
         mBaseSaveFilePath = CLibraryUtils.ForceString(mBaseSaveFilePath).TrimEnd(new char[] { '\\' });
         if (mBaseSaveFilePath != "") { mBaseSaveFilePath += "\\"; }
-        BaseSaveFilePath = CAppManager.ProjectFilePathBase + mBaseSaveFilePath;
+        BaseSaveFilePath = (CAppManager.ProjectFilePathBase + mBaseSaveFilePath).Replace('\\', '/');
 
         if (ExportType != enCChartFileExportType.None && FileName != "" && mBaseSaveFilePath != "") {
             string targetFilePath = String.Format("{0}\\{1}", BaseSaveFilePath.TrimEnd(new char[] { '\\' }), FileName);
@@ -173,7 +173,7 @@ public class CChartExporter {
     }
 
     public string ExportToFile(String fileNameSuffix) {
-        string strSaveToFilePath = String.Format("{0}\\{1}", BaseSaveFilePath.TrimEnd(new char[] { '\\' }), FileName);
+        string strSaveToFilePath = String.Format("{0}/{1}", BaseSaveFilePath.TrimEnd(new char[] { '\\', '/' }), FileName);
 
         CAttributeProperName attrPN = CUtils.GetAttributeForEnumValue(typeof(enCChartFileExportType), (int)ExportType, typeof(CAttributeProperName)) as CAttributeProperName;
 

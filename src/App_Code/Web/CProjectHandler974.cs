@@ -78,7 +78,7 @@ public class CProjectHandler974 : CProjectHandlerBase {
     public string GetModelDocumentFilePath() {
         string strPath = String.Format("{0}www\\model\\{1}\\media\\files\\Teflaro_Prescribing_Information.pdf",
                                         CUtils.ConstructExternalModuleFilePath(enCEModule.OnlineModel),
-                                        CModuleManager.OnlineModelSettings.GetModelID());
+                                        CModuleManager.OnlineModelSettings.GetModelID()).Replace('\\', System.IO.Path.DirectorySeparatorChar);
         return strPath;
     }
 

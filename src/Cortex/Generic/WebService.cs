@@ -580,7 +580,7 @@ public partial class ws947 : CBaseWebService
     #endregion
 
     #region 87 - User Country Access
-    [WebMethod(EnableSession = true)]
+    [WebMethod(EnableSession = true, MessageName = "UserCountryAccessDeleteItem")]
     public CServiceResult UserCountryAccessDelete(CEUserCountryAccess947 UserCountryAccess)
     {
         CServiceResult srvResult = GetServiceResult();

@@ -507,7 +507,7 @@ public partial class ws947 : CBaseWebService
         return oServiceResult;
     }
 
-    [System.Web.Services.WebMethod(true)]
+    [System.Web.Services.WebMethod(true, MessageName = "StakeholderGetByForeignKeyBadges")]
     [CAttributeWebMethodFormat(IsObjectParametersBased = true)]
     public CServiceResult StakeholderGetByForeignKey(int StakeholderTypeID = 0, int CountryID = 0, int ClassificationID = 0, int IsFilterHasEngagementPlan = 0, int IsFilterHasStakeholderMap = 0, List<int> CategoryBadges = null, Int32 IsPublicRegion = -1, Int32 IsFilterPrimaryCountry = -1, Int32 RegionID = 0, Project947.Business.Entities.enColStakeholder947 SortColumn = 0, bool SortAscending = true, int PageSize = 0, int PageNum = 0, bool DeepLoad = false)
     {
@@ -569,7 +569,7 @@ public partial class ws947 : CBaseWebService
     protected String GetStakeholderMapRelativeFilePath(Project947.Business.Entities.CEStakeholderMap947 StakeholderMap)
     {
         string aExtension = System.IO.Path.GetExtension(StakeholderMap.FileOriginalName);
-        String aRelativeFilePath = String.Format("StakeholderMap\\\\{0}\\\\{1}{2}", StakeholderMap.StakeholderID, StakeholderMap.DisplayOrder, aExtension);
+        String aRelativeFilePath = String.Format("StakeholderMap/{0}/{1}{2}", StakeholderMap.StakeholderID, StakeholderMap.DisplayOrder, aExtension);
         return aRelativeFilePath;
     }
 
@@ -598,7 +598,7 @@ public partial class ws947 : CBaseWebService
 
         try
         {
-            String aSrcFilePath = String.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, System.IO.Path.GetFileName(StakeholderMap.FilePath));
+            String aSrcFilePath = String.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, System.IO.Path.GetFileName(StakeholderMap.FilePath));
             String aFilePath = GetStakeholderMapFileFullPath(StakeholderMap);
 
             if (!System.IO.Directory.Exists(aFilePath))

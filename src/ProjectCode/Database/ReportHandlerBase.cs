@@ -555,7 +555,7 @@ public class CReportHandlerBase
         string filePath = "";
         if (arrExt != null && arrExt.Any())
         {
-            string path = string.Format(@"{0}Template\{1}", CAppManager.ProjectFilePathBase, fileNameWithoutExtension);
+            string path = string.Format(@"{0}Template/{1}", CAppManager.ProjectFilePathBase, fileNameWithoutExtension);
             foreach (string ext in arrExt)
             {
                 if (File.Exists(path + ext))

@@ -690,7 +690,7 @@ public class CProjectController947 : CControllerBase
         return res;
     }
 
-    public static string BaseExportPresentationsPath { get { return String.Format("{0}Template\\ExportPresentations\\", CAppManager.ProjectFilePathBase); } }
+    public static string BaseExportPresentationsPath { get { return String.Format("{0}Template/ExportPresentations/", CAppManager.ProjectFilePathBase); } }
     public static string ConstructPresentationPath(string searchFileName, string directory = null, bool forcePPTX = false)
     {
         String res = null;
@@ -794,7 +794,7 @@ public class CProjectController947 : CControllerBase
         // ----------
         var sourePath = BaseExportPresentationsPath;
         var inputs = Directory.GetFiles(sourePath, FileSearch);
-        var executionPath = String.Format("{0}_export\\", sourePath);
+        var executionPath = String.Format("{0}_export/", sourePath);
         if (Directory.Exists(executionPath)) {
             executionPath.EmptyDirectoryContents();
         }

@@ -368,7 +368,7 @@ public class ws948 : CBaseWebService
             else if (!tmpFilePathExisting.Equals(logoFileNameNew, StringComparison.InvariantCultureIgnoreCase))
             {
                 //Only adjust file if it was not previously specified
-                tmpFilePathExisting = string.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(tmpFilePathExisting));
+                tmpFilePathExisting = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(tmpFilePathExisting));
                 if (File.Exists(tmpFilePathExisting))
                 {
                     CUtils.DeleteFile(logoFileNameNew);
@@ -562,7 +562,7 @@ public class ws948 : CBaseWebService
     /// <remarks>Output value does not include leading path separator ('\').</remarks>
     protected string GetCountryLogoDirectoryPath(bool createIfNotFound)
     {
-        string path = string.Format("{0}Country\\Logo\\",
+        string path = string.Format("{0}Country/Logo/",
             CAppManager.ProjectFilePathBase);
         if (createIfNotFound && !Directory.Exists(path))
             CUtils.CreateDirectory(path);
@@ -766,7 +766,7 @@ public class ws948 : CBaseWebService
                     string tmpFilePathExitingChanged = Welravia.Library.Utils.CLibraryUtils.ForceString(Article.Filename);
                     if (!tmpFilePathExitingChanged.Equals(articleLogoFileNameNew, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        tmpFilePathExitingChanged = string.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(tmpFilePathExitingChanged));
+                        tmpFilePathExitingChanged = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(tmpFilePathExitingChanged));
                         if (File.Exists(tmpFilePathExitingChanged))
                         {
                             CUtils.DeleteFile(articleLogoFileNameNew);
@@ -791,7 +791,7 @@ public class ws948 : CBaseWebService
                     string tmpFilePathExitingChanged = Welravia.Library.Utils.CLibraryUtils.ForceString(Article.SummaryFilename);
                     if (!tmpFilePathExitingChanged.Equals(articleLogoFileNameNew, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        tmpFilePathExitingChanged = string.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(tmpFilePathExitingChanged));
+                        tmpFilePathExitingChanged = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(tmpFilePathExitingChanged));
                         if (File.Exists(tmpFilePathExitingChanged))
                         {
                             CUtils.DeleteFile(articleLogoFileNameNew);
@@ -823,7 +823,7 @@ public class ws948 : CBaseWebService
     /// <remarks>Output value does not include leading path separator ('\').</remarks>
     protected string GetArticleDirectoryPath()
     {
-        string path = string.Format("{0}Article\\", CAppManager.ProjectFilePathBase);
+        string path = string.Format("{0}Article/", CAppManager.ProjectFilePathBase);
         if (!Directory.Exists(path))
             CUtils.CreateDirectory(path);
 
@@ -2458,7 +2458,7 @@ public class ws948 : CBaseWebService
             List<CRegistrationUserDetail948> users = new List<CRegistrationUserDetail948>();
 
             //resolve and construct absolute path
-            string path = string.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, UploadFileName);
+            string path = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, UploadFileName);
             if (File.Exists(path))
             {
                 //Read excel file
@@ -4171,7 +4171,7 @@ public class ws948 : CBaseWebService
     /// </summary>
     public string UserExportPathSuffix
     {
-        get { return string.Format("Temp\\User\\{0}\\Export\\", AuthUserID); }
+        get { return string.Format("Temp/User/{0}/Export/", AuthUserID); }
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ public partial class CProjectHandler10 : CProjectHandlerBase
 	public const int ACCESS_PLAN_MAX_NUM_VALUE_MESSAGE_INCLUDED = 1;
 	public const bool ACCESS_PLAN_OPTION_TOGGLE_SECTION_ORDER_TEXT = false;
 	
-	public readonly string PRESENTATION_FILE_PATH_BASE = CAppManager.ProjectFilePathBase + @"slides\";
+	public readonly string PRESENTATION_FILE_PATH_BASE = CAppManager.ProjectFilePathBase + @"slides/";
 	
 	public const string CompanyProductName = "Toujeo";
 

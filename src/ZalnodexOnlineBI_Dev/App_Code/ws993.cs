@@ -1565,6 +1565,7 @@ public class ws993 : CBaseWebService
                     throw new CRequestValidationEx("One or more mapping ID is not specified.");
                 }
 
+                item.Data = CEntityDeleteRequest993.ToEntity(requestType, item.Data);
                 if (item.Data != null && item.Data is IEntityMapping)
                 {
                     _eMapping = (IEntityMapping)item.Data;

@@ -112,9 +112,11 @@ namespace Base.Service.Client
                 && (IsFilterExpireDate != 1 || o.ExpirationDate == null || o.ExpirationDate >= DateTime.Today)), PageSize, PageNum);
         }
 
-        /// <summary>Inserts or updates the item; returns it with its key.</summary>
+        /// <summary>Inserts or updates the item, stamped with the time of the change; returns it with its key.</summary>
         public CEEditorAnnouncement Save(CEAppSettings appSettings, CEEditorAnnouncement item, string comment = "", bool deepSave = false)
         {
+            item.DateModified = DateTime.Now;
+            item.DateAdded = item.DateAdded ?? item.DateModified;
             return SaveBase(item, deepSave);
         }
 

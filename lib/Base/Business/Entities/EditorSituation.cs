@@ -78,13 +78,19 @@ namespace Base.Service.Client
     /// </summary>
     public class CSCEditorSituation : CSCBase<CSCEditorSituation, CEEditorSituation, CEEditorSituations, enColEditorSituation>
     {
-        /// <summary>The situation, or null; with a RationaleID (0: any) only when that rationale is linked to it.</summary>
+        /// <summary>The situation, or null; with a RationaleID (0: any) only when that rationale is linked to it; DeepLoad adds its linked rationales.</summary>
         public CEEditorSituation GetByPrimaryKey(int SituationID, int RationaleID = 0, bool DeepLoad = false)
         {
             CEEditorSituation retVal = GetByPrimaryKeyBase(SituationID, DeepLoad);
             if (retVal != null && RationaleID != 0 && !CSCEditorSituationRationale.Instance().GetByForeignKey(SituationID, RationaleID).Any())
             {
                 retVal = null;
+            }
+            if (retVal != null && DeepLoad)
+            {
+                retVal.RationaleList = new CEEditorRationales();
+                retVal.RationaleList.AddRange(CSCEditorSituationRationale.Instance().GetByForeignKey(SituationID)
+                    .Select(o => CSCEditorRationale.Instance().GetByPrimaryKey(o.RationaleID)).Where(o => o != null));
             }
             return retVal;
         }

@@ -70,8 +70,22 @@ namespace Base.Business.Entities
         [IgnoreDataMember]
         public string BaseUploadFolderPath { get; set; }
 
+        /// <summary>Folder of the profile images; made when set, so that the image can be looked up and stored.</summary>
         [IgnoreDataMember]
-        public string BaseDestinationFolderPath { get; set; }
+        public string BaseDestinationFolderPath
+        {
+            get { return m_baseDestinationFolderPath; }
+            set
+            {
+                m_baseDestinationFolderPath = value;
+                if (!string.IsNullOrEmpty(value))
+                {
+                    System.IO.Directory.CreateDirectory(value);
+                }
+            }
+        }
+
+        private string m_baseDestinationFolderPath;
 
         [IgnoreDataMember]
         public Func<string, string> CalculateMD5 { get; set; }

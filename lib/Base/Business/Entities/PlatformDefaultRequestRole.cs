@@ -59,10 +59,10 @@ namespace Base.Service.Client
             return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "PlatformID", PlatformID, "RoleID", RoleID);
         }
 
-        /// <summary>The default role of the platform, or null.</summary>
+        /// <summary>The default role of the platform (RoleID 0: whichever it is), or null.</summary>
         public CEPlatformDefaultRequestRole GetByPrimaryKey(int PlatformID, int RoleID, bool DeepLoad = false)
         {
-            return GetByForeignKey(PlatformID, RoleID).FirstOrDefault(o => o.PlatformID == PlatformID && o.RoleID == RoleID);
+            return GetByForeignKey(PlatformID, RoleID).FirstOrDefault();
         }
 
         /// <summary>Inserts or updates the default role; forceDistinctPlatformRoleRequest keeps it the only one of its platform.</summary>

@@ -18,6 +18,7 @@ namespace Base.Business.Entities
         public int ResourceID { get; set; }
 
         [DataMember]
+        [Welravia.Library.Attributes.CAttributeFieldSetting(DBFieldName = "[DocumentTypeID]")]
         public int? DocumentTypeID { get; set; }
 
         [DataMember]
@@ -106,9 +107,13 @@ namespace Base.Service.Client
             return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "DocumentTypeID", DocumentTypeID, "UserID", UserID, "FileID", FileID, "ExternalMD5", SearchExternalMD5, "IsExternalLink", IsExternalLinkSearch, "FileName", SearchFileName).Where(o => o.ResourceID != ExcludeResourceID), PageSize, PageNum);
         }
 
-        /// <summary>Inserts or updates the row; returns it with its key.</summary>
+        /// <summary>Inserts or updates the row (a new one is owned by the signed-in user); returns it with its key.</summary>
         public CERepositoryResource Save(CEAppSettings appSettings, CERepositoryResource item, string comment = "", bool deepSave = false)
         {
+            if (item.ResourceID == 0 && item.UserID == 0 && HttpContext.Current != null && HttpContext.Current.Session != null)
+            {
+                item.UserID = CLibraryUtils.ForceInt(HttpContext.Current.Session["AuthUserID"], 0);
+            }
             return SaveBase(item, deepSave);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 using Base.Business.Entities.Generated;
@@ -102,10 +103,12 @@ namespace Base.Service.Client
             return GetByPrimaryKeyBase(StudyID, DeepLoad);
         }
 
-        /// <summary>The rows that match the filters (0, -1 or null: any), sorted and paged.</summary>
+        /// <summary>The rows that match the filters (0, -1 or null: any) due by DueDate (null or 1900-01-01: any), sorted and paged.</summary>
         public CEStudys GetByForeignKey(int FilterPlatformID = 0, int IsCompleted = -1, DateTime? DueDate = null, string FilterID = null, int ClassificationID = 0, int ComponentID = 0, enColStudy SortColumn = enColStudy.Status, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "IsCompleted", IsCompleted, "DueDate", DueDate);
+            bool anyDueDate = !DueDate.HasValue || DueDate.Value <= new DateTime(1900, 1, 1);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "IsCompleted", IsCompleted)
+                .Where(o => anyDueDate || (o.DueDate.HasValue && o.DueDate.Value <= DueDate.Value)), PageSize, PageNum);
         }
 
         /// <summary>Inserts or updates the row; returns it with its key.</summary>

@@ -8,7 +8,7 @@ namespace Base.Business.Entities
         /// <summary>All users.</summary>
         Undefined = 0,
 
-        /// <summary>The users who have viewed and dismissed the announcement (EntityID).</summary>
+        /// <summary>The users to tell of the announcement (EntityID): those who have not viewed and dismissed it.</summary>
         ANNCM_VIEW_DISMISSED_LIST = 2
     }
 }

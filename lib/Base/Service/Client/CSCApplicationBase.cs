@@ -59,7 +59,7 @@ namespace Base.Service.Client
 
         /// <summary>
         /// Name and email of the users (not deleted) whose name or email contains Search, ordered by last and first name,
-        /// one page (PageSize 0 = all) with the total in NumItems; FilterType ANNCM_VIEW_DISMISSED_LIST keeps those who
+        /// one page (PageSize 0 = all) with the total in NumItems; FilterType ANNCM_VIEW_DISMISSED_LIST leaves out those who
         /// have dismissed the announcement EntityID.
         /// </summary>
         public CUserBaseDetails UserBaseSummary(string Search = null, int SortColumn = 0, bool SortAscending = true, int PageSize = 0, int PageNum = 0, enCFilterUserBaseDetailsType FilterType = enCFilterUserBaseDetailsType.Undefined, int? EntityID = null)
@@ -70,7 +70,7 @@ namespace Base.Service.Client
                 + " WHERE NOT u.\"IsDeleted\""
                 + " AND (@p0 = '' OR u.\"FirstName\" ILIKE '%' || @p0 || '%' OR u.\"LastName\" ILIKE '%' || @p0 || '%' OR u.\"Email\" ILIKE '%' || @p0 || '%')"
                 + (FilterType == enCFilterUserBaseDetailsType.ANNCM_VIEW_DISMISSED_LIST
-                    ? " AND EXISTS (SELECT 1 FROM \"UserEditorAnnouncement\" ua WHERE ua.\"UserID\" = u.\"UserID\" AND ua.\"AnnouncementID\" = @p1 AND ua.\"IsViewed\")"
+                    ? " AND NOT EXISTS (SELECT 1 FROM \"UserEditorAnnouncement\" ua WHERE ua.\"UserID\" = u.\"UserID\" AND ua.\"AnnouncementID\" = @p1 AND ua.\"IsViewed\")"
                     : "")
                 + string.Format(" ORDER BY u.\"LastName\" {0}, u.\"FirstName\" {0}, u.\"Email\" {0}", direction);
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Web;
+using Welravia.Library.Utils;
 using Base.Business.Entities;
 using Base.Service.Client;
 using Project10.Business.Entities;
@@ -242,19 +244,61 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the access plan; returns it with its key.</summary>
         public CEAccessPlan10 Save(CEAppSettings appSettings, CEAccessPlan10 item, string comment = "", bool deepSave = false)
         {
-            return SaveBase(item, deepSave);
+            CEAccessPlan10 stored = item == null || item.AccessPlanID == 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+            bool isStatusChange = item != null && (item.FlagStatusHistoryUpdate || stored == null || stored.StatusID != item.StatusID);
+            CEAccessPlan10 retVal = SaveBase(item, deepSave);
+
+            // a new plan or a new status starts a row of the plan's status history
+            if (retVal != null && isStatusChange && retVal.StatusID != 0)
+            {
+                CEUser user = CSCUser.Instance().GetByPrimaryKey(CLibraryUtils.ForceInt(HttpContext.Current == null || HttpContext.Current.Session == null ? null : HttpContext.Current.Session["AuthUserID"], 0));
+                CERegionCountry10 region = CSCRegionCountry10.Instance().GetByForeignKey(0, retVal.CountryID).FirstOrDefault();
+                CSCAccessPlanStatusHistory10.Instance().Save(new CEAccessPlanStatusHistory10
+                {
+                    AccessPlanID = retVal.AccessPlanID,
+                    StatusID = retVal.StatusID,
+                    RegionID = region == null ? 0 : region.RegionID,
+                    PlanCountryName = GetByPrimaryKey(retVal.AccessPlanID).CountryIDName,
+                    LastUpdated = DateTime.Now,
+                    UserDisplayName = user == null ? null : user.GetFullDisplayName()
+                });
+            }
+
+            return retVal;
         }
 
         /// <summary>The access plan with this key, or null.</summary>
         public CEAccessPlan10 GetByPrimaryKey(int AccessPlanID, bool DeepLoad = false)
         {
-            return GetByPrimaryKeyBase(AccessPlanID, DeepLoad);
+            CEAccessPlan10 retVal = GetByPrimaryKeyBase(AccessPlanID, DeepLoad);
+            return retVal == null ? null : WithCountryNames(new CEAccessPlan10s { retVal })[0];
+        }
+
+        /// <summary>The plans with the names of their countries (CountryIDName).</summary>
+        private static CEAccessPlan10s WithCountryNames(CEAccessPlan10s plans)
+        {
+            CECountry10s countries = CSCCountry10.Instance().GetAll();
+
+            foreach (CEAccessPlan10 plan in plans)
+            {
+                plan.CountryIDName = countries.Where(o => o.CountryID == plan.CountryID).Select(o => o.Name).FirstOrDefault();
+            }
+
+            return plans;
         }
 
         /// <summary>The access plans that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEAccessPlan10s GetByForeignKey(int? PlanTypeID = null, int CountryID = 0, int StatusID = 0, int IsFilterUserPermission = -1, int PermissionID = 0, int FilterUserID = 0, int IsArchived = -1, enColAccessPlan10 SortColumn = enColAccessPlan10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "PlanTypeID", PlanTypeID, "CountryID", CountryID, "StatusID", StatusID, "IsArchived", IsArchived < 0 ? null : (object)(IsArchived == 1));
+            if (IsFilterUserPermission != 1)
+            {
+                return WithCountryNames(GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "PlanTypeID", PlanTypeID, "CountryID", CountryID, "StatusID", StatusID, "IsArchived", IsArchived < 0 ? null : (object)(IsArchived == 1)));
+            }
+
+            // the user's permission: only the plans of the countries the user may view
+            CECountry10s countries = CSCCountry10.Instance().GetByForeignKey(1, PermissionID, FilterUserID);
+            CEAccessPlan10s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "PlanTypeID", PlanTypeID, "CountryID", CountryID, "StatusID", StatusID, "IsArchived", IsArchived < 0 ? null : (object)(IsArchived == 1));
+            return WithCountryNames(PageBase(all.Where(o => countries.Any(c => c.CountryID == o.CountryID)), PageSize, PageNum));
         }
 
         /// <summary>Deletes the access plans.</summary>

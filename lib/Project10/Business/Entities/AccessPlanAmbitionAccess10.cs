@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int AccessPlanAmbitionAccessID { get; set; }
 
+        /// <summary>The access plan it belongs to (one per plan).</summary>
+        [DataMember]
+        public int AccessPlanID { get; set; }
+
         [DataMember]
         public int? PlanTreatmentTypeIDT1DM { get; set; }
 
@@ -88,15 +92,23 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCAccessPlanAmbitionAccess10 : CSCBase<CSCAccessPlanAmbitionAccess10, CEAccessPlanAmbitionAccess10, CEAccessPlanAmbitionAccess10s, enColAccessPlanAmbitionAccess10>
     {
-        /// <summary>The access plan ambition access with this key, or null.</summary>
-        public CEAccessPlanAmbitionAccess10 GetByPrimaryKey(int AccessPlanAmbitionAccessID)
+        /// <summary>The row of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanAmbitionAccess10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanAmbitionAccessID, false);
+            return AccessPlanID == 0 ? null : GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
 
         /// <summary>Inserts or updates the access plan ambition access; returns it with its key.</summary>
         public CEAccessPlanAmbitionAccess10 Save(CEAppSettings appSettings, CEAccessPlanAmbitionAccess10 item, string comment = "", bool deepSave = false)
         {
+            // a new one replaces the plan's stored row
+            CEAccessPlanAmbitionAccess10 stored = item == null || item.AccessPlanAmbitionAccessID != 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanAmbitionAccessID = stored.AccessPlanAmbitionAccessID;
+            }
+
             return SaveBase(item, deepSave);
         }
     }

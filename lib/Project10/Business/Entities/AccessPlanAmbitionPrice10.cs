@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int AccessPlanAmbitionPriceID { get; set; }
 
+        /// <summary>The access plan it belongs to (one per plan).</summary>
+        [DataMember]
+        public int AccessPlanID { get; set; }
+
         [DataMember]
         public decimal? Price { get; set; }
 
@@ -68,15 +72,23 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCAccessPlanAmbitionPrice10 : CSCBase<CSCAccessPlanAmbitionPrice10, CEAccessPlanAmbitionPrice10, CEAccessPlanAmbitionPrice10s, enColAccessPlanAmbitionPrice10>
     {
-        /// <summary>The access plan ambition price with this key, or null.</summary>
-        public CEAccessPlanAmbitionPrice10 GetByPrimaryKey(int AccessPlanAmbitionPriceID)
+        /// <summary>The row of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanAmbitionPrice10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanAmbitionPriceID, false);
+            return AccessPlanID == 0 ? null : GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
 
         /// <summary>Inserts or updates the access plan ambition price; returns it with its key.</summary>
         public CEAccessPlanAmbitionPrice10 Save(CEAppSettings appSettings, CEAccessPlanAmbitionPrice10 item, string comment = "", bool deepSave = false)
         {
+            // a new one replaces the plan's stored row
+            CEAccessPlanAmbitionPrice10 stored = item == null || item.AccessPlanAmbitionPriceID != 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanAmbitionPriceID = stored.AccessPlanAmbitionPriceID;
+            }
+
             return SaveBase(item, deepSave);
         }
     }

@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int AccessPlanAmbitionReimbursementID { get; set; }
 
+        /// <summary>The access plan it belongs to (one per plan).</summary>
+        [DataMember]
+        public int AccessPlanID { get; set; }
+
         [DataMember]
         public double? PctReimbursedT1DM { get; set; }
 
@@ -64,15 +68,23 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCAccessPlanAmbitionReimbursement10 : CSCBase<CSCAccessPlanAmbitionReimbursement10, CEAccessPlanAmbitionReimbursement10, CEAccessPlanAmbitionReimbursement10s, enColAccessPlanAmbitionReimbursement10>
     {
-        /// <summary>The access plan ambition reimbursement with this key, or null.</summary>
-        public CEAccessPlanAmbitionReimbursement10 GetByPrimaryKey(int AccessPlanAmbitionReimbursementID)
+        /// <summary>The row of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanAmbitionReimbursement10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanAmbitionReimbursementID, false);
+            return AccessPlanID == 0 ? null : GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
 
         /// <summary>Inserts or updates the access plan ambition reimbursement; returns it with its key.</summary>
         public CEAccessPlanAmbitionReimbursement10 Save(CEAppSettings appSettings, CEAccessPlanAmbitionReimbursement10 item, string comment = "", bool deepSave = false)
         {
+            // a new one replaces the plan's stored row
+            CEAccessPlanAmbitionReimbursement10 stored = item == null || item.AccessPlanAmbitionReimbursementID != 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanAmbitionReimbursementID = stored.AccessPlanAmbitionReimbursementID;
+            }
+
             return SaveBase(item, deepSave);
         }
     }

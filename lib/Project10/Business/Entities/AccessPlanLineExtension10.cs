@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int AccessPlanLineExtensionID { get; set; }
 
+        /// <summary>The access plan it belongs to (one per plan).</summary>
+        [DataMember]
+        public int AccessPlanID { get; set; }
+
         [DataMember]
         public int? RegisterSubtype { get; set; }
 
@@ -56,15 +60,23 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCAccessPlanLineExtension10 : CSCBase<CSCAccessPlanLineExtension10, CEAccessPlanLineExtension10, CEAccessPlanLineExtension10s, enColAccessPlanLineExtension10>
     {
-        /// <summary>The access plan line extension with this key, or null.</summary>
-        public CEAccessPlanLineExtension10 GetByPrimaryKey(int AccessPlanLineExtensionID)
+        /// <summary>The row of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanLineExtension10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanLineExtensionID, false);
+            return AccessPlanID == 0 ? null : GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
 
         /// <summary>Inserts or updates the access plan line extension; returns it with its key.</summary>
         public CEAccessPlanLineExtension10 Save(CEAppSettings appSettings, CEAccessPlanLineExtension10 item, string comment = "", bool deepSave = false)
         {
+            // a new one replaces the plan's stored row
+            CEAccessPlanLineExtension10 stored = item == null || item.AccessPlanLineExtensionID != 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanLineExtensionID = stored.AccessPlanLineExtensionID;
+            }
+
             return SaveBase(item, deepSave);
         }
     }

@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int AccessPlanMarketCostCurrencyID { get; set; }
 
+        /// <summary>The access plan it belongs to (one per plan).</summary>
+        [DataMember]
+        public int AccessPlanID { get; set; }
+
         [DataMember]
         public string CurrencyIDName { get; set; }
 
@@ -52,15 +56,23 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCAccessPlanMarketCostCurrency10 : CSCBase<CSCAccessPlanMarketCostCurrency10, CEAccessPlanMarketCostCurrency10, CEAccessPlanMarketCostCurrency10s, enColAccessPlanMarketCostCurrency10>
     {
-        /// <summary>The access plan market cost currency with this key, or null.</summary>
-        public CEAccessPlanMarketCostCurrency10 GetByPrimaryKey(int AccessPlanMarketCostCurrencyID)
+        /// <summary>The row of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanMarketCostCurrency10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanMarketCostCurrencyID, false);
+            return AccessPlanID == 0 ? null : GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
 
         /// <summary>Inserts or updates the access plan market cost currency; returns it with its key.</summary>
         public CEAccessPlanMarketCostCurrency10 Save(CEAppSettings appSettings, CEAccessPlanMarketCostCurrency10 item, string comment = "", bool deepSave = false)
         {
+            // a new one replaces the plan's stored row
+            CEAccessPlanMarketCostCurrency10 stored = item == null || item.AccessPlanMarketCostCurrencyID != 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanMarketCostCurrencyID = stored.AccessPlanMarketCostCurrencyID;
+            }
+
             return SaveBase(item, deepSave);
         }
     }

@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int AccessPlanPopulationDetailCommentID { get; set; }
 
+        /// <summary>The access plan it belongs to (one per plan).</summary>
+        [DataMember]
+        public int AccessPlanID { get; set; }
+
         [DataMember]
         public string Name { get; set; }
     }
@@ -51,13 +55,21 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the access plan population detail comment; returns it with its key.</summary>
         public CEAccessPlanPopulationDetailComment10 Save(CEAppSettings appSettings, CEAccessPlanPopulationDetailComment10 item, string comment = "", bool deepSave = false)
         {
+            // a new one replaces the plan's stored row
+            CEAccessPlanPopulationDetailComment10 stored = item == null || item.AccessPlanPopulationDetailCommentID != 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanPopulationDetailCommentID = stored.AccessPlanPopulationDetailCommentID;
+            }
+
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>The access plan population detail comment with this key, or null.</summary>
-        public CEAccessPlanPopulationDetailComment10 GetByPrimaryKey(int AccessPlanPopulationDetailCommentID)
+        /// <summary>The row of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanPopulationDetailComment10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanPopulationDetailCommentID, false);
+            return AccessPlanID == 0 ? null : GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
     }
 }

@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int AccessPlanPriceRbmTimelineID { get; set; }
 
+        /// <summary>The access plan it belongs to (one per plan).</summary>
+        [DataMember]
+        public int AccessPlanID { get; set; }
+
         [DataMember]
         public int MilestoneTypeID { get; set; }
 
@@ -68,15 +72,23 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCAccessPlanPriceRbmTimeline10 : CSCBase<CSCAccessPlanPriceRbmTimeline10, CEAccessPlanPriceRbmTimeline10, CEAccessPlanPriceRbmTimeline10s, enColAccessPlanPriceRbmTimeline10>
     {
-        /// <summary>The access plan price rbm timeline with this key, or null.</summary>
-        public CEAccessPlanPriceRbmTimeline10 GetByPrimaryKey(int AccessPlanPriceRbmTimelineID)
+        /// <summary>The row of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanPriceRbmTimeline10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanPriceRbmTimelineID, false);
+            return AccessPlanID == 0 ? null : GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
 
         /// <summary>Inserts or updates the access plan price rbm timeline; returns it with its key.</summary>
         public CEAccessPlanPriceRbmTimeline10 Save(CEAppSettings appSettings, CEAccessPlanPriceRbmTimeline10 item, string comment = "", bool deepSave = false)
         {
+            // a new one replaces the plan's stored row
+            CEAccessPlanPriceRbmTimeline10 stored = item == null || item.AccessPlanPriceRbmTimelineID != 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanPriceRbmTimelineID = stored.AccessPlanPriceRbmTimelineID;
+            }
+
             return SaveBase(item, deepSave);
         }
     }

@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int AccessPlanResourceAllocationID { get; set; }
 
+        /// <summary>The access plan it belongs to (one per plan).</summary>
+        [DataMember]
+        public int AccessPlanID { get; set; }
+
         [DataMember]
         public string Description { get; set; }
     }
@@ -51,13 +55,21 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the access plan resource allocation; returns it with its key.</summary>
         public CEAccessPlanResourceAllocation10 Save(CEAppSettings appSettings, CEAccessPlanResourceAllocation10 item, string comment = "", bool deepSave = false)
         {
+            // a new one replaces the plan's stored row
+            CEAccessPlanResourceAllocation10 stored = item == null || item.AccessPlanResourceAllocationID != 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanResourceAllocationID = stored.AccessPlanResourceAllocationID;
+            }
+
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>The access plan resource allocation with this key, or null.</summary>
-        public CEAccessPlanResourceAllocation10 GetByPrimaryKey(int AccessPlanResourceAllocationID)
+        /// <summary>The row of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanResourceAllocation10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanResourceAllocationID, false);
+            return AccessPlanID == 0 ? null : GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
     }
 }

@@ -52,15 +52,22 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCAccessPlanReview10 : CSCBase<CSCAccessPlanReview10, CEAccessPlanReview10, CEAccessPlanReview10s, enColAccessPlanReview10>
     {
-        /// <summary>The access plan review with this key, or null.</summary>
-        public CEAccessPlanReview10 GetByPrimaryKey(int AccessPlanReviewID)
+        /// <summary>The review of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanReview10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanReviewID, false);
+            return GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
 
-        /// <summary>Inserts or updates the access plan review; returns it with its key.</summary>
+        /// <summary>Inserts or updates the plan's review (a new one replaces the plan's stored one); returns it with its key.</summary>
         public CEAccessPlanReview10 Save(CEAppSettings appSettings, CEAccessPlanReview10 item, string comment = "", bool deepSave = false)
         {
+            CEAccessPlanReview10 stored = item == null || item.AccessPlanReviewID != 0 || item.AccessPlanID == 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanReviewID = stored.AccessPlanReviewID;
+            }
+
             return SaveBase(item, deepSave);
         }
     }

@@ -83,7 +83,30 @@ namespace Project10.Service.Client
         /// <summary>The access plan status historys that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEAccessPlanStatusHistory10s GetByForeignKey(int AccessPlanID = 0, int StatusID = 0, int RegionID = 0, int FilterPlanIsArchived = -1, int Days = 0, DateTime FromDate = default(DateTime), DateTime lcFilterMaxDate = default(DateTime), enColAccessPlanStatusHistory10 SortColumn = enColAccessPlanStatusHistory10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "StatusID", StatusID, "RegionID", RegionID);
+            CEAccessPlanStatusHistory10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, Days == 1 ? 0 : PageSize, PageNum, "AccessPlanID", AccessPlanID, "StatusID", StatusID, "RegionID", RegionID);
+
+            // Days 1: a date range from FromDate up to (not including) lcFilterMaxDate; a bound left at 1900-01-01 is open
+            if (Days == 1)
+            {
+                retVal = PageBase(retVal.Where(o => o.LastUpdated >= FromDate && (lcFilterMaxDate.Year <= 1900 || o.LastUpdated < lcFilterMaxDate)), PageSize, PageNum);
+            }
+
+            CEStatus10s statuses = CSCStatus10.Instance().GetAll();
+            foreach (CEAccessPlanStatusHistory10 item in retVal)
+            {
+                CEStatus10 status = statuses.FirstOrDefault(o => o.StatusID == item.StatusID);
+                item.StatusIDName = status == null ? null : status.Name;
+                item.StatusBannerHex = status == null ? null : status.BannerHex;
+                item.StatusIsActive = status != null && status.IsActive;
+            }
+
+            return retVal;
+        }
+
+        /// <summary>Inserts or updates the status history row; returns it with its key.</summary>
+        public CEAccessPlanStatusHistory10 Save(CEAccessPlanStatusHistory10 item)
+        {
+            return SaveBase(item, false);
         }
     }
 }

@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int AccessPlanStrategyPriceID { get; set; }
 
+        /// <summary>The access plan it belongs to (one per plan).</summary>
+        [DataMember]
+        public int AccessPlanID { get; set; }
+
         [DataMember]
         public bool HasPriceInfluence { get; set; }
 
@@ -76,15 +80,23 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCAccessPlanStrategyPrice10 : CSCBase<CSCAccessPlanStrategyPrice10, CEAccessPlanStrategyPrice10, CEAccessPlanStrategyPrice10s, enColAccessPlanStrategyPrice10>
     {
-        /// <summary>The access plan strategy price with this key, or null.</summary>
-        public CEAccessPlanStrategyPrice10 GetByPrimaryKey(int AccessPlanStrategyPriceID)
+        /// <summary>The row of the access plan (one per plan), or null.</summary>
+        public CEAccessPlanStrategyPrice10 GetByPrimaryKey(int AccessPlanID)
         {
-            return GetByPrimaryKeyBase(AccessPlanStrategyPriceID, false);
+            return AccessPlanID == 0 ? null : GetByForeignKeyBase(null, true, 0, 0, "AccessPlanID", AccessPlanID).FirstOrDefault();
         }
 
         /// <summary>Inserts or updates the access plan strategy price; returns it with its key.</summary>
         public CEAccessPlanStrategyPrice10 Save(CEAppSettings appSettings, CEAccessPlanStrategyPrice10 item, string comment = "", bool deepSave = false)
         {
+            // a new one replaces the plan's stored row
+            CEAccessPlanStrategyPrice10 stored = item == null || item.AccessPlanStrategyPriceID != 0 ? null : GetByPrimaryKey(item.AccessPlanID);
+
+            if (stored != null)
+            {
+                item.AccessPlanStrategyPriceID = stored.AccessPlanStrategyPriceID;
+            }
+
             return SaveBase(item, deepSave);
         }
     }

@@ -71,7 +71,7 @@ namespace Project10.Service.Client
         /// <summary>The article user ratings that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEArticleUserRating10s GetByForeignKey(int Article_ID = 0, int User_ID = 0, enColArticleUserRating10 SortColumn = enColArticleUserRating10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "Article_ID", Article_ID, "User_ID", User_ID);
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ArticleID", Article_ID, "UserID", User_ID);
         }
 
         /// <summary>Inserts or updates the article user rating; returns it with its key.</summary>

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Web;
+using Welravia.Library.Utils;
 using Base.Business.Entities;
 using Base.Service.Client;
 using Project10.Business.Entities;
@@ -29,6 +31,10 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public string ISOCode { get; set; }
+
+        /// <summary>The country's name (the CountryIDName of the rows that name the country).</summary>
+        [DataMember]
+        public string Name { get; set; }
     }
 
     /// <summary>
@@ -85,7 +91,18 @@ namespace Project10.Service.Client
         /// <summary>The countrys that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CECountry10s GetByForeignKey(int IsFilterUserPermission = -1, int PermissionID = 0, int FilterUserID = 0, int IsFilterActiveAccessPlan = -1, int IsFilterArchivedAccessPlan = -1, enColCountry10 SortColumn = enColCountry10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum);
+            if (IsFilterUserPermission != 1 && IsFilterActiveAccessPlan != 1)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum);
+            }
+
+            // the countries the user may view under the permission (user 0: the signed-in user), and/or those with an access plan (archived or not: IsFilterArchivedAccessPlan)
+            int userID = FilterUserID != 0 || HttpContext.Current == null || HttpContext.Current.Session == null ? FilterUserID : CLibraryUtils.ForceInt(HttpContext.Current.Session["AuthUserID"], 0);
+            string sql = "SELECT c.* FROM \"Country10\" c WHERE (@p0 <> 1 OR EXISTS (SELECT 1 FROM \"UserPermissionCountry10\" pc JOIN \"UserPermission10\" p ON p.\"UserPermissionID\" = pc.\"UserPermissionID\""
+                + " WHERE pc.\"CountryID\" = c.\"CountryID\" AND pc.\"CanView\" AND p.\"UserID\" = @p1 AND (@p2 = 0 OR p.\"PermissionID\" = @p2)))"
+                + " AND (@p3 <> 1 OR EXISTS (SELECT 1 FROM \"AccessPlan10\" a WHERE a.\"CountryID\" = c.\"CountryID\" AND (@p4 < 0 OR COALESCE(a.\"IsArchived\", false) = (@p4 = 1))))"
+                + " ORDER BY c.\"CountryID\"";
+            return PageBase(QueryBase(sql, IsFilterUserPermission, userID, PermissionID, IsFilterActiveAccessPlan, IsFilterArchivedAccessPlan), PageSize, PageNum);
         }
 
         /// <summary>Inserts or updates the country; returns it with its key.</summary>

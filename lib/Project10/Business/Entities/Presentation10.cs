@@ -95,11 +95,19 @@ namespace Project10.Service.Client
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>Deletes the presentations.</summary>
+        /// <summary>Deletes the presentations with their slides and the slides' texts.</summary>
         public void Delete(CEAppSettings appSettings, CEPresentation10s items)
         {
             foreach (CEPresentation10 item in items)
             {
+                CESlide10s slides = CSCSlide10.Instance().GetByForeignKey(item.PresentationID);
+
+                foreach (CESlide10 slide in slides)
+                {
+                    CSCSlideText10.Instance().Delete(appSettings, CSCSlideText10.Instance().GetByForeignKey(slide.SlideID));
+                }
+
+                CSCSlide10.Instance().Delete(appSettings, slides);
                 DeleteBase(item);
             }
         }

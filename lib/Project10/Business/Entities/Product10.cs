@@ -83,7 +83,15 @@ namespace Project10.Service.Client
         /// <summary>The products that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEProduct10s GetByForeignKey(string Name = null, int PermissionID = 0, int IsActive = -1, int Filter3 = -1, int Filter4 = -1, int Filter5 = -1, enColProduct10 SortColumn = enColProduct10.Unknown, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            if (PermissionID == 0)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            }
+
+            // a permission: only the products granted to it
+            CEProductPermission10s granted = CSCProductPermission10.Instance().GetByForeignKey(0, PermissionID);
+            CEProduct10s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            return PageBase(all.Where(o => granted.Any(p => p.ProductID == o.ProductID && p.IsActive)), PageSize, PageNum);
         }
 
         /// <summary>
@@ -105,6 +113,11 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the product; returns it with its key.</summary>
         public CEProduct10 Save(CEAppSettings appSettings, CEProduct10 item, string comment = "", bool deepSave = false)
         {
+            if (item != null && item.ProductID == 0 && item.DisplayOrder == 0)
+            {
+                item.DisplayOrder = GetAll().Select(o => o.DisplayOrder).DefaultIfEmpty(0).Max() + 1;
+            }
+
             return SaveBase(item, deepSave);
         }
 

@@ -98,6 +98,11 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the profile category; returns it with its key.</summary>
         public CEProfileCategory10 Save(CEAppSettings appSettings, CEProfileCategory10 item, string comment = "", bool deepSave = false)
         {
+            if (item != null && item.ProfileCategoryID == 0 && item.DisplayOrder == 0)
+            {
+                item.DisplayOrder = GetAll().Select(o => o.DisplayOrder).DefaultIfEmpty(0).Max() + 1;
+            }
+
             return SaveBase(item, deepSave);
         }
 

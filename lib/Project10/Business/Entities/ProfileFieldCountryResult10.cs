@@ -74,7 +74,14 @@ namespace Project10.Service.Client
         /// <summary>The profile field country results that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEProfileFieldCountryResult10s GetByForeignKey(int CountryID = 0, int ProfileFieldID = 0, int ForeignItemID = 0, int IsFilterUserPermission = -1, int PermissionID = 0, int FilterUserID = 0, enColProfileFieldCountryResult10 SortColumn = enColProfileFieldCountryResult10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "CountryID", CountryID, "ProfileFieldID", ProfileFieldID, "ForeignItemID", ForeignItemID);
+            if (IsFilterUserPermission != 1)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "CountryID", CountryID, "ProfileFieldID", ProfileFieldID, "ForeignItemID", ForeignItemID);
+            }
+
+            // the user's permission: only the rows of the countries the user may view
+            CECountry10s countries = CSCCountry10.Instance().GetByForeignKey(1, PermissionID, FilterUserID);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "CountryID", CountryID, "ProfileFieldID", ProfileFieldID, "ForeignItemID", ForeignItemID).Where(o => countries.Any(c => c.CountryID == o.CountryID)), PageSize, PageNum);
         }
 
         /// <summary>The result of the field (and foreign item, 0 for none) for the country, or null.</summary>

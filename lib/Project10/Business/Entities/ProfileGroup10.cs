@@ -82,7 +82,28 @@ namespace Project10.Service.Client
         /// <summary>The profile groups that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEProfileGroup10s GetByForeignKey(int ProductID = 0, string Name = null, int IsActive = -1, int Filter3 = -1, int DisplayOrder = 0, int FilterProductPermissionID = 0, enColProfileGroup10 SortColumn = enColProfileGroup10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ProductID", ProductID, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1), "DisplayOrder", DisplayOrder);
+            bool isFiltered = Filter3 >= 0 || FilterProductPermissionID != 0;
+            IEnumerable<CEProfileGroup10> retVal = GetByForeignKeyBase(SortColumn, SortAscending, isFiltered ? 0 : PageSize, PageNum, "ProductID", ProductID, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+
+            if (!isFiltered)
+            {
+                return (CEProfileGroup10s)retVal;
+            }
+
+            // Filter3 1/0: the groups before/after the display order, as a move swaps with them
+            if (Filter3 >= 0)
+            {
+                retVal = retVal.Where(o => Filter3 == 1 ? o.DisplayOrder < DisplayOrder : o.DisplayOrder > DisplayOrder);
+            }
+
+            // a permission: only the groups of the products granted to it
+            if (FilterProductPermissionID != 0)
+            {
+                CEProductPermission10s granted = CSCProductPermission10.Instance().GetByForeignKey(0, FilterProductPermissionID);
+                retVal = retVal.Where(o => granted.Any(p => p.ProductID == o.ProductID && p.IsActive));
+            }
+
+            return PageBase(retVal, PageSize, PageNum);
         }
 
         /// <summary>The profile group with this key, or null.</summary>
@@ -94,6 +115,11 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the profile group; returns it with its key.</summary>
         public CEProfileGroup10 Save(CEAppSettings appSettings, CEProfileGroup10 item, string comment = "", bool deepSave = false)
         {
+            if (item != null && item.ProfileGroupID == 0 && item.DisplayOrder == 0)
+            {
+                item.DisplayOrder = GetAll().Select(o => o.DisplayOrder).DefaultIfEmpty(0).Max() + 1;
+            }
+
             return SaveBase(item, deepSave);
         }
 

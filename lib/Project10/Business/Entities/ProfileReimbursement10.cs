@@ -63,7 +63,14 @@ namespace Project10.Service.Client
         /// <summary>The profile reimbursements that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEProfileReimbursement10s GetByForeignKey(int CountryID = 0, int IsFilterUserPermission = -1, int PermissionID = 0, int FilterUserID = 0, enColProfileReimbursement10 SortColumn = enColProfileReimbursement10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "CountryID", CountryID);
+            if (IsFilterUserPermission != 1)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "CountryID", CountryID);
+            }
+
+            // the user's permission: only the rows of the countries the user may view
+            CECountry10s countries = CSCCountry10.Instance().GetByForeignKey(1, PermissionID, FilterUserID);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "CountryID", CountryID).Where(o => countries.Any(c => c.CountryID == o.CountryID)), PageSize, PageNum);
         }
 
         /// <summary>The row of the country (one per country), or null.</summary>

@@ -86,8 +86,8 @@ namespace Project10.Service.Client
     /// </summary>
     public class CSCProfileScenarioDetail10 : CSCBase<CSCProfileScenarioDetail10, CEProfileScenarioDetail10, CEProfileScenarioDetail10s, enColProfileScenarioDetail10>
     {
-        /// <summary>The profile scenario detail with this key, or null.</summary>
-        public CEProfileScenarioDetail10 GetByPrimaryKey(int ScenarioID, bool DeepLoad = false)
+        /// <summary>The profile scenario detail with this key (with its countries and field items unless DeepLoad is false), or null.</summary>
+        public CEProfileScenarioDetail10 GetByPrimaryKey(int ScenarioID, bool DeepLoad = true)
         {
             return GetByPrimaryKeyBase(ScenarioID, DeepLoad);
         }

@@ -18,6 +18,10 @@ namespace Project10.Business.Entities
         [DataMember]
         public int ProfileScenarioDetailCountryID { get; set; }
 
+        /// <summary>The scenario it belongs to (the key of its ProfileScenarioDetail10 row).</summary>
+        [DataMember]
+        public int ScenarioID { get; set; }
+
         [DataMember]
         public int DisplayOrder { get; set; }
 

@@ -84,12 +84,20 @@ namespace Project10.Service.Client
         /// <summary>The regions that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CERegion10s GetByForeignKey(string Name = null, int PermissionID = 0, int IsActive = -1, int Filter3 = -1, int Filter4 = -1, int DisplayOrder = 0, int FilterUserID = 0, int IsFilterUserRegionPermission = -1, int IsRequireRegionCountryPermissionExist = -1, int IsFilterAccessPlanPermission = -1, int IsFilterArchivedAccessPlan = -1, enColRegion10 SortColumn = enColRegion10.Unknown, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1), "DisplayOrder", DisplayOrder);
+            CERegion10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+
+            // Filter3 1: the regions before (Filter4 1) or after (Filter4 0) the display order, as a move swaps with them
+            return Filter3 != 1 ? retVal : PageBase(retVal.Where(o => Filter4 == 1 ? o.DisplayOrder < DisplayOrder : o.DisplayOrder > DisplayOrder), 0, 0);
         }
 
         /// <summary>Inserts or updates the region; returns it with its key.</summary>
         public CERegion10 Save(CEAppSettings appSettings, CERegion10 item, string comment = "", bool deepSave = false)
         {
+            if (item != null && item.RegionID == 0 && item.DisplayOrder == 0)
+            {
+                item.DisplayOrder = GetAll().Select(o => o.DisplayOrder).DefaultIfEmpty(0).Max() + 1;
+            }
+
             return SaveBase(item, deepSave);
         }
 

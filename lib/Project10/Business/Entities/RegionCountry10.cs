@@ -67,7 +67,14 @@ namespace Project10.Service.Client
         /// <summary>The region countrys that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CERegionCountry10s GetByForeignKey(int RegionID = 0, int CountryID = 0, int IsFilterUserPermission = -1, int PermissionID = 0, int FilterUserID = 0, int IsRegionActive = -1, int IsFilterUserRegionPermission = -1, int IsRequireRegionCountryPermissionExist = -1, int IsFilterAccessPlanPermission = -1, int IsFilterArchivedAccessPlan = -1, enColRegionCountry10 SortColumn = enColRegionCountry10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "RegionID", RegionID, "CountryID", CountryID, "IsRegionActive", IsRegionActive < 0 ? null : (object)(IsRegionActive == 1));
+            if (IsFilterUserPermission != 1)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "RegionID", RegionID, "CountryID", CountryID, "IsRegionActive", IsRegionActive < 0 ? null : (object)(IsRegionActive == 1));
+            }
+
+            // the user's permission: only the rows of the countries the user may view
+            CECountry10s countries = CSCCountry10.Instance().GetByForeignKey(1, PermissionID, FilterUserID);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "RegionID", RegionID, "CountryID", CountryID, "IsRegionActive", IsRegionActive < 0 ? null : (object)(IsRegionActive == 1)).Where(o => countries.Any(c => c.CountryID == o.CountryID)), PageSize, PageNum);
         }
     }
 }

@@ -84,6 +84,12 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the slide text; returns it with its key.</summary>
         public CESlideText10 Save(CEAppSettings appSettings, CESlideText10 item, string comment = "", bool deepSave = false)
         {
+            // one text per slide, keyed by its slide: the first save of a slide's text makes its row
+            if (item != null && item.SlideID != 0)
+            {
+                ScalarBase("INSERT INTO \"SlideText10\" (\"SlideID\") VALUES (@p0) ON CONFLICT DO NOTHING", item.SlideID);
+            }
+
             return SaveBase(item, deepSave);
         }
 

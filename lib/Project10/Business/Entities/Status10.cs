@@ -92,7 +92,10 @@ namespace Project10.Service.Client
         /// <summary>The statuss that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEStatus10s GetByForeignKey(int CanModifyRoleID = 0, int ViewPermissionsRoleID = 0, int IsActive = -1, int Filter3 = -1, int Filter4 = -1, int DisplayOrder = 0, string Name = null, enColStatus10 SortColumn = enColStatus10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "CanModifyRoleID", CanModifyRoleID, "ViewPermissionsRoleID", ViewPermissionsRoleID, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1), "DisplayOrder", DisplayOrder, "Name", Name);
+            CEStatus10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "CanModifyRoleID", CanModifyRoleID, "ViewPermissionsRoleID", ViewPermissionsRoleID, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1), "Name", Name);
+
+            // Filter3 1: the statuses before (Filter4 1) or after (Filter4 0) the display order, as a move swaps with them
+            return Filter3 != 1 ? retVal : PageBase(retVal.Where(o => Filter4 == 1 ? o.DisplayOrder < DisplayOrder : o.DisplayOrder > DisplayOrder), 0, 0);
         }
 
         /// <summary>The status with this key, or null.</summary>
@@ -104,6 +107,11 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the status; returns it with its key.</summary>
         public CEStatus10 Save(CEAppSettings appSettings, CEStatus10 item, string comment = "", bool deepSave = false)
         {
+            if (item != null && item.StatusID == 0 && item.DisplayOrder == 0)
+            {
+                item.DisplayOrder = GetAll().Select(o => o.DisplayOrder).DefaultIfEmpty(0).Max() + 1;
+            }
+
             return SaveBase(item, deepSave);
         }
     }

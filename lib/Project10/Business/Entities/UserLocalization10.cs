@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Web;
+using Welravia.Library.Utils;
 using Base.Business.Entities;
 using Base.Service.Client;
 using Project10.Business.Entities;
@@ -57,6 +59,17 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the user localization; returns it with its key.</summary>
         public CEUserLocalization10 Save(CEAppSettings appSettings, CEUserLocalization10 item, string comment = "", bool deepSave = false)
         {
+            // one row per user, keyed by the user's ID (none given: the signed-in user); the first save makes it
+            if (item != null && item.UserLocalizationID == 0 && HttpContext.Current != null && HttpContext.Current.Session != null)
+            {
+                item.UserLocalizationID = CLibraryUtils.ForceInt(HttpContext.Current.Session["AuthUserID"], 0);
+            }
+
+            if (item != null && item.UserLocalizationID != 0)
+            {
+                ScalarBase("INSERT INTO \"UserLocalization10\" (\"UserLocalizationID\") VALUES (@p0) ON CONFLICT DO NOTHING", item.UserLocalizationID);
+            }
+
             return SaveBase(item, deepSave);
         }
     }

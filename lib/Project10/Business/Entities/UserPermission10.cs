@@ -29,6 +29,9 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public CEUserPermissionRole10[] UserPermissionRoles { get; set; }
+
+        [DataMember]
+        public CEUserPermissionCountry10[] UserPermissionCountries { get; set; }
     }
 
     /// <summary>

@@ -71,7 +71,22 @@ namespace Project10.Service.Client
         /// <summary>The user permission countrys that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEUserPermissionCountry10s GetByForeignKey(int UserPermissionID = 0, int CountryID = 0, int AuthUserID = 0, int PermissionID = 0, enColUserPermissionCountry10 SortColumn = enColUserPermissionCountry10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "UserPermissionID", UserPermissionID, "CountryID", CountryID, "AuthUserID", AuthUserID);
+            CEUserPermissionCountry10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, AuthUserID == 0 && PermissionID == 0 ? PageSize : 0, PageNum, "UserPermissionID", UserPermissionID, "CountryID", CountryID);
+
+            // the user and permission are those of the user permission the row belongs to
+            if (AuthUserID != 0 || PermissionID != 0)
+            {
+                CEUserPermission10s permissions = CSCUserPermission10.Instance().GetByForeignKey(AuthUserID, PermissionID);
+                retVal = PageBase(retVal.Where(o => permissions.Any(p => p.UserPermissionID == o.UserPermissionID)), PageSize, PageNum);
+            }
+
+            CECountry10s countries = CSCCountry10.Instance().GetAll();
+            foreach (CEUserPermissionCountry10 item in retVal)
+            {
+                item.CountryIDName = countries.Where(o => o.CountryID == item.CountryID).Select(o => o.Name).FirstOrDefault();
+            }
+
+            return retVal;
         }
     }
 }

@@ -63,7 +63,22 @@ namespace Project10.Service.Client
         /// <summary>The user permission roles that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEUserPermissionRole10s GetByForeignKey(int UserPermissionID = 0, int RoleID = 0, int AuthUserID = 0, enColUserPermissionRole10 SortColumn = enColUserPermissionRole10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "UserPermissionID", UserPermissionID, "RoleID", RoleID, "AuthUserID", AuthUserID);
+            CEUserPermissionRole10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, AuthUserID == 0 ? PageSize : 0, PageNum, "UserPermissionID", UserPermissionID, "RoleID", RoleID);
+
+            // the user is that of the user permission the row belongs to
+            if (AuthUserID != 0)
+            {
+                CEUserPermission10s permissions = CSCUserPermission10.Instance().GetByForeignKey(AuthUserID);
+                retVal = PageBase(retVal.Where(o => permissions.Any(p => p.UserPermissionID == o.UserPermissionID)), PageSize, PageNum);
+            }
+
+            CERoles roles = CSCRole.Instance().GetAll();
+            foreach (CEUserPermissionRole10 item in retVal)
+            {
+                item.RoleIDName = roles.Where(o => o.RoleID == item.RoleID).Select(o => o.Name).FirstOrDefault();
+            }
+
+            return retVal;
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Project10.Service.Client
         /// <summary>The user presentation ratings that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEUserPresentationRating10s GetByForeignKey(int AuthUserID = 0, int PresentationRatingID = 0, enColUserPresentationRating10 SortColumn = enColUserPresentationRating10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AuthUserID", AuthUserID, "PresentationRatingID", PresentationRatingID);
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "UserID", AuthUserID, "PresentationRatingID", PresentationRatingID);
         }
 
         /// <summary>Inserts or updates the user presentation rating; returns it with its key.</summary>

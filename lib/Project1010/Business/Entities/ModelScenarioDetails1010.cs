@@ -22,7 +22,7 @@ namespace Project1010.Business.Entities
         public int ScenarioID { get; set; }
 
         [DataMember]
-        public int StatusID { get; set; }
+        public int StatusID { get; set; } = (int)enCEModelScenarioStatus1010.Saved;
 
         [DataMember]
         public int? CountryID { get; set; }

@@ -81,7 +81,7 @@ namespace Project1047.Service.Client
 
         /// <summary>
         /// Applies the scenario changes of an offline client for the signed-in user: deletes the deleted ones and saves the
-        /// updated ones (negative keys are new), both only when the user owns them; returns the saved scenarios.
+        /// updated ones (negative keys are new), both only when a signed-in user owns them; returns the saved scenarios.
         /// </summary>
         public CEModelScenarios SyncOfflineModelScenarios(CEAppSettings appSettings, CEModelScenarios updateList, CEModelScenarios deleteList)
         {
@@ -91,7 +91,7 @@ namespace Project1047.Service.Client
             foreach (CEModelScenario item in deleteList.Where(o => o.ScenarioID > 0))
             {
                 CEModelScenario stored = CSCModelScenario.Instance().GetByPrimaryKey(item.ScenarioID);
-                if (stored != null && stored.UserID == authUserID)
+                if (authUserID != 0 && stored != null && stored.UserID == authUserID)
                 {
                     CSCModelScenario.Instance().Delete(appSettings, stored);
                 }
@@ -104,7 +104,7 @@ namespace Project1047.Service.Client
                 {
                     item.ScenarioID = 0;
                 }
-                if ((item.ScenarioID == 0 && item.UserID == authUserID) || (stored != null && stored.UserID == authUserID))
+                if (authUserID != 0 && ((item.ScenarioID == 0 && item.UserID == authUserID) || (stored != null && stored.UserID == authUserID)))
                 {
                     retVal.Add(CSCModelScenario.Instance().Save(appSettings, item, "offline sync"));
                 }

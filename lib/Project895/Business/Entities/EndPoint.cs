@@ -100,11 +100,15 @@ namespace Project895.Service.Client
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>Deletes the rows.</summary>
+        /// <summary>Deletes the rows; refuses (InvalidOperationException) a end point that studies use.</summary>
         public void Delete(CEAppSettings appSettings, CEEndPoint895s items)
         {
             foreach (CEEndPoint895 item in items)
             {
+                if (Convert.ToInt32(ScalarBase("SELECT (SELECT COUNT(*) FROM \"StudyEndPoint895\" WHERE \"EndPointID\" = @p0) + (SELECT COUNT(*) FROM \"StudyProductResult895\" WHERE \"EndPointID\" = @p0)", item.EndPointID)) > 0)
+                {
+                    throw new InvalidOperationException(string.Format("The end point \"{0}\" is used by one or more studies and cannot be deleted.", item.Name));
+                }
                 DeleteBase(item);
             }
         }

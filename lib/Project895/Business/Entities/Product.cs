@@ -108,11 +108,16 @@ namespace Project895.Service.Client
 
         /// <summary>
         /// The products of a name, strength, abbreviation (null: any), of a study (0: any), and with results in a
-        /// scenario (0: any; IsFilterScenarioResult 1: within the scenario's selections), sorted and paged.
+        /// scenario (0: any; IsFilterScenarioResult 1: within the scenario's selections), sorted and paged;
+        /// AllMinus895Specific leaves out the products the application names (all products, placebo).
         /// </summary>
         public CEProduct895s GetByForeignKey(string Name = null, string Strength = null, string Abbreviation = null, int StudyID = 0, int ScenarioID = 0, int IsFilterScenarioResult = -1, enColProduct895 SortColumn = enColProduct895.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
             IEnumerable<CEProduct895> retVal = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "Name", Name, "Strength", Strength, "Abbreviation", Abbreviation);
+            if (SortColumn == enColProduct895.AllMinus895Specific)
+            {
+                retVal = retVal.Where(o => !Enum.IsDefined(typeof(enCEProduct895), o.ProductID));
+            }
             if (StudyID != 0)
             {
                 CEStudyProduct895[] studyProducts = CSCStudyProduct895.Instance().GetByParent("StudyID", StudyID);
@@ -132,11 +137,15 @@ namespace Project895.Service.Client
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>Deletes the rows.</summary>
+        /// <summary>Deletes the rows; refuses (InvalidOperationException) a product that studies use.</summary>
         public void Delete(CEAppSettings appSettings, CEProduct895s items)
         {
             foreach (CEProduct895 item in items)
             {
+                if (Convert.ToInt32(ScalarBase("SELECT COUNT(*) FROM \"StudyProduct895\" WHERE \"ProductID\" = @p0", item.ProductID)) > 0)
+                {
+                    throw new InvalidOperationException(string.Format("The product \"{0}\" is used by one or more studies and cannot be deleted.", item.Name));
+                }
                 DeleteBase(item);
             }
         }

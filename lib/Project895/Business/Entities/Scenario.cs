@@ -171,9 +171,10 @@ namespace Project895.Service.Client
             return retVal;
         }
 
-        /// <summary>Deletes the scenario with its selections and filter.</summary>
+        /// <summary>Deletes the scenario with its selections and filter; scenarios linked to it are unlinked.</summary>
         public void Delete(CEAppSettings appSettings, CEScenario895 item)
         {
+            ScalarBase("UPDATE \"Scenario895\" SET \"LinkScenarioID\" = NULL WHERE \"LinkScenarioID\" = @p0", item.ScenarioID);
             DeleteBase(item);
         }
     }

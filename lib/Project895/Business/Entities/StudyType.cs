@@ -80,11 +80,15 @@ namespace Project895.Service.Client
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>Deletes the rows.</summary>
+        /// <summary>Deletes the rows; refuses (InvalidOperationException) a study type that studies use.</summary>
         public void Delete(CEAppSettings appSettings, CEStudyType895s items)
         {
             foreach (CEStudyType895 item in items)
             {
+                if (Convert.ToInt32(ScalarBase("SELECT COUNT(*) FROM \"Study895\" WHERE \"StudyTypeID\" = @p0", item.StudyTypeID)) > 0)
+                {
+                    throw new InvalidOperationException(string.Format("The study type \"{0}\" is used by one or more studies and cannot be deleted.", item.Name));
+                }
                 DeleteBase(item);
             }
         }

@@ -116,6 +116,7 @@ namespace Project947.Service.Client
         /// <summary>Inserts or updates the item; returns it with its key.</summary>
         public CEAnnouncement947 Save(CEAppSettings appSettings, CEAnnouncement947 item, string comment = "", bool deepSave = false)
         {
+            item.DateAdded = item.DateAdded ?? DateTime.Now;
             return SaveBase(item, deepSave);
         }
         /// <summary>Deletes the item; true when it was there.</summary>

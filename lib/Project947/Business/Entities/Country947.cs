@@ -96,13 +96,12 @@ namespace Project947.Service.Client
         {
             return SaveBase(item, deepSave);
         }
-        /// <summary>Deletes the items.</summary>
+        /// <summary>Deletes the items; refuses (InvalidOperationException) while another row refers to one of them.</summary>
         public void Delete(CEAppSettings appSettings, IEnumerable<CECountry947> items)
         {
-            foreach (CECountry947 item in items.ToList())
-            {
-                DeleteBase(item);
-            }
+            List<CECountry947> list = items.ToList();
+            list.ForEach(o => CSCProject947.EnsureUnused("country", o.CountryID, "RegionCountry947.CountryID", "Customer947.CountryID", "Submission947.CountryID", "Stakeholder947.CountryID", "ProductCountry947.CountryID"));
+            list.ForEach(o => DeleteBase(o));
         }
         /// <summary>
         /// The countries that match the filters (0, -1 or null: any): currency, name (exact), search (in the name), having

@@ -67,13 +67,12 @@ namespace Project947.Service.Client
         {
             return SaveBase(item, deepSave);
         }
-        /// <summary>Deletes the items.</summary>
+        /// <summary>Deletes the items; refuses (InvalidOperationException) while another row refers to one of them.</summary>
         public void Delete(CEAppSettings appSettings, IEnumerable<CECurrency947> items)
         {
-            foreach (CECurrency947 item in items.ToList())
-            {
-                DeleteBase(item);
-            }
+            List<CECurrency947> list = items.ToList();
+            list.ForEach(o => CSCProject947.EnsureUnused("currency", o.CurrencyID, "Country947.CurrencyID", "Submission947.CurrencyID"));
+            list.ForEach(o => DeleteBase(o));
         }
         /// <summary>All rows, sorted and paged.</summary>
         public CECurrency947s GetByForeignKey(enColCurrency947 SortColumn = enColCurrency947.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)

@@ -91,13 +91,12 @@ namespace Project947.Service.Client
         {
             return SaveBase(item, deepSave);
         }
-        /// <summary>Deletes the items.</summary>
+        /// <summary>Deletes the items; refuses (InvalidOperationException) while another row refers to one of them.</summary>
         public void Delete(CEAppSettings appSettings, IEnumerable<CECustomer947> items)
         {
-            foreach (CECustomer947 item in items.ToList())
-            {
-                DeleteBase(item);
-            }
+            List<CECustomer947> list = items.ToList();
+            list.ForEach(o => CSCProject947.EnsureUnused("customer", o.CustomerID, "Submission947.CustomerID"));
+            list.ForEach(o => DeleteBase(o));
         }
         /// <summary>The customers of the country (0: any), with submissions (-1: any), searched in name and number; sorted and paged.</summary>
         public CECustomer947s GetByForeignKey(int CountryID = 0, int IsFilterHasSubmission = -1, string Search = null, enColCustomer947 SortColumn = enColCustomer947.Name, bool SortAscending = true, int PageSize = 0, int PageNum = 0)

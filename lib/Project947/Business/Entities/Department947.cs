@@ -76,13 +76,12 @@ namespace Project947.Service.Client
         {
             return SaveBase(item, deepSave);
         }
-        /// <summary>Deletes the items.</summary>
+        /// <summary>Deletes the items; refuses (InvalidOperationException) while another row refers to one of them.</summary>
         public void Delete(CEAppSettings appSettings, IEnumerable<CEDepartment947> items)
         {
-            foreach (CEDepartment947 item in items.ToList())
-            {
-                DeleteBase(item);
-            }
+            List<CEDepartment947> list = items.ToList();
+            list.ForEach(o => CSCProject947.EnsureUnused("department", o.DepartmentID, "UserDepartment947.DepartmentID"));
+            list.ForEach(o => DeleteBase(o));
         }
         /// <summary>The departments of this name (null: any), sorted by the column (eDisplayOrder: display order) and paged.</summary>
         public CEDepartment947s GetByForeignKey(string Name = null, enColDepartment947 SortColumn = enColDepartment947.DisplayOrder, bool SortAscending = true, int PageSize = 0, int PageNum = 0)

@@ -81,10 +81,15 @@ namespace Project947.Service.Client
             }
             return retVal;
         }
-        /// <summary>Inserts or updates the item; returns it with its key.</summary>
+        /// <summary>Inserts or updates the item; when it carries its countries, they replace the stored ones. Returns it with its key.</summary>
         public CEMarketAccessTool947 Save(CEAppSettings appSettings, CEMarketAccessTool947 item, string comment = "", bool deepSave = false)
         {
-            return SaveBase(item, deepSave);
+            if (item.MarketAccessToolID != 0 && item.MarketAccessToolCountries != null)
+            {
+                ScalarBase("DELETE FROM \"MarketAccessToolCountry947\" WHERE \"MarketAccessToolID\" = @p0", item.MarketAccessToolID);
+                Array.ForEach(item.MarketAccessToolCountries, o => o.MarketAccessToolCountryID = 0);
+            }
+            return SaveBase(item, deepSave || item.MarketAccessToolCountries != null);
         }
         /// <summary>The rows that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEMarketAccessTool947s GetByForeignKey(int TypeID = 0, enColMarketAccessTool947 SortColumn = enColMarketAccessTool947.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)

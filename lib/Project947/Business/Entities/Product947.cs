@@ -105,13 +105,12 @@ namespace Project947.Service.Client
         {
             return SaveBase(item, deepSave);
         }
-        /// <summary>Deletes the items.</summary>
+        /// <summary>Deletes the items; refuses (InvalidOperationException) while another row refers to one of them.</summary>
         public void Delete(CEAppSettings appSettings, IEnumerable<CEProduct947> items)
         {
-            foreach (CEProduct947 item in items.ToList())
-            {
-                DeleteBase(item);
-            }
+            List<CEProduct947> list = items.ToList();
+            list.ForEach(o => CSCProject947.EnsureUnused("product", o.ProductID, "SubmissionProduct947.ProductID"));
+            list.ForEach(o => DeleteBase(o));
         }
         /// <summary>
         /// The products that match the filters (0, -1 or null: any): category, country, with submissions, name (exact),

@@ -79,13 +79,12 @@ namespace Project947.Service.Client
         {
             return SaveBase(item, deepSave);
         }
-        /// <summary>Deletes the items.</summary>
+        /// <summary>Deletes the items; refuses (InvalidOperationException) while another row refers to one of them.</summary>
         public void Delete(CEAppSettings appSettings, IEnumerable<CEProductCategory947> items)
         {
-            foreach (CEProductCategory947 item in items.ToList())
-            {
-                DeleteBase(item);
-            }
+            List<CEProductCategory947> list = items.ToList();
+            list.ForEach(o => CSCProject947.EnsureUnused("product category", o.ProductCategoryID, "Product947.ProductCategoryID"));
+            list.ForEach(o => DeleteBase(o));
         }
         /// <summary>All rows, sorted and paged.</summary>
         public CEProductCategory947s GetByForeignKey(enColProductCategory947 SortColumn = enColProductCategory947.DisplayOrder, bool SortAscending = true, int PageSize = 0, int PageNum = 0)

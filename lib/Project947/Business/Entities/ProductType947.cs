@@ -75,13 +75,12 @@ namespace Project947.Service.Client
         {
             return SaveBase(item, deepSave);
         }
-        /// <summary>Deletes the items.</summary>
+        /// <summary>Deletes the items; refuses (InvalidOperationException) while another row refers to one of them.</summary>
         public void Delete(CEAppSettings appSettings, IEnumerable<CEProductType947> items)
         {
-            foreach (CEProductType947 item in items.ToList())
-            {
-                DeleteBase(item);
-            }
+            List<CEProductType947> list = items.ToList();
+            list.ForEach(o => CSCProject947.EnsureUnused("product type", o.ProductTypeID, "Submission947.ProductTypeID"));
+            list.ForEach(o => DeleteBase(o));
         }
         /// <summary>The product types of this name (null: any), each with its number of submissions; sorted (ProductName: by name) and paged.</summary>
         public CEProductType947s GetByForeignKey(string Name = null, enColProductType947 SortColumn = enColProductType947.Name, bool SortAscending = true, int PageSize = 0, int PageNum = 0)

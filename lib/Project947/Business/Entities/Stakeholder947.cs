@@ -209,7 +209,7 @@ namespace Project947.Service.Client
             return GetByPrimaryKey(StakeholderID, DeepLoad);
         }
 
-        /// <summary>Inserts or updates the stakeholder; with deepSave also its badges, value messages and tools (replacing the stored links).</summary>
+        /// <summary>Inserts or updates the stakeholder; with deepSave also its badges, maps, value messages and tools (replacing the stored ones).</summary>
         public CEStakeholder947 Save(CEAppSettings appSettings, CEStakeholder947 item, string comment = "", bool deepSave = false)
         {
             CEStakeholder947 retVal = SaveBase(item, false);
@@ -223,6 +223,16 @@ namespace Project947.Service.Client
                         badge.StakeholderCategoryBadgeID = 0;
                         badge.StakeholderID = retVal.StakeholderID;
                         CSCStakeholderCategoryBadge947.Instance().Save(appSettings, badge, comment);
+                    }
+                }
+                if (item.StakeholderMaps != null)
+                {
+                    CSCStakeholderMap947.Instance().GetByForeignKey(retVal.StakeholderID).ForEach(o => CSCStakeholderMap947.Instance().Delete(appSettings, o));
+                    foreach (CEStakeholderMap947 map in item.StakeholderMaps)
+                    {
+                        map.StakeholderMapID = 0;
+                        map.StakeholderID = retVal.StakeholderID;
+                        CSCStakeholderMap947.Instance().Save(appSettings, map, comment);
                     }
                 }
                 if (item.StakeholderValueMessages != null)

@@ -81,9 +81,11 @@ namespace Project947.Service.Client
     /// </summary>
     public class CSCSubsectionStats947 : CSCBase<CSCSubsectionStats947, CESubsectionStats947, CESubsectionStats947s, enColSubsectionStats947>
     {
-        /// <summary>Inserts or updates the item; returns it with its key.</summary>
+        /// <summary>Inserts or updates the item (a new one records one view, dated now); returns it with its key.</summary>
         public CESubsectionStats947 Save(CEAppSettings appSettings, CESubsectionStats947 item, string comment = "", bool deepSave = false)
         {
+            item.DateAdded = item.DateAdded ?? DateTime.Now;
+            item.Count = Math.Max(item.Count, 1);
             return SaveBase(item, deepSave);
         }
         /// <summary>

@@ -144,8 +144,8 @@ namespace Project947.Service.Client
             }
             return SaveBase(item, deepSave);
         }
-        /// <summary>The details of the users (0 or -1: any) with that primary country, role, account status and request setting, with their e-mails.</summary>
-        public CEUserDetail947s GetByForeignKey(int CountryID = 0, int RoleID = 0, int AccountStatusID = 0, int IsRecieveRequests = -1)
+        /// <summary>The details of the users (0 or -1: any) with that primary country, account status (2: active), role and request setting, with their e-mails.</summary>
+        public CEUserDetail947s GetByForeignKey(int CountryID = 0, int AccountStatusID = 0, int RoleID = 0, int IsRecieveRequests = -1)
         {
             CEUserDetail947s all = GetByForeignKeyBase(null, true, 0, 0, "CountryID", CountryID, "AccountStatusID", AccountStatusID, "IsRecieveRequests", IsRecieveRequests < 0 ? null : (object)(IsRecieveRequests == 1));
             CEUserDetail947s retVal = PageBase(all.Where(o => CSCProject947.IsUserOf(o.UserID, 0, RoleID) && CSCProject947.IsUserDeleted(0, o.UserID)), 0, 0);

@@ -49,6 +49,7 @@ namespace Project947.Business.Service
                     Username = user.Username,
                     FirstName = user.FirstName,
                     LastName = user.LastName,
+                    Email = user.Email,
                     LoginNum = user.LoginNum,
                     LastLogin = user.LastLogin,
                     UserAccountStatusDisplayName = CSCProject947.NameOf(statuses, detail.AccountStatusID),

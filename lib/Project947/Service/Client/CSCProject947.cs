@@ -52,11 +52,11 @@ namespace Project947.Service.Client
             return Page<CEKeyOpinionLeaderEvents, CEKeyOpinionLeaderEvent>(all.Where(o => showFrontEndOnly != 1 || IsPublishedKOL(o.KeyOpinionLeaderID)), PageSize, PageNum);
         }
 
-        /// <summary>The KOLs of the company user (0: any) holding the search, with a development plan (-1: any), saved under the FilterID (null: any); showDeletedItems 1 keeps unpublished ones.</summary>
+        /// <summary>The KOLs of the company user (0: any) holding the search, with a development plan (-1: any), saved under the FilterID (null: any); showDeletedItems 0 keeps only published ones (1, -1: any).</summary>
         public CEKeyOpinionLeaders KeyOpinionLeaderGetByForeignKey(int? CompanyUserID, string Search, int HasDevelopmentPlan, string FilterID, int showDeletedItems, enColKeyOpinionLeader SortColumn, bool SortAscending, int PageSize, int PageNum)
         {
             CEKeyOpinionLeaders all = CSCKeyOpinionLeader.Instance().GetByForeignKey(CompanyUserID, Search, HasDevelopmentPlan, SortColumn, SortAscending);
-            return Page<CEKeyOpinionLeaders, CEKeyOpinionLeader>(all.Where(o => IsInFilter(FilterID, o.KeyOpinionLeaderID) && (showDeletedItems == 1 || o.IsPublished)), PageSize, PageNum);
+            return Page<CEKeyOpinionLeaders, CEKeyOpinionLeader>(all.Where(o => IsInFilter(FilterID, o.KeyOpinionLeaderID) && (showDeletedItems != 0 || o.IsPublished)), PageSize, PageNum);
         }
 
         /// <summary>The claims of the filters (0: any), of the selected country (0: any) or global ones when IsGlobal.</summary>
@@ -399,6 +399,15 @@ namespace Project947.Service.Client
         internal static bool HasRow(int filter, string table, string column, int value)
         {
             return filter < 0 || (Convert.ToInt32(CDAEntityMap.Scalar(string.Format("SELECT COUNT(*)::int FROM {0} WHERE {1} = @p0", Quote(table), Quote(column)), value)) > 0) == (filter == 1);
+        }
+
+        /// <summary>Throws InvalidOperationException when a row of the references ("Table.Column") refers to the key.</summary>
+        internal static void EnsureUnused(string name, int key, params string[] references)
+        {
+            if (references.Any(o => HasRow(1, o.Split('.')[0], o.Split('.')[1], key)))
+            {
+                throw new InvalidOperationException(string.Format("The {0} is in use and cannot be deleted.", name));
+            }
         }
 
         /// <summary>The values of the column of the table's rows whose key column holds the key.</summary>

@@ -76,6 +76,11 @@ namespace Project948.Service.Client
         /// <summary>Inserts or updates the item; returns it with its key.</summary>
         public CEDepartment948 Save(CEAppSettings appSettings, CEDepartment948 item, string comment = "", bool deepSave = false)
         {
+            if (item != null && item.DepartmentID == 0 && item.DisplayOrder == 0)
+            {
+                item.DisplayOrder = GetAll().Select(o => o.DisplayOrder).DefaultIfEmpty(0).Max() + 1;
+            }
+
             return SaveBase(item, deepSave);
         }
 

@@ -105,6 +105,11 @@ namespace Project948.Service.Client
         /// <summary>Inserts or updates the product; with deepSave also its permissions (stored ones not in ProductPermissions are deleted).</summary>
         public CEProduct948 Save(CEAppSettings appSettings, CEProduct948 item, string comment = "", bool deepSave = false)
         {
+            if (item != null && item.ProductID == 0 && item.DisplayOrder == 0)
+            {
+                item.DisplayOrder = GetAll().Select(o => o.DisplayOrder).DefaultIfEmpty(0).Max() + 1;
+            }
+
             CEProduct948 retVal = SaveBase(item, false);
 
             if (retVal != null && deepSave && item.ProductPermissions != null)

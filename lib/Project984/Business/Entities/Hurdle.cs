@@ -28,7 +28,7 @@ namespace Project984.Business.Entities
         public bool IsHidden { get; set; }
 
         [DataMember]
-        public CEHurdleValueMessage984s HurdleValueMessages { get; set; }
+        public CEHurdleValueMessage984[] HurdleValueMessages { get; set; }
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ namespace Project984.Service.Client
             CEHurdle984 retVal = SaveBase(item, false);
             if (retVal != null && deepSave && item.HurdleValueMessages != null)
             {
-                retVal.HurdleValueMessages = CSCHurdleValueMessage984.Instance().ReplaceByHurdle(retVal.HurdleID, item.HurdleValueMessages);
+                retVal.HurdleValueMessages = CSCHurdleValueMessage984.Instance().ReplaceByHurdle(retVal.HurdleID, item.HurdleValueMessages).ToArray();
             }
             return retVal;
         }

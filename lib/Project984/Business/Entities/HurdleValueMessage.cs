@@ -70,7 +70,7 @@ namespace Project984.Service.Client
         }
 
         /// <summary>Makes the items the value messages of the hurdle (replacing its stored ones); returns them saved.</summary>
-        internal CEHurdleValueMessage984s ReplaceByHurdle(int HurdleID, CEHurdleValueMessage984s items)
+        internal CEHurdleValueMessage984s ReplaceByHurdle(int HurdleID, IEnumerable<CEHurdleValueMessage984> items)
         {
             ScalarBase("DELETE FROM \"HurdleValueMessage984\" WHERE \"HurdleID\" = @p0", HurdleID);
             CEHurdleValueMessage984s retVal = new CEHurdleValueMessage984s();

@@ -34,7 +34,7 @@ namespace Project984.Business.Entities
         public DateTime? DateModified { get; set; }
 
         [DataMember]
-        public CEUserPayerTypeHurdle984s UserPayerTypeHurdles { get; set; }
+        public CEUserPayerTypeHurdle984[] UserPayerTypeHurdles { get; set; }
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ namespace Project984.Service.Client
             CEUserPayerType984 retVal = SaveBase(item, false);
             if (retVal != null && deepSave && item.UserPayerTypeHurdles != null)
             {
-                retVal.UserPayerTypeHurdles = CSCUserPayerTypeHurdle984.Instance().ReplaceByPayerType(retVal.PayerTypeID, item.UserPayerTypeHurdles);
+                retVal.UserPayerTypeHurdles = CSCUserPayerTypeHurdle984.Instance().ReplaceByPayerType(retVal.PayerTypeID, item.UserPayerTypeHurdles).ToArray();
             }
             return retVal;
         }

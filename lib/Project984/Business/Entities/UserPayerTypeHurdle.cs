@@ -72,7 +72,7 @@ namespace Project984.Service.Client
         }
 
         /// <summary>Makes the items the hurdles of the user payer type (replacing its stored ones); returns them saved.</summary>
-        internal CEUserPayerTypeHurdle984s ReplaceByPayerType(int PayerTypeID, CEUserPayerTypeHurdle984s items)
+        internal CEUserPayerTypeHurdle984s ReplaceByPayerType(int PayerTypeID, IEnumerable<CEUserPayerTypeHurdle984> items)
         {
             ScalarBase("DELETE FROM \"UserPayerTypeHurdle984\" WHERE \"PayerTypeID\" = @p0", PayerTypeID);
             CEUserPayerTypeHurdle984s retVal = new CEUserPayerTypeHurdle984s();

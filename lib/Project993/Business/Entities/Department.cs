@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 using Base.Service.Client;
+using Module.Business.Entities;
 using Project993.Business.Entities;
 
 namespace Project993.Business.Entities
@@ -13,7 +14,7 @@ namespace Project993.Business.Entities
     /// </summary>
     [Serializable]
     [DataContract]
-    public class CEDepartment993
+    public class CEDepartment993 : IEntityMapping
     {
         [DataMember]
         public int DepartmentID { get; set; }
@@ -35,6 +36,9 @@ namespace Project993.Business.Entities
 
         [DataMember]
         public int UpdateToken { get; set; }
+
+        /// <summary>Row that takes over this one's dependents when it is deleted (0: none).</summary>
+        public int MappedID { get; set; }
     }
 
     /// <summary>
@@ -108,11 +112,15 @@ namespace Project993.Service.Client
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>Deletes the rows.</summary>
+        /// <summary>Deletes the departments, first moving the dependents of each to the department it is mapped to.</summary>
         public void Delete(CEAppSettings appSettings, IEnumerable<CEDepartment993> items)
         {
             foreach (CEDepartment993 item in items)
             {
+                if (item.MappedID != 0)
+                {
+                    ScalarBase("UPDATE \"Scenario993\" SET \"DepartmentID\" = @p1 WHERE \"DepartmentID\" = @p0; UPDATE \"HospitalDepartment993\" SET \"DepartmentID\" = @p1 WHERE \"DepartmentID\" = @p0;", item.DepartmentID, item.MappedID);
+                }
                 DeleteBase(item);
             }
         }

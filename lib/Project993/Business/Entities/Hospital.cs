@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 using Base.Service.Client;
+using Module.Business.Entities;
 using Project993.Business.Entities;
 
 namespace Project993.Business.Entities
@@ -13,7 +14,7 @@ namespace Project993.Business.Entities
     /// </summary>
     [Serializable]
     [DataContract]
-    public class CEHospital993
+    public class CEHospital993 : IEntityMapping
     {
         [DataMember]
         public int HospitalID { get; set; }
@@ -47,6 +48,9 @@ namespace Project993.Business.Entities
 
         [DataMember]
         public int UpdateToken { get; set; }
+
+        /// <summary>Row that takes over this one's dependents when it is deleted (0: none).</summary>
+        public int MappedID { get; set; }
     }
 
     /// <summary>
@@ -111,16 +115,17 @@ namespace Project993.Service.Client
     /// </summary>
     public class CSCHospital993 : CSCBase<CSCHospital993, CEHospital993, CEHospital993s, enColHospital993>
     {
-        /// <summary>The hospital with this key, or null.</summary>
+        /// <summary>The hospital with this key (with its state name), or null.</summary>
         public CEHospital993 GetByPrimaryKey(int HospitalID, bool DeepLoad = false)
         {
-            return GetByPrimaryKeyBase(HospitalID, DeepLoad);
+            CEHospital993 retVal = GetByPrimaryKeyBase(HospitalID, DeepLoad);
+            return retVal == null ? null : Named(new[] { retVal }).First();
         }
 
         /// <summary>
         /// The hospitals of a state (0: any) and name (null: any), containing the search text (null: any), verified (-1: any),
         /// with scenarios or not (-1: any), of a user's hospital list (0: any), modified within the dates (the default date: any),
-        /// changed after an update token (0: any), sorted and paged.
+        /// changed after an update token (0: any), sorted and paged, with their state names.
         /// </summary>
         public CEHospital993s GetByForeignKey(int StateID = 0, string Name = null, string Search = null, int IsVerified = -1, int IsScenarioAvailable = -1, int UserID = 0, DateTime? FilterMinDate = null, DateTime? FilterMaxDate = null, int UpdateToken = 0, enColHospital993 SortColumn = enColHospital993.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
@@ -138,7 +143,19 @@ namespace Project993.Service.Client
                 CEUserHospital993s userHospitals = CSCUserHospital993.Instance().GetByForeignKey(UserID);
                 retVal = retVal.Where(o => userHospitals.Any(u => u.HospitalID == o.HospitalID));
             }
-            return PageBase(retVal, PageSize, PageNum);
+            return Named(PageBase(retVal, PageSize, PageNum));
+        }
+
+        /// <summary>The hospitals with their state names set.</summary>
+        private static T Named<T>(T items) where T : IEnumerable<CEHospital993>
+        {
+            Dictionary<int, string> states = CSCState993.Instance().GetAll().ToDictionary(o => o.StateID, o => o.Name);
+            foreach (CEHospital993 item in items)
+            {
+                string name;
+                item.StateIDName = states.TryGetValue(item.StateID, out name) ? name : null;
+            }
+            return items;
         }
 
         /// <summary>The hospitals the user analysed most recently (scenarios of an analysis type, 0: any; reviewed or not, -1: any).</summary>
@@ -155,11 +172,15 @@ namespace Project993.Service.Client
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>Deletes the hospitals.</summary>
+        /// <summary>Deletes the hospitals, first moving the dependents of each to the hospital it is mapped to.</summary>
         public void Delete(CEAppSettings appSettings, IEnumerable<CEHospital993> items)
         {
             foreach (CEHospital993 item in items)
             {
+                if (item.MappedID != 0)
+                {
+                    ScalarBase("UPDATE \"Scenario993\" SET \"HospitalID\" = @p1 WHERE \"HospitalID\" = @p0; UPDATE \"HospitalDepartment993\" SET \"HospitalID\" = @p1 WHERE \"HospitalID\" = @p0; UPDATE \"UserHospital993\" SET \"HospitalID\" = @p1 WHERE \"HospitalID\" = @p0;", item.HospitalID, item.MappedID);
+                }
                 DeleteBase(item);
             }
         }

@@ -188,10 +188,11 @@ namespace Project993.Service.Client
     /// </summary>
     public class CSCScenario993 : CSCBase<CSCScenario993, CEScenario993, CEScenario993s, enColScenario993>
     {
-        /// <summary>The scenario with this key (with its workflow when DeepLoad), or null.</summary>
+        /// <summary>The scenario with this key (with its hospital and department names, and its workflow when DeepLoad), or null.</summary>
         public CEScenario993 GetByPrimaryKey(int ScenarioID, bool DeepLoad = false)
         {
             CEScenario993 retVal = GetByPrimaryKeyBase(ScenarioID, false);
+            Named(new[] { retVal }.Where(o => o != null));
             if (retVal != null && DeepLoad)
             {
                 retVal.WorkflowMode = CSCScenarioWorkflowMode993.Instance().GetByPrimaryKey(ScenarioID);
@@ -208,7 +209,7 @@ namespace Project993.Service.Client
 
         /// <summary>
         /// The scenarios matching the filters (0, -1 or null: any; the default date: any), sorted (several columns may be
-        /// or-ed: then by hospital, department and name) and paged.
+        /// or-ed: then by hospital, department and name) and paged, with their hospital and department names.
         /// </summary>
         public CEScenario993s GetByForeignKey(int AnalysisTypeID = 0, int HospitalID = 0, int? DepartmentID = 0, int UserID = 0, int? ModelScenarioID = 0, string Name = null, DateTime? FilterMinDate = null, DateTime? FilterMaxDate = null, int IsReviewed = -1, string ExportID = null, int HasModelScenarioID = -1, int OfflineUserID = 0, int UpdateToken = 0, enColScenario993 SortColumn = enColScenario993.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
@@ -232,10 +233,30 @@ namespace Project993.Service.Client
             {
                 retVal = retVal.OrderBy(o => o.HospitalID).ThenBy(o => o.DepartmentID).ThenBy(o => o.Name);
             }
-            return PageBase(retVal, PageSize, PageNum);
+            return Named(PageBase(retVal, PageSize, PageNum));
         }
 
-        /// <summary>Inserts or updates the scenario (and its workflow mode and steps when deepSave); returns it.</summary>
+        /// <summary>Keys of the user's scenarios in the user's offline hospitals (what the offline application holds).</summary>
+        internal static HashSet<int> OfflineScenarioIDs(int UserID)
+        {
+            return new HashSet<int>(Instance().GetByForeignKey(UserID: UserID, OfflineUserID: UserID).Select(o => o.ScenarioID));
+        }
+
+        /// <summary>The scenarios with their hospital and department names set.</summary>
+        private static T Named<T>(T items) where T : IEnumerable<CEScenario993>
+        {
+            Dictionary<int, string> hospitals = CSCHospital993.Instance().GetAll().ToDictionary(o => o.HospitalID, o => o.Name);
+            Dictionary<int, string> departments = CSCDepartment993.Instance().GetAll().ToDictionary(o => o.DepartmentID, o => o.Name);
+            string name;
+            foreach (CEScenario993 item in items)
+            {
+                item.HospitalIDName = hospitals.TryGetValue(item.HospitalID, out name) ? name : null;
+                item.DepartmentIDName = item.DepartmentID.HasValue && departments.TryGetValue(item.DepartmentID.Value, out name) ? name : null;
+            }
+            return items;
+        }
+
+        /// <summary>Inserts or updates the scenario (and its workflow mode and steps, then their summaries, when deepSave); returns it.</summary>
         public CEScenario993 Save(CEAppSettings appSettings, CEScenario993 item, string comment = "", bool deepSave = false)
         {
             CEScenario993 retVal = SaveBase(item, false);
@@ -262,6 +283,7 @@ namespace Project993.Service.Client
                             CSCScenarioWorkflowStepParticipant993.Instance().Save(appSettings, participant);
                         }
                     }
+                    CSCProject993.Instance().ScenarioEntityOnUpdate(null, retVal.ScenarioID, 0);
                 }
             }
             return retVal;

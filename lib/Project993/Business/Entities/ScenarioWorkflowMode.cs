@@ -63,10 +63,15 @@ namespace Project993.Service.Client
     /// </summary>
     public class CSCScenarioWorkflowMode993 : CSCBase<CSCScenarioWorkflowMode993, CEScenarioWorkflowMode993, CEScenarioWorkflowMode993s, enColScenarioWorkflowMode993>
     {
-        /// <summary>The rows matching the filters (0, -1 or null: any), sorted and paged.</summary>
+        /// <summary>The rows matching the filters (0, -1 or null: any; a user: of the user's offline scenarios), sorted and paged.</summary>
         public CEScenarioWorkflowMode993s GetByForeignKey(int ScenarioID = 0, int WorkflowModeID = 0, int UserID = 0, enColScenarioWorkflowMode993 SortColumn = enColScenarioWorkflowMode993.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "WorkflowModeID", WorkflowModeID, "UserID", null);
+            if (UserID == 0)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "WorkflowModeID", WorkflowModeID);
+            }
+            HashSet<int> scenarioIDs = CSCScenario993.OfflineScenarioIDs(UserID);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "ScenarioID", ScenarioID, "WorkflowModeID", WorkflowModeID).Where(o => scenarioIDs.Contains(o.ScenarioID)), PageSize, PageNum);
         }
 
         /// <summary>The row with this key, or null.</summary>

@@ -56,10 +56,15 @@ namespace Project993.Service.Client
     /// </summary>
     public class CSCScenarioWorkflowParticipantBreakdown993 : CSCBase<CSCScenarioWorkflowParticipantBreakdown993, CEScenarioWorkflowParticipantBreakdown993, CEScenarioWorkflowParticipantBreakdown993s, enColScenarioWorkflowParticipantBreakdown993>
     {
-        /// <summary>The rows matching the filters (0, -1 or null: any), sorted and paged.</summary>
+        /// <summary>The rows matching the filters (0, -1 or null: any; a user: of the user's offline scenarios), sorted and paged.</summary>
         public CEScenarioWorkflowParticipantBreakdown993s GetByForeignKey(int ScenarioID = 0, int ParticipantID = 0, int UserID = 0, enColScenarioWorkflowParticipantBreakdown993 SortColumn = enColScenarioWorkflowParticipantBreakdown993.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "ParticipantID", ParticipantID, "UserID", null);
+            if (UserID == 0)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "ParticipantID", ParticipantID);
+            }
+            HashSet<int> scenarioIDs = CSCScenario993.OfflineScenarioIDs(UserID);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "ScenarioID", ScenarioID, "ParticipantID", ParticipantID).Where(o => scenarioIDs.Contains(o.ScenarioID)), PageSize, PageNum);
         }
     }
 }

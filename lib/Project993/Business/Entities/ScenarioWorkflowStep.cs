@@ -109,10 +109,15 @@ namespace Project993.Service.Client
     /// </summary>
     public class CSCScenarioWorkflowStep993 : CSCBase<CSCScenarioWorkflowStep993, CEScenarioWorkflowStep993, CEScenarioWorkflowStep993s, enColScenarioWorkflowStep993>
     {
-        /// <summary>The rows matching the filters (0, -1 or null: any), sorted and paged.</summary>
+        /// <summary>The rows matching the filters (0, -1 or null: any; a user: of the user's offline scenarios), sorted and paged.</summary>
         public CEScenarioWorkflowStep993s GetByForeignKey(int ScenarioID = 0, int SectionID = 0, int StepID = 0, int UserID = 0, enColScenarioWorkflowStep993 SortColumn = enColScenarioWorkflowStep993.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "SectionID", SectionID, "StepID", StepID, "UserID", null);
+            if (UserID == 0)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "SectionID", SectionID, "StepID", StepID);
+            }
+            HashSet<int> scenarioIDs = CSCScenario993.OfflineScenarioIDs(UserID);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "ScenarioID", ScenarioID, "SectionID", SectionID, "StepID", StepID).Where(o => scenarioIDs.Contains(o.ScenarioID)), PageSize, PageNum);
         }
 
         /// <summary>The row with this key, or null.</summary>
@@ -134,11 +139,9 @@ namespace Project993.Service.Client
         }
 
         /// <summary>Saves the steps (their display order); returns them saved.</summary>
-        public CEScenarioWorkflowStep993s SaveAll(CEAppSettings appSettings, IEnumerable<CEScenarioWorkflowStep993> items, string comment = "")
+        public CEScenarioWorkflowStep993[] SaveAll(CEAppSettings appSettings, IEnumerable<CEScenarioWorkflowStep993> items, string comment = "")
         {
-            CEScenarioWorkflowStep993s retVal = new CEScenarioWorkflowStep993s();
-            retVal.AddRange(items.Select(o => SaveBase(o, false)));
-            return retVal;
+            return items.Select(o => SaveBase(o, false)).ToArray();
         }
     }
 }

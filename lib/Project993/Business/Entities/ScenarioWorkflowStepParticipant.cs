@@ -73,10 +73,15 @@ namespace Project993.Service.Client
     /// </summary>
     public class CSCScenarioWorkflowStepParticipant993 : CSCBase<CSCScenarioWorkflowStepParticipant993, CEScenarioWorkflowStepParticipant993, CEScenarioWorkflowStepParticipant993s, enColScenarioWorkflowStepParticipant993>
     {
-        /// <summary>The rows matching the filters (0, -1 or null: any), sorted and paged.</summary>
+        /// <summary>The rows matching the filters (0, -1 or null: any; a scenario or user: of the scenario's or the user's offline scenarios' steps), sorted and paged.</summary>
         public CEScenarioWorkflowStepParticipant993s GetByForeignKey(int ScenarioStepID = 0, int ParticipantID = 0, int ScenarioID = 0, int UserID = 0, enColScenarioWorkflowStepParticipant993 SortColumn = enColScenarioWorkflowStepParticipant993.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioStepID", ScenarioStepID, "ParticipantID", ParticipantID, "ScenarioID", null, "UserID", null);
+            if (ScenarioID == 0 && UserID == 0)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioStepID", ScenarioStepID, "ParticipantID", ParticipantID);
+            }
+            HashSet<int> stepIDs = new HashSet<int>(CSCScenarioWorkflowStep993.Instance().GetByForeignKey(ScenarioID, 0, 0, UserID).Select(o => o.ScenarioStepID));
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "ScenarioStepID", ScenarioStepID, "ParticipantID", ParticipantID).Where(o => stepIDs.Contains(o.ScenarioStepID)), PageSize, PageNum);
         }
 
         /// <summary>The row with this key, or null.</summary>
@@ -98,11 +103,9 @@ namespace Project993.Service.Client
         }
 
         /// <summary>Inserts or updates the participants; returns them saved.</summary>
-        public CEScenarioWorkflowStepParticipant993s SaveAll(CEAppSettings appSettings, CEScenarioWorkflowStepParticipant993[] items, string comment = "", bool deepSave = false)
+        public CEScenarioWorkflowStepParticipant993[] SaveAll(CEAppSettings appSettings, CEScenarioWorkflowStepParticipant993[] items, string comment = "", bool deepSave = false)
         {
-            CEScenarioWorkflowStepParticipant993s retVal = new CEScenarioWorkflowStepParticipant993s();
-            retVal.AddRange(items.Select(o => SaveBase(o, deepSave)));
-            return retVal;
+            return items.Select(o => SaveBase(o, deepSave)).ToArray();
         }
     }
 }

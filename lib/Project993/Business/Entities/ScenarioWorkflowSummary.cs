@@ -78,10 +78,15 @@ namespace Project993.Service.Client
     /// </summary>
     public class CSCScenarioWorkflowSummary993 : CSCBase<CSCScenarioWorkflowSummary993, CEScenarioWorkflowSummary993, CEScenarioWorkflowSummary993s, enColScenarioWorkflowSummary993>
     {
-        /// <summary>The rows matching the filters (0, -1 or null: any), sorted and paged.</summary>
+        /// <summary>The rows matching the filters (0, -1 or null: any; a user: of the user's offline scenarios), sorted and paged.</summary>
         public CEScenarioWorkflowSummary993s GetByForeignKey(int ScenarioID = 0, int SectionID = 0, int UserID = 0, enColScenarioWorkflowSummary993 SortColumn = enColScenarioWorkflowSummary993.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "SectionID", SectionID, "UserID", null);
+            if (UserID == 0)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "SectionID", SectionID);
+            }
+            HashSet<int> scenarioIDs = CSCScenario993.OfflineScenarioIDs(UserID);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "ScenarioID", ScenarioID, "SectionID", SectionID).Where(o => scenarioIDs.Contains(o.ScenarioID)), PageSize, PageNum);
         }
 
         /// <summary>The section summaries of the scenarios of a hospital (0: any) or of an export (null: any).</summary>

@@ -60,10 +60,15 @@ namespace Project993.Service.Client
     /// </summary>
     public class CSCScenarioWorkflowSummaryParticipantRank993 : CSCBase<CSCScenarioWorkflowSummaryParticipantRank993, CEScenarioWorkflowSummaryParticipantRank993, CEScenarioWorkflowSummaryParticipantRank993s, enColScenarioWorkflowSummaryParticipantRank993>
     {
-        /// <summary>The rows matching the filters (0, -1 or null: any), sorted and paged.</summary>
+        /// <summary>The rows matching the filters (0, -1 or null: any; a user: of the user's offline scenarios), sorted and paged.</summary>
         public CEScenarioWorkflowSummaryParticipantRank993s GetByForeignKey(int ScenarioID = 0, int SectionID = 0, int ParticipantID = 0, int UserID = 0, enColScenarioWorkflowSummaryParticipantRank993 SortColumn = enColScenarioWorkflowSummaryParticipantRank993.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "SectionID", SectionID, "ParticipantID", ParticipantID, "UserID", null);
+            if (UserID == 0)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ScenarioID", ScenarioID, "SectionID", SectionID, "ParticipantID", ParticipantID);
+            }
+            HashSet<int> scenarioIDs = CSCScenario993.OfflineScenarioIDs(UserID);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "ScenarioID", ScenarioID, "SectionID", SectionID, "ParticipantID", ParticipantID).Where(o => scenarioIDs.Contains(o.ScenarioID)), PageSize, PageNum);
         }
     }
 }

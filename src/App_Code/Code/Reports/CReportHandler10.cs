@@ -270,7 +270,7 @@ public class CReportHandler10 : CReportHandlerBase
 
     public static string GetUserGanttChartPathBase()
     {
-        string ret = string.Format("{0}Temp\\User\\{1}\\Gantt_Images\\", CAppManager.ProjectFilePathBase, CAppManager.ProjectHandler.AuthUserID);
+        string ret = string.Format("{0}Temp/User/{1}/Gantt_Images/", CAppManager.ProjectFilePathBase, CAppManager.ProjectHandler.AuthUserID);
         return ret;
     }
 

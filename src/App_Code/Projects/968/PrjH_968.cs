@@ -93,7 +93,7 @@ public class CProjectHandler968 : CProjectHandlerBase
         
         string filepath = string.Format("{0}www\\model\\{1}\\media\\files\\ORKAMBI_Prescribing_Information.pdf",
                                           CUtils.ConstructExternalModuleFilePath(enCEModule.ModelLive),
-                                          CModuleManager.OnlineModelSettings.GetModelID());
+                                          CModuleManager.OnlineModelSettings.GetModelID()).Replace('\\', System.IO.Path.DirectorySeparatorChar);
         return filepath;
     }
 

@@ -444,12 +444,12 @@ public static class CSecurity
     /// <summary>
     /// Gets the Active Directory Services context
     /// </Summary>
-    private static PrincipalContext m_domainCtx;
+    private static object m_domainCtx;
     public static PrincipalContext ActiveDirectoryDomainCtx
     {
         get
         {
-            if (m_domainCtx == null || !m_domainCtx.Name.Equals(CAppManager.IntegratedLoginDomainName, StringComparison.InvariantCulture))
+            if (m_domainCtx == null || !((PrincipalContext)m_domainCtx).Name.Equals(CAppManager.IntegratedLoginDomainName, StringComparison.InvariantCulture))
             {
                 enCAuthenticationContextType authContext = CModuleManager.SiteSettings.AuthenticationContextType;
 
@@ -468,7 +468,7 @@ public static class CSecurity
 
                 m_domainCtx = new PrincipalContext(useContextType.Value, CAppManager.IntegratedLoginDomainName);
             }
-            return m_domainCtx;
+            return (PrincipalContext)m_domainCtx;
         }
         private set
         {

@@ -441,7 +441,7 @@ public partial class ws10 : CBaseWebService
 						var filePath_temp = CLibraryUtils.ForceString(Article.Filename);
             if (!filePath_temp.Equals(existingFilePath, StringComparison.InvariantCultureIgnoreCase))
 						{
-							filePath_temp = $@"{CAppManager.ProjectFileUploadsPathBase}{AuthUserID}\{Path.GetFileName(filePath_temp)}";
+							filePath_temp = $@"{CAppManager.ProjectFileUploadsPathBase}{AuthUserID}/{Path.GetFileName(filePath_temp)}";
 							if (File.Exists(filePath_temp))
 							{
 								CUtils.DeleteFile(existingFilePath);
@@ -469,7 +469,7 @@ public partial class ws10 : CBaseWebService
 		///
 		protected string GetArticleDirectoryPath()
 		{
-			string articleDirPath = $@"{CAppManager.ProjectFilePathBase}Article\";
+			string articleDirPath = $@"{CAppManager.ProjectFilePathBase}Article/";
 			if (!Directory.Exists(articleDirPath)) Welravia.Web.Utils.CUtils.CreateDirectory(articleDirPath);
 			return articleDirPath;
 		}

@@ -339,7 +339,7 @@ namespace Project947
         {
             List<int> retValue = new List<int>();
 
-            string[] fileNames = Directory.GetFiles(string.Format("{0}Template\\ExportPresentations\\", CAppManager.ProjectFilePathBase), "*.pptx", SearchOption.TopDirectoryOnly);
+            string[] fileNames = Directory.GetFiles(string.Format("{0}Template/ExportPresentations/", CAppManager.ProjectFilePathBase), "*.pptx", SearchOption.TopDirectoryOnly);
 
             foreach (string fileName in fileNames)
             {

@@ -694,7 +694,7 @@ public partial class ws947 : CBaseWebService
     {
         string ext = Path.GetExtension(MarketAccessTool.AttachmentFilePath);
 
-        string relativeFilePath = string.Format("MarketAccessTool\\\\{0}{1}",
+        string relativeFilePath = string.Format("MarketAccessTool/{0}{1}",
                 MarketAccessTool.MarketAccessToolID,
                 ext);
 
@@ -720,7 +720,7 @@ public partial class ws947 : CBaseWebService
     {
         string ext = Path.GetExtension(MarketAccessTool.ThumbnailFilePath);
 
-        string relativeFilePath = string.Format("MarketAccessTool\\\\thumbnail_{0}{1}",
+        string relativeFilePath = string.Format("MarketAccessTool/thumbnail_{0}{1}",
                 MarketAccessTool.MarketAccessToolID,
                 ext);
 
@@ -759,7 +759,7 @@ public partial class ws947 : CBaseWebService
         {
             CEMarketAccessTool947 saveMarketAccessTool = CSCMarketAccessTool947.Instance().Save(CAppManager.AppSettings, MarketAccessTool, "save");
 
-            string uploadedFileFullWebPath = string.Format("{0}{1}\\{2}",
+            string uploadedFileFullWebPath = string.Format("{0}{1}/{2}",
                  CAppManager.ProjectFileUploadsPathBase,
                  AuthUserID,
                  Path.GetFileName(MarketAccessTool.AttachmentFilePath));
@@ -767,7 +767,7 @@ public partial class ws947 : CBaseWebService
             string savedFileFullPath = GetMarketAccessToolFileFullPath(saveMarketAccessTool);
 
             //Thumbnail
-            string uploadedFileThumbnailFullWebPath = string.Format("{0}{1}\\{2}",
+            string uploadedFileThumbnailFullWebPath = string.Format("{0}{1}/{2}",
                  CAppManager.ProjectFileUploadsPathBase,
                  AuthUserID,
                 Path.GetFileName(MarketAccessTool.ThumbnailFilePath));

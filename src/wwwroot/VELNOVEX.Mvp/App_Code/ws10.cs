@@ -472,7 +472,7 @@ public partial class ws10 : CBaseWebService {
         CServiceResult result = this.GetServiceResult();
         result.Data = true;
         String basePath = CAppManager.ProjectFilePathBase;
-        string fileName = basePath + String.Format(@"Temp\User\{0}\Gantt_Images\", AuthUserID) + name + "." + extension;
+        string fileName = basePath + String.Format(@"Temp/User/{0}/Gantt_Images/", AuthUserID) + name + "." + extension;
 
         byte[] bytes = null;
         try

@@ -41,7 +41,7 @@ public class ws922 : CBaseWebService
                 ExportResult = new CExportChartResult922();
             }
 
-            String exportFilePathBase = string.Format("{0}User\\{1}\\Export\\", CAppManager.ProjectFilePathBase, AuthUserID);
+            String exportFilePathBase = string.Format("{0}User/{1}/Export/", CAppManager.ProjectFilePathBase, AuthUserID);
 
             Dictionary<String, CExportChartItem922[]> chartDictionary = new Dictionary<string, CExportChartItem922[]>();
             int imageIndex = 1;
@@ -53,7 +53,7 @@ public class ws922 : CBaseWebService
             {
                 StringBuilder titleText = new StringBuilder();
 
-                string exportFilePath = exportFilePathBase + chartKey + "\\";
+                string exportFilePath = exportFilePathBase + chartKey + "/";
                 CExportChartItem922[] chartList = chartDictionary[chartKey];
 
                 if (!System.IO.Directory.Exists(exportFilePath))

@@ -558,7 +558,7 @@ public partial class ws10 : CBaseWebService
             else if (!lcReqLogoFile.Equals(lcPath, StringComparison.InvariantCultureIgnoreCase))
             {
                 //path with user folder
-                lcReqLogoFile = String.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, this.AuthUserID, Path.GetFileName(lcReqLogoFile));
+                lcReqLogoFile = String.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, this.AuthUserID, Path.GetFileName(lcReqLogoFile));
 
                 if (File.Exists(lcReqLogoFile))
                 {
@@ -771,7 +771,7 @@ public partial class ws10 : CBaseWebService
 
     protected String GetCountryLogoDirectoryPath(Boolean createIfNotFound)
     {
-        String lcResponse = String.Format("{0}Country\\Logo\\", CAppManager.ProjectFilePathBase);
+        String lcResponse = String.Format("{0}Country/Logo/", CAppManager.ProjectFilePathBase);
 
         if (createIfNotFound && !Directory.Exists(lcResponse))
         {

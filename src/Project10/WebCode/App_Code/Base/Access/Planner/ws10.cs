@@ -674,7 +674,7 @@ public partial class ws10 : CBaseWebService
             //This helps in maintaining this record as unchanged
             else if (!tempFilePath.Equals(saveFilePath, StringComparison.InvariantCultureIgnoreCase))
             {
-                tempFilePath = string.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(tempFilePath));
+                tempFilePath = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(tempFilePath));
 
                 if (File.Exists(tempFilePath))
                 {

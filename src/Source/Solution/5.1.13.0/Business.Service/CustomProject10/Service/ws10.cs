@@ -493,7 +493,7 @@ public partial class ws10 : CBaseWebService
                   }
                   else if (!attachmentFilePath.Equals(destAttachmentFilePath, StringComparison.InvariantCultureIgnoreCase))
                   {
-                        attachmentFilePath = $"{CAppManager.ProjectFileUploadsPathBase}{AuthUserID}\\{Path.GetFileName(attachmentFilePath)}";
+                        attachmentFilePath = $"{CAppManager.ProjectFileUploadsPathBase}{AuthUserID}/{Path.GetFileName(attachmentFilePath)}";
 
                         if (File.Exists(attachmentFilePath))
                         {
@@ -576,7 +576,7 @@ public partial class ws10 : CBaseWebService
 
       protected string GetAnswerDirectoryPath(bool createDirectoryNotExist)
       {
-            string directoryPath = $"{CAppManager.ProjectFilePathBase}Answer\\";
+            string directoryPath = $"{CAppManager.ProjectFilePathBase}Answer/";
             if (createDirectoryNotExist && !Directory.Exists(directoryPath))
                   CUtils.CreateDirectory(directoryPath);
             return directoryPath;

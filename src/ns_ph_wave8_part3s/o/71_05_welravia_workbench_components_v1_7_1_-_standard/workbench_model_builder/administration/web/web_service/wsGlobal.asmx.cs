@@ -1518,7 +1518,7 @@ public class wsGlobal : CBaseWebService
 
         try
         {
-            if (!Token.Equals("REPLACE_WITH_PRESENTATION_BUILDER_TOKEN", StringComparison.InvariantCulture))
+            if (CLibraryUtils.ForceString(System.Configuration.ConfigurationManager.AppSettings["PresentationBuilderToken"]) == "" || !Token.Equals(System.Configuration.ConfigurationManager.AppSettings["PresentationBuilderToken"], StringComparison.InvariantCulture))
             {
                 throw new CRequestValidationEx("Invalid token specified.");
             }
@@ -2068,8 +2068,8 @@ public class wsGlobal : CBaseWebService
             bool testIsDebug = true;
             bool testIsFileMissing = false;
             StringBuilder sbOut = new StringBuilder();
-            string folderExternalSource = CAppManager.ProjectFilePathBase + "external\\";
-            string folderExternalActive = CAppManager.ProjectFilePathBase + "external_active\\";
+            string folderExternalSource = CAppManager.ProjectFilePathBase + "external/";
+            string folderExternalActive = CAppManager.ProjectFilePathBase + "external_active/";
             CEExternalSubsections subsections = Base.Service.Client.CSCExternalSubsection.Instance().GetAll();
             Regex regexImage = new Regex(@"[""']" + Regex.Escape(CAppManager.EditorImageToken) + "([^\"']+?)[\"']", RegexOptions.Multiline | RegexOptions.IgnoreCase);
             Regex regexLink = new Regex(@"[""']" + Regex.Escape(CAppManager.EditorLinkToken) + "([^\"']+?)[\"']", RegexOptions.Multiline | RegexOptions.IgnoreCase);
@@ -2248,7 +2248,7 @@ public class wsGlobal : CBaseWebService
                         lookupResource = new List<CSubsectionResourceDetail>();
                     }
 
-                    string targetDirectoryName = string.Format("{0}{1}\\", folderExternalActive, destinationFolderName);
+                    string targetDirectoryName = string.Format("{0}{1}/", folderExternalActive, destinationFolderName);
                     if (!Directory.Exists(targetDirectoryName))
                     {
                         Welravia.Web.Utils.CUtils.CreateDirectory(targetDirectoryName);
@@ -2257,7 +2257,7 @@ public class wsGlobal : CBaseWebService
                     List<string> distinctFileNames = lookupResource.Select(o => o.FileName).Distinct().ToList();
                     foreach (string fileName in distinctFileNames)
                     {
-                        string fileSource = string.Format("{0}{1}\\{2}", folderExternalSource, destinationFolderName, fileName);
+                        string fileSource = string.Format("{0}{1}/{2}", folderExternalSource, destinationFolderName, fileName);
                         if (!File.Exists(fileSource))
                         {
                             if (testIsDebug)
@@ -2581,7 +2581,7 @@ public class wsGlobal : CBaseWebService
                                 JObject jProperty = (JObject)jTokenTemp;
                                 JObject jPropertyValue = (JObject)jProperty.GetValue("Value");
 
-                                string path = string.Format("{0}{1}\\{2}\\", CAppManager.ProjectFileExternalContentPathBase, "token", externalTokenResult.TokenID);
+                                string path = string.Format("{0}{1}/{2}/", CAppManager.ProjectFileExternalContentPathBase, "token", externalTokenResult.TokenID);
                                 string uploadFileName = null;
                                 string originalFileName = null;
 
@@ -2597,7 +2597,7 @@ public class wsGlobal : CBaseWebService
 
                                 if (CLibraryUtils.ForceString(uploadFileName) != "")
                                 {
-                                    string renameFileTmp = string.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, this.AuthUserID, uploadFileName);
+                                    string renameFileTmp = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, this.AuthUserID, uploadFileName);
                                     if (File.Exists(renameFileTmp))
                                     {
                                         var sourcFileInfo = new FileInfo(renameFileTmp);

@@ -1,0 +1,292 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Welravia.Tests
+{
+    /// <summary>The plugin editor modules (jobs 15-26) as the 947 front end calls them: wsGlobal.Action, route "PluginEditor".</summary>
+    [Trait("Project", "P947")]
+    public class PluginEditorTests
+    {
+        /// <summary>Classification-platforms of the seed: the administrator has an editor role on 1, none on 2.</summary>
+        private const int PLATFORM_WITH_ROLE = 1, PLATFORM_WITHOUT_ROLE = 2, CLASSIFICATION = 2;
+
+        private const int TOOLS = 7, DOSSIER = 1, EVIDENCE = 4, BEST_PRACTICE = 5;
+
+        /// <summary>The whole service result of a controller method (ErrorType 60: permission refused).</summary>
+        internal static JToken Result(TestSite site, string method, object args)
+        {
+            return site.Call("WebService/global/wsGlobal.asmx/Action", new { methodRequest = (object)null, c = "PluginEditor", m = method, args = JsonConvert.SerializeObject(args) });
+        }
+
+        /// <summary>The data that a controller method returns; fails on an error result.</summary>
+        internal static JToken Act(TestSite site, string method, object args)
+        {
+            JToken result = Result(site, method, args);
+            Assert.Null((string)result["ErrorMessage"]);
+            return JToken.Parse((string)result["Data"]);
+        }
+
+        private static string Json(object item)
+        {
+            return JsonConvert.SerializeObject(item);
+        }
+
+        private static string Unique(string name)
+        {
+            return name + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>A new editor group of the component on the classification-platform.</summary>
+        private static int EditorGroup(TestSite site, int classificationPlatformID, int componentID)
+        {
+            JToken result = site.Call("WebService/global/wsGlobal.asmx/EditorGroupSave", new { MethodRequest = (object)null, DeepSave = false,
+                Item = Json(new { ClassificationPlatformID = classificationPlatformID, ComponentID = componentID, EditorGroupName = Unique("Group") }) });
+            return (int)result["Data"]["EditorGroupID"];
+        }
+
+        private static int Kol(TestSite site, string name, bool hasDevelopmentPlan = false)
+        {
+            return (int)Act(site, "KeyOpinionLeaderSave", new { Item = Json(new { Name = name, HasDevelopmentPlan = hasDevelopmentPlan }) })["KeyOpinionLeaderID"];
+        }
+
+        [Fact]
+        public void KolIsSavedListedAndSummarised()
+        {
+            using (var site = new TestSite())
+            {
+                string name = Unique("Dr Ann Lee");
+                int id = Kol(site, name);
+
+                Assert.Equal(id, (int)Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name })["List"].Single()["KeyOpinionLeaderID"]);
+                Assert.Equal(name, (string)Act(site, "KeyOpinionLeaderGetByPrimaryKey", new { KeyOpinionLeaderID = id, DeepLoad = true })["Name"]);
+                Assert.Equal(id, (int)Act(site, "KOL_EntitySummaryView", new { ViewType = "KOL", Search = name })["List"].Single()["EntityID"]);
+            }
+        }
+
+        [Fact]
+        public void EventAndActivityAreLinkedToTheKol()
+        {
+            using (var site = new TestSite())
+            {
+                int kol = Kol(site, Unique("Dr Event"));
+                string eventName = Unique("Congress");
+                var link = new[] { new { KeyOpinionLeaderID = kol } };
+                Act(site, "EventSave", new { DeepSave = true, Item = Json(new { Name = eventName, EventDate = "2031-03-01T00:00:00", KeyOpinionLeaders = link }) });
+                Act(site, "ActivitySave", new { DeepSave = true, Item = Json(new { Name = Unique("Advisory board"), KeyOpinionLeaders = link }) });
+
+                Assert.Single(Act(site, "KeyOpinionLeaderEventGetByForeignKey", new { KeyOpinionLeaderID = kol })["List"]);
+                Assert.Single(Act(site, "KeyOpinionLeaderActivityGetByForeignKey", new { KeyOpinionLeaderID = kol })["List"]);
+                Assert.Contains(Act(site, "KOL_CalendarView", new { ViewType = "Event", FilterYear = 2031 })["List"], o => (string)o["Name"] == eventName);
+            }
+        }
+
+        [Fact]
+        public void KolIsRatedAndCommented()
+        {
+            using (var site = new TestSite())
+            {
+                int kol = Kol(site, Unique("Dr Rated"));
+                var expertise = new { KeyOpinionLeaderID = kol, Attributes = new JObject { ["data-key-opinion-leader-type-id"] = 1 } };
+                Act(site, "KOL_UserRatingSetRating", new { expertise.KeyOpinionLeaderID, expertise.Attributes, Rating = 4, Levels = 5 });
+                Act(site, "KeyOpinionLeaderCommentCurrentUserSave", new { Item = Json(new { KeyOpinionLeaderID = kol, Comment = "Clear speaker" }) });
+
+                JToken rating = Act(site, "KOL_UserRatings", new { KeyOpinionLeaderID = kol }).Single(o => (string)o["Title"] == "Scientific expertise");
+                Assert.Equal(4, (int)Act(site, "KOL_UserRatingBreakdown", expertise).Single()["Level"]);
+                Assert.NotNull(rating);
+                Assert.Equal("Clear speaker", (string)Act(site, "KeyOpinionLeaderCommentGetByForeignKey", new { KeyOpinionLeaderID = kol })["List"].Single()["Comment"]);
+            }
+        }
+
+        [Fact]
+        public void RepositoryDocumentIsFoundByMd5AndOwned()
+        {
+            using (var site = new TestSite())
+            {
+                string md5 = Guid.NewGuid().ToString("N");
+                int id = (int)Act(site, "RepositoryResourceSave", new { Item = Json(new { Name = "HTA dossier", title = "HTA dossier", FileName = "hta.pdf", ExternalMD5 = md5, DocumentTypeID = 1 }) })["ResourceID"];
+                Act(site, "RepositoryResourceUserFavoriteToggle", new { ResourceID = id });
+
+                Assert.Equal(id, (int)Act(site, "RepositoryResourceSearchFileMD5", new { SearchExternalMD5 = md5 })["List"].Single()["ResourceID"]);
+                Assert.True((bool)Act(site, "RepositoryResourceIsOwner", new { ResourceID = id }));
+                Assert.Contains(Act(site, "RepositoryResourceUserViewList", new { IsUserFavorite = 1 })["List"], o => (int)o["ResourceID"] == id);
+            }
+        }
+
+        [Fact]
+        public void ResourceCategoryHoldsItsResource()
+        {
+            using (var site = new TestSite())
+            {
+                int group = EditorGroup(site, PLATFORM_WITH_ROLE, TOOLS);
+                int category = (int)Act(site, "EditorResourceCategorySave", new { _EditorGroupID = group, Item = Json(new { CategoryCode = "HTA", Name = Unique("HTA tools") }) })["CategoryID"];
+                string name = Unique("Budget impact template");
+                int resource = (int)Act(site, "EditorResourceSave", new { _EditorGroupID = group, Item = Json(new { CategoryID = category, Name = name }) })["ResourceID"];
+                Act(site, "EditorResourceCategoryFileSave", new { _EditorGroupID = group, Item = Json(new { CategoryID = category, ResourceID = resource }) });
+
+                Assert.Equal(resource, (int)Act(site, "EditorResourceCategoryGetByPrimaryKey", new { _EditorGroupID = group, CategoryID = category, DeepLoad = true })["Files"].Single()["ResourceID"]);
+                Assert.Equal(name, (string)Act(site, "EditorResourceGetByForeignKey", new { _EditorGroupID = group, FilterCategoryID = category })["List"].Single()["Name"]);
+            }
+        }
+
+        [Fact]
+        public void SituationCarriesItsRationale()
+        {
+            using (var site = new TestSite())
+            {
+                int group = EditorGroup(site, PLATFORM_WITH_ROLE, BEST_PRACTICE);
+                string situation = Unique("Payer asks for real-world evidence");
+                int id = (int)Act(site, "EditorSituationSave", new { _EditorGroupID = group, Item = Json(new { Name = situation, ClassificationID = CLASSIFICATION }) })["SituationID"];
+                Act(site, "EditorSituationRationaleSave", new { _EditorGroupID = group, IsSaveReferenceList = true,
+                    Item = Json(new { SituationID = id, ClassificationID = CLASSIFICATION, RationaleItem = new { Name = "Offer registry data", ClassificationID = CLASSIFICATION } }) });
+
+                JToken saved = Act(site, "EditorSituationGetByForeignKey", new { _EditorGroupID = group, SituationID = id, DeepLoad = true })["List"].Single();
+                Assert.Equal(situation, (string)saved["Name"]);
+                Assert.Equal("Offer registry data", (string)saved["RationaleList"].Single()["Name"]);
+            }
+        }
+
+        [Fact]
+        public void ClaimIsListedInItsDossierGroup()
+        {
+            using (var site = new TestSite())
+            {
+                int group = EditorGroup(site, PLATFORM_WITH_ROLE, DOSSIER);
+                int type = (int)Act(site, "ClaimTypeGetByForeignKey", new { })["List"].First(o => (string)o["Name"] == "Clinical")["ClaimTypeID"];
+                string name = Unique("Shortens hospital stay");
+                Act(site, "ClaimSave", new { _EditorGroupID = group, Item = Json(new { Name = name, ClaimTypeID = type, EditorGroupID = group }) });
+
+                Assert.Equal(name, (string)Act(site, "ClaimGetByForeignKey", new { _EditorGroupID = group })["List"].Single()["Name"]);
+            }
+        }
+
+        [Fact]
+        public void StudyCountsInItsHomeViewGroup()
+        {
+            using (var site = new TestSite())
+            {
+                int group = EditorGroup(site, PLATFORM_WITH_ROLE, EVIDENCE);
+                string name = Unique("Registry study");
+                var home = new { ClassificationID = CLASSIFICATION, ComponentID = EVIDENCE };
+                int before = (int)Act(site, "StudyHomeViewGroupSummaries", home)["List"].Single(o => (string)o["GroupName"] == "In progress")["NumItems"];
+                Act(site, "StudySave", new { _EditorGroupID = group, DeepSave = true, Item = Json(new { Name = name, EditorGroupID = group, Detail = new { EvidenceMilestoneProgressID = 2 } }) });
+
+                Assert.Contains(Act(site, "StudyGetByForeignKey", new { _EditorGroupID = group })["List"], o => (string)o["Name"] == name);
+                Assert.Equal(before + 1, (int)Act(site, "StudyHomeViewGroupSummaries", home)["List"].Single(o => (string)o["GroupName"] == "In progress")["NumItems"]);
+                Assert.Contains(Act(site, "StudyHomeViewGroupDetailList", new { GroupID = 2, home.ClassificationID, home.ComponentID })["List"], o => (string)o["Name"] == name);
+            }
+        }
+
+        [Fact]
+        public void AnnouncementIsEmailedToTheUsers()
+        {
+            using (var site = new TestSite())
+            {
+                string name = Unique("New HTA guidance");
+                Act(site, "EditorAnnouncementSave", new { Item = Json(new { Name = name, ClassificationPlatformID = PLATFORM_WITH_ROLE }), IsEmailUpdate = true });
+
+                string mail = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../site/App_Data/mail"));
+                Assert.Contains(Directory.GetFiles(mail, "*.eml").Select(File.ReadAllText).Where(o => o.Contains("To: admin@welravia.local") && o.Contains("Subject: New Announcement")),
+                    o => Encoding.UTF8.GetString(Convert.FromBase64String(o.Substring(o.IndexOf("\r\n\r\n", StringComparison.Ordinal) + 4))).Contains(name));
+            }
+        }
+
+        [Fact]
+        public void UserHasComponentAccessOnlyThroughAPlatformRole()
+        {
+            using (var site = new TestSite())
+            {
+                Assert.True((bool)Act(site, "UserHasClassificationPlatformComponentAccess", new { ComponentID = TOOLS, ClassificationPlatformID = PLATFORM_WITH_ROLE }));
+                Assert.False((bool)Act(site, "UserHasClassificationPlatformComponentAccess", new { ComponentID = 6, ClassificationPlatformID = PLATFORM_WITH_ROLE }));
+                Assert.Contains(Act(site, "UserClassificationPlatformRoleGetByForeignKey", new { UserID = 1 })["List"], o => (int)o["ClassificationID"] == CLASSIFICATION);
+            }
+        }
+
+        [Fact]
+        public void ComponentSettingAndTempFilterAreKeptPerUser()
+        {
+            using (var site = new TestSite())
+            {
+                Act(site, "SetUserClassificationComponentSetting", new { ClassificationID = CLASSIFICATION, ComponentID = EVIDENCE, Name = "ListView", JSON = "{\"SortColumn\":3}" });
+                Assert.Equal("{\"SortColumn\":3}", (string)Act(site, "UserClassificationComponentSetting", new { ClassificationID = CLASSIFICATION, ComponentID = EVIDENCE, Name = "ListView" })["JSON"]);
+
+                string filter = Guid.NewGuid().ToString("N");
+                int kol = Kol(site, Unique("Dr Filtered"));
+                Act(site, "SetEditorTempUserFilterValues", new { FilterID = filter, EntityTypeID = 1, List = new[] { new { ItemID = 1, FilterValueNumeric = kol } } });
+                Assert.Equal(kol, (int)Act(site, "KeyOpinionLeaderGetByForeignKey", new { FilterID = filter })["List"].Single()["KeyOpinionLeaderID"]);
+                Assert.True((bool)Act(site, "EditorTempUserFilterCleanup", new { FilterID = filter }));
+            }
+        }
+
+        [Fact]
+        public void ContentIsToggledIntoAndOutOfTheExportBasket()
+        {
+            using (var site = new TestSite())
+            {
+                int group = EditorGroup(site, PLATFORM_WITH_ROLE, DOSSIER);
+                JToken added = Act(site, "UserContentExportToggle", new { IsAdd = true, Item = Json(new { ClassificationPlatformID = PLATFORM_WITH_ROLE, EditorGroupID = group, ContentID = 3 }) })["Value"];
+                Assert.Single(Act(site, "UserContentGetByForeignKey", new { ClassificationPlatformID = PLATFORM_WITH_ROLE, EditorGroupID = group })["List"]);
+
+                Act(site, "UserContentExportToggle", new { IsAdd = false, Item = added.ToString() });
+                Assert.Empty(Act(site, "UserContentGetByForeignKey", new { ClassificationPlatformID = PLATFORM_WITH_ROLE, EditorGroupID = group })["List"]);
+            }
+        }
+
+        /// <summary>The 947 permission attributes: an editor group's platform must give the user a role on the module, an administrator one to change it.</summary>
+        [Fact]
+        public void EditorPermissionFollowsTheGroupsPlatformRole()
+        {
+            using (var site = new TestSite())
+            {
+                int allowed = EditorGroup(site, PLATFORM_WITH_ROLE, TOOLS);
+                int refused = EditorGroup(site, PLATFORM_WITHOUT_ROLE, TOOLS);
+                string category = Json(new { CategoryCode = "X", Name = Unique("Category") });
+
+                Assert.Null((string)Result(site, "EditorResourceCategorySave", new { _EditorGroupID = allowed, Item = category })["ErrorMessage"]);
+                Assert.Equal(60, (int)Result(site, "EditorResourceCategorySave", new { _EditorGroupID = refused, Item = category })["ErrorType"]);
+                Assert.Equal(60, (int)Result(site, "EditorResourceGetByForeignKey", new { _EditorGroupID = refused })["ErrorType"]);
+                Assert.Equal(60, (int)Result(site, "ClaimGetByForeignKey", new { _EditorGroupID = 0 })["ErrorType"]);
+            }
+        }
+
+        /// <summary>List filters: -1 means any, a flag filters, a saved temp filter keeps only its items.</summary>
+        [Fact]
+        public void KolListFiltersHonourAnyAndFlags()
+        {
+            using (var site = new TestSite())
+            {
+                string name = Unique("Dr Plan");
+                int withPlan = Kol(site, name + " A", true);
+                int withoutPlan = Kol(site, name + " B");
+
+                Assert.Equal(new[] { withPlan, withoutPlan }, Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name, HasDevelopmentPlan = -1 })["List"].Select(o => (int)o["KeyOpinionLeaderID"]).OrderBy(o => o));
+                Assert.Equal(withPlan, (int)Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name, HasDevelopmentPlan = 1 })["List"].Single()["KeyOpinionLeaderID"]);
+                Assert.Equal(withoutPlan, (int)Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name, HasDevelopmentPlan = 0 })["List"].Single()["KeyOpinionLeaderID"]);
+            }
+        }
+    }
+
+    /// <summary>The base plugin editor controller, on a project without its own (route "PluginEditor" to Controller.CPluginEditorController).</summary>
+    [Trait("Project", "P10")]
+    public class PluginEditorBaseTests
+    {
+        [Fact]
+        public void BaseControllerSavesAndListsKolsAndEvents()
+        {
+            using (var site = new TestSite())
+            {
+                string name = "Dr Base " + Guid.NewGuid().ToString("N").Substring(0, 8);
+                int kol = (int)PluginEditorTests.Act(site, "KeyOpinionLeaderSave", new { Item = JsonConvert.SerializeObject(new { Name = name }) })["KeyOpinionLeaderID"];
+                PluginEditorTests.Act(site, "EventSave", new { DeepSave = true, Item = JsonConvert.SerializeObject(new { Name = name, KeyOpinionLeaders = new[] { new { KeyOpinionLeaderID = kol } } }) });
+
+                Assert.Equal(kol, (int)PluginEditorTests.Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name })["List"].Single()["KeyOpinionLeaderID"]);
+                Assert.Single(PluginEditorTests.Act(site, "EventGetByForeignKey", new { Search = name })["List"]);
+                Assert.Single(PluginEditorTests.Act(site, "KeyOpinionLeaderEventGetByForeignKey", new { KeyOpinionLeaderID = kol })["List"]);
+            }
+        }
+    }
+}

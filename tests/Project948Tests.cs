@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Linq;
+using ClosedXML.Excel;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Welravia.Tests
+{
+    /// <summary>Project 948 (literature library portal): jobs 57-60 through ws948.</summary>
+    [Trait("Project", "P948")]
+    public class Project948Tests
+    {
+        private const string Password = "Abcdef#12345";
+
+        /// <summary>The project's file folder of the site (App_Data/files/948/...).</summary>
+        private static string SiteFile(params string[] parts)
+        {
+            return Path.Combine(new[] { AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "site", "App_Data", "files", "948" }.Concat(parts).ToArray());
+        }
+
+        private static JToken List(TestSite site, string method, object args)
+        {
+            return site.Call("ws948.asmx/" + method, args)["Data"]["List"];
+        }
+
+        private static bool SignIn(string username)
+        {
+            using (var site = new TestSite(null))
+            {
+                return (bool)site.Call("WebService/global/wsGlobal.asmx/LoginUser", new { Username = username, Password, RememberMe = false, KeepMeLoggedIn = false });
+            }
+        }
+
+        /// <summary>Job 57: an article with its uploaded file, a public comment, a rating and a favourite.</summary>
+        [Fact]
+        public void LiteratureLibrary_ArticleWithFileCommentRating()
+        {
+            using (var site = new TestSite())
+            {
+                string file = Guid.NewGuid().ToString("N") + ".pdf";
+                Directory.CreateDirectory(SiteFile("FileUploads", "User", "1"));
+                File.WriteAllText(SiteFile("FileUploads", "User", "1", file), "%PDF-1.4");
+                int categoryID = (int)site.Call("ws948.asmx/CategorySave", new { Category = new { Name = "Oncology " + file }, DeepSave = false })["Data"]["CategoryID"];
+                var article = new { Title = "Study " + file, CategoryID = categoryID, GroupType = 1, ArticleYear = 2024, Filename = file, SummaryFilename = "" };
+                int articleID = (int)site.Call("ws948.asmx/ArticleSave", new { Article = article, DeepSave = false })["Data"]["ArticleID"];
+                Assert.True(File.Exists(SiteFile("Article", file)));
+
+                site.Call("ws948.asmx/ArticleUserCommentSave", new { ArticleUserComment = new { ArticleID = articleID, UserID = 1, Comment = "Useful", IsPublic = true } });
+                site.Call("ws948.asmx/ArticleUserRatingSave", new { Article_ID = articleID, User_ID = 1, Rating = 4.0 });
+                site.Call("ws948.asmx/ArticleUserFavoriteSave", new { Article_ID = articleID, User_ID = 1 });
+
+                JToken saved = List(site, "ArticleGetAll", new { Deep_Load = true }).Single(a => (int)a["ArticleID"] == articleID);
+                Assert.StartsWith("Site Administrator", (string)saved["AllCommenters"]);
+                Assert.Equal(4.0, (double)List(site, "ArticleUserRatingGetByForeignKey", new { Article_ID = articleID, User_ID = 0 }).Single()["Rating"]);
+                Assert.Single(List(site, "ArticleUserFavoriteGetByForeignKey", new { Article_ID = articleID, User_ID = 1 }));
+            }
+        }
+
+        /// <summary>
+        /// Job 58 and its rule: a registered user cannot sign in until an administrator grants the request with its
+        /// verification code; then the user can.
+        /// </summary>
+        [Fact]
+        public void Registration_SignInOnlyAfterApproval()
+        {
+            using (var site = new TestSite())
+            {
+                string name = "r" + Guid.NewGuid().ToString("N").Substring(0, 10);
+                var user = new { UserID = 0, Username = name, Email = name + "@example.com", FirstName = "Ann", LastName = "Lee" };
+                Assert.True((bool)site.Call("ws948.asmx/RegisterNewUser", new { User = user, ValidationSetting = new { Password, ConfirmPassword = Password } })["Data"]);
+                JToken pending = List(site, "UserRegistrationDetailGetAll", new { IsApprovedIncluded = false }).Single(d => (string)d["Email"] == user.Email);
+                Assert.False(SignIn(name));
+
+                JToken processed = site.Call("ws948.asmx/ProcessRegistrationRequest", new { UserID = (int)pending["UserID"], VerificationCode = (string)pending["VerificationCode"], adminEmail = "admin@welravia.local", IsGrantAccess = 1, IsUserActivation = 1 })["Data"];
+                Assert.True((bool)processed["Success"]);
+                Assert.True(SignIn(name));
+            }
+        }
+
+        /// <summary>Job 58: the Excel list of pre-approved users ("Last, First" and e-mail): a test run lists them, the real run registers them approved.</summary>
+        [Fact]
+        public void ApprovedUsersUpload_RegistersApprovedUsers()
+        {
+            using (var site = new TestSite())
+            {
+                string tag = Guid.NewGuid().ToString("N").Substring(0, 8), file = "approved" + tag + ".xlsx";
+                using (var book = new XLWorkbook())
+                {
+                    IXLWorksheet sheet = book.AddWorksheet("Sheet1");
+                    sheet.Cell(1, 1).Value = "Ode, Ben";
+                    sheet.Cell(1, 2).Value = "ben" + tag + "@example.com";
+                    book.SaveAs(SiteFile("FileUploads", "User", "1", file));
+                }
+                JToken listed = site.Call("ws948.asmx/UploadRegistrationApprovedUsers", new { UploadFileName = file, IsTestRun = true })["Data"];
+                Assert.Equal("Ben", (string)listed.Single()["FirstName"]);
+
+                site.Call("ws948.asmx/UploadRegistrationApprovedUsers", new { UploadFileName = file, IsTestRun = false });
+                Assert.True((bool)List(site, "UserRegistrationDetailGetAll", new { IsApprovedIncluded = true }).Single(d => (string)d["Email"] == "ben" + tag + "@example.com")["IsApproved"]);
+            }
+        }
+
+        /// <summary>Job 59: departments get a display order that moving up swaps, and a user's department is listed by name.</summary>
+        [Fact]
+        public void Departments_OrderAndUserDepartment()
+        {
+            using (var site = new TestSite())
+            {
+                JToken first = site.Call("ws948.asmx/DepartmentSave", new { Department = new { Name = "D" + Guid.NewGuid().ToString("N") }, DeepSave = false })["Data"];
+                JToken second = site.Call("ws948.asmx/DepartmentSave", new { Department = new { Name = "D" + Guid.NewGuid().ToString("N") }, DeepSave = false })["Data"];
+                Assert.Equal((int)first["DisplayOrder"] + 1, (int)second["DisplayOrder"]);
+                Assert.Equal((int)first["DisplayOrder"], (int)site.Call("ws948.asmx/DepartmentSetDisplayOrder", new { Department = second, IsMoveUp = true })["Data"]["DisplayOrder"]);
+
+                site.Call("ws948.asmx/UserDepartmentSave", new { UserDepartment = new { UserID = 1, DepartmentID = (int)first["DepartmentID"] }, DeepSave = false });
+                JToken departments = List(site, "UserDepartmentGetByForeignKey", new { DepartmentID = (int)first["DepartmentID"], UserID = 1, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 });
+                Assert.Equal((string)first["Name"], (string)departments.Single()["DepartmentIDName"]);
+            }
+        }
+
+        /// <summary>Job 60: a saved country is loaded back; a new region takes the next display order and moving it up swaps; SaveImage writes the posted image.</summary>
+        [Fact]
+        public void ReferenceData_CountryRegionOrderImage()
+        {
+            using (var site = new TestSite())
+            {
+                string tag = Guid.NewGuid().ToString("N");
+                int countryID = (int)site.Call("ws948.asmx/CountrySave", new { Country = new { Name = "C" + tag, ISOCode = "CX" }, DeepSave = false })["Data"]["CountryID"];
+                Assert.Equal("CX", (string)site.Call("ws948.asmx/CountryGetByPrimaryKey", new { CountryID = countryID, DeepLoad = false })["Data"]["ISOCode"]);
+
+                JToken r1 = site.Call("ws948.asmx/RegionSave", new { Region = new { Name = "R1" + tag }, DeepSave = false })["Data"];
+                JToken r2 = site.Call("ws948.asmx/RegionSave", new { Region = new { Name = "R2" + tag }, DeepSave = false })["Data"];
+                Assert.Equal((int)r1["DisplayOrder"] + 1, (int)r2["DisplayOrder"]);
+                site.Call("ws948.asmx/RegionSetDisplayOrder", new { Region = r2, IsMoveUp = true });
+                Assert.Equal((int)r2["DisplayOrder"], (int)site.Call("ws948.asmx/RegionGetByPrimaryKey", new { RegionID = (int)r1["RegionID"], DeepLoad = false })["Data"]["DisplayOrder"]);
+
+                Assert.True((bool)site.Call("ws948.asmx/SaveImage", new { img = "data:image/png;base64,iVBORw0KGgo=", name = tag, extension = "png" })["Data"]);
+                Assert.True(File.Exists(SiteFile("Temp", "User", "1", "Export", tag + ".png")));
+            }
+        }
+    }
+}
