@@ -30,4 +30,27 @@ namespace Welravia.Tests
             }
         }
     }
+
+    [Trait("Project", "P947")]
+    public class ListExportTests947
+    {
+        /// <summary>Job 27: the plugin editor's KOL export (RouteName PluginEditor, handed on as ReportExportType Dynamic); the 947
+        /// report handler sets the Aspose.Slides licence when made, so Excel and PowerPoint alike stop at the licence check.</summary>
+        [Fact]
+        public void KolExport_StopsAtTheAsposeLicence()
+        {
+            using (var site = new TestSite())
+            {
+                int kol = (int)PluginEditorTests.Act(site, "KeyOpinionLeaderSave", new { Item = "{\"Name\":\"Dr Export\"}" })["KeyOpinionLeaderID"];
+                foreach (string format in new[] { "40", "10" })
+                {
+                    var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "RouteName", "PluginEditor" }, { "ReportExportType", "50" },
+                        { "FieldIDs", "ReportFormat;EditorReportID;EntityTypeID;ItemID" }, { "ReportFormat", format }, { "EditorReportID", "20" }, { "EntityTypeID", "KOL" }, { "ItemID", kol.ToString() } });
+                    HttpResponseMessage posted = site.Client.PostAsync(TestSite.Url + "/modules/UserControls/online_model/global/export.aspx", form).Result;
+                    Assert.Equal(HttpStatusCode.InternalServerError, posted.StatusCode);
+                    Assert.Contains("Aspose.Slides: no valid licence", posted.Content.ReadAsStringAsync().Result);
+                }
+            }
+        }
+    }
 }
