@@ -551,6 +551,35 @@ namespace Welravia.Tests
                 site.AssertExportStopsAtLicence();
             }
         }
+
+        [Fact]
+        public void Job103_HospitalImport_SavesTheGoodRowsAndReportsTheBadOne()
+        {
+            string name = Projects.Unique("hosp");
+            using (var book = new XLWorkbook())
+            {
+                IXLWorksheet sheet = book.AddWorksheet("Hospitals");
+                sheet.Cell(1, 1).Value = "Provider No";
+                sheet.Cell(1, 2).Value = "Name";
+                sheet.Cell(2, 1).Value = name + "A";
+                sheet.Cell(2, 2).Value = "North General";
+                sheet.Cell(3, 1).Value = name + "B";
+                sheet.Cell(3, 2).Value = "South General";
+                sheet.Cell(4, 1).Value = name + "C";
+                book.SaveAs(Path.Combine(Projects.AppData("files/932/FileUploads/User/1"), name + ".xlsx"));
+            }
+            using (var site = new TestSite())
+            {
+                JToken validated = site.Data("ws932.asmx/DataImport", new { ImportType = 1, UploadFileName = name + ".xlsx", IsValidate = true });
+                Assert.False((bool)validated["Success"]);
+                JToken summary = JToken.Parse((string)validated["ImportDetail"]["OptionJSON"]);
+                Assert.Equal(1, (int)summary["ErrorRowCount"]);
+                Assert.True(File.Exists(Path.Combine(Projects.AppData("files/932/DataImport_Reports/1"), (string)summary["ReportFileName"])));
+                JToken imported = site.Data("ws932.asmx/DataImport", new { ImportType = 1, UploadFileName = name + ".xlsx", IsValidate = false });
+                Assert.True((bool)imported["Success"]);
+                Assert.Contains("*Hospital: 2 new item(s), 0 update item(s).", (string)imported["Message"]);
+            }
+        }
     }
 }
 
