@@ -125,11 +125,5 @@ namespace Base.Service.Client
         {
             return DeleteBase(item);
         }
-
-        /// <summary>True when the text holds the search text, ignoring case.</summary>
-        private static bool Contains(string text, string search)
-        {
-            return text != null && text.IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0;
-        }
     }
 }

@@ -71,11 +71,5 @@ namespace Base.Service.Client
             CEKeyOpinionLeaderEvents all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "KeyOpinionLeaderID", KeyOpinionLeaderID, "EventID", EventID);
             return PageBase(all.Where(o => string.IsNullOrEmpty(Search) || Contains(o.KeyOpinionLeaderIDName, Search) || Contains(o.EventIDName, Search)), PageSize, PageNum);
         }
-
-        /// <summary>True when the text holds the search text, ignoring case.</summary>
-        private static bool Contains(string text, string search)
-        {
-            return text != null && text.IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0;
-        }
     }
 }

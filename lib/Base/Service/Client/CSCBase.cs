@@ -99,6 +99,12 @@ namespace Base.Service.Client
             return CDAEntityMap.Scalar(sql, parameters);
         }
 
+        /// <summary>True when the text holds the search text, ignoring case (the Search filters of the clients).</summary>
+        protected static bool Contains(string text, string search)
+        {
+            return text != null && text.IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
         /// <summary>One page of an in-memory list (pageSize 0 = all; pageNum from 1), with the total count in NumItems.</summary>
         protected TList PageBase(IEnumerable<TEntity> items, int pageSize, int pageNum)
         {
