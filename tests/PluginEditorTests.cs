@@ -236,6 +236,27 @@ namespace Welravia.Tests
             }
         }
 
+        /// <summary>Job 26: the basket's export is handed to the extension exporter (a stand-in, which stops at the Aspose.Slides
+        /// licence) with the 947 handler class, unless its PowerPoint is already in the content export cache.</summary>
+        [Fact]
+        public void BasketExportGoesToTheExporterUnlessCached()
+        {
+            using (var site = new TestSite())
+            {
+                string item = Json(new { ContentID = 3, UserID = -Environment.TickCount });
+                JToken data = Act(site, "ConstructExtensionExportURL", new { Item = item });
+                var form = ((JObject)data["ext_export_output_params"]).Properties().ToDictionary(p => p.Name, p => (string)p.Value);
+                Assert.Equal("Exporter.Project947.CProjectExportHandler947", form["ProjectExporterHandlerClass"]);
+                var posted = site.Client.PostAsync((string)data["ext_export_output_url"], new System.Net.Http.FormUrlEncodedContent(form)).Result;
+                Assert.Contains("Aspose.Slides: no valid licence", posted.Content.ReadAsStringAsync().Result);
+
+                string cached = Path.Combine(Directory.CreateDirectory(form["ExportOutputFilePathBase"]).FullName, form["ExportOutputFileName"] + ".pptx");
+                File.WriteAllText(cached, "");
+                Assert.Equal(cached, (string)Act(site, "ConstructExtensionExportURL", new { Item = item })["ext_export_output_file_path"]);
+                File.Delete(cached);
+            }
+        }
+
         /// <summary>The 947 permission attributes: an editor group's platform must give the user a role on the module, an administrator one to change it.</summary>
         [Fact]
         public void EditorPermissionFollowsTheGroupsPlatformRole()

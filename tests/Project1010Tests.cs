@@ -243,8 +243,25 @@ namespace Welravia.Tests
                     JToken result = Act(site, "ImportReagentPrices", new { CountryID = 4, UploadFileName = "check.xlsx", ScreenID = "selection" });
                     var errors = result["ValidationRows"].SelectMany(r => r["Errors"].Select(e => (int)r["RowPosition"] + ":" + (int)e["Column"] + ":" + (int)e["ErrorType"]));
                     Assert.Equal(new[] { "3:2:6", "3:3:4", "4:1:2", "4:3:10", "5:1:8" }, errors);
-                    Assert.NotNull((string)result["ImportReportFileName"]);
+                    string report = TestSite.Url + "/home/file.aspx?DownloadTypeID=PriceImportReport&ReportFileName=" + (string)result["ImportReportFileName"];
+                    Assert.Equal(HttpStatusCode.OK, site.Client.GetAsync(report).Result.StatusCode);
                 }
+            }
+        }
+
+        /// <summary>Job 106: the download page sends the file that the 1010 handler maps a download type to (the price import
+        /// template; the validation report in the test above); a report name that leaves the user's folder is not found.</summary>
+        [Fact]
+        public void DownloadTypes_SendTheMappedFile()
+        {
+            using (var site = new TestSite())
+            {
+                string url = TestSite.Url + "/home/file.aspx?DownloadTypeID=";
+                using (var template = new XLWorkbook(new MemoryStream(site.Client.GetByteArrayAsync(url + "TemplatePriceImport").Result)))
+                {
+                    Assert.Equal("Catalog Number", template.Worksheet(1).Cell(1, 1).GetString());
+                }
+                Assert.Equal(HttpStatusCode.NotFound, site.Client.GetAsync(url + "PriceImportReport&ReportFileName=../../../../Template/Template_Import_Price.xls").Result.StatusCode);
             }
         }
 

@@ -1,21 +1,46 @@
 <%@ Page Language="C#" Inherits="BasePage" %>
 <script runat="server">
-    // Sends a file of the site's private file folder (FilePathBase): ?Path=<full path>&ExportFileName=<name to save as>
+    // Sends a file of the site's private file folder (FilePathBase): ?Path=<full path>&ExportFileName=<name to save as>,
+    // or the file that the project handler maps a download type to: ?DownloadTypeID=<id> (GetDownloadFileDetail), open to
+    // visitors who are not signed in where IsDownloadFileDisableLogin says so.
+    private string DownloadTypeID
+    {
+        get { return Welravia.Library.Utils.CLibraryUtils.ForceString(Request.QueryString["DownloadTypeID"]); }
+    }
+
+    protected override void OnPreInit(EventArgs e)
+    {
+        CheckUser = DownloadTypeID == "" || !ProjectHandler.IsDownloadFileDisableLogin(DownloadTypeID);
+        base.OnPreInit(e);
+    }
+
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!IsLoggedIn)
+        if (CheckUser && !IsLoggedIn)
         {
             return; // BasePage has redirected to the login page
         }
-        string root = System.IO.Path.GetFullPath(CAppManager.FilePathBase);
-        string path = System.IO.Path.GetFullPath(Welravia.Library.Utils.CLibraryUtils.ForceString(Request.QueryString["Path"]));
-        if (!path.StartsWith(root) || !System.IO.File.Exists(path))
+        string path = Welravia.Library.Utils.CLibraryUtils.ForceString(Request.QueryString["Path"]);
+        string name = Welravia.Library.Utils.CLibraryUtils.ForceString(Request.QueryString["ExportFileName"]);
+        bool allowed = System.IO.Path.GetFullPath(path == "" ? "/" : path).StartsWith(System.IO.Path.GetFullPath(CAppManager.FilePathBase));
+        if (DownloadTypeID != "")
+        {
+            CFileDownloadDetail detail = ProjectHandler.GetDownloadFileDetail(DownloadTypeID);
+            if (detail != null && detail.IsRedirect)
+            {
+                GoToURL(detail.RedirectURL);
+                return;
+            }
+            path = detail == null ? "" : Welravia.Library.Utils.CLibraryUtils.ForceString(detail.FilePath);
+            name = detail == null ? "" : Welravia.Library.Utils.CLibraryUtils.ForceString(detail.ExportFileName);
+            allowed = true;
+        }
+        if (!allowed || path == "" || !System.IO.File.Exists(path))
         {
             Response.StatusCode = 404;
             Response.End();
             return;
         }
-        string name = Welravia.Library.Utils.CLibraryUtils.ForceString(Request.QueryString["ExportFileName"]);
         Response.Clear();
         Response.ContentType = MimeMapping.GetMimeMapping(path);
         Response.AddHeader("Content-Disposition", "attachment; filename=\"" + (name != "" ? name : System.IO.Path.GetFileName(path)) + "\"");

@@ -88,7 +88,7 @@ namespace Project947
                         if (strImageStateType == "")
                             strImageStateType = "_up.png";
 
-                        retValue.FilePath = string.Format("{0}PresentationLogo\\btn_portal_{1}{2}", CAppManager.ProjectFilePathBase, (presVersionID != 0 ? presVersionID.ToString() : strName), strImageStateType);
+                        retValue.FilePath = string.Format("{0}PresentationLogo/btn_portal_{1}{2}", CAppManager.ProjectFilePathBase, (presVersionID != 0 ? presVersionID.ToString() : strName), strImageStateType);
                     }
                     break;
 
@@ -97,7 +97,7 @@ namespace Project947
                     if (subsectionID != 0)
                     {
                         retValue = new CFileDownloadDetail();
-                        retValue.FilePath = string.Format("{0}Template\\ExportPresentations\\Thumbnails\\{1}.png", CAppManager.ProjectFilePathBase, subsectionID);
+                        retValue.FilePath = string.Format("{0}Template/ExportPresentations/Thumbnails/{1}.png", CAppManager.ProjectFilePathBase, subsectionID);
                     }
                     break;
 
@@ -106,7 +106,7 @@ namespace Project947
                     if (fileName != "")
                     {
                         retValue = new CFileDownloadDetail();
-                        retValue.FilePath = string.Format("{0}Tutorials\\{1}", CAppManager.ProjectFilePathBase, fileName);
+                        retValue.FilePath = string.Format("{0}Tutorials/{1}", CAppManager.ProjectFilePathBase, fileName);
                     }
                     break;
 
@@ -135,7 +135,7 @@ namespace Project947
                         NameValueCollection extraTokens = new NameValueCollection();
                         StringBuilder stringBuilder = new StringBuilder();
 
-                        string filePath = string.Format("{0}Temp\\User\\{1}\\", CAppManager.ProjectFilePathBase, AuthUserID);
+                        string filePath = string.Format("{0}Temp/User/{1}/", CAppManager.ProjectFilePathBase, AuthUserID);
                         if(! Directory.Exists(filePath))
                             CUtils.CreateDirectory(filePath);
                         
@@ -192,12 +192,12 @@ namespace Project947
 
                     if (retValue.FilePath == null || !System.IO.File.Exists(retValue.FilePath))
                     {
-                        retValue.FilePath = string.Format("{0}Countries\\{1}.svg", CAppManager.ProjectFilePathBase, intCountryID);
+                        retValue.FilePath = string.Format("{0}Countries/{1}.svg", CAppManager.ProjectFilePathBase, intCountryID);
                     }
 
                     if (!System.IO.File.Exists(retValue.FilePath))
                     {
-                        retValue.FilePath = string.Format("{0}Countries\\placeholder.png", CAppManager.ProjectFilePathBase);
+                        retValue.FilePath = string.Format("{0}Countries/placeholder.png", CAppManager.ProjectFilePathBase);
                     }
 
                     break;

@@ -363,7 +363,7 @@ namespace Project932
 					{
 						bool fileExists = false;
 						string[] fileExtensions = new string[] { "csv", "xls", "xlsx" }; // Check for various extensions, csv overrides other types
-						string templateFileName = String.Format("{0}Template\\ImportTemplate_{1}", CAppManager.ProjectFilePathBase, importTemplateID);
+						string templateFileName = String.Format("{0}Template/ImportTemplate_{1}", CAppManager.ProjectFilePathBase, importTemplateID);
 						foreach (string extensionCheck in fileExtensions)
 						{
 							if (System.IO.File.Exists(templateFileName + "." + extensionCheck))

@@ -72,7 +72,7 @@ public class CProjectHandler979 : CProjectHandlerBase
                 if(forceString != "")
                 {
                     ret = new CFileDownloadDetail();
-                    ret.FilePath = $"{CAppManager.ProjectFilePathBase}ModelFlow\\{forceString}";
+                    ret.FilePath = $"{CAppManager.ProjectFilePathBase}ModelFlow/{forceString}";
                 }
                 break;
 
