@@ -7,6 +7,6 @@
     // CPresentationV2.Export does, it sets the licence first, and every request stops at that check here.
     protected void Page_Load(object sender, EventArgs e)
     {
-        new EditorExporter.CPresentationV2(Request.Form["TemplateFilePath"]).SetLicense();
+        new EditorExporter.CPresentationV2().SetLicense();
     }
 </script>

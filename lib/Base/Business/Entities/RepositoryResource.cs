@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web;
 using Welravia.Library.Utils;
 using Base.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Base.Business.Entities
 {
@@ -110,9 +111,9 @@ namespace Base.Service.Client
         /// <summary>Inserts or updates the row (a new one is owned by the signed-in user); returns it with its key.</summary>
         public CERepositoryResource Save(CEAppSettings appSettings, CERepositoryResource item, string comment = "", bool deepSave = false)
         {
-            if (item.ResourceID == 0 && item.UserID == 0 && HttpContext.Current != null && HttpContext.Current.Session != null)
+            if (item.ResourceID == 0 && item.UserID == 0)
             {
-                item.UserID = CLibraryUtils.ForceInt(HttpContext.Current.Session["AuthUserID"], 0);
+                item.UserID = CUtils.GetUser().AuthUserID;
             }
             return SaveBase(item, deepSave);
         }
@@ -121,9 +122,7 @@ namespace Base.Service.Client
         public bool IsOwner(int ResourceID)
         {
             CERepositoryResource item = GetByPrimaryKeyBase(ResourceID, false);
-            HttpContext context = HttpContext.Current;
-            int authUserID = context != null && context.Session != null ? CLibraryUtils.ForceInt(context.Session["AuthUserID"], 0) : 0;
-            return item != null && item.UserID != 0 && item.UserID == authUserID;
+            return item != null && item.UserID != 0 && item.UserID == CUtils.GetUser().AuthUserID;
         }
 
         /// <summary>Deletes the document; unless IsForceDelete, only when no entity links to it.</summary>

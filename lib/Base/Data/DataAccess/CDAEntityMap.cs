@@ -559,7 +559,7 @@ namespace Base.Data.DataAccess
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime) || t == typeof(Guid);
         }
 
-        private static string Quote(string identifier)
+        internal static string Quote(string identifier)
         {
             return "\"" + identifier.Replace("\"", "\"\"") + "\"";
         }

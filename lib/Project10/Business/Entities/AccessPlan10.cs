@@ -7,6 +7,7 @@ using Welravia.Library.Utils;
 using Base.Business.Entities;
 using Base.Service.Client;
 using Project10.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Project10.Business.Entities
 {
@@ -251,7 +252,7 @@ namespace Project10.Service.Client
             // a new plan or a new status starts a row of the plan's status history
             if (retVal != null && isStatusChange && retVal.StatusID != 0)
             {
-                CEUser user = CSCUser.Instance().GetByPrimaryKey(CLibraryUtils.ForceInt(HttpContext.Current == null || HttpContext.Current.Session == null ? null : HttpContext.Current.Session["AuthUserID"], 0));
+                CEUser user = CSCUser.Instance().GetByPrimaryKey(CUtils.GetUser().AuthUserID);
                 CERegionCountry10 region = CSCRegionCountry10.Instance().GetByForeignKey(0, retVal.CountryID).FirstOrDefault();
                 CSCAccessPlanStatusHistory10.Instance().Save(new CEAccessPlanStatusHistory10
                 {

@@ -7,6 +7,7 @@ using Welravia.Library.Utils;
 using Base.Business.Entities;
 using Base.Service.Client;
 using Project10.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Project10.Business.Entities
 {
@@ -97,7 +98,7 @@ namespace Project10.Service.Client
             }
 
             // the countries the user may view under the permission (user 0: the signed-in user), and/or those with an access plan (archived or not: IsFilterArchivedAccessPlan)
-            int userID = FilterUserID != 0 || HttpContext.Current == null || HttpContext.Current.Session == null ? FilterUserID : CLibraryUtils.ForceInt(HttpContext.Current.Session["AuthUserID"], 0);
+            int userID = FilterUserID != 0 ? FilterUserID : CUtils.GetUser().AuthUserID;
             string sql = "SELECT c.* FROM \"Country10\" c WHERE (@p0 <> 1 OR EXISTS (SELECT 1 FROM \"UserPermissionCountry10\" pc JOIN \"UserPermission10\" p ON p.\"UserPermissionID\" = pc.\"UserPermissionID\""
                 + " WHERE pc.\"CountryID\" = c.\"CountryID\" AND pc.\"CanView\" AND p.\"UserID\" = @p1 AND (@p2 = 0 OR p.\"PermissionID\" = @p2)))"
                 + " AND (@p3 <> 1 OR EXISTS (SELECT 1 FROM \"AccessPlan10\" a WHERE a.\"CountryID\" = c.\"CountryID\" AND (@p4 < 0 OR COALESCE(a.\"IsArchived\", false) = (@p4 = 1))))"

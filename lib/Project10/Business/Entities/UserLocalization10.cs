@@ -7,6 +7,7 @@ using Welravia.Library.Utils;
 using Base.Business.Entities;
 using Base.Service.Client;
 using Project10.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Project10.Business.Entities
 {
@@ -60,9 +61,9 @@ namespace Project10.Service.Client
         public CEUserLocalization10 Save(CEAppSettings appSettings, CEUserLocalization10 item, string comment = "", bool deepSave = false)
         {
             // one row per user, keyed by the user's ID (none given: the signed-in user); the first save makes it
-            if (item != null && item.UserLocalizationID == 0 && HttpContext.Current != null && HttpContext.Current.Session != null)
+            if (item != null && item.UserLocalizationID == 0)
             {
-                item.UserLocalizationID = CLibraryUtils.ForceInt(HttpContext.Current.Session["AuthUserID"], 0);
+                item.UserLocalizationID = CUtils.GetUser().AuthUserID;
             }
 
             if (item != null && item.UserLocalizationID != 0)

@@ -7,6 +7,7 @@ using Base.Service.Client;
 using Project1010.Business.Entities;
 using Project1010.Business.Service;
 using Project1010.Service.Client;
+using Welravia.Web.Utils;
 
 namespace Project1010.Business.Entities
 {
@@ -92,7 +93,7 @@ namespace Project1010.Service.Client
             }
             if (IsFilterUserCountry == 1)
             {
-                HashSet<int> countryIDs = CSCProject1010.UserCountryIDs(CSCProject1010.AuthUserID());
+                HashSet<int> countryIDs = CSCProject1010.UserCountryIDs(CUtils.GetUser().AuthUserID);
                 items = items.Where(o => countryIDs.Contains(o.CountryID));
             }
             CECountry1010s retVal = PageBase(items, PageSize, PageNum);

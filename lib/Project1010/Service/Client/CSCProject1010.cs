@@ -7,6 +7,7 @@ using Base.Business.Entities;
 using Base.Data.DataAccess;
 using Base.Service.Client;
 using Project1010.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Project1010.Service.Client
 {
@@ -213,7 +214,7 @@ namespace Project1010.Service.Client
         /// <summary>1 when the signed-in user may manage the entity ("User": the user self, an administrator, or the user's company representative), else 0.</summary>
         public int HasEntityAccess(string EntityName, int EntityID)
         {
-            int authUserID = AuthUserID();
+            int authUserID = CUtils.GetUser().AuthUserID;
             bool retVal = false;
 
             if (authUserID != 0 && string.Equals(EntityName, "User", StringComparison.OrdinalIgnoreCase))
@@ -247,14 +248,6 @@ namespace Project1010.Service.Client
         public void CleanupTempImportDetail(string importID)
         {
             CDAEntityMap.Scalar("DELETE FROM \"ImportTempDetail1010\" WHERE \"ImportID\" = @p0", importID ?? "");
-        }
-
-        /// <summary>The signed-in user (0: none).</summary>
-        internal static int AuthUserID()
-        {
-            HttpContext context = HttpContext.Current;
-            object value = context != null && context.Session != null ? context.Session["AuthUserID"] : null;
-            return value == null ? 0 : Convert.ToInt32(value);
         }
 
         /// <summary>The countries of a user: the primary one of the details and the secondary ones.</summary>
@@ -326,7 +319,7 @@ namespace Project1010.Service.Client
         /// <summary>The users the signed-in user may manage: all for an administrator, else the user self and the customers the user represents.</summary>
         private static IEnumerable<CUserRow> Accessible(IEnumerable<CUserRow> rows)
         {
-            int authUserID = AuthUserID();
+            int authUserID = CUtils.GetUser().AuthUserID;
             bool isAdministrator = IsAdministrator(authUserID);
             return rows.Where(o => isAdministrator || o.User.UserID == authUserID || (authUserID != 0 && o.Detail.CompanyRepresentativeID == authUserID));
         }

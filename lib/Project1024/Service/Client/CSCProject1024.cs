@@ -7,6 +7,7 @@ using Base.Business.Entities;
 using Base.Data.DataAccess;
 using Base.Service.Client;
 using Project1024.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Project1024.Service.Client
 {
@@ -107,8 +108,7 @@ namespace Project1024.Service.Client
         /// </summary>
         public CEModelScenarios SyncOfflineModelScenarios(CEAppSettings appSettings, CEModelScenarios updateList, CEModelScenarios deleteList, bool isDeepSave = false)
         {
-            HttpContext context = HttpContext.Current;
-            int authUserID = Convert.ToInt32(context != null && context.Session != null ? context.Session["AuthUserID"] ?? 0 : 0);
+            int authUserID = CUtils.GetUser().AuthUserID;
             CEModelScenarios retVal = new CEModelScenarios();
 
             foreach (CEModelScenario item in deleteList.Where(o => o.ScenarioID > 0))

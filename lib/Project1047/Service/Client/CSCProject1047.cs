@@ -7,6 +7,7 @@ using Base.Business.Entities;
 using Base.Data.DataAccess;
 using Base.Service.Client;
 using Project1047.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Project1047.Service.Client
 {
@@ -76,7 +77,7 @@ namespace Project1047.Service.Client
         public string GetUserModificationKey()
         {
             return Convert.ToString(CDAEntityMap.Scalar("SELECT COUNT(*) || '_' || COALESCE(MAX(\"ScenarioID\"), 0) || '_'"
-                + " || COALESCE(TO_CHAR(MAX(\"DateModified\"), 'YYYYMMDDHH24MISSUS'), '') FROM \"ModelScenario\" WHERE \"UserID\" = @p0 OR \"IsDefault\"", AuthUserID()));
+                + " || COALESCE(TO_CHAR(MAX(\"DateModified\"), 'YYYYMMDDHH24MISSUS'), '') FROM \"ModelScenario\" WHERE \"UserID\" = @p0 OR \"IsDefault\"", CUtils.GetUser().AuthUserID));
         }
 
         /// <summary>
@@ -85,7 +86,7 @@ namespace Project1047.Service.Client
         /// </summary>
         public CEModelScenarios SyncOfflineModelScenarios(CEAppSettings appSettings, CEModelScenarios updateList, CEModelScenarios deleteList)
         {
-            int authUserID = AuthUserID();
+            int authUserID = CUtils.GetUser().AuthUserID;
             CEModelScenarios retVal = new CEModelScenarios();
 
             foreach (CEModelScenario item in deleteList.Where(o => o.ScenarioID > 0))
@@ -111,13 +112,6 @@ namespace Project1047.Service.Client
             }
             retVal.NumItems = retVal.Count;
             return retVal;
-        }
-
-        private static int AuthUserID()
-        {
-            HttpContext context = HttpContext.Current;
-            object value = context != null && context.Session != null ? context.Session["AuthUserID"] : null;
-            return value == null ? 0 : Convert.ToInt32(value);
         }
     }
 }

@@ -112,7 +112,7 @@ namespace Project947.Service.Client
         {
             CECountry947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "CurrencyID", CurrencyID, "Name", Name);
             HashSet<int> allowed = CSCProject947.RegionCountryIDs(0, IsPublicRegion, IsFilterPrimaryCountry);
-            return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || CSCProject947.Contains(o.Name, Search))
+            return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || Contains(o.Name, Search))
                 && (allowed == null || allowed.Contains(o.CountryID))
                 && CSCProject947.HasRow(IsFilterProductCountryExist, "ProductCountry947", "CountryID", o.CountryID)
                 && CSCProject947.HasRow(IsFilterHasSubmission, "Submission947", "CountryID", o.CountryID)

@@ -102,7 +102,7 @@ namespace Project947.Service.Client
         public CECustomer947s GetByForeignKey(int CountryID = 0, int IsFilterHasSubmission = -1, string Search = null, enColCustomer947 SortColumn = enColCustomer947.Name, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
             CECustomer947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "CountryID", CountryID);
-            return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || CSCProject947.Contains(o.Name, Search) || CSCProject947.Contains(o.CustomerNumber, Search))
+            return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || Contains(o.Name, Search) || Contains(o.CustomerNumber, Search))
                 && CSCProject947.HasRow(IsFilterHasSubmission, "Submission947", "CustomerID", o.CustomerID)), PageSize, PageNum);
         }
     }

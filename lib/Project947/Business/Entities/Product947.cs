@@ -119,7 +119,7 @@ namespace Project947.Service.Client
         public CEProduct947s GetByForeignKey(int? ProductCategoryID = 0, int FilterCountryID = 0, int IsFilterHasSubmission = -1, string name = null, int ClassificationID = 0, int IsActiveClassificationID = -1, string Search = null, string FilterID = null, int IsFilterTextValue = -1, enColProduct947 SortColumn = enColProduct947.Name, bool SortAscending = true, int pageSize = 0, int pageNum = 0, int isTemporary = -1)
         {
             CEProduct947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "ProductCategoryID", ProductCategoryID, "Name", name, "IsTemporary", isTemporary < 0 ? null : (object)(isTemporary == 1));
-            return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || CSCProject947.Contains(o.Name, Search) || CSCProject947.Contains(o.Specification, Search))
+            return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || Contains(o.Name, Search) || Contains(o.Specification, Search))
                 && CSCProject947.IsInFilter(FilterID, o.ProductID)
                 && (FilterCountryID == 0 || CSCProject947.LinkedIDs("ProductCountry947", "ProductID", o.ProductID, "CountryID").Contains(FilterCountryID))
                 && (ClassificationID == 0 || CSCProject947.LinkedIDs("ProductClassification947", "ProductID", o.ProductID, "ClassificationID").Contains(ClassificationID))

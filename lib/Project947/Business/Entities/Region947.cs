@@ -105,7 +105,7 @@ namespace Project947.Service.Client
             CERegion947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "Name", Name, "IsPublic", IsPublic < 0 ? null : (object)(IsPublic == 1));
             HashSet<int> primary = CSCProject947.RegionCountryIDs(0, -1, IsFilterPrimaryCountry);
             return PageBase(all.Where(o => (IsFilterPreDisplayOrder < 0 || (IsFilterPreDisplayOrder == 1 ? o.DisplayOrder < FilterDisplayOrder : o.DisplayOrder > FilterDisplayOrder))
-                && (string.IsNullOrEmpty(Search) || CSCProject947.Contains(o.Name, Search))
+                && (string.IsNullOrEmpty(Search) || Contains(o.Name, Search))
                 && (primary == null || CSCRegionCountry947.Instance().GetByForeignKey(o.RegionID).Any(c => primary.Contains(c.CountryID)))), PageSize, PageNum);
         }
 

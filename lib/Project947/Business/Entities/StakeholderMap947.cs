@@ -98,7 +98,7 @@ namespace Project947.Service.Client
         public CEStakeholderMap947s GetByForeignKey(int StakeholderID = 0, int PlanID = 0, string Search = null, enColStakeholderMap947 SortColumn = enColStakeholderMap947.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
             CEStakeholderMap947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "StakeholderID", StakeholderID, "PlanID", PlanID);
-            return PageBase(all.Where(o => string.IsNullOrEmpty(Search) || CSCProject947.Contains(o.FileOriginalName, Search)), PageSize, PageNum);
+            return PageBase(all.Where(o => string.IsNullOrEmpty(Search) || Contains(o.FileOriginalName, Search)), PageSize, PageNum);
         }
     }
 }

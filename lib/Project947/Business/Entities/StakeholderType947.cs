@@ -79,7 +79,7 @@ namespace Project947.Service.Client
         {
             CEStakeholderType947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0);
             CEStakeholder947s stakeholders = CSCStakeholder947.Instance().GetByForeignKey(FilterStakeholderCountry);
-            return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || CSCProject947.Contains(o.Name, Search))
+            return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || Contains(o.Name, Search))
                 && (IncludePredefinedOptions != 0 || !o.IsPredefined)
                 && (IsFilterHasEngagementPlan != 1 || stakeholders.Any(s => s.StakeholderTypeID == o.StakeholderTypeID && s.HasEngagementPlan))
                 && (IsFilterHasStakeholderMap != 1 || stakeholders.Any(s => s.StakeholderTypeID == o.StakeholderTypeID && CSCStakeholderMap947.Instance().GetByForeignKey(s.StakeholderID).Count > 0))

@@ -7,6 +7,7 @@ using Base.Data.DataAccess;
 using Base.Service.Client;
 using Project947.Business.Entities;
 using WebApplication;
+using Welravia.Web.Utils;
 
 namespace Project947.Service.Client
 {
@@ -130,9 +131,9 @@ namespace Project947.Service.Client
         {
             string[] parts = (entityFilterGroupTypeName ?? "").Split('_');
             CFilterGroupItem947s retVal = new CFilterGroupItem947s();
-            if (parts.Length == 2 && HasColumnSQL(Quote(parts[1]), Quote(parts[0])))
+            if (parts.Length == 2 && HasColumnSQL(CDAEntityMap.Quote(parts[1]), CDAEntityMap.Quote(parts[0])))
             {
-                CDAEntityMap.Query(string.Format("SELECT DISTINCT {0}::text AS \"Text\" FROM {1} WHERE {0} IS NOT NULL ORDER BY 1", Quote(parts[1]), Quote(parts[0])), new object[0], typeof(CFilterGroupItem947), retVal);
+                CDAEntityMap.Query(string.Format("SELECT DISTINCT {0}::text AS \"Text\" FROM {1} WHERE {0} IS NOT NULL ORDER BY 1", CDAEntityMap.Quote(parts[1]), CDAEntityMap.Quote(parts[0])), new object[0], typeof(CFilterGroupItem947), retVal);
             }
             retVal.NumItems = retVal.Count;
             return retVal;
@@ -177,7 +178,7 @@ namespace Project947.Service.Client
         public CKeyOpinionLeaderTypeRating947s KOL_UserRatingSummary(int KeyOpinionLeaderID, int KeyOpinionLeaderTypeID = 0)
         {
             CKeyOpinionLeaderTypeRating947s retVal = new CKeyOpinionLeaderTypeRating947s();
-            int userID = AuthUserID();
+            int userID = CUtils.GetUser().AuthUserID;
             foreach (CEKeyOpinionLeaderType947 type in CSCKeyOpinionLeaderType947.Instance().GetAll().Where(o => KeyOpinionLeaderTypeID == 0 || o.KeyOpinionLeaderTypeID == KeyOpinionLeaderTypeID))
             {
                 CEKeyOpinionLeaderUserRating947s ratings = CSCKeyOpinionLeaderUserRating947.Instance().GetByForeignKey(KeyOpinionLeaderID, type.KeyOpinionLeaderTypeID);
@@ -343,7 +344,7 @@ namespace Project947.Service.Client
         /// <summary>The user summaries of the filters (0 or -1: any; search in names and e-mail), sorted and paged.</summary>
         public CUserSummary947s UserGetByForeignKeyPermissionFilter(int IsDeleted, int AccountStatusID, int RoleID, int DepartmentID, int IsEmailRequest, int CountryID, string Search, int RegionID, int ClassificationID, int PlatformID, enColUser947 SortColumn, bool SortAscending, int PageSize, int PageNum)
         {
-            return new Project947.Business.Service.CSProject947().UserGetByForeignKeyFilter(AuthUserID(), IsDeleted, AccountStatusID, RoleID, DepartmentID, IsEmailRequest, CountryID, Search, RegionID, ClassificationID, PlatformID, SortColumn, SortAscending, PageSize, PageNum);
+            return new Project947.Business.Service.CSProject947().UserGetByForeignKeyFilter(CUtils.GetUser().AuthUserID, IsDeleted, AccountStatusID, RoleID, DepartmentID, IsEmailRequest, CountryID, Search, RegionID, ClassificationID, PlatformID, SortColumn, SortAscending, PageSize, PageNum);
         }
 
         /// <summary>The users (current ones when IsCurrentUser 1, else all not deleted) with that base role (0: any) whose names, e-mail, title or phone hold the search; minimal items when IsMinimalSearch.</summary>
@@ -398,7 +399,7 @@ namespace Project947.Service.Client
         /// <summary>True when the filter is -1 (any), or whether the table has a row with the column's value matches it (1 has, 0 has not).</summary>
         internal static bool HasRow(int filter, string table, string column, int value)
         {
-            return filter < 0 || (Convert.ToInt32(CDAEntityMap.Scalar(string.Format("SELECT COUNT(*)::int FROM {0} WHERE {1} = @p0", Quote(table), Quote(column)), value)) > 0) == (filter == 1);
+            return filter < 0 || (Convert.ToInt32(CDAEntityMap.Scalar(string.Format("SELECT COUNT(*)::int FROM {0} WHERE {1} = @p0", CDAEntityMap.Quote(table), CDAEntityMap.Quote(column)), value)) > 0) == (filter == 1);
         }
 
         /// <summary>Throws InvalidOperationException when a row of the references ("Table.Column") refers to the key.</summary>
@@ -414,17 +415,17 @@ namespace Project947.Service.Client
         internal static HashSet<int> LinkedIDs(string table, string keyColumn, object key, string column)
         {
             List<CFilterGroupItem947> rows = new List<CFilterGroupItem947>();
-            CDAEntityMap.Query(string.Format("SELECT {0} AS \"Value\" FROM {1} WHERE {2} = @p0", Quote(column), Quote(table), Quote(keyColumn)), new[] { key }, typeof(CFilterGroupItem947), rows);
+            CDAEntityMap.Query(string.Format("SELECT {0} AS \"Value\" FROM {1} WHERE {2} = @p0", CDAEntityMap.Quote(column), CDAEntityMap.Quote(table), CDAEntityMap.Quote(keyColumn)), new[] { key }, typeof(CFilterGroupItem947), rows);
             return new HashSet<int>(rows.Select(o => o.Value));
         }
 
         /// <summary>Replaces the link rows of the key with rows to the given values.</summary>
         internal static void SetLinks(string table, string keyColumn, int key, string column, IEnumerable<int> values)
         {
-            CDAEntityMap.Scalar(string.Format("DELETE FROM {0} WHERE {1} = @p0", Quote(table), Quote(keyColumn)), key);
+            CDAEntityMap.Scalar(string.Format("DELETE FROM {0} WHERE {1} = @p0", CDAEntityMap.Quote(table), CDAEntityMap.Quote(keyColumn)), key);
             foreach (int value in values.Distinct())
             {
-                CDAEntityMap.Scalar(string.Format("INSERT INTO {0} ({1}, {2}) VALUES (@p0, @p1)", Quote(table), Quote(keyColumn), Quote(column)), key, value);
+                CDAEntityMap.Scalar(string.Format("INSERT INTO {0} ({1}, {2}) VALUES (@p0, @p1)", CDAEntityMap.Quote(table), CDAEntityMap.Quote(keyColumn), CDAEntityMap.Quote(column)), key, value);
             }
         }
 
@@ -442,7 +443,7 @@ namespace Project947.Service.Client
             }
             if (IsFilterPrimaryCountry == 1)
             {
-                CEUserDetail947 detail = CSCUserDetail947.Instance().GetByPrimaryKey(AuthUserID());
+                CEUserDetail947 detail = CSCUserDetail947.Instance().GetByPrimaryKey(CUtils.GetUser().AuthUserID);
                 HashSet<int> primary = new HashSet<int>();
                 if (detail != null && detail.CountryID.HasValue)
                 {
@@ -505,26 +506,13 @@ namespace Project947.Service.Client
         /// <summary>The classification platforms the signed-in user has a role in, or null for an administrator (all).</summary>
         private static HashSet<int> UserClassificationPlatformIDs()
         {
-            int userID = AuthUserID();
+            int userID = CUtils.GetUser().AuthUserID;
             if (CSCUserRole.Instance().GetByForeignKey(userID, 0, -1).Any(o => o.RoleID == (int)CConstants947.enColRole947.eRoleAdministrator || o.RoleID == (int)enCERole.SystemAdministrator))
             {
                 return null;
             }
             HashSet<string> pairs = new HashSet<string>(CSCApplicationBase.Instance().EffectiveUserPermissions(userID).Select(o => o.ClassificationID + ":" + o.PlatformID));
             return new HashSet<int>(CSCClassificationPlatform.Instance().GetAll().Where(o => pairs.Contains(o.ClassificationID + ":" + o.PlatformID)).Select(o => o.ID));
-        }
-
-        /// <summary>The signed-in user's ID, or 0.</summary>
-        private static int AuthUserID()
-        {
-            object id = HttpContext.Current == null || HttpContext.Current.Session == null ? null : HttpContext.Current.Session["AuthUserID"];
-            return id == null ? 0 : Convert.ToInt32(id);
-        }
-
-        /// <summary>A quoted SQL name.</summary>
-        private static string Quote(string name)
-        {
-            return "\"" + name.Replace("\"", "\"\"") + "\"";
         }
     }
 }

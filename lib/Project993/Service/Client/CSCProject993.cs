@@ -6,6 +6,7 @@ using Base.Business.Entities;
 using Base.Data.DataAccess;
 using Base.Service.Client;
 using Project993.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Project993.Service.Client
 {
@@ -77,7 +78,7 @@ namespace Project993.Service.Client
         /// <summary>Key that changes whenever the signed-in user's hospital list, those hospitals or their scenarios change.</summary>
         public string GetUserHospitalModificationKey()
         {
-            int userID = HttpContext.Current == null || HttpContext.Current.Session == null ? 0 : Convert.ToInt32(HttpContext.Current.Session["AuthUserID"] ?? 0);
+            int userID = CUtils.GetUser().AuthUserID;
             return Convert.ToString(CDAEntityMap.Scalar("SELECT COUNT(*) || '_' || COALESCE(MAX(uh.\"UserHospitalID\"), 0) || '_' || COALESCE(TO_CHAR(GREATEST(MAX(h.\"DateModified\"),"
                 + " (SELECT MAX(s.\"DateModified\") FROM \"Scenario993\" s WHERE s.\"HospitalID\" IN (SELECT \"HospitalID\" FROM \"UserHospital993\" WHERE \"UserID\" = @p0))), 'YYYYMMDDHH24MISSUS'), '')"
                 + " FROM \"UserHospital993\" uh LEFT JOIN \"Hospital993\" h ON h.\"HospitalID\" = uh.\"HospitalID\" WHERE uh.\"UserID\" = @p0", userID));

@@ -6,6 +6,7 @@ using Base.Data.DataAccess;
 using Npgsql;
 using NpgsqlTypes;
 using Welravia.Library.Utils;
+using Welravia.Web.Utils;
 
 namespace Base.Service.Client.Custom
 {
@@ -32,9 +33,6 @@ namespace Base.Service.Client.Custom
         public T ExecuteParamSQL<T>(string sql, string search, string filterID, int sortColumn, bool sortAscending, int pageSize, int pageNum, out int numRows, Func<CSafeDataReader, T> fnPopulate)
         {
             T retVal;
-            HttpContext context = HttpContext.Current;
-            object authUserID = context != null && context.Session != null ? context.Session["AuthUserID"] : null;
-
             using (NpgsqlConnection conn = CDAEntityMap.Open())
             using (NpgsqlCommand cmd = new NpgsqlCommand(ToPostgreSQL(sql), conn))
             {
@@ -44,7 +42,7 @@ namespace Base.Service.Client.Custom
                 cmd.Parameters.AddWithValue("ParamSortAscending", NpgsqlDbType.Boolean, sortAscending);
                 cmd.Parameters.AddWithValue("ParamPageSize", NpgsqlDbType.Integer, pageSize);
                 cmd.Parameters.AddWithValue("ParamPageNum", NpgsqlDbType.Integer, pageNum);
-                cmd.Parameters.AddWithValue("Auth_User_ID", NpgsqlDbType.Integer, Convert.ToInt32(authUserID ?? 0));
+                cmd.Parameters.AddWithValue("Auth_User_ID", NpgsqlDbType.Integer, CUtils.GetUser().AuthUserID);
 
                 using (CSafeDataReader reader = new CSafeDataReader(cmd.ExecuteReader()))
                 {
