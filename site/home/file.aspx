@@ -22,20 +22,22 @@
         }
         string path = Welravia.Library.Utils.CLibraryUtils.ForceString(Request.QueryString["Path"]);
         string name = Welravia.Library.Utils.CLibraryUtils.ForceString(Request.QueryString["ExportFileName"]);
-        bool allowed = System.IO.Path.GetFullPath(path == "" ? "/" : path).StartsWith(System.IO.Path.GetFullPath(CAppManager.FilePathBase));
         if (DownloadTypeID != "")
         {
-            CFileDownloadDetail detail = ProjectHandler.GetDownloadFileDetail(DownloadTypeID);
-            if (detail != null && detail.IsRedirect)
+            CFileDownloadDetail detail = ProjectHandler.GetDownloadFileDetail(DownloadTypeID) ?? new CFileDownloadDetail();
+            if (detail.IsRedirect)
             {
                 GoToURL(detail.RedirectURL);
                 return;
             }
-            path = detail == null ? "" : Welravia.Library.Utils.CLibraryUtils.ForceString(detail.FilePath);
-            name = detail == null ? "" : Welravia.Library.Utils.CLibraryUtils.ForceString(detail.ExportFileName);
-            allowed = true;
+            path = Welravia.Library.Utils.CLibraryUtils.ForceString(detail.FilePath);
+            name = Welravia.Library.Utils.CLibraryUtils.ForceString(detail.ExportFileName);
         }
-        if (!allowed || path == "" || !System.IO.File.Exists(path))
+        else if (path != "" && !System.IO.Path.GetFullPath(path).StartsWith(System.IO.Path.GetFullPath(CAppManager.FilePathBase)))
+        {
+            path = "";
+        }
+        if (path == "" || !System.IO.File.Exists(path))
         {
             Response.StatusCode = 404;
             Response.End();
