@@ -826,7 +826,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlan10" (
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanActionMilestone10" (
-    "AccessPlanActionMilestoneID" serial PRIMARY KEY,
+    "ActionMilestoneID" serial PRIMARY KEY,
     "OrderNo" text,
     "Objective" text,
     "Tactics" text,
@@ -838,14 +838,13 @@ CREATE TABLE IF NOT EXISTS "AccessPlanActionMilestone10" (
     "EndMonth" integer,
     "EndYear" integer,
     "IncludeInSummary" boolean,
-    "ActionMilestoneID" integer,
     "DateAdded" timestamp,
     "AccessPlanID" integer,
     "IsActive" boolean
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanAlternativePeriodScenario10" (
-    "AccessPlanAlternativePeriodScenarioID" serial PRIMARY KEY,
+    "PlanPeriodScenarioID" serial PRIMARY KEY,
     "OrderNo" text,
     "PeriodTypeID" integer,
     "Issues" text,
@@ -854,7 +853,6 @@ CREATE TABLE IF NOT EXISTS "AccessPlanAlternativePeriodScenario10" (
     "PriceImpact" text,
     "VolumeImpact" text,
     "UptakeSalesImpact" text,
-    "PlanPeriodScenarioID" integer,
     "AccessPlanID" integer
 );
 
@@ -908,13 +906,12 @@ CREATE TABLE IF NOT EXISTS "AccessPlanLineExtension10" (
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanLocalMilestone10" (
-    "AccessPlanLocalMilestoneID" serial PRIMARY KEY,
+    "LocalMilestoneID" serial PRIMARY KEY,
     "IsInternal" boolean,
     "Name" text,
     "ExpectedMonth" integer,
     "ExpectedYear" integer,
     "MilestoneTypeID" integer,
-    "LocalMilestoneID" integer,
     "DateAdded" timestamp,
     "AccessPlanID" integer
 );
@@ -991,7 +988,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlanPayerTypeDetailAmbition10" (
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanPeriodScenario10" (
-    "AccessPlanPeriodScenarioID" serial PRIMARY KEY,
+    "PlanPeriodScenarioID" serial PRIMARY KEY,
     "OrderNo" text,
     "PeriodTypeID" integer,
     "Issues" text,
@@ -1000,7 +997,6 @@ CREATE TABLE IF NOT EXISTS "AccessPlanPeriodScenario10" (
     "PriceImpact" text,
     "VolumeImpact" text,
     "UptakeSalesImpact" text,
-    "PlanPeriodScenarioID" integer,
     "AccessPlanID" integer
 );
 
@@ -1029,17 +1025,16 @@ CREATE TABLE IF NOT EXISTS "AccessPlanPopulationDetailComment10" (
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanPriceGuideline10" (
-    "AccessPlanPriceGuidelineID" serial PRIMARY KEY,
+    "PriceGuidelineID" serial PRIMARY KEY,
     "Name" text,
     "ExpectedDateYear" integer,
     "ExpectedDateMonth" smallint,
-    "PriceGuidelineID" integer,
     "DateAdded" timestamp,
     "AccessPlanID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanPriceRbmAccess10" (
-    "AccessPlanPriceRbmAccessID" serial PRIMARY KEY,
+    "PriceRbmAccessID" serial PRIMARY KEY,
     "ProductID" integer,
     "ExFactoryPrice" numeric,
     "NetPrice" numeric,
@@ -1053,21 +1048,19 @@ CREATE TABLE IF NOT EXISTS "AccessPlanPriceRbmAccess10" (
     "IsCustomProduct" boolean,
     "CustomProductName" text,
     "IncludeInSummary" boolean,
-    "PriceRbmAccessID" integer,
     "DateAdded" timestamp,
     "AccessPlanID" integer,
     "IsActive" boolean
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanPriceRbmMilestone10" (
-    "AccessPlanPriceRbmMilestoneID" serial PRIMARY KEY,
+    "PriceRbmMilestoneID" serial PRIMARY KEY,
     "Name" text,
     "ExpectedStartMonth" integer,
     "ExpectedStartYear" integer,
     "ExpectedEndMonth" integer,
     "ExpectedEndYear" integer,
     "MilestoneTypeID" integer,
-    "PriceRbmMilestoneID" integer,
     "DateAdded" timestamp,
     "AccessPlanID" integer
 );
@@ -1115,9 +1108,8 @@ CREATE TABLE IF NOT EXISTS "AccessPlanReviewer10" (
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanRisk10" (
-    "AccessPlanRiskID" serial PRIMARY KEY,
+    "RiskID" serial PRIMARY KEY,
     "OrderNo" text,
-    "RiskID" integer,
     "RiskCategoryID" integer,
     "Issue" text,
     "ProbabilityTypeID" integer,
@@ -1126,10 +1118,9 @@ CREATE TABLE IF NOT EXISTS "AccessPlanRisk10" (
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanRiskCategory10" (
-    "AccessPlanRiskCategoryID" serial PRIMARY KEY,
+    "RiskCategoryID" serial PRIMARY KEY,
     "OrderNo" text,
     "RiskTypeID" integer,
-    "RiskCategoryID" integer,
     "Name" text,
     "AccessPlanID" integer
 );
@@ -1188,7 +1179,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlanSituationPatientSegmentType10" (
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanStakeholderMilestone10" (
-    "AccessPlanStakeholderMilestoneID" serial PRIMARY KEY,
+    "StakeholderMilestoneID" serial PRIMARY KEY,
     "Name" text,
     "TacticsSubmission" text,
     "StartMonth" integer,
@@ -1196,7 +1187,6 @@ CREATE TABLE IF NOT EXISTS "AccessPlanStakeholderMilestone10" (
     "EndMonth" integer,
     "EndYear" integer,
     "MilestoneTypeID" integer,
-    "StakeholderMilestoneID" integer,
     "DateAdded" timestamp,
     "AccessPlanID" integer
 );
@@ -1214,22 +1204,20 @@ CREATE TABLE IF NOT EXISTS "AccessPlanStatusHistory10" (
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanStrategy10" (
-    "AccessPlanStrategyID" serial PRIMARY KEY,
+    "StrategyID" serial PRIMARY KEY,
     "OrderNo" text,
     "IncludeInSummary" boolean,
     "Issues" text,
     "Objectives" text,
     "Factors" text,
-    "StrategyID" integer,
     "DateAdded" timestamp,
     "AccessPlanID" integer,
     "IsActive" boolean
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanStrategyEvidence10" (
-    "AccessPlanStrategyEvidenceID" serial PRIMARY KEY,
+    "StrategyEvidenceID" serial PRIMARY KEY,
     "OrderNo" text,
-    "StrategyEvidenceID" integer,
     "PatientSegmentTypeStrategyID" integer,
     "ProductID" integer,
     "CustomComparatorTreatment" text,
@@ -1290,7 +1278,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlanUnmetNeed10" (
 );
 
 CREATE TABLE IF NOT EXISTS "AccessPlanValueMessage10" (
-    "AccessPlanValueMessageID" serial PRIMARY KEY,
+    "ValueMessageID" serial PRIMARY KEY,
     "OrderNo" text,
     "IncludeInSummary" boolean,
     "Name" text,
@@ -1299,7 +1287,6 @@ CREATE TABLE IF NOT EXISTS "AccessPlanValueMessage10" (
     "PriceImportanceLevelID" integer,
     "AccessImportanceLevelID" integer,
     "ReimbursementImportanceLevelID" integer,
-    "ValueMessageID" integer,
     "DateAdded" timestamp,
     "AccessPlanID" integer,
     "IsActive" boolean
@@ -1681,10 +1668,9 @@ CREATE TABLE IF NOT EXISTS "SearchTermDictionary10" (
 );
 
 CREATE TABLE IF NOT EXISTS "SearchTermDictionaryAbbr10" (
-    "SearchTermDictionaryAbbrID" serial PRIMARY KEY,
+    "TermAbbrID" serial PRIMARY KEY,
     "Name" text,
-    "TermID" integer,
-    "TermAbbrID" integer
+    "TermID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "Section10" (
@@ -1712,8 +1698,7 @@ CREATE TABLE IF NOT EXISTS "SlideText10" (
 );
 
 CREATE TABLE IF NOT EXISTS "SlideUserComment10" (
-    "SlideUserCommentID" serial PRIMARY KEY,
-    "CommentID" integer,
+    "CommentID" serial PRIMARY KEY,
     "UserID" integer,
     "SlideID" integer
 );
@@ -1778,9 +1763,8 @@ CREATE TABLE IF NOT EXISTS "UserPermissionRole10" (
 );
 
 CREATE TABLE IF NOT EXISTS "UserPresFavourites10" (
-    "UserPresFavouritesID" serial PRIMARY KEY,
+    "FavouriteID" serial PRIMARY KEY,
     "PresentationID" integer,
-    "FavouriteID" integer,
     "AuthUserID" integer
 );
 
@@ -1798,8 +1782,7 @@ CREATE TABLE IF NOT EXISTS "UserPresentationRating10" (
 );
 
 CREATE TABLE IF NOT EXISTS "UserSlideVotes10" (
-    "UserSlideVotesID" serial PRIMARY KEY,
-    "UserSlideVoteID" integer,
+    "UserSlideVoteID" serial PRIMARY KEY,
     "UserID" integer,
     "SlideID" integer
 );

@@ -75,6 +75,11 @@ namespace Welravia.Tests
                 int detailID = (int)Ws(site, "AccessPlanPayerTypeDetailSave", new { PayerTypeDetail = new { PayerTypeDetailID = 0, AccessPlanID = planID, Name = "Sickness funds", Comment = "national" }, DeepSave = false })["PayerTypeDetailID"];
 
                 Assert.Equal("Sickness funds", (string)Ws(site, "AccessPlanPayerTypeDetailGetByPrimaryKey", new { PayerTypeDetailID = detailID, DeepLoad = true })["Name"]);
+
+                int categoryID = (int)Ws(site, "AccessPlanRiskCategorySave", new { RiskCategory = new { RiskCategoryID = 0, AccessPlanID = planID, Name = "Pricing" }, DeepSave = false, IsAccessPlanSave = true })["RiskCategoryID"];
+                Assert.Equal(categoryID, (int)Plan(site, planID)["PlanRisks"].Single()["RiskCategoryID"]);
+                Ws(site, "AccessPlanRiskCategoryDelete", new { AccessPlanRiskCategoryID = categoryID });
+                Assert.Empty(Plan(site, planID)["PlanRiskCategories"]);
             }
         }
 
@@ -86,7 +91,7 @@ namespace Welravia.Tests
                 int planID = NewPlan(site, NewCountry(site));
                 Ws(site, "AccessPlanAmbitionAccessSave", new { AccessPlanAmbitionAccess = new { AccessPlanAmbitionAccessID = 0, AccessPlanID = planID, Likelihood = "Low" }, DeepSave = false });
                 Ws(site, "AccessPlanAmbitionAccessSave", new { AccessPlanAmbitionAccess = new { AccessPlanAmbitionAccessID = 0, AccessPlanID = planID, Likelihood = "High" }, DeepSave = false });
-                Ws(site, "AccessPlanStrategySave", new { AccessPlanStrategy = new { AccessPlanStrategyID = 0, AccessPlanID = planID, Objectives = "Reimbursed at launch", IsActive = true }, DeepSave = false });
+                Ws(site, "AccessPlanStrategySave", new { AccessPlanStrategy = new { StrategyID = 0, AccessPlanID = planID, Objectives = "Reimbursed at launch", IsActive = true }, DeepSave = false });
 
                 JToken plan = Plan(site, planID);
                 Assert.Equal("High", (string)plan["AmbitionAccess"]["Likelihood"]);
@@ -100,7 +105,7 @@ namespace Welravia.Tests
             using (var site = new TestSite())
             {
                 int planID = NewPlan(site, NewCountry(site));
-                int milestoneID = (int)Ws(site, "AccessPlanLocalMilestoneSave", new { AccessPlanLocalMilestone = new { AccessPlanLocalMilestoneID = 0, LocalMilestoneID = 1, AccessPlanID = planID, Name = "HTA submission", ExpectedMonth = 3, ExpectedYear = 2027 }, DeepSave = false })["AccessPlanLocalMilestoneID"];
+                int milestoneID = (int)Ws(site, "AccessPlanLocalMilestoneSave", new { AccessPlanLocalMilestone = new { LocalMilestoneID = 0, AccessPlanID = planID, Name = "HTA submission", ExpectedMonth = 3, ExpectedYear = 2027 }, DeepSave = false })["LocalMilestoneID"];
                 Assert.Equal(2027, (int)Plan(site, planID)["PlanLocalMilestones"].Single()["ExpectedYear"]);
 
                 Ws(site, "AccessPlanLocalMilestoneDelete", new { AccessPlanLocalMilestoneID = milestoneID });

@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanActionMilestone10
     {
         [DataMember]
-        public int AccessPlanActionMilestoneID { get; set; }
+        public int ActionMilestoneID { get; set; }
 
         [DataMember]
         public string OrderNo { get; set; }
@@ -52,9 +52,6 @@ namespace Project10.Business.Entities
         public bool IncludeInSummary { get; set; }
 
         [DataMember]
-        public int ActionMilestoneID { get; set; }
-
-        [DataMember]
         public DateTime? DateAdded { get; set; }
 
         [DataMember]
@@ -87,7 +84,7 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanActionMilestone10
     {
         None,
-        AccessPlanActionMilestoneID,
+        ActionMilestoneID,
         OrderNo,
         Objective,
         Tactics,
@@ -99,7 +96,6 @@ namespace Project10.Business.Entities
         EndMonth,
         EndYear,
         IncludeInSummary,
-        ActionMilestoneID,
         DateAdded,
         AccessPlanID,
         IsActive

@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanAlternativePeriodScenario10
     {
         [DataMember]
-        public int AccessPlanAlternativePeriodScenarioID { get; set; }
+        public int PlanPeriodScenarioID { get; set; }
 
         [DataMember]
         public string OrderNo { get; set; }
@@ -41,9 +41,6 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public string UptakeSalesImpact { get; set; }
-
-        [DataMember]
-        public int PlanPeriodScenarioID { get; set; }
 
         [DataMember]
         public int AccessPlanID { get; set; }
@@ -83,7 +80,7 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanAlternativePeriodScenario10
     {
         None,
-        AccessPlanAlternativePeriodScenarioID,
+        PlanPeriodScenarioID,
         OrderNo,
         PeriodTypeID,
         Issues,
@@ -92,7 +89,6 @@ namespace Project10.Business.Entities
         PriceImpact,
         VolumeImpact,
         UptakeSalesImpact,
-        PlanPeriodScenarioID,
         AccessPlanID
     }
 }

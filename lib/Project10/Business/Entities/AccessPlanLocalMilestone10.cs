@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanLocalMilestone10
     {
         [DataMember]
-        public int AccessPlanLocalMilestoneID { get; set; }
+        public int LocalMilestoneID { get; set; }
 
         [DataMember]
         public bool IsInternal { get; set; }
@@ -32,9 +32,6 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int? MilestoneTypeID { get; set; }
-
-        [DataMember]
-        public int LocalMilestoneID { get; set; }
 
         [DataMember]
         public DateTime? DateAdded { get; set; }
@@ -66,13 +63,12 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanLocalMilestone10
     {
         None,
-        AccessPlanLocalMilestoneID,
+        LocalMilestoneID,
         IsInternal,
         Name,
         ExpectedMonth,
         ExpectedYear,
         MilestoneTypeID,
-        LocalMilestoneID,
         DateAdded,
         AccessPlanID
     }

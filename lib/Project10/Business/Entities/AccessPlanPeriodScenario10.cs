@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanPeriodScenario10
     {
         [DataMember]
-        public int AccessPlanPeriodScenarioID { get; set; }
+        public int PlanPeriodScenarioID { get; set; }
 
         [DataMember]
         public string OrderNo { get; set; }
@@ -41,9 +41,6 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public string UptakeSalesImpact { get; set; }
-
-        [DataMember]
-        public int PlanPeriodScenarioID { get; set; }
 
         [DataMember]
         public int AccessPlanID { get; set; }
@@ -72,7 +69,7 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanPeriodScenario10
     {
         None,
-        AccessPlanPeriodScenarioID,
+        PlanPeriodScenarioID,
         OrderNo,
         PeriodTypeID,
         Issues,
@@ -81,7 +78,6 @@ namespace Project10.Business.Entities
         PriceImpact,
         VolumeImpact,
         UptakeSalesImpact,
-        PlanPeriodScenarioID,
         AccessPlanID
     }
 }

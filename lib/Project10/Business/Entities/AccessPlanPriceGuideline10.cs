@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanPriceGuideline10
     {
         [DataMember]
-        public int AccessPlanPriceGuidelineID { get; set; }
+        public int PriceGuidelineID { get; set; }
 
         [DataMember]
         public string Name { get; set; }
@@ -26,9 +26,6 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public short? ExpectedDateMonth { get; set; }
-
-        [DataMember]
-        public int PriceGuidelineID { get; set; }
 
         [DataMember]
         public DateTime? DateAdded { get; set; }
@@ -60,11 +57,10 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanPriceGuideline10
     {
         None,
-        AccessPlanPriceGuidelineID,
+        PriceGuidelineID,
         Name,
         ExpectedDateYear,
         ExpectedDateMonth,
-        PriceGuidelineID,
         DateAdded,
         AccessPlanID
     }

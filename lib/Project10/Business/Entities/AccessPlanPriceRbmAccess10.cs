@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanPriceRbmAccess10
     {
         [DataMember]
-        public int AccessPlanPriceRbmAccessID { get; set; }
+        public int PriceRbmAccessID { get; set; }
 
         [DataMember]
         public int? ProductID { get; set; }
@@ -61,9 +61,6 @@ namespace Project10.Business.Entities
         public bool IncludeInSummary { get; set; }
 
         [DataMember]
-        public int PriceRbmAccessID { get; set; }
-
-        [DataMember]
         public DateTime? DateAdded { get; set; }
 
         [DataMember]
@@ -96,7 +93,7 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanPriceRbmAccess10
     {
         None,
-        AccessPlanPriceRbmAccessID,
+        PriceRbmAccessID,
         ProductID,
         ExFactoryPrice,
         NetPrice,
@@ -111,7 +108,6 @@ namespace Project10.Business.Entities
         CustomProductName,
         ProductIDName,
         IncludeInSummary,
-        PriceRbmAccessID,
         DateAdded,
         AccessPlanID,
         IsActive

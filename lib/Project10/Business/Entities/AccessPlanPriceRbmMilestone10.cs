@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanPriceRbmMilestone10
     {
         [DataMember]
-        public int AccessPlanPriceRbmMilestoneID { get; set; }
+        public int PriceRbmMilestoneID { get; set; }
 
         [DataMember]
         public string Name { get; set; }
@@ -35,9 +35,6 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int? MilestoneTypeID { get; set; }
-
-        [DataMember]
-        public int PriceRbmMilestoneID { get; set; }
 
         [DataMember]
         public DateTime? DateAdded { get; set; }
@@ -69,14 +66,13 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanPriceRbmMilestone10
     {
         None,
-        AccessPlanPriceRbmMilestoneID,
+        PriceRbmMilestoneID,
         Name,
         ExpectedStartMonth,
         ExpectedStartYear,
         ExpectedEndMonth,
         ExpectedEndYear,
         MilestoneTypeID,
-        PriceRbmMilestoneID,
         DateAdded,
         AccessPlanID
     }

@@ -16,13 +16,10 @@ namespace Project10.Business.Entities
     public class CEAccessPlanRisk10
     {
         [DataMember]
-        public int AccessPlanRiskID { get; set; }
+        public int RiskID { get; set; }
 
         [DataMember]
         public string OrderNo { get; set; }
-
-        [DataMember]
-        public int RiskID { get; set; }
 
         [DataMember]
         public int RiskCategoryID { get; set; }
@@ -63,9 +60,8 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanRisk10
     {
         None,
-        AccessPlanRiskID,
-        OrderNo,
         RiskID,
+        OrderNo,
         RiskCategoryID,
         Issue,
         ProbabilityTypeID,

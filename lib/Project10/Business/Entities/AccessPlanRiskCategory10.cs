@@ -16,16 +16,13 @@ namespace Project10.Business.Entities
     public class CEAccessPlanRiskCategory10
     {
         [DataMember]
-        public int AccessPlanRiskCategoryID { get; set; }
+        public int RiskCategoryID { get; set; }
 
         [DataMember]
         public string OrderNo { get; set; }
 
         [DataMember]
         public int? RiskTypeID { get; set; }
-
-        [DataMember]
-        public int RiskCategoryID { get; set; }
 
         [DataMember]
         public string Name { get; set; }
@@ -60,10 +57,9 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanRiskCategory10
     {
         None,
-        AccessPlanRiskCategoryID,
+        RiskCategoryID,
         OrderNo,
         RiskTypeID,
-        RiskCategoryID,
         Name,
         AccessPlanID
     }
@@ -92,6 +88,12 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the access plan risk category; returns it with its key.</summary>
         public CEAccessPlanRiskCategory10 Save(CEAppSettings appSettings, CEAccessPlanRiskCategory10 item, string comment = "", bool deepSave = false)
         {
+            // the category's risks belong to its plan
+            foreach (CEAccessPlanRisk10 child in item.PlanRisks ?? new CEAccessPlanRisk10[0])
+            {
+                child.AccessPlanID = item.AccessPlanID;
+            }
+
             return SaveBase(item, deepSave);
         }
 

@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanStakeholderMilestone10
     {
         [DataMember]
-        public int AccessPlanStakeholderMilestoneID { get; set; }
+        public int StakeholderMilestoneID { get; set; }
 
         [DataMember]
         public string Name { get; set; }
@@ -38,9 +38,6 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int? MilestoneTypeID { get; set; }
-
-        [DataMember]
-        public int StakeholderMilestoneID { get; set; }
 
         [DataMember]
         public DateTime? DateAdded { get; set; }
@@ -72,7 +69,7 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanStakeholderMilestone10
     {
         None,
-        AccessPlanStakeholderMilestoneID,
+        StakeholderMilestoneID,
         Name,
         TacticsSubmission,
         StartMonth,
@@ -80,7 +77,6 @@ namespace Project10.Business.Entities
         EndMonth,
         EndYear,
         MilestoneTypeID,
-        StakeholderMilestoneID,
         DateAdded,
         AccessPlanID
     }

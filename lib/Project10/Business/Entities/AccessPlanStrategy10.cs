@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanStrategy10
     {
         [DataMember]
-        public int AccessPlanStrategyID { get; set; }
+        public int StrategyID { get; set; }
 
         [DataMember]
         public string OrderNo { get; set; }
@@ -32,9 +32,6 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public string Factors { get; set; }
-
-        [DataMember]
-        public int StrategyID { get; set; }
 
         [DataMember]
         public DateTime? DateAdded { get; set; }
@@ -69,13 +66,12 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanStrategy10
     {
         None,
-        AccessPlanStrategyID,
+        StrategyID,
         OrderNo,
         IncludeInSummary,
         Issues,
         Objectives,
         Factors,
-        StrategyID,
         DateAdded,
         AccessPlanID,
         IsActive

@@ -16,13 +16,10 @@ namespace Project10.Business.Entities
     public class CEAccessPlanStrategyEvidence10
     {
         [DataMember]
-        public int AccessPlanStrategyEvidenceID { get; set; }
+        public int StrategyEvidenceID { get; set; }
 
         [DataMember]
         public string OrderNo { get; set; }
-
-        [DataMember]
-        public int StrategyEvidenceID { get; set; }
 
         [DataMember]
         public int PatientSegmentTypeStrategyID { get; set; }
@@ -66,9 +63,8 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanStrategyEvidence10
     {
         None,
-        AccessPlanStrategyEvidenceID,
-        OrderNo,
         StrategyEvidenceID,
+        OrderNo,
         PatientSegmentTypeStrategyID,
         ProductID,
         CustomComparatorTreatment,
@@ -93,6 +89,12 @@ namespace Project10.Service.Client
         /// <summary>Inserts or updates the access plan strategy evidence; returns it with its key.</summary>
         public CEAccessPlanStrategyEvidence10 Save(CEAppSettings appSettings, CEAccessPlanStrategyEvidence10 item, string comment = "", bool deepSave = false)
         {
+            // the evidence's details belong to its plan
+            foreach (CEAccessPlanStrategyEvidenceDetail10 child in item.PlanStrategyEvidenceDetails ?? new CEAccessPlanStrategyEvidenceDetail10[0])
+            {
+                child.AccessPlanID = item.AccessPlanID;
+            }
+
             return SaveBase(item, deepSave);
         }
 

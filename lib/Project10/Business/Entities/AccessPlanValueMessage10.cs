@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CEAccessPlanValueMessage10
     {
         [DataMember]
-        public int AccessPlanValueMessageID { get; set; }
+        public int ValueMessageID { get; set; }
 
         [DataMember]
         public string OrderNo { get; set; }
@@ -41,9 +41,6 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int? ReimbursementImportanceLevelID { get; set; }
-
-        [DataMember]
-        public int ValueMessageID { get; set; }
 
         [DataMember]
         public DateTime? DateAdded { get; set; }
@@ -78,7 +75,7 @@ namespace Project10.Business.Entities
     public enum enColAccessPlanValueMessage10
     {
         None,
-        AccessPlanValueMessageID,
+        ValueMessageID,
         OrderNo,
         IncludeInSummary,
         Name,
@@ -87,7 +84,6 @@ namespace Project10.Business.Entities
         PriceImportanceLevelID,
         AccessImportanceLevelID,
         ReimbursementImportanceLevelID,
-        ValueMessageID,
         DateAdded,
         AccessPlanID,
         IsActive

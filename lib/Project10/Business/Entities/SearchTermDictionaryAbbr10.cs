@@ -16,7 +16,7 @@ namespace Project10.Business.Entities
     public class CESearchTermDictionaryAbbr10
     {
         [DataMember]
-        public int SearchTermDictionaryAbbrID { get; set; }
+        public int TermAbbrID { get; set; }
 
         [DataMember]
         public string Name { get; set; }
@@ -24,8 +24,6 @@ namespace Project10.Business.Entities
         [DataMember]
         public int TermID { get; set; }
 
-        [DataMember]
-        public int TermAbbrID { get; set; }
     }
 
     /// <summary>
@@ -51,10 +49,9 @@ namespace Project10.Business.Entities
     public enum enColSearchTermDictionaryAbbr10
     {
         None,
-        SearchTermDictionaryAbbrID,
+        TermAbbrID,
         Name,
         TermID,
-        TermAbbrID
     }
 }
 

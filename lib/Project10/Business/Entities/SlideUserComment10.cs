@@ -16,9 +16,6 @@ namespace Project10.Business.Entities
     public class CESlideUserComment10
     {
         [DataMember]
-        public int SlideUserCommentID { get; set; }
-
-        [DataMember]
         public int CommentID { get; set; }
 
         [DataMember]
@@ -51,7 +48,6 @@ namespace Project10.Business.Entities
     public enum enColSlideUserComment10
     {
         None,
-        SlideUserCommentID,
         CommentID,
         UserID,
         SlideID

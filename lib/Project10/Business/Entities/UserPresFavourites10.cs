@@ -16,13 +16,10 @@ namespace Project10.Business.Entities
     public class CEUserPresFavourites10
     {
         [DataMember]
-        public int UserPresFavouritesID { get; set; }
+        public int FavouriteID { get; set; }
 
         [DataMember]
         public int PresentationID { get; set; }
-
-        [DataMember]
-        public int FavouriteID { get; set; }
 
         [DataMember]
         public int AuthUserID { get; set; }
@@ -51,9 +48,8 @@ namespace Project10.Business.Entities
     public enum enColUserPresFavourites10
     {
         None,
-        UserPresFavouritesID,
-        PresentationID,
         FavouriteID,
+        PresentationID,
         AuthUserID
     }
 }

@@ -16,9 +16,6 @@ namespace Project10.Business.Entities
     public class CEUserSlideVotes10
     {
         [DataMember]
-        public int UserSlideVotesID { get; set; }
-
-        [DataMember]
         public int UserSlideVoteID { get; set; }
 
         [DataMember]
@@ -51,7 +48,6 @@ namespace Project10.Business.Entities
     public enum enColUserSlideVotes10
     {
         None,
-        UserSlideVotesID,
         UserSlideVoteID,
         UserID,
         SlideID
