@@ -92,10 +92,15 @@ namespace Welravia.Tests
                 Ws(site, "AccessPlanAmbitionAccessSave", new { AccessPlanAmbitionAccess = new { AccessPlanAmbitionAccessID = 0, AccessPlanID = planID, Likelihood = "Low" }, DeepSave = false });
                 Ws(site, "AccessPlanAmbitionAccessSave", new { AccessPlanAmbitionAccess = new { AccessPlanAmbitionAccessID = 0, AccessPlanID = planID, Likelihood = "High" }, DeepSave = false });
                 Ws(site, "AccessPlanStrategySave", new { AccessPlanStrategy = new { StrategyID = 0, AccessPlanID = planID, Objectives = "Reimbursed at launch", IsActive = true }, DeepSave = false });
+                Func<int, JToken> summary = n => site.Call("ws10.asmx/AccessPlanStrategySave", new { AccessPlanStrategy = new { StrategyID = 0, AccessPlanID = planID, OrderNo = n.ToString(), Objectives = "Summary " + n, IncludeInSummary = true, IsActive = true }, DeepSave = false });
+                summary(1); summary(2);
+                Assert.NotNull((string)summary(3)["ErrorMessage"]);
 
                 JToken plan = Plan(site, planID);
                 Assert.Equal("High", (string)plan["AmbitionAccess"]["Likelihood"]);
-                Assert.Equal("Reimbursed at launch", (string)plan["PlanStrategies"].Single()["Objectives"]);
+                Assert.Contains("Reimbursed at launch", plan["PlanStrategies"].Select(o => (string)o["Objectives"]));
+                JToken tab = Ws(site, "PlannerGetAccessPlan", new { PlanID = planID, DeepLoad = false, DeepLoadSectionID = 35 });
+                Assert.Equal(new[] { "Summary 1", "Summary 2" }, tab["PlanStrategies"].Select(o => (string)o["Objectives"]).ToArray());
             }
         }
 

@@ -110,9 +110,9 @@ namespace Project10.Service.Client
     public class CSCAccessPlanActionMilestone10 : CSCBase<CSCAccessPlanActionMilestone10, CEAccessPlanActionMilestone10, CEAccessPlanActionMilestone10s, enColAccessPlanActionMilestone10>
     {
         /// <summary>The access plan action milestones that match the filters (0, -1 or null: any), sorted and paged.</summary>
-        public CEAccessPlanActionMilestone10s GetByForeignKey(int AccessPlanID = 0, int Filter1 = -1, int Filter2 = -1, int IsActive = -1, enColAccessPlanActionMilestone10 SortColumn = enColAccessPlanActionMilestone10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        public CEAccessPlanActionMilestone10s GetByForeignKey(int AccessPlanID = 0, int Filter1 = -1, int Filter2 = -1, int IncludeInSummary = -1, enColAccessPlanActionMilestone10 SortColumn = enColAccessPlanActionMilestone10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "IncludeInSummary", IncludeInSummary < 0 ? null : (object)(IncludeInSummary == 1));
         }
 
         /// <summary>Inserts or updates the access plan action milestone; returns it with its key.</summary>

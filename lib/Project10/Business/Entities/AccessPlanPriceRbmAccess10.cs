@@ -122,9 +122,9 @@ namespace Project10.Service.Client
     public class CSCAccessPlanPriceRbmAccess10 : CSCBase<CSCAccessPlanPriceRbmAccess10, CEAccessPlanPriceRbmAccess10, CEAccessPlanPriceRbmAccess10s, enColAccessPlanPriceRbmAccess10>
     {
         /// <summary>The access plan price rbm accesss that match the filters (0, -1 or null: any), sorted and paged.</summary>
-        public CEAccessPlanPriceRbmAccess10s GetByForeignKey(int AccessPlanID = 0, int? ProductID = null, int IsActive = -1, enColAccessPlanPriceRbmAccess10 SortColumn = enColAccessPlanPriceRbmAccess10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        public CEAccessPlanPriceRbmAccess10s GetByForeignKey(int AccessPlanID = 0, int? ProductID = null, int IncludeInSummary = -1, enColAccessPlanPriceRbmAccess10 SortColumn = enColAccessPlanPriceRbmAccess10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "ProductID", ProductID, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "ProductID", ProductID, "IncludeInSummary", IncludeInSummary < 0 ? null : (object)(IncludeInSummary == 1));
         }
 
         /// <summary>Inserts or updates the access plan price rbm access; returns it with its key.</summary>

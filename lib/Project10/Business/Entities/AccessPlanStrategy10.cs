@@ -86,9 +86,9 @@ namespace Project10.Service.Client
     public class CSCAccessPlanStrategy10 : CSCBase<CSCAccessPlanStrategy10, CEAccessPlanStrategy10, CEAccessPlanStrategy10s, enColAccessPlanStrategy10>
     {
         /// <summary>The access plan strategys that match the filters (0, -1 or null: any), sorted and paged.</summary>
-        public CEAccessPlanStrategy10s GetByForeignKey(int AccessPlanID = 0, int IsActive = -1, enColAccessPlanStrategy10 SortColumn = enColAccessPlanStrategy10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        public CEAccessPlanStrategy10s GetByForeignKey(int AccessPlanID = 0, int IncludeInSummary = -1, enColAccessPlanStrategy10 SortColumn = enColAccessPlanStrategy10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "IncludeInSummary", IncludeInSummary < 0 ? null : (object)(IncludeInSummary == 1));
         }
 
         /// <summary>Inserts or updates the access plan strategy; returns it with its key.</summary>

@@ -82,9 +82,9 @@ namespace Project10.Service.Client
     public class CSCAccessPlanUnmetNeed10 : CSCBase<CSCAccessPlanUnmetNeed10, CEAccessPlanUnmetNeed10, CEAccessPlanUnmetNeed10s, enColAccessPlanUnmetNeed10>
     {
         /// <summary>The access plan unmet needs that match the filters (0, -1 or null: any), sorted and paged.</summary>
-        public CEAccessPlanUnmetNeed10s GetByForeignKey(int AccessPlanID = 0, int Filter1 = -1, int IsActive = -1, enColAccessPlanUnmetNeed10 SortColumn = enColAccessPlanUnmetNeed10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        public CEAccessPlanUnmetNeed10s GetByForeignKey(int AccessPlanID = 0, int Filter1 = -1, int IncludeInSummary = -1, enColAccessPlanUnmetNeed10 SortColumn = enColAccessPlanUnmetNeed10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "IncludeInSummary", IncludeInSummary < 0 ? null : (object)(IncludeInSummary == 1));
         }
 
         /// <summary>Inserts or updates the access plan unmet need; returns it with its key.</summary>

@@ -98,9 +98,9 @@ namespace Project10.Service.Client
     public class CSCAccessPlanValueMessage10 : CSCBase<CSCAccessPlanValueMessage10, CEAccessPlanValueMessage10, CEAccessPlanValueMessage10s, enColAccessPlanValueMessage10>
     {
         /// <summary>The access plan value messages that match the filters (0, -1 or null: any), sorted and paged.</summary>
-        public CEAccessPlanValueMessage10s GetByForeignKey(int AccessPlanID = 0, int Filter1 = -1, int Filter2 = -1, int Filter3 = -1, int Filter4 = -1, int IsActive = -1, enColAccessPlanValueMessage10 SortColumn = enColAccessPlanValueMessage10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        public CEAccessPlanValueMessage10s GetByForeignKey(int AccessPlanID = 0, int Filter1 = -1, int Filter2 = -1, int Filter3 = -1, int Filter4 = -1, int IncludeInSummary = -1, enColAccessPlanValueMessage10 SortColumn = enColAccessPlanValueMessage10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "IncludeInSummary", IncludeInSummary < 0 ? null : (object)(IncludeInSummary == 1));
         }
 
         /// <summary>Inserts or updates the access plan value message; returns it with its key.</summary>
