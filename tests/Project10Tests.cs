@@ -61,6 +61,9 @@ namespace Welravia.Tests
                 Assert.Equal(planID, (int)archived["AccessPlanID"]);
                 Assert.Equal("Sweden", (string)archived["CountryIDName"]);
 
+                NewPlan(site, countryID);
+                Assert.True((bool)Ws(site, "AccessPlanSetArchivedFlag", new { AccessPlan = new { AccessPlanID = planID, CountryID = countryID }, IsArchived = false, RestoreDefaultStatusID = 0 })["DuplicateActivePlanExists"]);
+
                 Ws(site, "AccessPlanDelete", new { AccessPlanIDs = new[] { planID } });
                 Assert.Empty(Ws(site, "AccessPlanGetByForeignKey", Page(filter))["List"]);
             }

@@ -247,6 +247,14 @@ namespace Project10.Service.Client
         {
             CEAccessPlan10 stored = item == null || item.AccessPlanID == 0 ? null : GetByPrimaryKey(item.AccessPlanID);
             bool isStatusChange = item != null && (item.FlagStatusHistoryUpdate || stored == null || stored.StatusID != item.StatusID);
+
+            // a plan restored from the archive may not stand beside another active plan of its country
+            if (item != null && item.FlagArchiveUpdate && !item.IsArchived && item.CountryID != 0
+                && GetByForeignKey(null, item.CountryID, 0, -1, 0, 0, 0).Any(o => o.AccessPlanID != item.AccessPlanID))
+            {
+                throw new CExceptionAccessPlanArchive10("An active Market Access Plan already exists for the specified country.") { MultipleActivePlanNotAllowed = true };
+            }
+
             CEAccessPlan10 retVal = SaveBase(item, deepSave);
 
             // a new plan or a new status starts a row of the plan's status history
