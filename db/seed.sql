@@ -89,6 +89,10 @@ SELECT setval(pg_get_serial_sequence('"Algorithm1010"', 'AlgorithmID'), 4);
 -- 1024: new users get LanguageID 1 (CProjectController1024.UserByID).
 INSERT INTO "Language1024" ("LanguageID", "Name") VALUES (1, 'English');
 SELECT setval(pg_get_serial_sequence('"Language1024"', 'LanguageID'), 1);
+-- 1024: the countries that registration offers (RegistrationCountryList) and the request mail names.
+INSERT INTO "Country1024" ("CountryID", "CountryName", "LanguageID") VALUES
+    (1, 'Canada', 1), (2, 'France', 1), (3, 'Germany', 1), (4, 'United Kingdom', 1), (5, 'United States', 1);
+SELECT setval(pg_get_serial_sequence('"Country1024"', 'CountryID'), 5);
 
 -- Account statuses of project 974 (keys of enCEAccountStatus974 / enAccountStatus974).
 INSERT INTO "AccountStatus974" ("AccountStatusID", "Name") VALUES (1, 'Pending'), (2, 'Approved'), (3, 'Denied');

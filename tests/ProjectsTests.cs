@@ -318,11 +318,13 @@ namespace Welravia.Tests
         public void Job86_Registration_IsPendingThenGranted()
         {
             string email = Projects.Unique("r") + "@example.com";
-            var item = new { UserID = 0, Username = email, Email = email, FirstName = "Al", LastName = "Baker", UserDetail = new { OrganizationName = "Org" } };
             using (var visitor = new TestSite(null))
             {
+                int countryID = (int)visitor.Action("Project", "RegistrationCountryList", new { })["List"].Single(o => (string)o["CountryName"] == "Canada")["CountryID"];
+                var item = new { UserID = 0, Username = email, Email = email, FirstName = "Al", LastName = "Baker", UserDetail = new { OrganizationName = "Org", CountryID = countryID } };
                 visitor.Action("Project", "UserRegistrationSave", new { Item = JsonConvert.SerializeObject(item), ValidationSetting = new { Password = "Secret#2026x", ConfirmPassword = "Secret#2026x" }, DeepSave = true });
             }
+            Assert.Contains(Directory.GetFiles(Projects.AppData("mail")).Select(Project895Tests.MailText), m => m.Contains(email) && m.Contains("Country / Region") && m.Contains("Canada"));
             using (var site = new TestSite())
             {
                 JToken pending = site.Action("Project", "UserGetByForeignKey", new { Username = email, AccountStatusID = 1 })["List"].Single();
