@@ -386,6 +386,8 @@ namespace Welravia.Tests
             using (var site = new TestSite())
             {
                 site.AssertExportStopsAtLicence();
+                HttpResponseMessage model = site.Export(10, new Dictionary<string, string> { { "ReportFormat", "20" } });
+                Assert.Contains("CReportHandler1088.setLicensePPT", model.Content.ReadAsStringAsync().Result);
             }
         }
 

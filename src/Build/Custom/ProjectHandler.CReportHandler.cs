@@ -87,6 +87,10 @@ namespace Project1088
 
         private void exportModelReport(enCReportExportType reportFormat, string path)
         {
+            setLicensePPT();
+            CPresentation presentation = new CPresentation(System.IO.Path.ChangeExtension(path, null), TemplatePresentationFilePath, ReportFields, ChartFileLookup, CAppManager.AppName,
+                reportFormat == enCReportExportType.PDF ? Aspose.Slides.Export.SaveFormat.Pdf : Aspose.Slides.Export.SaveFormat.Ppt);
+            presentation.GenerateFromTemplate();
         }
     }
 }
