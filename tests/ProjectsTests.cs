@@ -589,7 +589,7 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Job 99 on project 969: the user scenario report to Excel (a real workbook), its PowerPoint form at the licence check.</summary>
+    /// <summary>Job 99 on project 969: the user scenario report to Excel (a real workbook), its PowerPoint form at the licence check, the model's translations.</summary>
     [Trait("Project", "P969")]
     public class Project969Tests
     {
@@ -611,6 +611,13 @@ namespace Welravia.Tests
                 }
                 HttpResponseMessage ppt = site.Export(50, new Dictionary<string, string> { { "ReportFormat", "10" } });
                 Assert.Contains("Aspose licence", ppt.Content.ReadAsStringAsync().Result);
+
+                foreach (string module in new[] { "CORE_MODEL", "WebApplicationBase" })
+                {
+                    File.WriteAllText(Path.Combine(Projects.AppData("files/modules/" + module + "/www/model/languages"), "en-us.xml"), "<root><Export_Title>Scenario report</Export_Title></root>");
+                }
+                string entities = site.Client.GetStringAsync(TestSite.Url + "/DYNAMIC_Entities.generated").Result;
+                Assert.Contains("LANGUAGE_TRANSLATION_EN_US = { Export_Title : \"Scenario report\"}", entities);
             }
         }
     }

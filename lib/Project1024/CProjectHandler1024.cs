@@ -93,7 +93,7 @@ namespace Project1024
             {
                 modelID = CModuleManager.OnlineModelSettings.GetModelID();
             }
-            return string.Format("www\\model\\{0}\\languages\\", modelID);
+            return string.Format("www/model/{0}/languages/", modelID);
         }
 
         /// <summary>The translations of the model (null: the online model) for the language version.</summary>

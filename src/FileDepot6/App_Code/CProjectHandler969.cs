@@ -291,7 +291,7 @@ public class CProjectHandler969 : CProjectHandlerBase
     public static string ConstructModelLanguageSuffixRelativePath(string modelID)
     {
         modelID = CProjectHandler969.ForceModelID(modelID);
-        return string.Format("www\\model\\{0}\\languages\\", modelID);
+        return string.Format("www/model/{0}/languages/", modelID);
     }
 
     /// <summary>
