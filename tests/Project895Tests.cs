@@ -156,7 +156,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job76_ComparisonExport_StopsAtTheLicence()
+        public void Job76_ComparisonExportStopsAtTheLicence_WelcomeFilesDownload()
         {
             using (var site = new TestSite())
             {
@@ -165,6 +165,15 @@ namespace Welravia.Tests
                 scenario["ScenarioEndPoints"] = JArray.FromObject(new[] { new { ScenarioID = (int)scenario["ScenarioID"], EndPointID = endPointID } });
                 site.Data("ws895.asmx/ScenarioSave", new { Scenario = scenario, DeepSave = true });
                 site.AssertExportStopsAtLicence(10);
+
+                foreach (string folder in new[] { "Videos", "SlideShow", "Splash" })
+                {
+                    File.WriteAllText(Path.Combine(Projects.AppData("files/895/" + folder), "1.png"), folder);
+                }
+                string url = TestSite.Url + "/home/file.aspx?DownloadTypeID=";
+                Assert.Equal("Videos", site.Client.GetStringAsync(url + "WelcomeVideo&VideoFileName=1.png").Result);
+                Assert.Equal("SlideShow", site.Client.GetStringAsync(url + "SlideShow&SlideIndex=0").Result);
+                Assert.Equal("Splash", site.Client.GetStringAsync(url + "Splash&SplashFileName=1.png").Result);
             }
         }
 

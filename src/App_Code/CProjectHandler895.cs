@@ -544,7 +544,7 @@ public class CProjectHandler895 : CProjectHandlerBase
                 if (videoFileName != "" && videoFileName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0)
                 {
                     f = new CFileDownloadDetail();
-                    f.FilePath = String.Format(@"{0}Videos\{1}", CAppManager.ProjectFilePathBase, videoFileName);
+                    f.FilePath = String.Format(@"{0}Videos/{1}", CAppManager.ProjectFilePathBase, videoFileName);
                 }
                 break;
 
@@ -553,7 +553,7 @@ public class CProjectHandler895 : CProjectHandlerBase
                 if (slideIndex >= 0 && slideIndex < WELCOME_SLIDESHOW_MAX_SLIDES)
                 {
                     f = new CFileDownloadDetail();
-                    f.FilePath = String.Format(@"{0}SlideShow\{1}.png", CAppManager.ProjectFilePathBase, slideIndex + 1);
+                    f.FilePath = String.Format(@"{0}SlideShow/{1}.png", CAppManager.ProjectFilePathBase, slideIndex + 1);
                 }
                 break;
 
@@ -562,7 +562,7 @@ public class CProjectHandler895 : CProjectHandlerBase
                 if (splashFileName != "" && splashFileName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0)
                 {
                     f = new CFileDownloadDetail();
-                    f.FilePath = String.Format(@"{0}Splash\{1}", CAppManager.ProjectFilePathBase, splashFileName);
+                    f.FilePath = String.Format(@"{0}Splash/{1}", CAppManager.ProjectFilePathBase, splashFileName);
                 }
                 break;
         }
