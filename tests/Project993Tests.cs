@@ -94,6 +94,10 @@ namespace Welravia.Tests
                 JToken average = site.Data("ws993.asmx/GetScenarioWorkflowSummaryAverage", new { HospitalID = hospitalID }).Single();
                 Assert.Equal(180m, (decimal)average["TotalSectionDuration"]);
                 Assert.Equal(80m, (decimal)average["TotalParticipantDuration"]);
+                Assert.Equal(1, (int)scenario["WorkflowParticipantBreakdown"].Single()["NumInvolved"]);
+
+                site.Data("ws993.asmx/ScenarioWorkflowStepParticipantDelete", new { ScenarioWorkflowStepParticipant = scenario["WorkflowSteps"][0]["StepParticipants"].Single() });
+                Assert.Equal(40m, (decimal)site.Data("ws993.asmx/GetScenarioWorkflowSummaryAverage", new { HospitalID = hospitalID }).Single()["TotalParticipantDuration"]);
             }
         }
 

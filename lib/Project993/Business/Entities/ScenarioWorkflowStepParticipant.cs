@@ -96,10 +96,11 @@ namespace Project993.Service.Client
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>Deletes the row.</summary>
+        /// <summary>Deletes the row, then recomputes its scenario's summaries.</summary>
         public void Delete(CEAppSettings appSettings, CEScenarioWorkflowStepParticipant993 item)
         {
             DeleteBase(item);
+            CSCProject993.Instance().ScenarioEntityOnUpdate("scenario_step", 0, item.ScenarioStepID);
         }
 
         /// <summary>Inserts or updates the participants; returns them saved.</summary>

@@ -144,8 +144,8 @@ namespace Project993.Service.Client
 
         /// <summary>
         /// After a scenario or a part of it changed (notification "scenario_step", "scenario_step_part" or "model_scenario", with the
-        /// scenario or else the changed entity's key): recomputes the scenario's section summaries and participant ranks and
-        /// stamps its DateModified.
+        /// scenario or else the changed entity's key): recomputes the scenario's section summaries, participant ranks and participant
+        /// breakdown (each participant involved counts 1) and stamps its DateModified.
         /// </summary>
         public void ScenarioEntityOnUpdate(string NotificationCode, int ScenarioID, int EntityID)
         {
@@ -181,6 +181,9 @@ namespace Project993.Service.Client
                     + " SELECT s.\"ScenarioID\", s.\"SectionID\", p.\"ParticipantID\", RANK() OVER (PARTITION BY s.\"SectionID\" ORDER BY SUM(COALESCE(p.\"DurationSeconds\", 0)) DESC)"
                     + " FROM \"ScenarioWorkflowStepParticipant993\" p JOIN \"ScenarioWorkflowStep993\" s ON s.\"ScenarioStepID\" = p.\"ScenarioStepID\""
                     + " WHERE s.\"ScenarioID\" = @p0 GROUP BY s.\"ScenarioID\", s.\"SectionID\", p.\"ParticipantID\";"
+                    + " DELETE FROM \"ScenarioWorkflowParticipantBreakdown993\" WHERE \"ScenarioID\" = @p0;"
+                    + " INSERT INTO \"ScenarioWorkflowParticipantBreakdown993\" (\"ScenarioID\", \"ParticipantID\", \"NumInvolved\")"
+                    + " SELECT DISTINCT s.\"ScenarioID\", p.\"ParticipantID\", 1 FROM \"ScenarioWorkflowStepParticipant993\" p JOIN \"ScenarioWorkflowStep993\" s ON s.\"ScenarioStepID\" = p.\"ScenarioStepID\" WHERE s.\"ScenarioID\" = @p0;"
                     + " UPDATE \"Scenario993\" SET \"DateModified\" = now() WHERE \"ScenarioID\" = @p0", id);
             }
         }
