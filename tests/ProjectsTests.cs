@@ -318,11 +318,13 @@ namespace Welravia.Tests
         public void Job86_Registration_IsPendingThenGranted()
         {
             string email = Projects.Unique("r") + "@example.com";
-            var item = new { UserID = 0, Username = email, Email = email, FirstName = "Al", LastName = "Baker", UserDetail = new { OrganizationName = "Org" } };
             using (var visitor = new TestSite(null))
             {
+                int countryID = (int)visitor.Action("Project", "RegistrationCountryList", new { })["List"].Single(o => (string)o["CountryName"] == "Canada")["CountryID"];
+                var item = new { UserID = 0, Username = email, Email = email, FirstName = "Al", LastName = "Baker", UserDetail = new { OrganizationName = "Org", CountryID = countryID } };
                 visitor.Action("Project", "UserRegistrationSave", new { Item = JsonConvert.SerializeObject(item), ValidationSetting = new { Password = "Secret#2026x", ConfirmPassword = "Secret#2026x" }, DeepSave = true });
             }
+            Assert.Contains(Directory.GetFiles(Projects.AppData("mail")).Select(Project895Tests.MailText), m => m.Contains(email) && m.Contains("Country / Region") && m.Contains("Canada"));
             using (var site = new TestSite())
             {
                 JToken pending = site.Action("Project", "UserGetByForeignKey", new { Username = email, AccountStatusID = 1 })["List"].Single();
@@ -384,6 +386,8 @@ namespace Welravia.Tests
             using (var site = new TestSite())
             {
                 site.AssertExportStopsAtLicence();
+                HttpResponseMessage model = site.Export(10, new Dictionary<string, string> { { "ReportFormat", "20" } });
+                Assert.Contains("CReportHandler1088.setLicensePPT", model.Content.ReadAsStringAsync().Result);
             }
         }
 
@@ -585,7 +589,7 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Job 99 on project 969: the user scenario report to Excel (a real workbook), its PowerPoint form at the licence check.</summary>
+    /// <summary>Job 99 on project 969: the user scenario report to Excel (a real workbook), its PowerPoint form at the licence check, the model's translations.</summary>
     [Trait("Project", "P969")]
     public class Project969Tests
     {
@@ -607,6 +611,13 @@ namespace Welravia.Tests
                 }
                 HttpResponseMessage ppt = site.Export(50, new Dictionary<string, string> { { "ReportFormat", "10" } });
                 Assert.Contains("Aspose licence", ppt.Content.ReadAsStringAsync().Result);
+
+                foreach (string module in new[] { "CORE_MODEL", "WebApplicationBase" })
+                {
+                    File.WriteAllText(Path.Combine(Projects.AppData("files/modules/" + module + "/www/model/languages"), "en-us.xml"), "<root><Export_Title>Scenario report</Export_Title></root>");
+                }
+                string entities = site.Client.GetStringAsync(TestSite.Url + "/DYNAMIC_Entities.generated").Result;
+                Assert.Contains("LANGUAGE_TRANSLATION_EN_US = { Export_Title : \"Scenario report\"}", entities);
             }
         }
     }
