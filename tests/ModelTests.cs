@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
@@ -99,7 +100,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job94_ServesGeneratedScriptsAndManifest()
+        public void Job94_ServesGeneratedScriptsManifestAndOnlineAppFiles()
         {
             using (var site = new TestSite())
             {
@@ -107,6 +108,12 @@ namespace Welravia.Tests
                 Assert.Contains("PROJECT_MODEL_ID", get("DYNAMIC_Entities.generated"));
                 Assert.StartsWith("CACHE MANIFEST", get("DYNAMIC_Manifest.appcache"));
                 Assert.Contains("GlobalService[\"GetAppName\"]", get("DYNAMIC_WebService.generated"));
+
+                string www = Projects.AppData("files/modules/Core/www/js");
+                File.WriteAllText(Path.Combine(www, "../index.html"), "<head><!--TOKEN_EXTERNAL_RESOURCE_INCLUDES--></head>");
+                File.WriteAllText(Path.Combine(www, "app.js"), "var app = 1;");
+                Assert.DoesNotContain("TOKEN_", get("online_model/www/index.html"));
+                Assert.Equal("var app = 1;", get("online_model/www/js/app.js"));
             }
         }
     }

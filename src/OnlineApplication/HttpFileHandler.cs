@@ -174,7 +174,7 @@ public class HttpFileHandler : IHttpHandler, IRequiresSessionState
             #region Permission Check and File Access
 
             enCETriState isInline = CUtils.ForceValidEnumValue<enCETriState>(Request.QueryString["IsInline"], enCETriState.None);
-            string uriRelativePath = filePath.Substring(basePathOnlineModel.Length).Replace("/", "\\");
+            string uriRelativePath = filePath.Substring(basePathOnlineModel.Length);
             string projPath = CUtils.ConstructExternalModuleFilePath(enCEModule.Core);
             string uriFilePath = String.Format("{0}{1}", projPath, uriRelativePath);
 
@@ -190,7 +190,7 @@ public class HttpFileHandler : IHttpHandler, IRequiresSessionState
 
             if (uriFileExt == ".html" || uriFileExt == ".htm")
             {
-                if (uriFilePath.Equals(projPath + "www\\index.html", StringComparison.InvariantCultureIgnoreCase))
+                if (uriFilePath.Equals(projPath + "www/index.html", StringComparison.InvariantCultureIgnoreCase))
                 {
                     CUtils.PrepareResponseForExport(
                         Response,
@@ -314,7 +314,7 @@ public class HttpFileHandler : IHttpHandler, IRequiresSessionState
                 string fileNameDynamic;
 
                 /* /offline_model/dynamic/[RELATIVE_PATH_TO_FILE] */
-                filePathDynamic = filePath.Substring(HttpContext.Current.Server.MapPath("~/dynamic/").Length).Replace("/", "\\");
+                filePathDynamic = filePath.Substring(HttpContext.Current.Server.MapPath("~/dynamic/").Length);
 
                 string absolutePathString = String.Format("{0}{1}", CAppManager.ProjectFilePathBase, filePathDynamic);
                 fileNameDynamic = CUtils.URLDecode(CLibraryUtils.ForceString(Request.QueryString["DN"]));
@@ -341,11 +341,11 @@ public class HttpFileHandler : IHttpHandler, IRequiresSessionState
 
                     if (isForcePreview == enCETriState.Yes)
                     {
-                        string[] pathArr = filePathDynamic.Split(new string[] { "\\" }, StringSplitOptions.None);
+                        string[] pathArr = filePathDynamic.Split(new string[] { "/" }, StringSplitOptions.None);
 
                         if ((pathArr != null) && (pathArr.Length >= 4) && pathArr[1].Equals("token", StringComparison.InvariantCultureIgnoreCase))
                         {
-                            absolutePathString = String.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, CAppManager.ProjectHandler.AuthUserID, pathArr[3]);
+                            absolutePathString = String.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, CAppManager.ProjectHandler.AuthUserID, pathArr[3]);
                         }
                     }
                 }
