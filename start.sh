@@ -32,6 +32,7 @@ cat > site/local.config <<CFG
   <add key="InternalProjectNo" value="$project"/>
   <add key="FilePathBase" value="$root/site/App_Data/files/"/>
   <add key="WebsitePathBase" value="$root/site/"/>
+  <add key="ExternalModelResourceURL" value="http://127.0.0.1:8080/resources/model_resource.pdf"/>
 </appSettings>
 CFG
 cat > site/smtp.config <<CFG

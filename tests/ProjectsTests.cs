@@ -141,14 +141,17 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job82_ModelResource_DescribesTheFileOnDisk()
+        public void Job82_ModelResource_IsServedAndSyncedFromItsAddress()
         {
-            File.WriteAllText(Path.Combine(Projects.AppData("files/modules/OnlineModel/www/model/media/files"), "Teflaro_Prescribing_Information.pdf"), "%PDF-1.4");
+            File.WriteAllText(Path.Combine(Projects.AppData("files/modules/Core/www/model/media/files"), "Teflaro_Prescribing_Information.pdf"), "%PDF-1.4");
+            File.WriteAllText(Path.Combine(Projects.SiteFolder("resources"), "model_resource.pdf"), "%PDF-1.4 synced");
             using (var site = new TestSite())
             {
                 JToken detail = site.Data("ws974.asmx/GetExternalModelResourceDetail");
                 Assert.Equal("Teflaro_Prescribing_Information.pdf", (string)detail["FileName"]);
-                Assert.Contains("/media/files/Teflaro_Prescribing_Information.pdf", (string)detail["DownloadURL"]);
+                Assert.Equal("%PDF-1.4", site.Client.GetStringAsync((string)detail["DownloadURL"]).Result);
+                site.Data("ws974.asmx/SyncExternalModelResource");
+                Assert.Equal("%PDF-1.4 synced", site.Client.GetStringAsync((string)detail["DownloadURL"]).Result);
             }
         }
 
@@ -172,12 +175,17 @@ namespace Welravia.Tests
         [Fact]
         public void Job82_ActivationAndModelResource()
         {
-            File.WriteAllText(Path.Combine(Projects.AppData("files/modules/ModelLive/www/model/media/files"), "ORKAMBI_Prescribing_Information.pdf"), "%PDF-1.4");
+            File.WriteAllText(Path.Combine(Projects.AppData("files/modules/Core/www/model/media/files"), "ORKAMBI_Prescribing_Information.pdf"), "%PDF-1.4");
+            File.WriteAllText(Path.Combine(Projects.SiteFolder("resources"), "model_resource.pdf"), "%PDF-1.4 synced");
             using (var site = new TestSite())
             {
                 Assert.False((bool)site.Data("ws968.asmx/IsUserAccountActivation", new { Username = "admin", Password = "x" }));
                 Assert.True((bool)site.Data("ws968.asmx/ProcessAccountReactivation", new { UserID = 1, VerificationCode = "x" }));
-                Assert.Equal("ORKAMBI_Prescribing_Information.pdf", (string)site.Data("ws968.asmx/GetExternalModelResourceDetail")["FileName"]);
+                JToken detail = site.Data("ws968.asmx/GetExternalModelResourceDetail");
+                Assert.Equal("ORKAMBI_Prescribing_Information.pdf", (string)detail["FileName"]);
+                Assert.Equal("%PDF-1.4", site.Client.GetStringAsync((string)detail["DownloadURL"]).Result);
+                site.Data("ws968.asmx/SyncExternalModelResource");
+                Assert.Equal("%PDF-1.4 synced", site.Client.GetStringAsync((string)detail["DownloadURL"]).Result);
             }
         }
 

@@ -646,10 +646,14 @@ namespace Welravia.Web.Utils
             return retVal;
         }
 
-        /// <summary>The physical folder of an external module's files ("{FilePathBase}modules/{module}/").</summary>
+        /// <summary>
+        /// The physical folder of an external module's files ("{FilePathBase}modules/{module}/"); the online model's files
+        /// (OnlineModel, ModelLive) are those of the online application (Core), which HttpFileHandler serves under online_model/.
+        /// </summary>
         public static string ConstructExternalModuleFilePath(enCEModule module)
         {
-            return string.Format("{0}modules/{1}/", getAppSetting("FilePathBase"), module);
+            bool isOnlineModel = module == enCEModule.OnlineModel || module == enCEModule.ModelLive;
+            return string.Format("{0}modules/{1}/", getAppSetting("FilePathBase"), isOnlineModel ? enCEModule.Core : module);
         }
 
         /// <summary>True when a file exists at a site path ("~/..." or a site URL).</summary>
