@@ -9,7 +9,8 @@ namespace Welravia.Tests
 {
     /// <summary>
     /// Jobs 13 and 14: the online model of project 922 (site/App_Data/files/922/Model/model.xls: "Fx Estimator Options"!B15,
-    /// the pharmacy cost, is population 'BIM Inputs'!B5 x 0.1 treated x 2 a day x 365 days).
+    /// the pharmacy cost, is population 'BIM Inputs'!B5 x 0.1 treated x 2 a day x 365 days; model_china.xls, of the MODEL_CHINA
+    /// tag, adds the female populations of 'Fx Estimator Inputs'!B34:E69 and its mode D4).
     /// </summary>
     [Trait("Project", "P922")]
     public class ModelTests
@@ -56,6 +57,10 @@ namespace Welravia.Tests
 
                 Model(site, "RestoreSectionDefault", new { Tag = m_tag, SectionName = "IDemographics", RestoreFromCurrentUserScenario = false });
                 Assert.Equal(7300000, Cost(site));
+
+                var china = new { ModelID = "922", Tag = Guid.NewGuid().ToString("N"), ModelParams = "MODEL_CHINA" };
+                var chinaRefs = new[] { new { ReferenceName = "IFxFemalePopulationModeAverage", ReferenceIndex = 0 }, new { ReferenceName = "R_Pharmacy_Cost_Total_Base", ReferenceIndex = 0 } };
+                Assert.Equal(new[] { 100000d, 7300000d }, Model(site, "GetCellDetails", new { tag = china, list = chinaRefs }).Select(c => (double)c["Value"]));
             }
         }
 
