@@ -1,10 +1,12 @@
+using System;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Welravia.Tests
 {
-    /// <summary>Jobs 67-70 of project 993: hospitals, products and vendors, workflow scenarios and their export; the guarded deletion they rest on.</summary>
+    /// <summary>Jobs 67-70 and 93 of project 993: hospitals, products and vendors, workflow scenarios and their export, offline sync; the guarded deletion they rest on.</summary>
     [Trait("Project", "P993")]
     public class Project993Tests
     {
@@ -108,6 +110,36 @@ namespace Welravia.Tests
                 Assert.Equal(2, (int)list["List"].Single()["NumStep"]);
 
                 site.AssertExportStopsAtLicence(10);
+            }
+        }
+
+        /// <summary>A hospital, department, their link and a scenario made offline (negative keys, staged in the token's detail) are stored and listed.</summary>
+        [Fact]
+        public void Job93_OfflineSync_SavesTheStagedLinkAndScenarioAndListsTheHospital()
+        {
+            using (var site = new TestSite())
+            {
+                JToken token = site.Action("OfflineDatabase", "OnSyncRequestStart", new { NumDataSelection = 1, NumDataAvailable = 1 });
+                int tokenID = (int)token["TokenID"];
+                token["ExtDetail"] = JObject.FromObject(new
+                {
+                    ParentList = new[] { new { TokenID = tokenID, EntityType = "H", EntityID = -1 }, new { TokenID = tokenID, EntityType = "D", EntityID = -2 } },
+                    HospitalDepartmentList = new[] { new { EntityID = -3, EntityHospitalID = -1, EntityDepartmentID = -2 } },
+                    ScenarioList = new[] { new { EntityScenarioID = -4, EntityHospitalID = -1, EntityDepartmentID = -2 } }
+                });
+                site.Action("OfflineDatabase", "OfflineSyncTokenSave", new { Item = token.ToString(), DeepSave = true });
+                Func<string, object, JToken> save = (view, rows) => site.Action("OfflineDatabase", "SaveOfflineEntityList", new { Token = token, TableDefinition = new { RenderViewID = view }, Data = JsonConvert.SerializeObject(rows) });
+                int hospitalID = (int)save("hosp", new[] { new { HospitalID = -1, Name = Projects.Unique("hosp"), StateID = 1 } })["List"][0]["HospitalID"];
+                save("dept", new[] { new { DepartmentID = -2, Name = Projects.Unique("dept") } });
+                save("hosp_dept", new object[0]);
+                save("scenario", new[] { new { ScenarioID = -4, AnalysisTypeID = 1, HospitalID = -1, DepartmentID = -2, UserID = 1, Name = "Offline" } });
+                site.Action("OfflineDatabase", "OnSyncRequestEnd", new { Token = token });
+
+                JToken links = site.Data("ws993.asmx/HospitalDepartmentGetByForeignKey", new { HospitalID = hospitalID, DepartmentID = 0, IsUserHospital = 0, FilterMinDate = (string)null, FilterMaxDate = (string)null, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 })["List"];
+                Assert.Single(links);
+                Assert.Equal("Offline", (string)Scenarios(site, hospitalID).Single()["Name"]);
+                JToken mine = site.Data("ws993.asmx/UserHospitalGetByForeignKey", new { HospitalID = 0, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 })["List"];
+                Assert.Contains(mine, o => (int)o["HospitalID"] == hospitalID);
             }
         }
 

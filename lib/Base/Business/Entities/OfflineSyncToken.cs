@@ -60,10 +60,16 @@ namespace Base.Service.Client
             return GetByPrimaryKeyBase(TokenID, DeepLoad);
         }
 
-        /// <summary>Inserts or updates the token; returns it with its key.</summary>
+        /// <summary>Inserts or updates the token; returns it with its key. A deep save also stores the staged rows of its extended detail.</summary>
         public CEOfflineSyncToken Save(CEAppSettings appSettings, CEOfflineSyncToken item, string comment = "", bool deepSave = false)
         {
-            return SaveBase(item, deepSave);
+            CEOfflineSyncToken retVal = SaveBase(item, deepSave);
+            IOfflineSyncDetail detail = item.ExtDetail as IOfflineSyncDetail;
+            if (deepSave && retVal != null && detail != null)
+            {
+                detail.Save(retVal.TokenID);
+            }
+            return retVal;
         }
     }
 }

@@ -185,6 +185,21 @@ namespace Project993.Service.Client
             }
         }
 
+        /// <summary>Stores the staged offline hospital departments and scenarios of a sync token (unmapped).</summary>
+        public void SaveOfflineSyncDetails(int TokenID, CETempOfflineSyncHospitalDepartment993s HospitalDepartments, CETempOfflineSyncScenario993s Scenarios)
+        {
+            foreach (CETempOfflineSyncHospitalDepartment993 o in HospitalDepartments)
+            {
+                CDAEntityMap.Scalar("INSERT INTO \"TempOfflineSyncHospitalDepartment993\" (\"TokenID\", \"EntityID\", \"EntityHospitalID\", \"EntityDepartmentID\") VALUES (@p0, @p1, @p2, @p3)",
+                    TokenID, o.EntityID, o.EntityHospitalID, o.EntityDepartmentID);
+            }
+            foreach (CETempOfflineSyncScenario993 o in Scenarios)
+            {
+                CDAEntityMap.Scalar("INSERT INTO \"TempOfflineSyncScenario993\" (\"TokenID\", \"EntityScenarioID\", \"EntityHospitalID\", \"EntityDepartmentID\") VALUES (@p0, @p1, @p2, @p3)",
+                    TokenID, o.EntityScenarioID, o.EntityHospitalID, o.EntityDepartmentID);
+            }
+        }
+
         /// <summary>
         /// Maps the staged offline rows of a sync token to stored rows: the hospital-department rows (viewID "hosp_dept") and
         /// the scenario rows ("scenario"; null: both) get the stored hospital and department of the offline ones they name
