@@ -70,7 +70,12 @@ SELECT setval(pg_get_serial_sequence('"' || t || '"', k), 100) FROM (VALUES ('Ch
 INSERT INTO "AccountStatus984" ("AccountStatusID", "Name") VALUES (0, 'Pending'), (1, 'Active'), (2, 'Denied');
 INSERT INTO "ExportExternalSection984" ("ExportExternalSectionID", "ExportID", "SectionID") VALUES (1, 1, NULL), (2, 2, NULL);
 
--- Lookup rows for projects 948, 932, 865 (p948): none of their jobs needs seeded rows.
+-- Lookup rows for projects 948, 932, 865 (p948): the currencies and site sections that ws948 lists and no web method writes.
+INSERT INTO "Currency948" ("CurrencyID", "Name", "Code", "Symbol") VALUES (1, 'US Dollar', 'USD', '$'), (2, 'Euro', 'EUR', '€'), (3, 'Pound Sterling', 'GBP', '£');
+SELECT setval(pg_get_serial_sequence('"Currency948"', 'CurrencyID'), 3);
+INSERT INTO "Section948" ("SectionID", "Name", "DisplayOrder") VALUES
+    (1, 'Articles', 1), (2, 'Categories', 2), (3, 'Treatments', 3), (4, 'Study Types', 4), (5, 'Patient Populations', 5), (6, 'Topics', 6);
+SELECT setval(pg_get_serial_sequence('"Section948"', 'SectionID'), 6);
 
 -- Lookup rows of projects 1010 and 1024 (p1010). Country 5 is the United States: ws1010 falls back to it by number.
 INSERT INTO "Currency1010" ("CurrencyID", "Name") VALUES (1, 'USD'), (2, 'EUR'), (3, 'CAD'), (4, 'GBP');

@@ -1720,7 +1720,7 @@ public class ws948 : CBaseWebService
         {
             CEArticleUserRating948 ent = new CEArticleUserRating948();
             CEArticleUserRating948s tmpEnt = new CEArticleUserRating948s();
-            tmpEnt = CSCArticleUserRating948.Instance().GetByForeignKey(Article_ID, 0, enColArticleUserRating948.Rating, true, -1, -1);
+            tmpEnt = CSCArticleUserRating948.Instance().GetByForeignKey(Article_ID, User_ID, enColArticleUserRating948.Rating, true, -1, -1);
 
             if (tmpEnt.Any())
             {
@@ -3461,6 +3461,7 @@ public class ws948 : CBaseWebService
         try
         {
             CServiceDataEnumerable data = new CServiceDataEnumerable();
+            data.SetValue(CSCSection948.Instance().GetByForeignKey(enColSection948.DisplayOrder));
 
             ret.Data = data;
         }
@@ -3486,6 +3487,7 @@ public class ws948 : CBaseWebService
         try
         {
             CServiceDataEnumerable data = new CServiceDataEnumerable();
+            data.SetValue(CSCSection948.Instance().GetByForeignKey(enColSection948.DisplayOrder));
 
             ret.Data = data;
         }

@@ -41,6 +41,9 @@ namespace Project948.Business.Entities
 
         [DataMember]
         public CEArticleUserComment948[] ArticleComments { get; set; }
+
+        [DataMember]
+        public CEArticleCountry948[] ArticleCountries { get; set; }
     }
 
     /// <summary>
@@ -123,10 +126,17 @@ namespace Project948.Service.Client
             return retVal;
         }
 
-        /// <summary>Inserts or updates the item; returns it with its key.</summary>
+        /// <summary>Inserts or updates the article; with deepSave also its child lists (stored countries not in ArticleCountries are deleted).</summary>
         public CEArticle948 Save(CEAppSettings appSettings, CEArticle948 item, string comment = "", bool deepSave = false)
         {
-            return SaveBase(item, deepSave);
+            CEArticle948 retVal = SaveBase(item, deepSave);
+
+            if (retVal != null && deepSave && item.ArticleCountries != null)
+            {
+                CEArticleCountry948s stored = CSCArticleCountry948.Instance().GetByForeignKey(retVal.ArticleID, 0);
+                CSCArticleCountry948.Instance().Delete(appSettings, stored.Where(o => !item.ArticleCountries.Any(c => c.ArticleCountryID == o.ArticleCountryID)));
+            }
+            return retVal;
         }
 
         /// <summary>Deletes the items.</summary>

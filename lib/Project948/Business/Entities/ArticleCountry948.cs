@@ -63,5 +63,14 @@ namespace Project948.Service.Client
         {
             return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ArticleID", ArticleID, "CountryID", CountryID);
         }
+
+        /// <summary>Deletes the items.</summary>
+        public void Delete(CEAppSettings appSettings, IEnumerable<CEArticleCountry948> items)
+        {
+            foreach (CEArticleCountry948 item in items.ToList())
+            {
+                DeleteBase(item);
+            }
+        }
     }
 }

@@ -9,7 +9,7 @@ using Project948.Business.Entities;
 namespace Project948.Business.Entities
 {
     /// <summary>
-    /// A region: a group of countries.
+    /// A region: a group of countries, and the permissions given on it (an active one makes its countries those of an active access plan).
     /// </summary>
     [Serializable]
     [DataContract]
@@ -26,6 +26,12 @@ namespace Project948.Business.Entities
 
         [DataMember]
         public bool IsActive { get; set; }
+
+        [DataMember]
+        public CERegionCountry948[] RegionCountries { get; set; }
+
+        [DataMember]
+        public CERegionPermission948[] RegionPermissions { get; set; }
     }
 
     /// <summary>

@@ -57,5 +57,11 @@ namespace Project948.Service.Client
         {
             return GetByPrimaryKeyBase(SectionID, DeepLoad);
         }
+
+        /// <summary>All sections, sorted and paged.</summary>
+        public CESection948s GetByForeignKey(enColSection948 SortColumn = enColSection948.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        {
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum);
+        }
     }
 }

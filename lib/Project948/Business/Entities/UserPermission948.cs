@@ -26,6 +26,12 @@ namespace Project948.Business.Entities
 
         [DataMember]
         public bool IsActive { get; set; }
+
+        [DataMember]
+        public CEUserPermissionRole948[] UserPermissionRoles { get; set; }
+
+        [DataMember]
+        public CEUserPermissionCountry948[] UserPermissionCountries { get; set; }
     }
 
     /// <summary>
@@ -79,7 +85,7 @@ namespace Project948.Service.Client
             return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "UserID", UserID, "PermissionID", PermissionID, "IsActive", IsActive);
         }
 
-        /// <summary>Replaces the permissions of the user by the given ones (stored ones not given are deleted); returns the stored permissions.</summary>
+        /// <summary>Replaces the permissions of the user by the given ones (stored ones not given are deleted), with deepSave also their roles and countries (set to UserID); returns the stored permissions.</summary>
         public CEUserPermission948s SaveAllByUser(CEAppSettings appSettings, int UserID, CEUserPermission948s items, string comment = "", bool deepSave = false)
         {
             CEUserPermission948s stored = GetByForeignKey(UserID);
@@ -91,6 +97,8 @@ namespace Project948.Service.Client
             foreach (CEUserPermission948 item in items)
             {
                 item.UserID = UserID;
+                Array.ForEach(item.UserPermissionRoles ?? new CEUserPermissionRole948[0], o => o.UserID = UserID);
+                Array.ForEach(item.UserPermissionCountries ?? new CEUserPermissionCountry948[0], o => o.UserID = UserID);
                 SaveBase(item, deepSave);
             }
             return GetByForeignKey(UserID);
