@@ -32,7 +32,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 57: an article with its uploaded file, a public comment, a rating and a favourite.</summary>
+        /// <summary>Job 57: an article with its uploaded file and countries, a public comment, a rating of each of two users and a favourite.</summary>
         [Fact]
         public void LiteratureLibrary_ArticleWithFileCommentRating()
         {
@@ -42,17 +42,20 @@ namespace Welravia.Tests
                 Directory.CreateDirectory(SiteFile("FileUploads", "User", "1"));
                 File.WriteAllText(SiteFile("FileUploads", "User", "1", file), "%PDF-1.4");
                 int categoryID = (int)site.Call("ws948.asmx/CategorySave", new { Category = new { Name = "Oncology " + file }, DeepSave = false })["Data"]["CategoryID"];
-                var article = new { Title = "Study " + file, CategoryID = categoryID, GroupType = 1, ArticleYear = 2024, Filename = file, SummaryFilename = "" };
-                int articleID = (int)site.Call("ws948.asmx/ArticleSave", new { Article = article, DeepSave = false })["Data"]["ArticleID"];
+                int countryID = (int)site.Call("ws948.asmx/CountrySave", new { Country = new { Name = "C" + file }, DeepSave = false })["Data"]["CountryID"];
+                var article = new { Title = "Study " + file, CategoryID = categoryID, GroupType = 1, ArticleYear = 2024, Filename = file, SummaryFilename = "", ArticleCountries = new[] { new { CountryID = countryID } } };
+                int articleID = (int)site.Call("ws948.asmx/ArticleSave", new { Article = article, DeepSave = true })["Data"]["ArticleID"];
                 Assert.True(File.Exists(SiteFile("Article", file)));
+                Assert.Equal(countryID, (int)List(site, "ArticleCountry948GetByForeignKey", new { ArticleID = articleID, CountryID = 0, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 }).Single()["CountryID"]);
 
                 site.Call("ws948.asmx/ArticleUserCommentSave", new { ArticleUserComment = new { ArticleID = articleID, UserID = 1, Comment = "Useful", IsPublic = true } });
                 site.Call("ws948.asmx/ArticleUserRatingSave", new { Article_ID = articleID, User_ID = 1, Rating = 4.0 });
+                site.Call("ws948.asmx/ArticleUserRatingSave", new { Article_ID = articleID, User_ID = 2, Rating = 2.0 });
                 site.Call("ws948.asmx/ArticleUserFavoriteSave", new { Article_ID = articleID, User_ID = 1 });
 
                 JToken saved = List(site, "ArticleGetAll", new { Deep_Load = true }).Single(a => (int)a["ArticleID"] == articleID);
                 Assert.StartsWith("Site Administrator", (string)saved["AllCommenters"]);
-                Assert.Equal(4.0, (double)List(site, "ArticleUserRatingGetByForeignKey", new { Article_ID = articleID, User_ID = 0 }).Single()["Rating"]);
+                Assert.Equal(new[] { 2.0, 4.0 }, List(site, "ArticleUserRatingGetByForeignKey", new { Article_ID = articleID, User_ID = 0 }).Select(r => (double)r["Rating"]).OrderBy(r => r));
                 Assert.Single(List(site, "ArticleUserFavoriteGetByForeignKey", new { Article_ID = articleID, User_ID = 1 }));
             }
         }
@@ -100,7 +103,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 59: departments get a display order that moving up swaps, and a user's department is listed by name.</summary>
+        /// <summary>Job 59: departments get a display order that moving up swaps, a user's department is listed by name, and a user's permissions keep their roles and countries.</summary>
         [Fact]
         public void Departments_OrderAndUserDepartment()
         {
@@ -114,10 +117,19 @@ namespace Welravia.Tests
                 site.Call("ws948.asmx/UserDepartmentSave", new { UserDepartment = new { UserID = 1, DepartmentID = (int)first["DepartmentID"] }, DeepSave = false });
                 JToken departments = List(site, "UserDepartmentGetByForeignKey", new { DepartmentID = (int)first["DepartmentID"], UserID = 1, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 });
                 Assert.Equal((string)first["Name"], (string)departments.Single()["DepartmentIDName"]);
+
+                var permission = new { PermissionID = 1, IsActive = true, UserPermissionRoles = new[] { new { RoleID = 2 } }, UserPermissionCountries = new[] { new { CountryID = 7 } } };
+                int permissionID = (int)site.Call("ws948.asmx/UserPermissionSaveAllByUser", new { UserID = 2, UserPermissions = new[] { permission }, DeepSave = true })["Data"].Single()["UserPermissionID"];
+                Assert.Equal(permissionID, (int)List(site, "UserPermissionRoleGetByForeignKey", new { UserPermissionID = 0, RoleID = 2, UserID = 2, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 }).Single()["UserPermissionID"]);
+                Assert.Equal(permissionID, (int)List(site, "UserPermissionCountryGetByForeignKey", new { UserPermissionID = 0, CountryID = 7, UserID = 2, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 }).Single()["UserPermissionID"]);
             }
         }
 
-        /// <summary>Job 60: a saved country is loaded back; a new region takes the next display order and moving it up swaps; SaveImage writes the posted image.</summary>
+        /// <summary>
+        /// Job 60: a saved country is loaded back; a new region takes the next display order and moving it up swaps; a region's
+        /// countries with an active permission make the countries of an active access plan; sections and currencies are listed;
+        /// SaveImage writes the posted image.
+        /// </summary>
         [Fact]
         public void ReferenceData_CountryRegionOrderImage()
         {
@@ -127,11 +139,20 @@ namespace Welravia.Tests
                 int countryID = (int)site.Call("ws948.asmx/CountrySave", new { Country = new { Name = "C" + tag, ISOCode = "CX" }, DeepSave = false })["Data"]["CountryID"];
                 Assert.Equal("CX", (string)site.Call("ws948.asmx/CountryGetByPrimaryKey", new { CountryID = countryID, DeepLoad = false })["Data"]["ISOCode"]);
 
-                JToken r1 = site.Call("ws948.asmx/RegionSave", new { Region = new { Name = "R1" + tag }, DeepSave = false })["Data"];
+                var regionCountries = new[] { new { CountryID = countryID } };
+                var regionPermissions = new[] { new { PermissionID = 1, IsActive = true } };
+                JToken r1 = site.Call("ws948.asmx/RegionSave", new { Region = new { Name = "R1" + tag, RegionCountries = regionCountries, RegionPermissions = regionPermissions }, DeepSave = true })["Data"];
                 JToken r2 = site.Call("ws948.asmx/RegionSave", new { Region = new { Name = "R2" + tag }, DeepSave = false })["Data"];
                 Assert.Equal((int)r1["DisplayOrder"] + 1, (int)r2["DisplayOrder"]);
                 site.Call("ws948.asmx/RegionSetDisplayOrder", new { Region = r2, IsMoveUp = true });
                 Assert.Equal((int)r2["DisplayOrder"], (int)site.Call("ws948.asmx/RegionGetByPrimaryKey", new { RegionID = (int)r1["RegionID"], DeepLoad = false })["Data"]["DisplayOrder"]);
+                Assert.Single(List(site, "RegionCountryGetByForeignKey", new { RegionID = (int)r1["RegionID"], CountryID = 0, IsFilterUserPermission = -1, PermissionID = 0, FilterUserID = 0, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 }));
+                Assert.Contains(List(site, "CountryFilteredUserActiveAccessPlan", new { IsFilterUserPermission = -1, PermissionID = 0, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 }), c => (int)c["CountryID"] == countryID);
+
+                JToken sections = List(site, "SectionGetAllOrdered", new { });
+                Assert.NotEmpty(sections);
+                Assert.Equal(sections.Select(o => (int)o["DisplayOrder"]).OrderBy(o => o), sections.Select(o => (int)o["DisplayOrder"]));
+                Assert.NotEmpty(List(site, "CurrencyGetByForeignKey", new { SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 }));
 
                 Assert.True((bool)site.Call("ws948.asmx/SaveImage", new { img = "data:image/png;base64,iVBORw0KGgo=", name = tag, extension = "png" })["Data"]);
                 Assert.True(File.Exists(SiteFile("Temp", "User", "1", "Export", tag + ".png")));
