@@ -231,7 +231,7 @@ namespace Project1010
             
             foreach (var _userRole in MyUser.UserRoles)
             {
-                if (ProjectHandler.RoleManager.RolesList.Any(o => o.IsAdministratorBase = o.RoleID == _userRole.RoleID))
+                if (ProjectHandler.RoleManager.RolesList.Any(o => o.RoleID == _userRole.RoleID && o.IsAdministratorBase))
                 {
                     _isAdministrator = true;
                     break;
