@@ -8,6 +8,7 @@ namespace Project1010.Business.Entities
         SuperUser = -1000,
         Administrator = 1,
         CompanyRepresentative = 2,
-        Customer = 3
+        Customer = 3,
+        RegionalAdministrator = 5
     }
 }

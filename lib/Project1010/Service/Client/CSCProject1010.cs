@@ -330,13 +330,10 @@ namespace Project1010.Service.Client
             return userID != 0 && CSCUserRole.Instance().GetByForeignKey(userID).Any(o => adminRoleIDs.Contains(o.RoleID));
         }
 
-        /// <summary>The administrator roles: those of the administrator base, and the 1010 administrator and super user.</summary>
+        /// <summary>The administrator roles of 1010 (CRoleHandler1010): the head-office administrator and super user, and the regional administrator.</summary>
         private static HashSet<int> AdminRoleIDs()
         {
-            HashSet<int> retVal = new HashSet<int>(CSCRole.Instance().GetAll().Where(o => o.IsAdministratorBase).Select(o => o.RoleID));
-            retVal.Add((int)enCERole1010.Administrator);
-            retVal.Add((int)enCERole1010.SuperUser);
-            return retVal;
+            return new HashSet<int> { (int)enCERole1010.Administrator, (int)enCERole1010.SuperUser, (int)enCERole1010.RegionalAdministrator };
         }
 
         private static bool Matches(int filter, bool value)
