@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
+using Base.Service.Client;
 
 namespace Project1010.Business.Entities
 {
@@ -38,14 +39,14 @@ namespace Project1010.Business.Entities
         }
 
         /// <summary>
-        /// An administrator may delete any scenario; the owner only one that is neither submitted nor a country default
-        /// (else a delete request is needed).
+        /// An administrator may delete any scenario; the owner (of the stored scenario) only one that is neither submitted
+        /// nor a country default (else a delete request is needed).
         /// </summary>
         public CScenarioDeleteResult1010 CanDelete(CEUser user)
         {
             CScenarioDeleteResult1010 retVal = new CScenarioDeleteResult1010();
 
-            if (user == null || (user.UserID != UserID && !IsAdministratorRole(user.UserRoles)))
+            if (user == null || (user.UserID != (CSCModelScenario.Instance().GetByPrimaryKey(ScenarioID)?.UserID ?? 0) && !IsAdministratorRole(user.UserRoles)))
             {
                 retVal.Message = "Only the owner of the scenario can delete it.";
             }
