@@ -74,6 +74,11 @@ namespace Base.Business.Entities
         {
             return UserActiveDirectory == null || UserActiveDirectory.UserID == 0;
         }
+
+        /// <summary>Called by a deep save once the user is stored; a project's user item stores there what its deep-save flags ask for.</summary>
+        public virtual void OnDeepSaved()
+        {
+        }
     }
 
     /// <summary>
@@ -172,7 +177,7 @@ namespace Base.Service.Client
             return retVal;
         }
 
-        /// <summary>Inserts or updates the user; with deepSave also its roles (replacing the stored ones) and directory link.</summary>
+        /// <summary>Inserts or updates the user; with deepSave also its roles (replacing the stored ones) and directory link, then what the item's OnDeepSaved stores.</summary>
         public CEUser Save(CEAppSettings appSettings, CEUser item, string comment = "", bool deepSave = false)
         {
             CEUser retVal = SaveBase(item, deepSave);
@@ -195,6 +200,7 @@ namespace Base.Service.Client
                     item.UserActiveDirectory.UserID = retVal.UserID;
                     retVal.UserActiveDirectory = CSCUserActiveDirectory.Instance().Save(appSettings, item.UserActiveDirectory, comment);
                 }
+                item.OnDeepSaved();
             }
             return retVal;
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 using Base.Service.Client;
+using Project1010.Service.Client;
 
 namespace Project1010.Business.Entities
 {
@@ -27,6 +28,15 @@ namespace Project1010.Business.Entities
         /// <summary>On a deep save: the user lost the company representative role, so customers stop naming the user as theirs.</summary>
         [DataMember]
         public bool IsDeepSaveRemoveUserCompanyRepresentative { get; set; }
+
+        /// <summary>On a deep save with IsDeepSaveRemoveUserCompanyRepresentative: the customers that name the user as theirs no longer do.</summary>
+        public override void OnDeepSaved()
+        {
+            if (IsDeepSaveRemoveUserCompanyRepresentative)
+            {
+                CSCUserDetail1010.Instance().ClearCompanyRepresentative(UserID);
+            }
+        }
 
         /// <summary>Sets the display values: the company representative's name (company: the representative, or null) and the role names.</summary>
         public void Populate(CEUser company)

@@ -146,5 +146,15 @@ namespace Project1010.Service.Client
             }
             return SaveBase(item, deepSave);
         }
+
+        /// <summary>Clears the company representative of the users that name RepresentativeID as theirs.</summary>
+        public void ClearCompanyRepresentative(int RepresentativeID)
+        {
+            foreach (CEUserDetail1010 item in GetByForeignKeyBase(null, true, 0, 0, "CompanyRepresentativeID", RepresentativeID))
+            {
+                item.CompanyRepresentativeID = null;
+                SaveBase(item, false);
+            }
+        }
     }
 }
