@@ -91,6 +91,11 @@ INSERT INTO "InstitutionType1010" ("Name", "IsInput", "DisplayOrder") VALUES
 INSERT INTO "Algorithm1010" ("AlgorithmID", "Name", "DisplayOrder") VALUES
     (1, 'Acute Leukemia', 1), (2, 'Chronic Lymphoid', 2), (3, 'Plasma Cell', 3), (4, 'Suspicion of Lymphoma in small cell number sample', 4);
 SELECT setval(pg_get_serial_sequence('"Algorithm1010"', 'AlgorithmID'), 4);
+-- Both product types (enCEProductType1010: 1 OneFlow, 2 EuroFlow) in every country and for every algorithm.
+INSERT INTO "CountryProductType1010" ("CountryID", "ProductTypeID", "IsActive") VALUES
+    (1, 1, true), (1, 2, true), (2, 1, true), (2, 2, true), (3, 1, true), (3, 2, true), (4, 1, true), (4, 2, true), (5, 1, true), (5, 2, true);
+INSERT INTO "AlgorithmProductType1010" ("AlgorithmID", "ProductTypeID", "DisplayOrder") VALUES
+    (1, 1, 1), (1, 2, 2), (2, 1, 1), (2, 2, 2), (3, 1, 1), (3, 2, 2), (4, 1, 1), (4, 2, 2);
 -- 1024: new users get LanguageID 1 (CProjectController1024.UserByID).
 INSERT INTO "Language1024" ("LanguageID", "Name") VALUES (1, 'English');
 SELECT setval(pg_get_serial_sequence('"Language1024"', 'LanguageID'), 1);
