@@ -60,7 +60,7 @@ namespace Welravia.Tests
             return (int)site.Call("ws1010.asmx/ModelScenarioGetByPrimaryKey", new { ScenarioID = scenarioID, DeepLoad = true, IsLoadLookups = false })["Data"]["Detail"]["StatusID"];
         }
 
-        /// <summary>Job 61: a saved scenario is listed among the user's scenarios with its country, and deleted.</summary>
+        /// <summary>Job 61: a saved scenario is listed among the user's scenarios with its country; a customer who posts it with their own UserID cannot delete it; its owner deletes it.</summary>
         [Fact]
         public void ModelScenario_SaveListDelete()
         {
@@ -70,6 +70,13 @@ namespace Welravia.Tests
                 int id = (int)SaveScenario(site, name)["ScenarioID"];
                 JToken list = site.Call("ws1010.asmx/ScenarioGetByForeignKeyFilter", new { MethodRequest = (object)null, SearchTerm = name })["Data"]["List"];
                 Assert.Equal("France", (string)list.Single(s => (int)s["ScenarioID"] == id)["CountryIDName"]);
+
+                JToken other = NewUser(site, 3, 2);
+                using (var customer = new TestSite((string)other["Username"], Password))
+                {
+                    string posted = JObject.FromObject(new { ScenarioID = id, UserID = (int)other["UserID"] }).ToString();
+                    Assert.Contains("Only the owner", (string)customer.Call("ws1010.asmx/ModelScenarioDelete", new { Item = posted })["Data"]);
+                }
 
                 Assert.True((bool)site.Call("ws1010.asmx/ModelScenarioDelete", new { Item = JObject.FromObject(new { ScenarioID = id }).ToString() })["Data"]);
                 Assert.Equal(0, (int)site.Call("ws1010.asmx/ModelScenarioGetByPrimaryKey", new { ScenarioID = id, DeepLoad = false, IsLoadLookups = false })["Data"]["ScenarioID"]);
@@ -159,7 +166,10 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 64: a user saved with a primary and a second country is found by either country and loaded with them.</summary>
+        /// <summary>
+        /// Job 64: a representative saved with a primary and a second country is found by either country and loaded with them;
+        /// a customer is no administrator; when the representative becomes a customer, their customers no longer name them.
+        /// </summary>
         [Fact]
         public void UserAdministration_CountriesFilterAndLoad()
         {
@@ -175,10 +185,19 @@ namespace Welravia.Tests
                 JToken loaded = Act(site, "UserGetByPrimaryKey", new { UserID = userID, DeepLoad = true });
                 Assert.Equal(3, (int)loaded["UserDetail"]["CountryID"]);
                 Assert.Equal(1, (int)loaded["UserCountries"].Single()["CountryID"]);
+
+                JToken customer = NewUser(site, 3, 3);
+                string item = JObject.FromObject(new { UserID = (int)customer["UserID"], Username = (string)customer["Username"], Email = (string)customer["Email"], UserRoles = new[] { new { RoleID = 3 } }, UserDetail = new { CountryID = 3, CompanyRepresentativeID = userID } }).ToString();
+                Act(site, "UserSave", new { Item = item, ValidationSetting = new { }, DeepSave = true });
+                Assert.Empty(site.Call("ws1010.asmx/UserSearch", new { HasAdminRole = 1, Search = (string)customer["Username"] })["Data"]["List"]);
+
+                loaded["UserRoles"] = JArray.FromObject(new[] { new { RoleID = 3 } });
+                Act(site, "UserSave", new { Item = loaded.ToString(), ValidationSetting = new { }, DeepSave = true });
+                Assert.Null((int?)Act(site, "UserGetByPrimaryKey", new { UserID = (int)customer["UserID"], DeepLoad = true })["UserDetail"]["CompanyRepresentativeID"]);
             }
         }
 
-        /// <summary>Job 65: institution types, functions and countries are saved, listed and deleted.</summary>
+        /// <summary>Job 65: institution types, functions and countries are saved, listed and deleted; a country's active product types are listed.</summary>
         [Fact]
         public void ReferenceData_SaveListDelete()
         {
@@ -197,10 +216,14 @@ namespace Welravia.Tests
                 Assert.Equal("EUR", (string)country["CurrencyIDName"]);
                 site.Call("ws1010.asmx/CountryDelete", new { CountryIDs = new[] { (int)country["CountryID"] } });
                 Assert.Empty(site.Call("ws1010.asmx/CountryGetByForeignKey", query)["Data"]["List"]);
+                Assert.NotEmpty(site.Call("ws1010.asmx/CountryProductTypeFilterActive", new { CountryID = 3, IsCached = false })["Data"]["List"]);
             }
         }
 
-        /// <summary>Job 66: an administrator of Germany imports a price list; the prices show in the country's summary and in the liquid panel prices.</summary>
+        /// <summary>
+        /// Job 66: an administrator of Germany imports a price list; the prices show in the country's summary and in the liquid
+        /// panel prices. A representative's import is no administrator's and stores nothing; afterwards the administrator still saves a representative.
+        /// </summary>
         [Fact]
         public void PriceImport_StoresCountryPrices()
         {
@@ -219,6 +242,13 @@ namespace Welravia.Tests
                     JToken panel = site.Call("ws1010.asmx/LiquidPanelReagentPrices", new { CountryID = 3 })["Data"]["List"];
                     Assert.Equal(1234.5m, (decimal)panel.Single(r => (string)r["CatalogNo"] == catalogNo)["Price"]);
                 }
+
+                JToken representative = NewUser(admin, 2, 3);
+                using (var site = new TestSite((string)representative["Username"], Password))
+                {
+                    Assert.True((bool)Act(site, "ImportReagentPrices", new { CountryID = 3, UploadFileName = "prices.xlsx", ScreenID = "import" })["Success"]);
+                }
+                Assert.NotEqual(0, (int)NewUser(admin, 2, 3)["UserID"]);
             }
         }
 
