@@ -70,7 +70,12 @@ SELECT setval(pg_get_serial_sequence('"' || t || '"', k), 100) FROM (VALUES ('Ch
 INSERT INTO "AccountStatus984" ("AccountStatusID", "Name") VALUES (0, 'Pending'), (1, 'Active'), (2, 'Denied');
 INSERT INTO "ExportExternalSection984" ("ExportExternalSectionID", "ExportID", "SectionID") VALUES (1, 1, NULL), (2, 2, NULL);
 
--- Lookup rows for projects 948, 932, 865 (p948): none of their jobs needs seeded rows.
+-- Lookup rows for projects 948, 932, 865 (p948): the currencies and site sections that ws948 lists and no web method writes.
+INSERT INTO "Currency948" ("CurrencyID", "Name", "Code", "Symbol") VALUES (1, 'US Dollar', 'USD', '$'), (2, 'Euro', 'EUR', '€'), (3, 'Pound Sterling', 'GBP', '£');
+SELECT setval(pg_get_serial_sequence('"Currency948"', 'CurrencyID'), 3);
+INSERT INTO "Section948" ("SectionID", "Name", "DisplayOrder") VALUES
+    (1, 'Articles', 1), (2, 'Categories', 2), (3, 'Treatments', 3), (4, 'Study Types', 4), (5, 'Patient Populations', 5), (6, 'Topics', 6);
+SELECT setval(pg_get_serial_sequence('"Section948"', 'SectionID'), 6);
 
 -- Lookup rows of projects 1010 and 1024 (p1010). Country 5 is the United States: ws1010 falls back to it by number.
 INSERT INTO "Currency1010" ("CurrencyID", "Name") VALUES (1, 'USD'), (2, 'EUR'), (3, 'CAD'), (4, 'GBP');
@@ -86,6 +91,11 @@ INSERT INTO "InstitutionType1010" ("Name", "IsInput", "DisplayOrder") VALUES
 INSERT INTO "Algorithm1010" ("AlgorithmID", "Name", "DisplayOrder") VALUES
     (1, 'Acute Leukemia', 1), (2, 'Chronic Lymphoid', 2), (3, 'Plasma Cell', 3), (4, 'Suspicion of Lymphoma in small cell number sample', 4);
 SELECT setval(pg_get_serial_sequence('"Algorithm1010"', 'AlgorithmID'), 4);
+-- Both product types (enCEProductType1010: 1 OneFlow, 2 EuroFlow) in every country and for every algorithm.
+INSERT INTO "CountryProductType1010" ("CountryID", "ProductTypeID", "IsActive") VALUES
+    (1, 1, true), (1, 2, true), (2, 1, true), (2, 2, true), (3, 1, true), (3, 2, true), (4, 1, true), (4, 2, true), (5, 1, true), (5, 2, true);
+INSERT INTO "AlgorithmProductType1010" ("AlgorithmID", "ProductTypeID", "DisplayOrder") VALUES
+    (1, 1, 1), (1, 2, 2), (2, 1, 1), (2, 2, 2), (3, 1, 1), (3, 2, 2), (4, 1, 1), (4, 2, 2);
 -- 1024: new users get LanguageID 1 (CProjectController1024.UserByID).
 INSERT INTO "Language1024" ("LanguageID", "Name") VALUES (1, 'English');
 SELECT setval(pg_get_serial_sequence('"Language1024"', 'LanguageID'), 1);
