@@ -1425,7 +1425,8 @@ CREATE TABLE IF NOT EXISTS "PlanTemplate10" (
 
 CREATE TABLE IF NOT EXISTS "PlanTemplateSection10" (
     "PlanTemplateSectionID" serial PRIMARY KEY,
-    "SectionID" integer
+    "SectionID" integer,
+    "TemplateID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "PlanTemplateStatus10" (

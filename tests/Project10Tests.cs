@@ -144,6 +144,7 @@ namespace Welravia.Tests
                 int statusID = NewStatus(site, "Draft");
                 int otherID = NewStatus(site, "Other");
                 int templateID = (int)Ws(site, "PlanTemplateSave", new { PlanTemplate = new { TemplateID = 0, Name = "Launch " + Guid.NewGuid(), PlanTemplateStatusList = new[] { statusID, 3, 4 }.Select(o => new { StatusID = o }) }, DeepSave = true })["TemplateID"];
+                Ws(site, "PlanTemplateSave", new { PlanTemplate = new { TemplateID = 0, Name = "Relaunch " + Guid.NewGuid(), PlanTemplateStatusList = new[] { otherID, 3, 4 }.Select(o => new { StatusID = o }) }, DeepSave = true });
 
                 JToken statuses = Ws(site, "PlannerTemplateStatusList", new { TemplateID = templateID, AccessPlanID = 0 })["StatusList"];
                 Assert.Contains(statusID, statuses.Select(o => (int)o["StatusID"]));

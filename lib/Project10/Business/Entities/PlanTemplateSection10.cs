@@ -20,6 +20,9 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int SectionID { get; set; }
+
+        [DataMember]
+        public int TemplateID { get; set; }
     }
 
     /// <summary>
@@ -37,7 +40,8 @@ namespace Project10.Business.Entities
     {
         None,
         PlanTemplateSectionID,
-        SectionID
+        SectionID,
+        TemplateID
     }
 }
 
@@ -49,9 +53,9 @@ namespace Project10.Service.Client
     public class CSCPlanTemplateSection10 : CSCBase<CSCPlanTemplateSection10, CEPlanTemplateSection10, CEPlanTemplateSection10s, enColPlanTemplateSection10>
     {
         /// <summary>The plan template sections that match the filters (0, -1 or null: any), sorted and paged.</summary>
-        public CEPlanTemplateSection10s GetByForeignKey(int Value = 0, int Filter1 = -1, enColPlanTemplateSection10 SortColumn = enColPlanTemplateSection10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        public CEPlanTemplateSection10s GetByForeignKey(int TemplateID = 0, int Filter1 = -1, enColPlanTemplateSection10 SortColumn = enColPlanTemplateSection10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum);
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "TemplateID", TemplateID);
         }
     }
 }

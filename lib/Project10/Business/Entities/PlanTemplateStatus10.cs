@@ -57,9 +57,9 @@ namespace Project10.Service.Client
     public class CSCPlanTemplateStatus10 : CSCBase<CSCPlanTemplateStatus10, CEPlanTemplateStatus10, CEPlanTemplateStatus10s, enColPlanTemplateStatus10>
     {
         /// <summary>The plan template statuss that match the filters (0, -1 or null: any), sorted and paged.</summary>
-        public CEPlanTemplateStatus10s GetByForeignKey(int Value = 0, int Filter1 = -1, int Filter2 = -1, enColPlanTemplateStatus10 SortColumn = enColPlanTemplateStatus10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        public CEPlanTemplateStatus10s GetByForeignKey(int TemplateID = 0, int Filter1 = -1, int Filter2 = -1, enColPlanTemplateStatus10 SortColumn = enColPlanTemplateStatus10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum);
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "TemplateID", TemplateID);
         }
 
         /// <summary>Inserts or updates the plan template status; returns it with its key.</summary>
