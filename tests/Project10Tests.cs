@@ -165,7 +165,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job47_RegionHoldsItsCountries()
+        public void Job47_RegionHoldsItsCountriesUntilDeleted()
         {
             using (var site = new TestSite())
             {
@@ -173,6 +173,8 @@ namespace Welravia.Tests
                 int regionID = (int)Ws(site, "RegionSave", new { Region = new { RegionID = 0, Name = "Nordics " + Guid.NewGuid(), IsActive = true, RegionCountries = new[] { new { CountryID = countryID } } }, DeepSave = true })["RegionID"];
 
                 Assert.Equal(countryID, (int)Ws(site, "RegionGetByPrimaryKey", new { RegionID = regionID, DeepLoad = true })["RegionCountries"].Single()["CountryID"]);
+                Ws(site, "RegionDelete", new { RegionIDs = new[] { regionID } });
+                Assert.Empty(Ws(site, "RegionCountryGetByForeignKey", Page(new { RegionID = 0, CountryID = countryID, IsFilterUserPermission = -1, PermissionID = 0, FilterUserID = 0 }))["List"]);
             }
         }
 
@@ -375,6 +377,9 @@ namespace Welravia.Tests
                 Assert.Equal(new[] { allowedID }, countries.Select(o => (int)o["CountryID"]).ToArray());
                 JToken plans = Ws(site, "AccessPlanGetByForeignKey", Page(new { PlanTypeID = (int?)null, CountryID = 0, StatusID = 0, IsFilterUserPermission = 1, PermissionID = permissionID, FilterUserID = 1, IsArchived = -1 }))["List"];
                 Assert.Equal(new[] { allowedPlanID }, plans.Select(o => (int)o["AccessPlanID"]).ToArray());
+                int regionID = (int)Ws(site, "RegionSave", new { Region = new { RegionID = 0, Name = "Allowed " + Guid.NewGuid(), IsActive = true, RegionCountries = new[] { new { CountryID = allowedID } } }, DeepSave = true })["RegionID"];
+                JToken regions = Ws(site, "RegionGetByForeignKeyAll", Page(new { Name = (string)null, PermissionID = permissionID, IsActive = -1, FilterUserID = 1, IsFilterUserRegionPermission = 1, IsRequireRegionCountryPermissionExist = 1, IsFilterAccessPlanPermission = -1, IsFilterArchivedAccessPlan = -1 }))["List"];
+                Assert.Equal(new[] { regionID }, regions.Select(o => (int)o["RegionID"]).ToArray());
 
                 int productID = (int)Ws(site, "ProductSave", new { Product = new { ProductID = 0, Name = "Granted " + Guid.NewGuid(), IsActive = true, ProductPermissions = new[] { new { PermissionID = permissionID, IsActive = true } } }, DeepSave = true })["ProductID"];
                 Ws(site, "ProductSave", new { Product = new { ProductID = 0, Name = "Other " + Guid.NewGuid(), IsActive = true }, DeepSave = false });

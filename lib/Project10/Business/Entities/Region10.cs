@@ -84,7 +84,18 @@ namespace Project10.Service.Client
         /// <summary>The regions that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CERegion10s GetByForeignKey(string Name = null, int PermissionID = 0, int IsActive = -1, int Filter3 = -1, int Filter4 = -1, int DisplayOrder = 0, int FilterUserID = 0, int IsFilterUserRegionPermission = -1, int IsRequireRegionCountryPermissionExist = -1, int IsFilterAccessPlanPermission = -1, int IsFilterArchivedAccessPlan = -1, enColRegion10 SortColumn = enColRegion10.Unknown, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            CERegion10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            bool isFilterCountries = IsFilterUserRegionPermission == 1 || IsFilterAccessPlanPermission == 1;
+            CERegion10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, isFilterCountries ? 0 : PageSize, PageNum, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+
+            if (isFilterCountries)
+            {
+                // the regions holding a country that the user (0: the signed-in user) may view under the permission and/or that has an access plan (archived or not:
+                // IsFilterArchivedAccessPlan); a region without countries stays unless IsRequireRegionCountryPermissionExist is 1
+                CECountry10s countries = CSCCountry10.Instance().GetByForeignKey(IsFilterUserRegionPermission, PermissionID, FilterUserID, IsFilterAccessPlanPermission, IsFilterArchivedAccessPlan);
+                CERegionCountry10s regionCountries = CSCRegionCountry10.Instance().GetByForeignKey();
+                retVal = PageBase(retVal.Where(o => regionCountries.Any(c => c.RegionID == o.RegionID && countries.Any(p => p.CountryID == c.CountryID))
+                    || (IsRequireRegionCountryPermissionExist != 1 && !regionCountries.Any(c => c.RegionID == o.RegionID))), PageSize, PageNum);
+            }
 
             // Filter3 1: the regions before (Filter4 1) or after (Filter4 0) the display order, as a move swaps with them
             return Filter3 != 1 ? retVal : PageBase(retVal.Where(o => Filter4 == 1 ? o.DisplayOrder < DisplayOrder : o.DisplayOrder > DisplayOrder), 0, 0);
@@ -106,6 +117,7 @@ namespace Project10.Service.Client
         {
             foreach (CERegion10 item in items)
             {
+                ScalarBase("DELETE FROM \"RegionCountry10\" WHERE \"RegionID\" = @p0", item.RegionID);
                 DeleteBase(item);
             }
         }
