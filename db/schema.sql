@@ -1392,7 +1392,8 @@ CREATE TABLE IF NOT EXISTS "JobAccessPlan10" (
 );
 
 CREATE TABLE IF NOT EXISTS "LocalizationType10" (
-    "LocalizationTypeID" serial PRIMARY KEY
+    "LocalizationTypeID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "MarketCostType10" (
@@ -1532,7 +1533,8 @@ CREATE TABLE IF NOT EXISTS "ProfileFieldItemDependency10" (
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileFieldType10" (
-    "ProfileFieldTypeID" serial PRIMARY KEY
+    "ProfileFieldTypeID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileGroup10" (

@@ -256,6 +256,25 @@ INSERT INTO "OverviewCategory10" ("OverviewCategoryID") SELECT generate_series(1
 INSERT INTO "PatientSegmentTypeStrategy10" ("PatientSegmentTypeStrategyID") SELECT generate_series(1, 3);
 INSERT INTO "Currency10" ("CurrencyID") VALUES (1), (2);
 SELECT setval(pg_get_serial_sequence('"' || t || '"', k), 20) FROM (VALUES ('MarketCostType10', 'MarketCostTypeID'), ('PopulationGroup10', 'PopulationGroupID'), ('EvidenceType10', 'EvidenceTypeID'), ('RiskType10', 'RiskTypeID'), ('OverviewCategory10', 'OverviewCategoryID'), ('PatientSegmentTypeStrategy10', 'PatientSegmentTypeStrategyID'), ('Currency10', 'CurrencyID')) AS s(t, k);
+-- The localization types the code names (enCLocalizationType10.English, enCEUserLocalizationType10.European), the profile field types
+-- CReportHandler10 formats (1 logical, 2 text, 3 numeric, 4 date, 5 calculated), the profile fields 1-37 that ProfileCategoryGetDataForCategory
+-- maps and the categories its regions hold them in (price, regulation, market, submission info, reimbursement; not field 1, the local currency,
+-- which it lists for every country under the same key).
+INSERT INTO "LocalizationType10" ("LocalizationTypeID", "Name") VALUES (1, 'English'), (2, 'European');
+INSERT INTO "ProfileFieldType10" ("ProfileFieldTypeID", "Name") VALUES (1, 'Logical'), (2, 'Text'), (3, 'Numeric'), (4, 'Date'), (5, 'Calculated');
+INSERT INTO "ProfileField10" ("ProfileFieldID", "DisplayName") VALUES
+    (1, 'Local currency'), (2, 'Exchange rate'), (3, 'Daily PTW 1'), (4, 'Approved price 1'), (5, 'Daily PTW 2'), (6, 'Relative price 1'),
+    (7, 'Daily PTW 3'), (8, 'Relative price 2'), (9, 'Daily PTW 4'), (10, 'Relative price 3'), (11, 'Government discount'), (12, 'Net price'),
+    (13, 'Approved price 2'), (14, 'Approved price 3'), (15, 'Approved price 4'), (16, 'Pack size'), (17, 'Price per pack'), (18, 'Reimbursed'),
+    (19, 'Patient co-pay'), (20, 'Regulatory indication'), (21, 'Market authorization'), (22, 'Submission date'), (23, 'Launch date'),
+    (24, 'Reimbursement date'), (25, 'MA board meetings'), (26, 'Launch 1'), (27, 'Launch 2'), (28, 'Flag in slide deck'), (29, 'Status'),
+    (30, 'Authority response'), (31, 'Additional submission'), (32, 'Comment / changes'), (33, 'Findings'), (34, 'Reimbursement'),
+    (35, 'Formulary listed'), (36, 'Has coverage'), (37, 'Other comparator name');
+INSERT INTO "ProfileCategory10" ("ProfileCategoryID", "DisplayOrder", "Name") VALUES (1, 1, 'Price'), (2, 2, 'Regulation'), (3, 3, 'Market'), (4, 4, 'Submission info'), (5, 5, 'Reimbursement');
+INSERT INTO "ProfileCategoryField10" ("ProfileFieldID", "CategoryID")
+    SELECT f, CASE WHEN f <= 19 OR f = 37 THEN 1 WHEN f = 20 THEN 2 WHEN f <= 28 THEN 3 WHEN f <= 33 THEN 4 ELSE 5 END FROM generate_series(2, 37) AS f;
+SELECT setval(pg_get_serial_sequence('"' || t || '"', k), n) FROM (VALUES ('LocalizationType10', 'LocalizationTypeID', 2), ('ProfileFieldType10', 'ProfileFieldTypeID', 5),
+    ('ProfileField10', 'ProfileFieldID', 37), ('ProfileCategory10', 'ProfileCategoryID', 5)) AS s(t, k, n);
 
 -- Lookup rows of issue 12 (projects 948 and 1010). 948 signs in only approved users: the first administrator is approved.
 INSERT INTO "UserDetail948" ("UserID", "IsApproved", "IsRecieveRequests", "UserEmail") VALUES (1, true, true, 'admin@welravia.local');

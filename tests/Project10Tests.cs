@@ -186,6 +186,7 @@ namespace Welravia.Tests
                 Ws(site, "UserLocalizationSave", new { UserLocalization = new { UserLocalizationID = 1, LocalizationTypeID = 2 }, DeepSave = false });
 
                 Assert.Equal(2, (int)Ws(site, "UserLocalizationGetByPrimaryKey", new { UserID = 1, DeepLoad = false })["LocalizationTypeID"]);
+                Assert.Equal("European", (string)Ws(site, "LocalizationTypeGetByForeignKey", Page())["List"].Single(o => (int)o["LocalizationTypeID"] == 2)["Name"]);
             }
         }
 
@@ -210,6 +211,7 @@ namespace Welravia.Tests
                 Ws(site, "ProfilePriceSave", new { ProfilePrice = new { ProfilePriceID = 0, CountryID = countryID, LocalCurrency = "SEK", NetPrice = 42.5 }, DeepSave = false });
 
                 Assert.Equal(42.5m, (decimal)Ws(site, "ProfilePriceGetByPrimaryKey", new { CountryID = countryID, DeepLoad = false })["NetPrice"]);
+                Assert.Equal(42.5m, (decimal)Ws(site, "ProfileCategoryGetDataForCategory", new { CountryIDs = new[] { countryID }, CategoryID = 1 })["List"].Single()["NetPrice"]["fv"]);
             }
         }
 
@@ -371,7 +373,7 @@ namespace Welravia.Tests
                 int otherID = NewCountry(site);
                 int allowedPlanID = NewPlan(site, allowedID);
                 NewPlan(site, otherID);
-                Ws(site, "UserPermissionSaveAllByUser", new { UserID = 1, UserPermissions = new[] { new { PermissionID = permissionID, IsActive = true, UserPermissionCountries = new[] { new { CountryID = allowedID, CanView = true } } } }, DeepSave = true });
+                JToken saved = Ws(site, "UserPermissionSaveAllByUser", new { UserID = 1, UserPermissions = new[] { new { PermissionID = permissionID, IsActive = true, UserPermissionCountries = new[] { new { CountryID = allowedID, CanView = true } } } }, DeepSave = true });
 
                 JToken countries = Ws(site, "CountryGetByForeignKey", Page(new { IsFilterUserPermission = 1, PermissionID = permissionID, FilterUserID = 1 }))["List"];
                 Assert.Equal(new[] { allowedID }, countries.Select(o => (int)o["CountryID"]).ToArray());
@@ -385,6 +387,10 @@ namespace Welravia.Tests
                 Ws(site, "ProductSave", new { Product = new { ProductID = 0, Name = "Other " + Guid.NewGuid(), IsActive = true }, DeepSave = false });
                 JToken products = Ws(site, "ProductGetByForeignKey", Page(new { Name = (string)null, PermissionID = permissionID, IsActive = -1 }))["List"];
                 Assert.Equal(new[] { productID }, products.Select(o => (int)o["ProductID"]).ToArray());
+
+                // saved again with another country: the posted countries replace the stored ones
+                Ws(site, "UserPermissionSaveAllByUser", new { UserID = 1, UserPermissions = new[] { new { UserPermissionID = (int)saved.Single()["UserPermissionID"], PermissionID = permissionID, IsActive = true, UserPermissionCountries = new[] { new { CountryID = otherID, CanView = true } } } }, DeepSave = true });
+                Assert.Equal(new[] { otherID }, Ws(site, "CountryGetByForeignKey", Page(new { IsFilterUserPermission = 1, PermissionID = permissionID, FilterUserID = 1 }))["List"].Select(o => (int)o["CountryID"]).ToArray());
             }
         }
     }

@@ -17,6 +17,9 @@ namespace Project10.Business.Entities
     {
         [DataMember]
         public int LocalizationTypeID { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
     }
 
     /// <summary>
@@ -33,7 +36,8 @@ namespace Project10.Business.Entities
     public enum enColLocalizationType10
     {
         None,
-        LocalizationTypeID
+        LocalizationTypeID,
+        Name
     }
 }
 

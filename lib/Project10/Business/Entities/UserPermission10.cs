@@ -100,7 +100,7 @@ namespace Project10.Service.Client
         }
 
 
-        /// <summary>Saves the user's permissions (each set to UserID) and deletes the user's other permissions; returns the saved ones.</summary>
+        /// <summary>Saves the user's permissions (each set to UserID; when deepSave, with its roles and countries replaced by the posted ones) and deletes the user's other permissions; returns the saved ones.</summary>
         public CEUserPermission10s SaveAllByUser(CEAppSettings appSettings, int UserID, CEUserPermission10s items, string comment = "", bool deepSave = false)
         {
             CEUserPermission10s retVal = new CEUserPermission10s();
@@ -108,6 +108,12 @@ namespace Project10.Service.Client
             {
                 item.UserID = UserID;
                 retVal.Add(SaveBase(item, deepSave));
+                if (deepSave && retVal.Last() != null)
+                {
+                    ScalarBase("DELETE FROM \"UserPermissionRole10\" WHERE \"UserPermissionID\" = @p0 AND NOT \"UserPermissionRoleID\" = ANY(@p1);"
+                        + " DELETE FROM \"UserPermissionCountry10\" WHERE \"UserPermissionID\" = @p0 AND NOT \"UserPermissionCountryID\" = ANY(@p2)", item.UserPermissionID,
+                        (item.UserPermissionRoles ?? new CEUserPermissionRole10[0]).Select(o => o.UserPermissionRoleID).ToArray(), (item.UserPermissionCountries ?? new CEUserPermissionCountry10[0]).Select(o => o.UserPermissionCountryID).ToArray());
+                }
             }
             foreach (CEUserPermission10 old in GetByForeignKeyBase(null, true, 0, 0, "UserID", UserID))
             {

@@ -517,7 +517,7 @@ namespace Project10.Business.Entities
     /// </summary>
     public enum enCEUserLocalizationType10
     {
-        European = 1
+        European = 2
     }
 
     /// <summary>
