@@ -1321,7 +1321,8 @@ CREATE TABLE IF NOT EXISTS "Answer10" (
 
 CREATE TABLE IF NOT EXISTS "Article10" (
     "ArticleID" serial PRIMARY KEY,
-    "Filename" text
+    "Filename" text,
+    "Title" text
 );
 
 CREATE TABLE IF NOT EXISTS "ArticleCountry10" (
@@ -1335,7 +1336,8 @@ CREATE TABLE IF NOT EXISTS "ArticleUserComment10" (
     "AdditionalPermissionUserFilter" text,
     "Date" timestamp,
     "Article_ID" integer,
-    "User_ID" integer
+    "User_ID" integer,
+    "Comment" text
 );
 
 CREATE TABLE IF NOT EXISTS "ArticleUserFavorite10" (
@@ -1377,7 +1379,8 @@ CREATE TABLE IF NOT EXISTS "Currency10" (
 
 CREATE TABLE IF NOT EXISTS "CustomizeView10" (
     "CustomizeViewID" serial PRIMARY KEY,
-    "UserID" integer
+    "UserID" integer,
+    "ViewSettings" text
 );
 
 CREATE TABLE IF NOT EXISTS "EvidenceType10" (
@@ -1741,15 +1744,18 @@ CREATE TABLE IF NOT EXISTS "Status10" (
 );
 
 CREATE TABLE IF NOT EXISTS "StudyType10" (
-    "StudyTypeID" serial PRIMARY KEY
+    "StudyTypeID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "Topic10" (
-    "TopicID" serial PRIMARY KEY
+    "TopicID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "Treatment10" (
-    "TreatmentID" serial PRIMARY KEY
+    "TreatmentID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "UserLocalization10" (

@@ -235,7 +235,8 @@ namespace Welravia.Tests
         {
             using (var site = new TestSite())
             {
-                int articleID = (int)Ws(site, "ArticleSave", new { Article = new { ArticleID = 0, Filename = "" }, DeepSave = false })["ArticleID"];
+                int articleID = (int)Ws(site, "ArticleSave", new { Article = new { ArticleID = 0, Title = "HTA in Latvia", Filename = "" }, DeepSave = false })["ArticleID"];
+                Assert.Equal("HTA in Latvia", (string)Ws(site, "ArticleGetAll", new { Deep_Load = false })["List"].Single(o => (int)o["ArticleID"] == articleID)["Title"]);
                 Ws(site, "ArticleUserRatingSave", new { Article_ID = articleID, User_ID = 1, Rating = 4.0 });
                 Ws(site, "ArticleUserRatingSave", new { Article_ID = articleID, User_ID = 1, Rating = 5.0 });
 

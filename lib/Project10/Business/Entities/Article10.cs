@@ -20,6 +20,9 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public string Filename { get; set; }
+
+        [DataMember]
+        public string Title { get; set; }
     }
 
     /// <summary>
@@ -57,7 +60,8 @@ namespace Project10.Business.Entities
     {
         None,
         ArticleID,
-        Filename
+        Filename,
+        Title
     }
 
     /// <summary>

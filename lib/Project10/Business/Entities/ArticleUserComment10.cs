@@ -29,6 +29,9 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int User_ID { get; set; }
+
+        [DataMember]
+        public string Comment { get; set; }
     }
 
     /// <summary>
@@ -58,7 +61,8 @@ namespace Project10.Business.Entities
         AdditionalPermissionUserFilter,
         Date,
         Article_ID,
-        User_ID
+        User_ID,
+        Comment
     }
 
     /// <summary>

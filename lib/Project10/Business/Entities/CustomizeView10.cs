@@ -20,6 +20,9 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int UserID { get; set; }
+
+        [DataMember]
+        public string ViewSettings { get; set; }
     }
 
     /// <summary>
@@ -46,7 +49,8 @@ namespace Project10.Business.Entities
     {
         None,
         CustomizeViewID,
-        UserID
+        UserID,
+        ViewSettings
     }
 }
 

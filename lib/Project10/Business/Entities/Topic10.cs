@@ -17,6 +17,9 @@ namespace Project10.Business.Entities
     {
         [DataMember]
         public int TopicID { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
     }
 
     /// <summary>
@@ -42,7 +45,8 @@ namespace Project10.Business.Entities
     public enum enColTopic10
     {
         None,
-        TopicID
+        TopicID,
+        Name
     }
 }
 
