@@ -1721,13 +1721,15 @@ CREATE TABLE IF NOT EXISTS "SlideUserComment10" (
     "SlideUserCommentID" serial PRIMARY KEY,
     "CommentID" integer,
     "UserID" integer,
-    "SlideID" integer
+    "SlideID" integer,
+    "Comment" text
 );
 
 CREATE TABLE IF NOT EXISTS "SlideUserPresentation10" (
     "SlideUserPresentationID" serial PRIMARY KEY,
     "SlideID" integer,
-    "UserID" integer
+    "UserID" integer,
+    "UserPresentationID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "Status10" (
@@ -1795,7 +1797,8 @@ CREATE TABLE IF NOT EXISTS "UserPresFavourites10" (
 
 CREATE TABLE IF NOT EXISTS "UserPresentation10" (
     "UserPresentationID" serial PRIMARY KEY,
-    "UserID" integer
+    "UserID" integer,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "UserPresentationRating10" (

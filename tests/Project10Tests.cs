@@ -253,9 +253,15 @@ namespace Welravia.Tests
                 int slideID = (int)Ws(site, "SlideSave", new { Slide = new { SlideID = 0, PresentationID = presentationID }, DeepSave = false })["SlideID"];
 
                 Assert.Equal(slideID, (int)Ws(site, "SlideGetByForeignKey", Page(new { PresentationID = presentationID }))["List"].Single()["SlideID"]);
+                int deckID = (int)Ws(site, "UserPresentationSave", new { UserPresentation = new { UserPresentationID = 0, UserID = 1, Name = "Payer visit" }, DeepSave = false })["UserPresentationID"];
+                Ws(site, "SlideUserPresentationSave", new { SlideUserPresentation = new { SlideUserPresentationID = 0, SlideID = slideID, UserID = 1, UserPresentationID = deckID }, DeepSave = false });
+                Assert.Equal(slideID, (int)Ws(site, "SlideUserPresentationGetByForeignKey", Page(new { SlideID = 0, UserPresentationID = deckID, UserID = 0 }))["List"].Single()["SlideID"]);
+                int categoryID = (int)Ws(site, "CategorySave", new { Category = new { CategoryID = 0, Name = "Access " + Guid.NewGuid() }, DeepSave = false })["CategoryID"];
+                Ws(site, "PresentationCategorySave", new { PresentationCategory = new { PresentationCategoryID = 0, CategoryID = categoryID, PresentationID = presentationID }, DeepSave = false });
 
                 Ws(site, "PresentationDelete", new { PresentationIDs = new[] { presentationID } });
                 Assert.Empty(Ws(site, "SlideGetByForeignKey", Page(new { PresentationID = presentationID }))["List"]);
+                Assert.Empty(Ws(site, "getPresentationsInCategory", new { CategoryID = categoryID, DeepLoad = false }));
             }
         }
 

@@ -95,7 +95,7 @@ namespace Project10.Service.Client
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>Deletes the presentations with their slides and the slides' texts.</summary>
+        /// <summary>Deletes the presentations with their slides, the slides' texts and their category rows.</summary>
         public void Delete(CEAppSettings appSettings, CEPresentation10s items)
         {
             foreach (CEPresentation10 item in items)
@@ -108,6 +108,7 @@ namespace Project10.Service.Client
                 }
 
                 CSCSlide10.Instance().Delete(appSettings, slides);
+                CSCPresentationCategory10.Instance().Delete(appSettings, CSCPresentationCategory10.Instance().GetByForeignKey(item.PresentationID));
                 DeleteBase(item);
             }
         }

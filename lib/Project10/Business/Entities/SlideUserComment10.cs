@@ -26,6 +26,9 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int SlideID { get; set; }
+
+        [DataMember]
+        public string Comment { get; set; }
     }
 
     /// <summary>
@@ -54,7 +57,8 @@ namespace Project10.Business.Entities
         SlideUserCommentID,
         CommentID,
         UserID,
-        SlideID
+        SlideID,
+        Comment
     }
 }
 

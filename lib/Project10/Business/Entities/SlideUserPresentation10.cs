@@ -23,6 +23,9 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int UserID { get; set; }
+
+        [DataMember]
+        public int UserPresentationID { get; set; }
     }
 
     /// <summary>
@@ -50,7 +53,8 @@ namespace Project10.Business.Entities
         None,
         SlideUserPresentationID,
         SlideID,
-        UserID
+        UserID,
+        UserPresentationID
     }
 }
 
@@ -62,9 +66,9 @@ namespace Project10.Service.Client
     public class CSCSlideUserPresentation10 : CSCBase<CSCSlideUserPresentation10, CESlideUserPresentation10, CESlideUserPresentation10s, enColSlideUserPresentation10>
     {
         /// <summary>The slide user presentations that match the filters (0, -1 or null: any), sorted and paged.</summary>
-        public CESlideUserPresentation10s GetByForeignKey(int SlideID = 0, int SlideUserPresentationID = 0, int UserID = 0, enColSlideUserPresentation10 SortColumn = enColSlideUserPresentation10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
+        public CESlideUserPresentation10s GetByForeignKey(int SlideID = 0, int UserPresentationID = 0, int UserID = 0, enColSlideUserPresentation10 SortColumn = enColSlideUserPresentation10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "SlideID", SlideID, "SlideUserPresentationID", SlideUserPresentationID, "UserID", UserID);
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "SlideID", SlideID, "UserPresentationID", UserPresentationID, "UserID", UserID);
         }
 
         /// <summary>The slide user presentation with this key, or null.</summary>

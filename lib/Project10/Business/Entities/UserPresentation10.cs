@@ -20,6 +20,9 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int UserID { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
     }
 
     /// <summary>
@@ -46,7 +49,8 @@ namespace Project10.Business.Entities
     {
         None,
         UserPresentationID,
-        UserID
+        UserID,
+        Name
     }
 }
 
