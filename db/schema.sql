@@ -1450,7 +1450,7 @@ CREATE TABLE IF NOT EXISTS "Presentation10" (
     "Name" text,
     "FirstSlide" text,
     "Description" text,
-    "Tags" text,
+    "Tags" text DEFAULT '',
     "DateAdded" timestamp,
     "DateModified" timestamp
 );

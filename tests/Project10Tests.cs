@@ -271,7 +271,7 @@ namespace Welravia.Tests
             using (var site = new TestSite())
             {
                 string word = "zq" + Guid.NewGuid().ToString("N").Substring(0, 8);
-                int presentationID = (int)Ws(site, "PresentationSave", new { Presentation = new { PresentationID = 0, Name = "Search deck", Tags = "none" }, DeepSave = false })["PresentationID"];
+                int presentationID = (int)Ws(site, "PresentationSave", new { Presentation = new { PresentationID = 0, Name = "Search deck" }, DeepSave = false })["PresentationID"];
                 int once = (int)Ws(site, "SlideSave", new { Slide = new { SlideID = 0, PresentationID = presentationID }, DeepSave = false })["SlideID"];
                 int twice = (int)Ws(site, "SlideSave", new { Slide = new { SlideID = 0, PresentationID = presentationID }, DeepSave = false })["SlideID"];
                 Ws(site, "SlideTextSave", new { SlideText = new { SlideID = once, Name = "Cost of " + word }, DeepSave = false });
@@ -279,6 +279,14 @@ namespace Welravia.Tests
 
                 JToken found = Ws(site, "essPresent_getSearch", new { Search = word })["List"];
                 Assert.Equal(new[] { twice, once }, found.Select(o => (int)o["SlideID"]).ToArray());
+
+                // an abbreviation finds its term's slides; deleting the term takes its abbreviations along
+                string abbr = "Q" + word.Substring(2, 4).ToUpper();
+                int termID = (int)Ws(site, "SearchTermDictionarySave", new { SearchTermDictionary = new { TermID = 0, Name = word }, DeepSave = false })["TermID"];
+                Ws(site, "SearchTermDictionaryAbbrSave", new { TermID = termID, SearchTermDictionaryAbbr = new { TermAbbrID = 0, Name = abbr, TermID = termID }, DeepSave = false });
+                Assert.Equal(new[] { twice, once }, Ws(site, "essPresent_getSearch", new { Search = abbr })["List"].Select(o => (int)o["SlideID"]).ToArray());
+                Ws(site, "SearchTermDictionaryDelete", new { SearchTermDictionaryIDs = new[] { termID } });
+                Assert.Empty(Ws(site, "essPresent_getSearch", new { Search = abbr })["List"]["List"]);
             }
         }
 

@@ -75,11 +75,12 @@ namespace Project10.Service.Client
             return SaveBase(item, deepSave);
         }
 
-        /// <summary>Deletes the search term dictionarys.</summary>
+        /// <summary>Deletes the search term dictionarys with their abbreviations.</summary>
         public void Delete(CEAppSettings appSettings, CESearchTermDictionary10s items)
         {
             foreach (CESearchTermDictionary10 item in items)
             {
+                CSCSearchTermDictionaryAbbr10.Instance().Delete(appSettings, CSCSearchTermDictionaryAbbr10.Instance().GetByForeignKey(item.TermID));
                 DeleteBase(item);
             }
         }

@@ -103,10 +103,13 @@ namespace Project10.Service.Client
         }
 
 
-        /// <summary>The slide texts whose text contains the search (any case), one page (PageSize 0: all).</summary>
+        /// <summary>
+        /// The free-text search of the slide texts: the table has no full-text index here, so it refuses as the database does, and the callers
+        /// (ws10.isFreeTextEnabled) rank all the texts themselves, with the abbreviations' terms added to the search.
+        /// </summary>
         public CESlideText10s GetSearch(string SearchText, int PageSize = 0, int PageNum = 0)
         {
-            return PageBase(QueryBase("SELECT * FROM \"SlideText10\" WHERE \"Name\" ILIKE @p0", "%" + SearchText + "%"), PageSize, PageNum);
+            throw new NotSupportedException("SlideText10 does not support full-text searching.");
         }
 
         /// <summary>The slide texts containing every word of the search (any case), of one slide (0: any), one page.</summary>
