@@ -112,7 +112,7 @@ namespace Project10.Service.Client
             throw new NotSupportedException("SlideText10 does not support full-text searching.");
         }
 
-        /// <summary>The slide texts containing every word of the search (any case), of one slide (0: any), one page.</summary>
+        /// <summary>The slide texts containing every word of the search (any case), of one slide (0: any), one page; over the free-text search, so refused likewise.</summary>
         public CESlideText10s GetAdvancedSearch(string SearchText, int SlideID = 0, int PageSize = 0, int PageNum = 0)
         {
             string[] words = (SearchText ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
