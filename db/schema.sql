@@ -1308,7 +1308,8 @@ CREATE TABLE IF NOT EXISTS "Answer10" (
 
 CREATE TABLE IF NOT EXISTS "Article10" (
     "ArticleID" serial PRIMARY KEY,
-    "Filename" text
+    "Filename" text,
+    "Title" text
 );
 
 CREATE TABLE IF NOT EXISTS "ArticleCountry10" (
@@ -1322,7 +1323,8 @@ CREATE TABLE IF NOT EXISTS "ArticleUserComment10" (
     "AdditionalPermissionUserFilter" text,
     "Date" timestamp,
     "Article_ID" integer,
-    "User_ID" integer
+    "User_ID" integer,
+    "Comment" text
 );
 
 CREATE TABLE IF NOT EXISTS "ArticleUserFavorite10" (
@@ -1364,7 +1366,8 @@ CREATE TABLE IF NOT EXISTS "Currency10" (
 
 CREATE TABLE IF NOT EXISTS "CustomizeView10" (
     "CustomizeViewID" serial PRIMARY KEY,
-    "UserID" integer
+    "UserID" integer,
+    "ViewSettings" text
 );
 
 CREATE TABLE IF NOT EXISTS "EvidenceType10" (
@@ -1379,7 +1382,8 @@ CREATE TABLE IF NOT EXISTS "JobAccessPlan10" (
 );
 
 CREATE TABLE IF NOT EXISTS "LocalizationType10" (
-    "LocalizationTypeID" serial PRIMARY KEY
+    "LocalizationTypeID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "MarketCostType10" (
@@ -1412,7 +1416,8 @@ CREATE TABLE IF NOT EXISTS "PlanTemplate10" (
 
 CREATE TABLE IF NOT EXISTS "PlanTemplateSection10" (
     "PlanTemplateSectionID" serial PRIMARY KEY,
-    "SectionID" integer
+    "SectionID" integer,
+    "TemplateID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "PlanTemplateStatus10" (
@@ -1432,7 +1437,7 @@ CREATE TABLE IF NOT EXISTS "Presentation10" (
     "Name" text,
     "FirstSlide" text,
     "Description" text,
-    "Tags" text,
+    "Tags" text DEFAULT '',
     "DateAdded" timestamp,
     "DateModified" timestamp
 );
@@ -1518,7 +1523,8 @@ CREATE TABLE IF NOT EXISTS "ProfileFieldItemDependency10" (
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileFieldType10" (
-    "ProfileFieldTypeID" serial PRIMARY KEY
+    "ProfileFieldTypeID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "ProfileGroup10" (
@@ -1700,13 +1706,15 @@ CREATE TABLE IF NOT EXISTS "SlideText10" (
 CREATE TABLE IF NOT EXISTS "SlideUserComment10" (
     "CommentID" serial PRIMARY KEY,
     "UserID" integer,
-    "SlideID" integer
+    "SlideID" integer,
+    "Comment" text
 );
 
 CREATE TABLE IF NOT EXISTS "SlideUserPresentation10" (
     "SlideUserPresentationID" serial PRIMARY KEY,
     "SlideID" integer,
-    "UserID" integer
+    "UserID" integer,
+    "UserPresentationID" integer
 );
 
 CREATE TABLE IF NOT EXISTS "Status10" (
@@ -1723,15 +1731,18 @@ CREATE TABLE IF NOT EXISTS "Status10" (
 );
 
 CREATE TABLE IF NOT EXISTS "StudyType10" (
-    "StudyTypeID" serial PRIMARY KEY
+    "StudyTypeID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "Topic10" (
-    "TopicID" serial PRIMARY KEY
+    "TopicID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "Treatment10" (
-    "TreatmentID" serial PRIMARY KEY
+    "TreatmentID" serial PRIMARY KEY,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "UserLocalization10" (
@@ -1770,7 +1781,8 @@ CREATE TABLE IF NOT EXISTS "UserPresFavourites10" (
 
 CREATE TABLE IF NOT EXISTS "UserPresentation10" (
     "UserPresentationID" serial PRIMARY KEY,
-    "UserID" integer
+    "UserID" integer,
+    "Name" text
 );
 
 CREATE TABLE IF NOT EXISTS "UserPresentationRating10" (

@@ -157,6 +157,7 @@ namespace Welravia.Tests
                 int statusID = NewStatus(site, "Draft");
                 int otherID = NewStatus(site, "Other");
                 int templateID = (int)Ws(site, "PlanTemplateSave", new { PlanTemplate = new { TemplateID = 0, Name = "Launch " + Guid.NewGuid(), PlanTemplateStatusList = new[] { statusID, 3, 4 }.Select(o => new { StatusID = o }) }, DeepSave = true })["TemplateID"];
+                Ws(site, "PlanTemplateSave", new { PlanTemplate = new { TemplateID = 0, Name = "Relaunch " + Guid.NewGuid(), PlanTemplateStatusList = new[] { otherID, 3, 4 }.Select(o => new { StatusID = o }) }, DeepSave = true });
 
                 JToken statuses = Ws(site, "PlannerTemplateStatusList", new { TemplateID = templateID, AccessPlanID = 0 })["StatusList"];
                 Assert.Contains(statusID, statuses.Select(o => (int)o["StatusID"]));
@@ -177,7 +178,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job47_RegionHoldsItsCountries()
+        public void Job47_RegionHoldsItsCountriesUntilDeleted()
         {
             using (var site = new TestSite())
             {
@@ -185,6 +186,8 @@ namespace Welravia.Tests
                 int regionID = (int)Ws(site, "RegionSave", new { Region = new { RegionID = 0, Name = "Nordics " + Guid.NewGuid(), IsActive = true, RegionCountries = new[] { new { CountryID = countryID } } }, DeepSave = true })["RegionID"];
 
                 Assert.Equal(countryID, (int)Ws(site, "RegionGetByPrimaryKey", new { RegionID = regionID, DeepLoad = true })["RegionCountries"].Single()["CountryID"]);
+                Ws(site, "RegionDelete", new { RegionIDs = new[] { regionID } });
+                Assert.Empty(Ws(site, "RegionCountryGetByForeignKey", Page(new { RegionID = 0, CountryID = countryID, IsFilterUserPermission = -1, PermissionID = 0, FilterUserID = 0 }))["List"]);
             }
         }
 
@@ -196,6 +199,7 @@ namespace Welravia.Tests
                 Ws(site, "UserLocalizationSave", new { UserLocalization = new { UserLocalizationID = 1, LocalizationTypeID = 2 }, DeepSave = false });
 
                 Assert.Equal(2, (int)Ws(site, "UserLocalizationGetByPrimaryKey", new { UserID = 1, DeepLoad = false })["LocalizationTypeID"]);
+                Assert.Equal("European", (string)Ws(site, "LocalizationTypeGetByForeignKey", Page())["List"].Single(o => (int)o["LocalizationTypeID"] == 2)["Name"]);
             }
         }
 
@@ -220,6 +224,7 @@ namespace Welravia.Tests
                 Ws(site, "ProfilePriceSave", new { ProfilePrice = new { ProfilePriceID = 0, CountryID = countryID, LocalCurrency = "SEK", NetPrice = 42.5 }, DeepSave = false });
 
                 Assert.Equal(42.5m, (decimal)Ws(site, "ProfilePriceGetByPrimaryKey", new { CountryID = countryID, DeepLoad = false })["NetPrice"]);
+                Assert.Equal(42.5m, (decimal)Ws(site, "ProfileCategoryGetDataForCategory", new { CountryIDs = new[] { countryID }, CategoryID = 1 })["List"].Single()["NetPrice"]["fv"]);
             }
         }
 
@@ -243,7 +248,8 @@ namespace Welravia.Tests
         {
             using (var site = new TestSite())
             {
-                int articleID = (int)Ws(site, "ArticleSave", new { Article = new { ArticleID = 0, Filename = "" }, DeepSave = false })["ArticleID"];
+                int articleID = (int)Ws(site, "ArticleSave", new { Article = new { ArticleID = 0, Title = "HTA in Latvia", Filename = "" }, DeepSave = false })["ArticleID"];
+                Assert.Equal("HTA in Latvia", (string)Ws(site, "ArticleGetAll", new { Deep_Load = false })["List"].Single(o => (int)o["ArticleID"] == articleID)["Title"]);
                 Ws(site, "ArticleUserRatingSave", new { Article_ID = articleID, User_ID = 1, Rating = 4.0 });
                 Ws(site, "ArticleUserRatingSave", new { Article_ID = articleID, User_ID = 1, Rating = 5.0 });
 
@@ -260,9 +266,15 @@ namespace Welravia.Tests
                 int slideID = (int)Ws(site, "SlideSave", new { Slide = new { SlideID = 0, PresentationID = presentationID }, DeepSave = false })["SlideID"];
 
                 Assert.Equal(slideID, (int)Ws(site, "SlideGetByForeignKey", Page(new { PresentationID = presentationID }))["List"].Single()["SlideID"]);
+                int deckID = (int)Ws(site, "UserPresentationSave", new { UserPresentation = new { UserPresentationID = 0, UserID = 1, Name = "Payer visit" }, DeepSave = false })["UserPresentationID"];
+                Ws(site, "SlideUserPresentationSave", new { SlideUserPresentation = new { SlideUserPresentationID = 0, SlideID = slideID, UserID = 1, UserPresentationID = deckID }, DeepSave = false });
+                Assert.Equal(slideID, (int)Ws(site, "SlideUserPresentationGetByForeignKey", Page(new { SlideID = 0, UserPresentationID = deckID, UserID = 0 }))["List"].Single()["SlideID"]);
+                int categoryID = (int)Ws(site, "CategorySave", new { Category = new { CategoryID = 0, Name = "Access " + Guid.NewGuid() }, DeepSave = false })["CategoryID"];
+                Ws(site, "PresentationCategorySave", new { PresentationCategory = new { PresentationCategoryID = 0, CategoryID = categoryID, PresentationID = presentationID }, DeepSave = false });
 
                 Ws(site, "PresentationDelete", new { PresentationIDs = new[] { presentationID } });
                 Assert.Empty(Ws(site, "SlideGetByForeignKey", Page(new { PresentationID = presentationID }))["List"]);
+                Assert.Empty(Ws(site, "getPresentationsInCategory", new { CategoryID = categoryID, DeepLoad = false }));
             }
         }
 
@@ -272,7 +284,7 @@ namespace Welravia.Tests
             using (var site = new TestSite())
             {
                 string word = "zq" + Guid.NewGuid().ToString("N").Substring(0, 8);
-                int presentationID = (int)Ws(site, "PresentationSave", new { Presentation = new { PresentationID = 0, Name = "Search deck", Tags = "none" }, DeepSave = false })["PresentationID"];
+                int presentationID = (int)Ws(site, "PresentationSave", new { Presentation = new { PresentationID = 0, Name = "Search deck" }, DeepSave = false })["PresentationID"];
                 int once = (int)Ws(site, "SlideSave", new { Slide = new { SlideID = 0, PresentationID = presentationID }, DeepSave = false })["SlideID"];
                 int twice = (int)Ws(site, "SlideSave", new { Slide = new { SlideID = 0, PresentationID = presentationID }, DeepSave = false })["SlideID"];
                 Ws(site, "SlideTextSave", new { SlideText = new { SlideID = once, Name = "Cost of " + word }, DeepSave = false });
@@ -280,6 +292,14 @@ namespace Welravia.Tests
 
                 JToken found = Ws(site, "essPresent_getSearch", new { Search = word })["List"];
                 Assert.Equal(new[] { twice, once }, found.Select(o => (int)o["SlideID"]).ToArray());
+
+                // an abbreviation finds its term's slides; deleting the term takes its abbreviations along
+                string abbr = "X" + word.Substring(2, 4).ToUpper();
+                int termID = (int)Ws(site, "SearchTermDictionarySave", new { SearchTermDictionary = new { TermID = 0, Name = word }, DeepSave = false })["TermID"];
+                Ws(site, "SearchTermDictionaryAbbrSave", new { TermID = termID, SearchTermDictionaryAbbr = new { TermAbbrID = 0, Name = abbr, TermID = termID }, DeepSave = false });
+                Assert.Equal(new[] { twice, once }, Ws(site, "essPresent_getSearch", new { Search = abbr })["List"].Select(o => (int)o["SlideID"]).ToArray());
+                Ws(site, "SearchTermDictionaryDelete", new { SearchTermDictionaryIDs = new[] { termID } });
+                Assert.Empty(Ws(site, "essPresent_getSearch", new { Search = abbr })["List"]["List"]);
             }
         }
 
@@ -381,17 +401,24 @@ namespace Welravia.Tests
                 int otherID = NewCountry(site);
                 int allowedPlanID = NewPlan(site, allowedID);
                 NewPlan(site, otherID);
-                Ws(site, "UserPermissionSaveAllByUser", new { UserID = 1, UserPermissions = new[] { new { PermissionID = permissionID, IsActive = true, UserPermissionCountries = new[] { new { CountryID = allowedID, CanView = true } } } }, DeepSave = true });
+                JToken saved = Ws(site, "UserPermissionSaveAllByUser", new { UserID = 1, UserPermissions = new[] { new { PermissionID = permissionID, IsActive = true, UserPermissionCountries = new[] { new { CountryID = allowedID, CanView = true } } } }, DeepSave = true });
 
                 JToken countries = Ws(site, "CountryGetByForeignKey", Page(new { IsFilterUserPermission = 1, PermissionID = permissionID, FilterUserID = 1 }))["List"];
                 Assert.Equal(new[] { allowedID }, countries.Select(o => (int)o["CountryID"]).ToArray());
                 JToken plans = Ws(site, "AccessPlanGetByForeignKey", Page(new { PlanTypeID = (int?)null, CountryID = 0, StatusID = 0, IsFilterUserPermission = 1, PermissionID = permissionID, FilterUserID = 1, IsArchived = -1 }))["List"];
                 Assert.Equal(new[] { allowedPlanID }, plans.Select(o => (int)o["AccessPlanID"]).ToArray());
+                int regionID = (int)Ws(site, "RegionSave", new { Region = new { RegionID = 0, Name = "Allowed " + Guid.NewGuid(), IsActive = true, RegionCountries = new[] { new { CountryID = allowedID } } }, DeepSave = true })["RegionID"];
+                JToken regions = Ws(site, "RegionGetByForeignKeyAll", Page(new { Name = (string)null, PermissionID = permissionID, IsActive = -1, FilterUserID = 1, IsFilterUserRegionPermission = 1, IsRequireRegionCountryPermissionExist = 1, IsFilterAccessPlanPermission = -1, IsFilterArchivedAccessPlan = -1 }))["List"];
+                Assert.Equal(new[] { regionID }, regions.Select(o => (int)o["RegionID"]).ToArray());
 
                 int productID = (int)Ws(site, "ProductSave", new { Product = new { ProductID = 0, Name = "Granted " + Guid.NewGuid(), IsActive = true, ProductPermissions = new[] { new { PermissionID = permissionID, IsActive = true } } }, DeepSave = true })["ProductID"];
                 Ws(site, "ProductSave", new { Product = new { ProductID = 0, Name = "Other " + Guid.NewGuid(), IsActive = true }, DeepSave = false });
                 JToken products = Ws(site, "ProductGetByForeignKey", Page(new { Name = (string)null, PermissionID = permissionID, IsActive = -1 }))["List"];
                 Assert.Equal(new[] { productID }, products.Select(o => (int)o["ProductID"]).ToArray());
+
+                // saved again with another country: the posted countries replace the stored ones
+                Ws(site, "UserPermissionSaveAllByUser", new { UserID = 1, UserPermissions = new[] { new { UserPermissionID = (int)saved.Single()["UserPermissionID"], PermissionID = permissionID, IsActive = true, UserPermissionCountries = new[] { new { CountryID = otherID, CanView = true } } } }, DeepSave = true });
+                Assert.Equal(new[] { otherID }, Ws(site, "CountryGetByForeignKey", Page(new { IsFilterUserPermission = 1, PermissionID = permissionID, FilterUserID = 1 }))["List"].Select(o => (int)o["CountryID"]).ToArray());
             }
         }
     }

@@ -23,6 +23,9 @@ namespace Project10.Business.Entities
 
         [DataMember]
         public int SlideID { get; set; }
+
+        [DataMember]
+        public string Comment { get; set; }
     }
 
     /// <summary>
@@ -50,7 +53,8 @@ namespace Project10.Business.Entities
         None,
         CommentID,
         UserID,
-        SlideID
+        SlideID,
+        Comment
     }
 }
 
