@@ -5,4 +5,10 @@
     {
         CAppManager.ProjectHandler.OnApplicationStartUp();
     }
+
+    // A session that ends (logout or time-out) leaves the active sessions list.
+    void Session_End(object sender, EventArgs e)
+    {
+        CAppManager.ActiveSessions.RemoveItem(Session);
+    }
 </script>

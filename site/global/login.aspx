@@ -30,9 +30,8 @@
                 headers: { 'Content-Type': 'application/json; charset=utf-8' }, body: JSON.stringify(args) })
                 .then(function (r) { return r.json(); })
                 .then(function (r) {
-                    var result = r.d || {};
-                    if (result.Success || result.IsSuccess || result.Data === true) { location.href = '../default.aspx'; }
-                    else { document.getElementById('message').textContent = result.Message || 'Sign-in failed.'; }
+                    if (r.d === true) { location.href = '../default.aspx'; }
+                    else { document.getElementById('message').textContent = typeof r.d === 'string' ? r.d : 'Sign-in failed.'; }
                 });
         };
     </script>

@@ -33,7 +33,7 @@
             path = Welravia.Library.Utils.CLibraryUtils.ForceString(detail.FilePath);
             name = Welravia.Library.Utils.CLibraryUtils.ForceString(detail.ExportFileName);
         }
-        else if (path != "" && !System.IO.Path.GetFullPath(path).StartsWith(System.IO.Path.GetFullPath(CAppManager.FilePathBase)))
+        if (path != "" && !System.IO.Path.GetFullPath(path).StartsWith(System.IO.Path.GetFullPath(CAppManager.FilePathBase)))
         {
             path = "";
         }

@@ -93,5 +93,11 @@ namespace Base.Service.Client
         {
             return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ContentTypeID", ContentTypeID, "EditorGroupID", EditorGroupID, "ParentContentID", ParentContentID, "StatementID", StatementID);
         }
+
+        /// <summary>Inserts or updates the item; returns it with its key.</summary>
+        public CEContent Save(CEAppSettings appSettings, CEContent item, string comment = "", bool deepSave = false)
+        {
+            return SaveBase(item, deepSave);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Linq;
 using Base.Business.Entities;
@@ -96,10 +97,45 @@ namespace Base.Service.Client
             return PageBase(all.Where(o => HasEditorForeignType < 0 || (o.EditorForeignTypeID != null) == (HasEditorForeignType == 1)), PageSize, PageNum);
         }
 
-        /// <summary>Inserts or updates the item; returns it with its key.</summary>
+        /// <summary>
+        /// Inserts or updates the item; returns it with its key. A CEEditorGroup_JSON's ContentList, EditorGroupContentList
+        /// (TempContentID and TempParentContentID resolved to the saved ContentID) and EditorGroupCriteriaList (its
+        /// TempEditorCriteriaItem saved first) are saved with it.
+        /// </summary>
         public CEEditorGroup Save(CEAppSettings appSettings, CEEditorGroup item, string comment = "", bool deepSave = false)
         {
-            return SaveBase(item, deepSave);
+            CEEditorGroup retVal = SaveBase(item, deepSave);
+            CEEditorGroup_JSON json = retVal as CEEditorGroup_JSON;
+
+            if (json != null)
+            {
+                Dictionary<int, int> contentIDs = new Dictionary<int, int>();
+                Func<int, int, int> resolve = (tempID, id) => tempID != 0 && contentIDs.ContainsKey(tempID) ? contentIDs[tempID] : id;
+
+                foreach (CEContent_JSON content in json.ContentList ?? new CEContent_JSON[0])
+                {
+                    content.EditorGroupID = json.EditorGroupID;
+                    contentIDs[content.TempContentID] = CSCContent.Instance().Save(appSettings, content).ContentID;
+                }
+
+                foreach (CEEditorGroupContent_JSON groupContent in json.EditorGroupContentList ?? new CEEditorGroupContent_JSON[0])
+                {
+                    groupContent.EditorGroupID = json.EditorGroupID;
+                    groupContent.ContentID = resolve(groupContent.TempContentID, groupContent.ContentID);
+                    groupContent.ParentContentID = resolve(groupContent.TempParentContentID, groupContent.ParentContentID);
+                    CSCEditorGroupContent.Instance().Save(appSettings, groupContent);
+                }
+
+                foreach (CEEditorGroupCriteria_JSON groupCriteria in json.EditorGroupCriteriaList ?? new CEEditorGroupCriteria_JSON[0])
+                {
+                    groupCriteria.EditorGroupID = json.EditorGroupID;
+                    groupCriteria.EditorCriteriaID = groupCriteria.TempEditorCriteriaItem == null ? groupCriteria.EditorCriteriaID
+                        : CSCEditorCriteria.Instance().Save(appSettings, groupCriteria.TempEditorCriteriaItem).EditorCriteriaID;
+                    CSCEditorGroupCriteria.Instance().Save(appSettings, groupCriteria);
+                }
+            }
+
+            return retVal;
         }
     }
 }

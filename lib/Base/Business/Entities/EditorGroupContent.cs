@@ -92,5 +92,11 @@ namespace Base.Service.Client
         {
             return GetByForeignKeyBase(OrderBy, SortAscending, PageSize, PageNum, "EditorGroupID", EditorGroupID, "ParentContentID", ParentContentID, "ContentID", ContentID, "ContentStateID", ContentStateID, "ContentTypeID", FilterContentTypeID);
         }
+
+        /// <summary>Inserts or updates the item; returns it with its key.</summary>
+        public CEEditorGroupContent Save(CEAppSettings appSettings, CEEditorGroupContent item, string comment = "", bool deepSave = false)
+        {
+            return SaveBase(item, deepSave);
+        }
     }
 }

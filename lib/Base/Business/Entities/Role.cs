@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 
@@ -138,10 +139,17 @@ namespace Base.Service.Client
             return GetByPrimaryKeyBase(RoleID, DeepLoad);
         }
 
-        /// <summary>The roles that match (IsActive: 0 no, 1 yes, -1 any; Name null: any), sorted and paged.</summary>
+        /// <summary>The roles that match (IsActive: 1 still given to an active (not deleted) user, 0 given to none, -1 any; Name null: any), sorted and paged.</summary>
         public CERoles GetByForeignKey(int IsActive = -1, string Name = null, enColRole SortColumn = enColRole.All, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "IsActive", IsActive, "Name", Name);
+            if (IsActive == -1)
+            {
+                return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "Name", Name);
+            }
+
+            CERoles inUse = QueryBase("SELECT * FROM \"Role\" r WHERE EXISTS (SELECT 1 FROM \"UserRole\" ur JOIN \"User\" u ON u.\"UserID\" = ur.\"UserID\""
+                + " WHERE ur.\"RoleID\" = r.\"RoleID\" AND NOT u.\"IsDeleted\")");
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "Name", Name).Where(r => inUse.Any(u => u.RoleID == r.RoleID) == (IsActive == 1)), PageSize, PageNum);
         }
 
         /// <summary>Inserts or updates the role; returns it with its key.</summary>

@@ -151,7 +151,8 @@ namespace Base.Data.DataAccess
                     if (!IsAny(filters[i + 1], m_columns[prop]))
                     {
                         string param = "f" + i;
-                        where.Append(where.Length == 0 ? " WHERE " : " AND ").Append(Quote(m_columns[prop])).Append(" = @").Append(param);
+                        where.Append(where.Length == 0 ? " WHERE " : " AND ").Append(prop.PropertyType == typeof(string)
+                            ? "lower(" + Quote(m_columns[prop]) + ") = lower(@" + param + ")" : Quote(m_columns[prop]) + " = @" + param);
                         cmd.Parameters.AddWithValue(param, ToDb(ToProperty(filters[i + 1], prop.PropertyType)));
                     }
                 }

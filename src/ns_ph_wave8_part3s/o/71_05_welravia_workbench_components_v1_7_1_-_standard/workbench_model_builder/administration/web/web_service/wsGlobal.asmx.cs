@@ -237,7 +237,7 @@ public class wsGlobal : CBaseWebService
                 string curFilePath;
                 foreach (string fileName in fileNames)
                 {
-                    curFilePath = string.Format("{0}{1}\\{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, fileName);
+                    curFilePath = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, fileName);
                     CUtils.DeleteFile(curFilePath);
                 }
             }
