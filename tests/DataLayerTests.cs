@@ -43,6 +43,7 @@ namespace Welravia.Tests
             Assert.Equal(new[] { "b", "c" }, CSCUser.Instance().GetByForeignKey(0, null, m_email).Select(u => u.FirstName));
             Assert.Equal("a", CSCUser.Instance().GetByForeignKey(1, "", m_email).Single().FirstName);
             Assert.Equal(users[2].UserID, CSCUser.Instance().GetByForeignKey(-1, "c" + m_email, null).Single().UserID);
+            Assert.Equal(users[2].UserID, CSCUser.Instance().GetByForeignKey(-1, ("c" + m_email).ToUpperInvariant(), null).Single().UserID);
             Assert.Equal(3, CSCTestUser.Instance().Find(null, true, 0, 0, "UserID", 0, "Email", m_email, "LastName", DBNull.Value).Count);
         }
 

@@ -123,7 +123,7 @@ namespace Welravia.Tests
         {
             using (var admin = new TestSite())
             {
-                int roleID = (int)admin.Call(G + "RoleSave", new { Role = new { Name = NewName("Editors"), IsActive = true }, DeepSave = false })["Data"]["RoleID"];
+                int roleID = (int)admin.Call(G + "RoleSave", new { Role = new { Name = NewName("Editors"), IsActive = false }, DeepSave = false })["Data"]["RoleID"];
                 string name = NewName("u");
                 int id = AddUser(admin, name, roleID);
                 admin.Call(G + "RoleDeleteAndReAssign", new { RoleIDs = new[] { roleID } });
@@ -132,6 +132,10 @@ namespace Welravia.Tests
                 admin.Call(G + "UserDelete", new { UserIDs = new[] { id } });
                 var users = new { IsDeleted = 0, Username = name, Email = (string)null, SortColumn = 0, SortAscending = true, PageSize = 10, PageNum = 1 };
                 Assert.Equal(0, (int)admin.Call(G + "UserGetByForeignKey", users)["Data"]["NumItems"]);
+
+                int freedRoleID = (int)admin.Call(G + "RoleSave", new { Role = new { Name = NewName("Reviewers"), IsActive = true }, DeepSave = false })["Data"]["RoleID"];
+                admin.Call(G + "UserDelete", new { UserIDs = new[] { AddUser(admin, NewName("u"), freedRoleID) } });
+                Assert.True((bool)admin.Call(G + "RoleDelete", new { RoleIDs = new[] { freedRoleID } })["Data"]);
             }
         }
 
@@ -144,10 +148,20 @@ namespace Welravia.Tests
                 Assert.True(Guid.TryParse((string)admin.Call(G + "NewGUID"), out _));
                 Assert.True((bool)admin.Call(G + "ClearAppCache"));
                 Assert.Equal(60, (int)admin.Call(G + "ConfigurationGetByForeignKey", Page)["ErrorType"]);
+                string upload = SiteFile("App_Data/files/10/FileUploads/User/1/" + NewName("tmp") + ".txt");
+                Directory.CreateDirectory(Path.GetDirectoryName(upload));
+                File.WriteAllText(upload, "temporary");
+                admin.Call(G + "UserTempFileUploadCleanup", new { fileNames = new[] { Path.GetFileName(upload) } });
+                Assert.False(File.Exists(upload));
+                string name = NewName("u");
+                AddUser(admin, name, 2);
+                using (TestSite user = new TestSite(name, Password))
                 using (TestSite system = SystemUser(admin))
                 {
                     Assert.Contains(system.Call(G + "ConfigurationGetByForeignKey", Page)["Data"]["List"], c => (string)c["Name"] == "AppVersion");
-                    Assert.Contains(system.Call(G + "SessionActiveList", new { methodRequest = (object)null })["Data"], s => (string)s["Username"] == "admin");
+                    Assert.Contains(system.Call(G + "SessionActiveList", new { methodRequest = (object)null })["Data"], s => (string)s["Username"] == name);
+                    user.Call(G + "LogoutUser");
+                    Assert.DoesNotContain(system.Call(G + "SessionActiveList", new { methodRequest = (object)null })["Data"], s => (string)s["Username"] == name);
                 }
             }
         }
@@ -288,6 +302,7 @@ namespace Welravia.Tests
                 HttpResponseMessage refused = visitor.Client.GetAsync(url).Result;
                 Assert.Equal(HttpStatusCode.Found, refused.StatusCode);
                 Assert.DoesNotContain(marker, refused.Content.ReadAsStringAsync().Result);
+                Assert.Contains("if (r.d === true) { location.href = '../default.aspx'; }", visitor.Client.GetStringAsync(TestSite.Url + "/global/login.aspx").Result);
             }
         }
 
@@ -336,6 +351,46 @@ namespace Welravia.Tests
                 Assert.Throws<InvalidOperationException>(() => visitor.Call(G + "Action", new { c = "NoSuchRoute", m = "SetSessionCookies" }));
                 Assert.Equal(50, (int)visitor.Call(G + "Action", new { c = "PluginEditor", m = "ClaimGetByForeignKey", args = "{}" })["ErrorType"]);
                 Assert.Equal(0, (int)visitor.Call(G + "Action", new { c = "Framework", m = "SetSessionCookies", args = "{\"RememberMe\":true}" })["ErrorType"]);
+            }
+        }
+    }
+
+    /// <summary>The platform core where the 947 project handler takes part (jobs 7 and 106).</summary>
+    [Trait("Project", "P947")]
+    public class PlatformTests947
+    {
+        private const string G = "WebService/global/wsGlobal.asmx/";
+
+        /// <summary>Job 7: a new iDossier group keeps the tabs, template blocks (under their tab) and criteria that the 947 plugin builds for it.</summary>
+        [Fact]
+        public void Job07_NewDossierGroup_SavesItsTabsTemplatesAndCriteria()
+        {
+            using (var admin = new TestSite())
+            {
+                string item = JsonConvert.SerializeObject(new { ClassificationPlatformID = 1, ComponentID = 1, EditorGroupName = Guid.NewGuid().ToString("N") });
+                int groupID = (int)admin.Call(G + "EditorGroupSave", new { MethodRequest = (object)null, Item = item, DeepSave = false })["Data"]["EditorGroupID"];
+                JToken group = admin.Call(G + "EditorGroupGetByPrimaryKey", new { MethodRequest = (object)null, EditorGroupID = groupID, DeepLoad = true })["Data"];
+                JToken[] contents = group["EditorGroupContents"].ToArray();
+                Assert.Equal(4, contents.Select(c => (int)c["ContentID"]).Distinct().Count(c => c > 0));
+                Assert.Equal(2, contents.Count(c => (int)c["ParentContentID"] == (int)c["ContentID"]));
+                Assert.All(contents, c => Assert.Contains(contents, tab => (int)tab["ContentID"] == (int)c["ParentContentID"]));
+                Assert.Equal(2, group["EditorGroupCriterias"].Count(c => (int)c["EditorCriteriaID"] > 0));
+            }
+        }
+
+        /// <summary>Job 106: a download type's file is served from the site's file folder, and nothing outside it.</summary>
+        [Fact]
+        public void Job106_DownloadType_ServesItsFile_NothingOutsideTheFileFolder()
+        {
+            using (var admin = new TestSite())
+            {
+                string name = Guid.NewGuid().ToString("N") + ".mp4";
+                string video = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../site/App_Data/files/947/Tutorials", name));
+                Directory.CreateDirectory(Path.GetDirectoryName(video));
+                File.WriteAllText(video, "tutorial");
+                Assert.Equal("tutorial", admin.Client.GetStringAsync(TestSite.Url + "/home/file.aspx?DownloadTypeID=TutorialVideo&FN=" + name).Result);
+                HttpResponseMessage outside = admin.Client.GetAsync(TestSite.Url + "/home/file.aspx?DownloadTypeID=TutorialVideo&FN=../../../../web.config").Result;
+                Assert.Equal(HttpStatusCode.NotFound, outside.StatusCode);
             }
         }
     }
