@@ -60,13 +60,12 @@ namespace Project947.Service.Client
             return Page<CEKeyOpinionLeaders, CEKeyOpinionLeader>(all.Where(o => IsInFilter(FilterID, o.KeyOpinionLeaderID) && (showDeletedItems != 0 || o.IsPublished)), PageSize, PageNum);
         }
 
-        /// <summary>The claims of the filters (0: any), of the selected country (0: any) or global ones when IsGlobal.</summary>
+        /// <summary>The claims of the filters (0: any): only global ones when IsGlobal is 1, else those of the selected country (0: any).</summary>
         public CEClaims ClaimGetByForeignKey(int ClaimTypeID, int BadgeID, int ValueMessageID, int StatementID, int EditorGroupID, int CanAdmin, int SelectedCountryID, int IsGlobal, enColClaim SortColumn, bool SortAscending, int PageSize, int PageNum)
         {
             CEClaims all = CSCClaim.Instance().GetByForeignKey(ClaimTypeID, BadgeID, ValueMessageID, StatementID, EditorGroupID, CanAdmin, SortColumn, SortAscending);
-            return Page<CEClaims, CEClaim>(all.Where(o => SelectedCountryID == 0
-                || CSCClaimCountry947.Instance().GetByForeignKey(o.ClaimID, SelectedCountryID).Count > 0
-                || (IsGlobal == 1 && IsGlobalClaim(o.ClaimID))), PageSize, PageNum);
+            return Page<CEClaims, CEClaim>(all.Where(o => IsGlobal == 1 ? IsGlobalClaim(o.ClaimID) : SelectedCountryID == 0
+                || CSCClaimCountry947.Instance().GetByForeignKey(o.ClaimID, SelectedCountryID).Count > 0), PageSize, PageNum);
         }
 
         /// <summary>The components of the classification platform (0: any) the signed-in user may use.</summary>
@@ -126,14 +125,26 @@ namespace Project947.Service.Client
                 || CSCEditorRationaleCountry947.Instance().GetByForeignKey(o.RationaleID).Any(c => allowed.Contains(c.CountryID))), PageSize, PageNum);
         }
 
-        /// <summary>The distinct values of an entity field as filter items; the name is "Entity_Field" (e.g. "Activity_City").</summary>
+        /// <summary>The text and value of the items of each filter group name the KOL controller asks for, and the table holding them.</summary>
+        private static readonly Dictionary<string, string> EntityFilterGroupColumns = new Dictionary<string, string>()
+        {
+            { "KOL_City", "\"City\", 0 FROM \"KeyOpinionLeaderDetail947\"" },
+            { "KOL_Organization", "\"Organization\", 0 FROM \"KeyOpinionLeader\"" },
+            { "KOL_CompanyUser", "TRIM(CONCAT_WS(' ', u.\"FirstName\", u.\"LastName\")), u.\"UserID\" FROM \"KeyOpinionLeader\" k JOIN \"User\" u ON u.\"UserID\" = k.\"CompanyUserID\"" },
+            { "Event_City", "\"City\", 0 FROM \"EventDetail947\"" },
+            { "Event_StateProvice", "\"StateProvince\", 0 FROM \"EventDetail947\"" },
+            { "Activity_City", "\"City\", 0 FROM \"ActivityDetail947\"" },
+            { "Activity_StateProvice", "\"StateProvince\", 0 FROM \"ActivityDetail947\"" }
+        };
+
+        /// <summary>The distinct values of an entity field as filter items; the name is one of EntityFilterGroupColumns (e.g. "Activity_City").</summary>
         public CFilterGroupItem947s EntityFilterGroupItemList(string entityFilterGroupTypeName)
         {
-            string[] parts = (entityFilterGroupTypeName ?? "").Split('_');
+            string columns;
             CFilterGroupItem947s retVal = new CFilterGroupItem947s();
-            if (parts.Length == 2 && HasColumnSQL(CDAEntityMap.Quote(parts[1]), CDAEntityMap.Quote(parts[0])))
+            if (EntityFilterGroupColumns.TryGetValue(entityFilterGroupTypeName ?? "", out columns))
             {
-                CDAEntityMap.Query(string.Format("SELECT DISTINCT {0}::text AS \"Text\" FROM {1} WHERE {0} IS NOT NULL ORDER BY 1", CDAEntityMap.Quote(parts[1]), CDAEntityMap.Quote(parts[0])), new object[0], typeof(CFilterGroupItem947), retVal);
+                CDAEntityMap.Query("SELECT DISTINCT * FROM (SELECT " + columns + ") AS t (\"Text\", \"Value\") WHERE \"Text\" <> '' ORDER BY 1", new object[0], typeof(CFilterGroupItem947), retVal);
             }
             retVal.NumItems = retVal.Count;
             return retVal;
@@ -149,12 +160,10 @@ namespace Project947.Service.Client
             return retVal;
         }
 
-        /// <summary>The KOL entity summaries (see CSCApplicationBase.KOL_SummaryView); FilterGroupValue/FilterValue (null: any) keep those whose name starts with the value.</summary>
+        /// <summary>The KOL entity summaries (see CSCApplicationBase.KOL_SummaryView); FilterValue is the front-end-only flag: "1" keeps only published KOLs, as CanAdmin 0 does.</summary>
         public CEntitySummaryBases KOL_SummaryView(string ViewType, int FilterID, string FilterType, string Search, string FilterGroupValue, string FilterValue, int CanAdmin, bool SortAscending, int PageSize, int PageNum)
         {
-            CEntitySummaryBases all = KOL_SummaryView(ViewType, FilterID, FilterType, Search, CanAdmin, SortAscending, 0, 0);
-            string prefix = FilterValue ?? FilterGroupValue;
-            return Page<CEntitySummaryBases, CEntitySummaryBase>(all.Where(o => string.IsNullOrEmpty(prefix) || (o.Name ?? "").StartsWith(prefix, StringComparison.OrdinalIgnoreCase)), PageSize, PageNum);
+            return KOL_SummaryView(ViewType, FilterID, FilterType, Search, FilterValue == "1" ? 0 : CanAdmin, SortAscending, PageSize, PageNum);
         }
 
         /// <summary>The KOL calendar entries (see CSCApplicationBase.KOL_CalendarView) with their venue's address; FilterStrID (null: any) saved filter of the entries.</summary>
@@ -168,6 +177,13 @@ namespace Project947.Service.Client
                 {
                     prop.SetValue(summary, prop.GetValue(item));
                 }
+                bool isActivity = (ViewType ?? "").Split('|').Last().Equals("Activity", StringComparison.OrdinalIgnoreCase);
+                CEEventDetail947 venue = isActivity ? null : CSCEventDetail947.Instance().GetByPrimaryKey(item.EntityID);
+                CEActivityDetail947 place = isActivity ? CSCActivityDetail947.Instance().GetByPrimaryKey(item.EntityID) : null;
+                summary.Address = venue != null ? string.Join(", ", new[] { venue.AddressLine1, venue.AddressLine2 }.Where(o => !string.IsNullOrEmpty(o)))
+                    : place != null ? string.Join(", ", new[] { place.AddressLine1, place.AddressLine2 }.Where(o => !string.IsNullOrEmpty(o))) : null;
+                summary.City = venue != null ? venue.City : place != null ? place.City : null;
+                summary.StateProvince = venue != null ? venue.StateProvince : place != null ? place.StateProvince : null;
                 retVal.Add(summary);
             }
             retVal.NumItems = retVal.Count;
@@ -244,11 +260,12 @@ namespace Project947.Service.Client
 
         /// <summary>
         /// The studies (as CEStudy947 with their 947 detail) of the platform, region filters, milestone progress (0: any), selected
-        /// country (0: any; global studies too when IsGlobal), search in the name, saved filter (ExtendedFilterJSON's FilterID), sorted and paged.
+        /// country (0: any; only global studies, those without countries, when IsGlobal is 1), search in the name, saved filter (ExtendedFilterJSON's FilterID), sorted and paged.
         /// </summary>
         public CEStudy947s StudyGetByForeignKeyV2(int FilterPlatformID, int RegionID, int IsPublicRegion, int IsFilterPrimaryCountry, int EvidenceMilestoneProgressID, int SelectedCountryID, int IsGlobal, string Search, string ExtendedFilterJSON, int ClassificationID, int ComponentID, int CanAdmin, enSortColumnCEStudy947 SortColumn, bool SortAscending, int PageSize, int PageNum)
         {
             HashSet<int> allowed = RegionCountryIDs(RegionID, IsPublicRegion, IsFilterPrimaryCountry);
+            Dictionary<int, string> progress = CSCEvidenceMilestoneProgress947.Instance().GetAll().ToDictionary(o => o.EvidenceMilestoneProgressID, o => o.Name);
             List<CEStudy947> all = new List<CEStudy947>();
             foreach (CEStudy study in CSCStudy.Instance().GetByForeignKey(FilterPlatformID, -1, null, null, ClassificationID, ComponentID))
             {
@@ -260,11 +277,13 @@ namespace Project947.Service.Client
                 item.Detail = CSCStudyDetail947.Instance().GetByPrimaryKey(study.StudyID) ?? new CEStudyDetail947() { StudyID = study.StudyID };
                 item.StudyCountries = CSCStudyCountry947.Instance().GetByForeignKey(study.StudyID);
                 item.StudyCountriesStr = string.Join(", ", item.StudyCountries.Select(o => o.CountryIDName));
+                item.EvidenceMilestoneProgressStr = NameOf(progress, item.Detail.EvidenceMilestoneProgressID);
+                item.AuthorInvestigatorLastNameStr = item.Detail.AuthorInvestigatorLastName;
                 all.Add(item);
             }
             IEnumerable<CEStudy947> found = all.Where(o => IsInCountries(allowed, o.StudyID)
                 && (EvidenceMilestoneProgressID == 0 || o.Detail.EvidenceMilestoneProgressID == EvidenceMilestoneProgressID)
-                && (SelectedCountryID == 0 || o.StudyCountries.Any(c => c.CountryID == SelectedCountryID) || (IsGlobal == 1 && o.StudyCountries.Count == 0))
+                && (IsGlobal == 1 ? o.StudyCountries.Count == 0 : SelectedCountryID == 0 || o.StudyCountries.Any(c => c.CountryID == SelectedCountryID))
                 && (string.IsNullOrEmpty(Search) || Contains(o.Name, Search)));
             switch (SortColumn)
             {
