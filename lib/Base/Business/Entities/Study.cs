@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
@@ -30,6 +31,24 @@ namespace Base.Business.Entities
 
         [DataMember]
         public int EditorGroupID { get; set; }
+
+        [DataMember]
+        public DateTime? StartDate { get; set; }
+
+        [DataMember]
+        public DateTime? EndDate { get; set; }
+
+        [DataMember]
+        public bool IsFullStartDate { get; set; }
+
+        [DataMember]
+        public bool IsFullEndDate { get; set; }
+
+        [DataMember]
+        public DateTime? DateAdded { get; set; }
+
+        [DataMember]
+        public DateTime? DateModified { get; set; }
 
         [DataMember]
         public object ExtDetail { get; set; }
@@ -103,17 +122,27 @@ namespace Base.Service.Client
             return GetByPrimaryKeyBase(StudyID, DeepLoad);
         }
 
-        /// <summary>The rows that match the filters (0, -1 or null: any) due by DueDate (null or 1900-01-01: any), sorted and paged.</summary>
+        /// <summary>
+        /// The rows that match the filters (0, -1 or null: any) due by DueDate (null or 1900-01-01: any), sorted and paged; the platform,
+        /// classification and component filters keep the studies with a StudyPlatform of that platform, of a platform of the
+        /// classification, of a classification platform that holds the component.
+        /// </summary>
         public CEStudys GetByForeignKey(int FilterPlatformID = 0, int IsCompleted = -1, DateTime? DueDate = null, string FilterID = null, int ClassificationID = 0, int ComponentID = 0, enColStudy SortColumn = enColStudy.Status, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
             bool anyDueDate = !DueDate.HasValue || DueDate.Value <= new DateTime(1900, 1, 1);
+            HashSet<int> platformStudies = FilterPlatformID == 0 && ClassificationID == 0 && ComponentID == 0 ? null : new HashSet<int>(QueryBase("SELECT DISTINCT sp.\"StudyID\" FROM \"StudyPlatform\" sp"
+                + " JOIN \"ClassificationPlatform\" cp ON cp.\"PlatformID\" = sp.\"PlatformID\" WHERE (@p0 = 0 OR sp.\"PlatformID\" = @p0) AND (@p1 = 0 OR cp.\"ClassificationID\" = @p1)"
+                + " AND (@p2 = 0 OR EXISTS (SELECT 1 FROM \"ClassificationPlatformComponent\" c WHERE c.\"ClassificationPlatformID\" = cp.\"ID\" AND c.\"ComponentID\" = @p2))",
+                FilterPlatformID, ClassificationID, ComponentID).Select(o => o.StudyID));
             return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "IsCompleted", IsCompleted)
-                .Where(o => anyDueDate || (o.DueDate.HasValue && o.DueDate.Value <= DueDate.Value)), PageSize, PageNum);
+                .Where(o => (anyDueDate || (o.DueDate.HasValue && o.DueDate.Value <= DueDate.Value)) && (platformStudies == null || platformStudies.Contains(o.StudyID))), PageSize, PageNum);
         }
 
-        /// <summary>Inserts or updates the row; returns it with its key.</summary>
+        /// <summary>Inserts or updates the row, stamping when it was added and modified; returns it with its key.</summary>
         public CEStudy Save(CEAppSettings appSettings, CEStudy item, string comment = "", bool deepSave = false)
         {
+            item.DateModified = DateTime.Now;
+            item.DateAdded = item.DateAdded ?? item.DateModified;
             return SaveBase(item, deepSave);
         }
 

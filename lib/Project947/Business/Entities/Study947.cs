@@ -15,24 +15,6 @@ namespace Project947.Business.Entities
     public class CEStudy947 : CEStudy
     {
         [DataMember]
-        public DateTime? DateAdded { get; set; }
-
-        [DataMember]
-        public DateTime? DateModified { get; set; }
-
-        [DataMember]
-        public DateTime? StartDate { get; set; }
-
-        [DataMember]
-        public DateTime? EndDate { get; set; }
-
-        [DataMember]
-        public bool IsFullStartDate { get; set; }
-
-        [DataMember]
-        public bool IsFullEndDate { get; set; }
-
-        [DataMember]
         public CEStudyDetail947 Detail { get; set; }
 
         [DataMember]

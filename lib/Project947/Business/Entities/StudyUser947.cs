@@ -29,12 +29,6 @@ namespace Project947.Business.Entities
         [DataMember]
         public string Title { get; set; }
 
-        [DataMember]
-        public int UserID { get; set; }
-
-        [DataMember]
-        public int StudyID { get; set; }
-
         /// <summary>An empty collaborator.</summary>
         public CEStudyUser947()
         {
