@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Linq;
 using Base.Business.Entities;
+using Welravia.Web.Utils;
 
 namespace Base.Business.Entities
 {
@@ -103,12 +105,25 @@ namespace Base.Service.Client
             return GetByPrimaryKeyBase(AnnouncementID, DeepLoad);
         }
 
-        /// <summary>The announcements of the user, classification, platform, component and content (0: any) whose heading or message holds Search; IsFilterExpireDate 1 keeps the unexpired ones.</summary>
+        /// <summary>
+        /// The announcements of the user, classification, platform, component and content (0: any) whose heading or message holds Search;
+        /// IsViewed (-1: any) as the signed-in user saw them (UserIsViewed), IsFilterExpireDate 1 the unexpired ones, IsFilterUserPermission 1
+        /// those of the classification platforms the signed-in user has a role on.
+        /// </summary>
         public CEEditorAnnouncements GetByForeignKey(int UserID = 0, int ClassificationID = 0, int ContextClassificationPlatformID = 0, int ClassificationPlatformComponentID = 0, int ContentID = 0, string Search = null, int IsViewed = -1, int IsFilterExpireDate = -1, int ClassificationPlatformID = 0, int IsFilterUserPermission = -1, enColEditorAnnouncement SortColumn = enColEditorAnnouncement.DateAdded, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
             int platformID = ClassificationPlatformID != 0 ? ClassificationPlatformID : ContextClassificationPlatformID;
             CEEditorAnnouncements all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "UserID", UserID, "ClassificationID", ClassificationID, "ClassificationPlatformID", platformID, "ComponentID", ClassificationPlatformComponentID, "ContentID", ContentID);
+            int viewer = CUtils.GetUser().AuthUserID;
+            foreach (CEEditorAnnouncement item in all)
+            {
+                CEUserEditorAnnouncement seen = CSCUserEditorAnnouncement.Instance().GetByPrimaryKey(viewer, item.AnnouncementID);
+                item.UserIsViewed = seen != null && seen.IsViewed;
+            }
+            HashSet<string> roles = new HashSet<string>(CSCUserClassificationPlatformRole.Instance().GetByForeignKey(viewer).Select(o => o.ClassificationID + ":" + o.PlatformID));
+            HashSet<int> permitted = new HashSet<int>(CSCClassificationPlatform.Instance().GetAll().Where(o => roles.Contains(o.ClassificationID + ":" + o.PlatformID)).Select(o => o.ID));
             return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || Contains(o.HeadingTitle, Search) || Contains(o.Name, Search))
+                && (IsViewed < 0 || o.UserIsViewed == (IsViewed == 1)) && (IsFilterUserPermission != 1 || permitted.Contains(o.ClassificationPlatformID))
                 && (IsFilterExpireDate != 1 || o.ExpirationDate == null || o.ExpirationDate >= DateTime.Today)), PageSize, PageNum);
         }
 
