@@ -13,7 +13,7 @@ CREATE TABLE IF NOT EXISTS "Activity" (
 
 CREATE TABLE IF NOT EXISTS "ActivityEvent" (
     "ActivityEventID" serial PRIMARY KEY,
-    "ActivityID" integer NOT NULL DEFAULT 0,
+    "ActivityID" integer NOT NULL DEFAULT 0 REFERENCES "Activity" ON DELETE CASCADE,
     "ActivityIDName" text,
     "EventID" integer NOT NULL DEFAULT 0,
     "EventIDName" text
@@ -21,7 +21,7 @@ CREATE TABLE IF NOT EXISTS "ActivityEvent" (
 
 CREATE TABLE IF NOT EXISTS "ActivityPlatform" (
     "ActivityPlatformID" serial PRIMARY KEY,
-    "ActivityID" integer NOT NULL DEFAULT 0,
+    "ActivityID" integer NOT NULL DEFAULT 0 REFERENCES "Activity" ON DELETE CASCADE,
     "PlatformID" integer NOT NULL DEFAULT 0,
     "PlatformIDName" text
 );
@@ -347,10 +347,11 @@ CREATE TABLE IF NOT EXISTS "Event" (
     "EventDate" timestamp,
     "UpdatedTimestamp" timestamp
 );
+ALTER TABLE "ActivityEvent" ADD FOREIGN KEY ("EventID") REFERENCES "Event" ON DELETE CASCADE;
 
 CREATE TABLE IF NOT EXISTS "EventPlatform" (
     "EventPlatformID" serial PRIMARY KEY,
-    "EventID" integer NOT NULL DEFAULT 0,
+    "EventID" integer NOT NULL DEFAULT 0 REFERENCES "Event" ON DELETE CASCADE,
     "PlatformID" integer NOT NULL DEFAULT 0,
     "PlatformIDName" text
 );
@@ -445,7 +446,7 @@ CREATE TABLE IF NOT EXISTS "KeyOpinionLeaderActivity" (
     "KeyOpinionLeaderActivityID" serial PRIMARY KEY,
     "KeyOpinionLeaderID" integer NOT NULL DEFAULT 0,
     "KeyOpinionLeaderIDName" text,
-    "ActivityID" integer NOT NULL DEFAULT 0,
+    "ActivityID" integer NOT NULL DEFAULT 0 REFERENCES "Activity" ON DELETE CASCADE,
     "ActivityIDName" text,
     "ActivityDate" timestamp,
     "DisplayOrder" integer NOT NULL DEFAULT 0
@@ -463,7 +464,7 @@ CREATE TABLE IF NOT EXISTS "KeyOpinionLeaderEvent" (
     "KeyOpinionLeaderEventID" serial PRIMARY KEY,
     "KeyOpinionLeaderID" integer NOT NULL DEFAULT 0,
     "KeyOpinionLeaderIDName" text,
-    "EventID" integer NOT NULL DEFAULT 0,
+    "EventID" integer NOT NULL DEFAULT 0 REFERENCES "Event" ON DELETE CASCADE,
     "EventIDName" text,
     "EventDate" timestamp,
     "DisplayOrder" integer NOT NULL DEFAULT 0
@@ -625,8 +626,8 @@ CREATE TABLE "RepositoryResource" (
 );
 CREATE TABLE "RepositoryResourceActivity" (
     "RepositoryResourceActivityID" serial PRIMARY KEY,
-    "ResourceID" integer NOT NULL DEFAULT 0,
-    "ActivityID" integer NOT NULL DEFAULT 0,
+    "ResourceID" integer NOT NULL DEFAULT 0 REFERENCES "RepositoryResource",
+    "ActivityID" integer NOT NULL DEFAULT 0 REFERENCES "Activity" ON DELETE CASCADE,
     "PlatformID" integer NOT NULL DEFAULT 0,
     "ResourceIDName" text,
     "RepositoryResourceFileID" integer,
@@ -636,8 +637,8 @@ CREATE TABLE "RepositoryResourceActivity" (
 );
 CREATE TABLE "RepositoryResourceEvent" (
     "RepositoryResourceEventID" serial PRIMARY KEY,
-    "ResourceID" integer NOT NULL DEFAULT 0,
-    "EventID" integer NOT NULL DEFAULT 0,
+    "ResourceID" integer NOT NULL DEFAULT 0 REFERENCES "RepositoryResource",
+    "EventID" integer NOT NULL DEFAULT 0 REFERENCES "Event" ON DELETE CASCADE,
     "PlatformID" integer NOT NULL DEFAULT 0,
     "ResourceIDName" text,
     "RepositoryResourceFileID" integer,
@@ -647,7 +648,7 @@ CREATE TABLE "RepositoryResourceEvent" (
 );
 CREATE TABLE "RepositoryResourceKeyOpinionLeader" (
     "RepositoryResourceKeyOpinionLeaderID" serial PRIMARY KEY,
-    "ResourceID" integer NOT NULL DEFAULT 0,
+    "ResourceID" integer NOT NULL DEFAULT 0 REFERENCES "RepositoryResource",
     "KeyOpinionLeaderID" integer NOT NULL DEFAULT 0,
     "PlatformID" integer NOT NULL DEFAULT 0,
     "ResourceIDName" text,
@@ -658,7 +659,7 @@ CREATE TABLE "RepositoryResourceKeyOpinionLeader" (
 );
 CREATE TABLE "RepositoryResourceStudy" (
     "RepositoryResourceStudyID" serial PRIMARY KEY,
-    "ResourceID" integer NOT NULL DEFAULT 0,
+    "ResourceID" integer NOT NULL DEFAULT 0 REFERENCES "RepositoryResource",
     "StudyID" integer NOT NULL DEFAULT 0,
     "ResourceIDName" text,
     "RepositoryResourceFileID" integer,
@@ -699,7 +700,13 @@ CREATE TABLE "Study" (
     "IsCompleted" boolean NOT NULL DEFAULT false,
     "DueDate" timestamp,
     "IntroSplashMediaFile" text,
-    "EditorGroupID" integer NOT NULL DEFAULT 0
+    "EditorGroupID" integer NOT NULL DEFAULT 0,
+    "StartDate" timestamp,
+    "EndDate" timestamp,
+    "IsFullStartDate" boolean NOT NULL DEFAULT false,
+    "IsFullEndDate" boolean NOT NULL DEFAULT false,
+    "DateAdded" timestamp,
+    "DateModified" timestamp
 );
 CREATE TABLE "StudyField" (
     "StudyFieldID" serial PRIMARY KEY,
@@ -1813,7 +1820,7 @@ CREATE TABLE IF NOT EXISTS "AccountStatus947" (
 
 CREATE TABLE IF NOT EXISTS "ActivityDetail947" (
     "ActivityDetailID" serial PRIMARY KEY,
-    "ActivityID" integer NOT NULL DEFAULT 0,
+    "ActivityID" integer NOT NULL DEFAULT 0 REFERENCES "Activity" ON DELETE CASCADE,
     "CountryID" integer NOT NULL DEFAULT 0,
     "AddressLine1" text,
     "AddressLine2" text,
@@ -1934,7 +1941,7 @@ CREATE TABLE IF NOT EXISTS "EmploymentStatus947" (
 
 CREATE TABLE IF NOT EXISTS "EventDetail947" (
     "EventDetailID" serial PRIMARY KEY,
-    "EventID" integer NOT NULL DEFAULT 0,
+    "EventID" integer NOT NULL DEFAULT 0 REFERENCES "Event" ON DELETE CASCADE,
     "CountryID" integer NOT NULL DEFAULT 0,
     "AddressLine1" text,
     "AddressLine2" text,

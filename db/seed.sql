@@ -110,10 +110,14 @@ INSERT INTO "KeyOpinionLeaderType947" ("Name", "Description", "IsActive") VALUES
 INSERT INTO "Classification" ("ClassificationID", "Name", "DisplayName") VALUES (2, 'Global', 'Global') ON CONFLICT DO NOTHING;
 INSERT INTO "Platform" ("PlatformID", "Name", "DisplayName") VALUES (1, 'Market Access', 'Market Access'), (2, 'Medical Affairs', 'Medical Affairs') ON CONFLICT DO NOTHING;
 INSERT INTO "ClassificationPlatform" ("ID", "ClassificationID", "PlatformID") VALUES (1, 2, 1), (2, 2, 2) ON CONFLICT DO NOTHING;
-INSERT INTO "Component" ("ComponentID", "Name", "DisplayName") VALUES
-    (1, 'iDossier', 'iDossier'), (4, 'EvidenceRoadmap', 'Evidence Roadmap'), (5, 'BestPractices', 'Best Practices'),
-    (7, 'MarketAccessToolsResources', 'Tools & Resources')
+-- Tools & Resources lists its resource categories on the user's home view (ComponentListResourceCategoryAdmin reads OptionJSON).
+INSERT INTO "Component" ("ComponentID", "Name", "DisplayName", "OptionJSON") VALUES
+    (1, 'iDossier', 'iDossier', NULL), (4, 'EvidenceRoadmap', 'Evidence Roadmap', NULL), (5, 'BestPractices', 'Best Practices', NULL),
+    (7, 'MarketAccessToolsResources', 'Tools & Resources', '{"UserHomeView":{"IsIncludeResourceCategory":true}}')
 ON CONFLICT DO NOTHING;
+-- The editor components on both platforms of the classification (CSCStudy.GetByForeignKey filters by them).
+INSERT INTO "ClassificationPlatformComponent" ("ClassificationPlatformID", "PlatformID", "ComponentID")
+    SELECT cp."ID", cp."PlatformID", c."ComponentID" FROM "ClassificationPlatform" cp, "Component" c WHERE cp."ClassificationID" = 2 AND c."ComponentID" IN (1, 4, 5, 7);
 INSERT INTO "ClassificationPlatformRole" ("RoleID", "ClassificationID", "PlatformID", "Name") VALUES (1, 2, 1, 'Market Access Editor') ON CONFLICT DO NOTHING;
 INSERT INTO "ClassificationPlatformRoleComponent" ("RoleID", "ComponentID", "UserRoleID", "IsActive") VALUES (1, 1, 3, true), (1, 4, 3, true), (1, 5, 3, true), (1, 7, 3, true);
 INSERT INTO "UserClassificationPlatformRole" ("UserID", "RoleID", "ClassificationID", "PlatformID") VALUES (1, 1, 2, 1);
@@ -126,6 +130,21 @@ SELECT setval(pg_get_serial_sequence('"ClassificationPlatformRole"', 'RoleID'), 
 INSERT INTO "ClaimType" ("ClaimTypeCode", "Name", "IsRestrictedAccess") VALUES ('CLIN', 'Clinical', false), ('ECON', 'Economic', false);
 -- Evidence milestone progress: the groups of the evidence roadmap's home view (CSCProject947.StudyGroupSummaries).
 INSERT INTO "EvidenceMilestoneProgress947" ("Name") VALUES ('Planned'), ('In progress'), ('Published');
+-- Document repository: the searchable fields of a document (on the main table), the default category (1), the search and dossier
+-- search categories (1000, 1002; CPluginEditorController947.RepositoryDefault*CategoryID) and their default visible fields.
+INSERT INTO "RepositoryField" ("FieldID", "Name", "ColumnSQL", "FromSQL", "EditorDataTypeID") VALUES
+    (1, 'Title', '[title]', '%%MAIN%%', 1), (2, 'Name', '[Name]', '%%MAIN%%', 1), (3, 'File name', '[FileName]', '%%MAIN%%', 1);
+SELECT setval(pg_get_serial_sequence('"RepositoryField"', 'FieldID'), 100);
+INSERT INTO "RepositoryCategory" ("CategoryID", "Name") VALUES (1, 'Documents'), (1000, 'Search'), (1002, 'Dossier search');
+SELECT setval(pg_get_serial_sequence('"RepositoryCategory"', 'CategoryID'), 1002);
+INSERT INTO "RepositoryCategoryField" ("CategoryID", "FieldID", "IsDefault", "IsVisible", "DisplayOrder")
+    SELECT c, f, true, true, f FROM unnest(ARRAY[1, 1000, 1002]) AS c, generate_series(1, 3) AS f;
+-- Best practices: the scenario categories of the module (5), their groups, and the sections of a group (the first, not editable,
+-- lists the situations: EditorSituationListViewScenarioSection).
+INSERT INTO "EditorScenarioCategory" ("CategoryID", "ReferenceComponentID", "Name", "DisplayOrder") VALUES (1, 5, 'Payer objections', 1), (2, 5, 'Pricing and reimbursement', 2);
+INSERT INTO "EditorScenarioGroup" ("GroupID", "CategoryID", "Name", "DisplayOrder") VALUES (1, 1, 'Clinical value', 1), (2, 1, 'Budget impact', 2), (3, 2, 'Launch price', 1);
+INSERT INTO "EditorScenarioSection" ("SectionID", "Name", "IsEditable", "DisplayOrder") VALUES (1, 'Situations', false, 1), (2, 'Background', true, 2), (3, 'Recommended approach', true, 3);
+SELECT setval(pg_get_serial_sequence('"' || t || '"', k), 100) FROM (VALUES ('EditorScenarioCategory', 'CategoryID'), ('EditorScenarioGroup', 'GroupID'), ('EditorScenarioSection', 'SectionID')) AS s(t, k);
 
 -- Lookup rows of the project 947 portal (r10: jobs 33, 37, 38).
 -- Submission statuses and types (SubmissionStatusGetByForeignKey, SubmissionTypeGetByForeignKey; sorted by Priority).

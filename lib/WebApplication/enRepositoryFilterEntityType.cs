@@ -1,11 +1,11 @@
 namespace WebApplication
 {
     /// <summary>
-    /// The entity a repository filter group lists (RepositoryFilterGroupItemList).
+    /// The entity a repository filter group lists (RepositoryFilterGroupItemList): the EntityTypeID of its group in RepositoryFilterGroups.
     /// </summary>
     public enum enRepositoryFilterEntityType
     {
-        Platform = 1,
-        ComponentLibrary = 2
+        Platform = -2,
+        ComponentLibrary = -4
     }
 }

@@ -125,15 +125,12 @@ namespace Base.Service.Client
             return item != null && item.UserID != 0 && item.UserID == CUtils.GetUser().AuthUserID;
         }
 
-        /// <summary>Deletes the document; unless IsForceDelete, only when no entity links to it.</summary>
+        /// <summary>Deletes the document; unless IsForceDelete (which removes its links first), the database refuses it while an entity links to it.</summary>
         public bool Delete(CEAppSettings appSettings, CERepositoryResource item, bool IsForceDelete = false)
         {
-            if (!IsForceDelete && (CSCRepositoryResourceActivity.Instance().GetByForeignKey(item.ResourceID).Any()
-                || CSCRepositoryResourceEvent.Instance().GetByForeignKey(item.ResourceID).Any()
-                || CSCRepositoryResourceKeyOpinionLeader.Instance().GetByForeignKey(item.ResourceID).Any()
-                || CSCRepositoryResourceStudy.Instance().GetByForeignKey(item.ResourceID).Any()))
+            foreach (string link in IsForceDelete ? new[] { "RepositoryResourceActivity", "RepositoryResourceEvent", "RepositoryResourceKeyOpinionLeader", "RepositoryResourceStudy" } : new string[0])
             {
-                throw new InvalidOperationException("The document is still linked to other items.");
+                ScalarBase("DELETE FROM \"" + link + "\" WHERE \"ResourceID\" = @p0", item.ResourceID);
             }
             return DeleteBase(item);
         }

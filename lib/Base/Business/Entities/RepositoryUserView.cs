@@ -21,6 +21,12 @@ namespace Base.Business.Entities
 
         [DataMember]
         public CERepositoryUserViewFields ViewFields { get; set; }
+
+        /// <summary>A new view with no fields (RepositoryDefaultUserView adds them).</summary>
+        public CERepositoryUserView()
+        {
+            ViewFields = new CERepositoryUserViewFields();
+        }
     }
 
     /// <summary>

@@ -310,13 +310,20 @@ namespace Base.Data.DataAccess
             return retVal;
         }
 
-        /// <summary>Deletes the entity's row; true when a row was deleted.</summary>
+        /// <summary>Deletes the entity's row; true when a row was deleted. A row still referenced raises the back end's foreign-key message, which the callers test.</summary>
         public bool Delete(NpgsqlConnection conn, object entity)
         {
             using (NpgsqlCommand cmd = new NpgsqlCommand("DELETE FROM " + m_table + " WHERE " + m_keyColumn + " = @k", conn))
             {
                 cmd.Parameters.AddWithValue("k", ToDb(m_key.GetValue(entity, null)));
-                return cmd.ExecuteNonQuery() > 0;
+                try
+                {
+                    return cmd.ExecuteNonQuery() > 0;
+                }
+                catch (PostgresException ex) when (ex.SqlState == "23503")
+                {
+                    throw new InvalidOperationException(string.Format("The DELETE statement conflicted with the REFERENCE constraint \"{0}\". The conflict occurred in table \"{1}\".", ex.ConstraintName, ex.TableName), ex);
+                }
             }
         }
 
