@@ -59,12 +59,13 @@ namespace Welravia.Tests
         {
             using (var site = new TestSite())
             {
-                string name = Unique("Dr Ann Lee");
-                int id = Kol(site, name);
+                string name = Unique("Dr Ann Lee"), organization = Unique("Charite");
+                int id = (int)Act(site, "KeyOpinionLeaderSave", new { Item = Json(new { Name = name, Organization = organization }) })["KeyOpinionLeaderID"];
 
                 Assert.Equal(id, (int)Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name })["List"].Single()["KeyOpinionLeaderID"]);
                 Assert.Equal(name, (string)Act(site, "KeyOpinionLeaderGetByPrimaryKey", new { KeyOpinionLeaderID = id, DeepLoad = true })["Name"]);
                 Assert.Equal(id, (int)Act(site, "KOL_EntitySummaryView", new { ViewType = "KOL", Search = name })["List"].Single()["EntityID"]);
+                Assert.Contains(Act(site, "GetFilterGroupEntityDataKOL", new { EntityType = "Organization", GroupID = "kol" })["List"], o => (string)o["Text"] == organization);
             }
         }
 
@@ -76,12 +77,18 @@ namespace Welravia.Tests
                 int kol = Kol(site, Unique("Dr Event"));
                 string eventName = Unique("Congress");
                 var link = new[] { new { KeyOpinionLeaderID = kol } };
-                Act(site, "EventSave", new { DeepSave = true, Item = Json(new { Name = eventName, EventDate = "2031-03-01T00:00:00", KeyOpinionLeaders = link }) });
+                var venue = new { AddressLine1 = "Messe Sud 1", City = "Berlin", StateProvince = "BE" };
+                int eventID = (int)Act(site, "EventSave", new { DeepSave = true, Item = Json(new { Name = eventName, EventDate = "2031-03-01T00:00:00", KeyOpinionLeaders = link, Detail = venue }) })["EventID"];
                 Act(site, "ActivitySave", new { DeepSave = true, Item = Json(new { Name = Unique("Advisory board"), KeyOpinionLeaders = link }) });
 
                 Assert.Single(Act(site, "KeyOpinionLeaderEventGetByForeignKey", new { KeyOpinionLeaderID = kol })["List"]);
                 Assert.Single(Act(site, "KeyOpinionLeaderActivityGetByForeignKey", new { KeyOpinionLeaderID = kol })["List"]);
-                Assert.Contains(Act(site, "KOL_CalendarView", new { ViewType = "Event", FilterYear = 2031 })["List"], o => (string)o["Name"] == eventName);
+                JToken entry = Act(site, "KOL_CalendarView", new { ViewType = "Event", FilterYear = 2031 })["List"].Single(o => (string)o["Name"] == eventName);
+                Assert.Equal("Messe Sud 1 Berlin BE", entry["Address"] + " " + entry["City"] + " " + entry["StateProvince"]);
+                Assert.Equal(kol, (int)Act(site, "EventGetByPrimaryKey", new { EventID = eventID, DeepLoad = true, ExtendedFilters = new { IsLoadSummaryFields = 1 } })["SummaryKeyOpinionLeaderList"].Single()["EntityID"]);
+
+                Act(site, "EventDelete", new { Item = Json(new { EventID = eventID }) });
+                Assert.Empty(Act(site, "KeyOpinionLeaderEventGetByForeignKey", new { KeyOpinionLeaderID = kol })["List"]);
             }
         }
 
@@ -108,12 +115,20 @@ namespace Welravia.Tests
             using (var site = new TestSite())
             {
                 string md5 = Guid.NewGuid().ToString("N");
-                int id = (int)Act(site, "RepositoryResourceSave", new { Item = Json(new { Name = "HTA dossier", title = "HTA dossier", FileName = "hta.pdf", ExternalMD5 = md5, DocumentTypeID = 1 }) })["ResourceID"];
+                int id = (int)Act(site, "RepositoryResourceSave", new { Item = Json(new { Name = "HTA dossier", title = "HTA dossier", FileName = md5 + ".pdf", ExternalMD5 = md5, DocumentTypeID = 1 }) })["ResourceID"];
                 Act(site, "RepositoryResourceUserFavoriteToggle", new { ResourceID = id });
 
                 Assert.Equal(id, (int)Act(site, "RepositoryResourceSearchFileMD5", new { SearchExternalMD5 = md5 })["List"].Single()["ResourceID"]);
                 Assert.True((bool)Act(site, "RepositoryResourceIsOwner", new { ResourceID = id }));
                 Assert.Contains(Act(site, "RepositoryResourceUserViewList", new { IsUserFavorite = 1 })["List"], o => (int)o["ResourceID"] == id);
+                Assert.Equal(id, (int)Act(site, "RepositoryResourceUserViewList", new { Search = md5.Substring(0, 12) })["List"].Single()["ResourceID"]);
+
+                int kol = Kol(site, Unique("Dr Author"));
+                Act(site, "KeyOpinionLeaderSave", new { DeepSave = true, Item = Json(new { KeyOpinionLeaderID = kol, Name = "Dr Author", Resources = new[] { new { ResourceID = id } } }) });
+                string item = Json(new { ResourceID = id });
+                Assert.True((bool)Act(site, "RepositoryResourceDelete", new { Item = item })["CanForceDelete"]);
+                Assert.True((bool)Act(site, "RepositoryResourceDelete", new { Item = item, IsForceDelete = true })["Success"]);
+                Assert.Empty(Act(site, "RepositoryResourceKeyOpinionLeaderGetByForeignKey", new { KeyOpinionLeaderID = kol })["List"]);
             }
         }
 
@@ -130,6 +145,7 @@ namespace Welravia.Tests
 
                 Assert.Equal(resource, (int)Act(site, "EditorResourceCategoryGetByPrimaryKey", new { _EditorGroupID = group, CategoryID = category, DeepLoad = true })["Files"].Single()["ResourceID"]);
                 Assert.Equal(name, (string)Act(site, "EditorResourceGetByForeignKey", new { _EditorGroupID = group, FilterCategoryID = category })["List"].Single()["Name"]);
+                Assert.Equal(TOOLS, (int)Act(site, "ComponentListResourceCategoryAdmin", new { })["List"].Single()["ComponentID"]);
             }
         }
 
@@ -147,6 +163,11 @@ namespace Welravia.Tests
                 JToken saved = Act(site, "EditorSituationGetByForeignKey", new { _EditorGroupID = group, SituationID = id, DeepLoad = true })["List"].Single();
                 Assert.Equal(situation, (string)saved["Name"]);
                 Assert.Equal("Offer registry data", (string)saved["RationaleList"].Single()["Name"]);
+
+                int category = (int)Act(site, "EditorScenarioCategoryGetByForeignKey", new { _EditorGroupID = group, ReferenceComponentID = BEST_PRACTICE })["List"].First()["CategoryID"];
+                int scenario = (int)Act(site, "EditorScenarioGroupGetByForeignKey", new { _EditorGroupID = group, CategoryID = category })["List"].First()["GroupID"];
+                Act(site, "EditorScenarioGroupContentSave", new { _EditorGroupID = group, Item = Json(new { ClassificationID = CLASSIFICATION, ScenarioGroupID = scenario, EditorGroupID = group, ContentHTML = "<p>QALY</p>" }) });
+                Assert.Equal("<p>QALY</p>", (string)Act(site, "EditorScenarioGroupContentGetByForeignKey", new { _EditorGroupID = group, ClassificationID = CLASSIFICATION, ScenarioGroupID = scenario })["List"].Single()["ContentHTML"]);
             }
         }
 
@@ -157,10 +178,12 @@ namespace Welravia.Tests
             {
                 int group = EditorGroup(site, PLATFORM_WITH_ROLE, DOSSIER);
                 int type = (int)Act(site, "ClaimTypeGetByForeignKey", new { })["List"].First(o => (string)o["Name"] == "Clinical")["ClaimTypeID"];
-                string name = Unique("Shortens hospital stay");
+                string name = Unique("Shortens hospital stay"), global = Unique("Cuts costs everywhere");
                 Act(site, "ClaimSave", new { _EditorGroupID = group, Item = Json(new { Name = name, ClaimTypeID = type, EditorGroupID = group }) });
+                Act(site, "ClaimSave", new { _EditorGroupID = group, DeepSave = true, Item = Json(new { Name = global, ClaimTypeID = type, EditorGroupID = group, Detail = new { IsGlobal = true } }) });
 
-                Assert.Equal(name, (string)Act(site, "ClaimGetByForeignKey", new { _EditorGroupID = group })["List"].Single()["Name"]);
+                Assert.Equal(2, Act(site, "ClaimGetByForeignKey", new { _EditorGroupID = group })["List"].Count());
+                Assert.Equal(global, (string)Act(site, "ClaimGetByForeignKey", new { _EditorGroupID = group, Filters = new { country = new[] { "_global" } } })["List"].Single()["Name"]);
             }
         }
 
@@ -173,11 +196,16 @@ namespace Welravia.Tests
                 string name = Unique("Registry study");
                 var home = new { ClassificationID = CLASSIFICATION, ComponentID = EVIDENCE };
                 int before = (int)Act(site, "StudyHomeViewGroupSummaries", home)["List"].Single(o => (string)o["GroupName"] == "In progress")["NumItems"];
-                Act(site, "StudySave", new { _EditorGroupID = group, DeepSave = true, Item = Json(new { Name = name, EditorGroupID = group, Detail = new { EvidenceMilestoneProgressID = 2 } }) });
+                Act(site, "StudySave", new { _EditorGroupID = group, DeepSave = true, Item = Json(new { Name = name, EditorGroupID = group, EndDate = "2032-06-30T00:00:00",
+                    StudyPlatforms = new[] { new { PlatformID = 1 } }, Detail = new { EvidenceMilestoneProgressID = 2, AuthorInvestigatorLastName = "Meyer" } }) });
 
                 Assert.Contains(Act(site, "StudyGetByForeignKey", new { _EditorGroupID = group })["List"], o => (string)o["Name"] == name);
+                JToken study = Act(site, "StudyGetByForeignKeyV2", new { home.ClassificationID, home.ComponentID, ExtendedFilters = new { Search = name } })["List"].Single();
+                Assert.Equal("In progress Meyer", study["EvidenceMilestoneProgressStr"] + " " + study["AuthorInvestigatorLastNameStr"]);
+                Assert.Empty(Act(site, "StudyGetByForeignKeyV2", new { home.ClassificationID, home.ComponentID, ExtendedFilters = new { Search = name, PlatformID = 2 } })["List"]);
+                Assert.Equal(1, (int)Act(site, "StudyGetDefaultCurrentUser", new { })["UserID"]);
                 Assert.Equal(before + 1, (int)Act(site, "StudyHomeViewGroupSummaries", home)["List"].Single(o => (string)o["GroupName"] == "In progress")["NumItems"]);
-                Assert.Contains(Act(site, "StudyHomeViewGroupDetailList", new { GroupID = 2, home.ClassificationID, home.ComponentID })["List"], o => (string)o["Name"] == name);
+                Assert.Equal("2032", (string)Act(site, "StudyHomeViewGroupDetailList", new { GroupID = 2, home.ClassificationID, home.ComponentID })["List"].Single(o => (string)o["Name"] == name)["PublicationDateStr"]);
             }
         }
 
@@ -187,7 +215,11 @@ namespace Welravia.Tests
             using (var site = new TestSite())
             {
                 string name = Unique("New HTA guidance");
-                Act(site, "EditorAnnouncementSave", new { Item = Json(new { Name = name, ClassificationPlatformID = PLATFORM_WITH_ROLE }), IsEmailUpdate = true });
+                int id = (int)Act(site, "EditorAnnouncementSave", new { Item = Json(new { Name = name, ClassificationPlatformID = PLATFORM_WITH_ROLE }), IsEmailUpdate = true })["AnnouncementID"];
+                var list = new { EntityType = "announcement", ClassificationPlatformID = 0, ComponentID = 0, ExtendedFilters = new { Search = name } };
+                Assert.Single(Act(site, "NotificationUserList", list)["List"]);
+                Act(site, "NotificationDataItemAction", new { list.EntityType, ClassificationPlatformID = PLATFORM_WITH_ROLE, list.ComponentID, ItemID = id, Action = "list_item_dismiss", Item = (string)null });
+                Assert.Empty(Act(site, "NotificationUserList", list)["List"]);
 
                 string mail = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../site/App_Data/mail"));
                 Assert.Contains(Directory.GetFiles(mail, "*.eml").Select(File.ReadAllText).Where(o => o.Contains("To: admin@welravia.local") && o.Contains("Subject: New Announcement")),
