@@ -49,6 +49,9 @@ INSERT INTO "AccountStatus947" ("AccountStatusID", "Name") VALUES
     (1, 'Pending Approval'), (2, 'Active'), (3, 'Inactive'), (4, 'Rejected')
 ON CONFLICT DO NOTHING;
 SELECT setval(pg_get_serial_sequence('"AccountStatus947"', 'AccountStatusID'), 4);
+-- Global setting 1 with its default value (ws947.GlobalSettingGetByPrimaryKey).
+INSERT INTO "GlobalSetting947" ("GlobalSettingID", "Value") VALUES (1, '15') ON CONFLICT DO NOTHING;
+SELECT setval(pg_get_serial_sequence('"GlobalSetting947"', 'GlobalSettingID'), GREATEST(1, (SELECT MAX("GlobalSettingID") FROM "GlobalSetting947")));
 
 -- Lookup rows of projects 895, 993 (p993): the rows the enCE* enums name
 INSERT INTO "ChartType895" ("ChartTypeID", "Name") VALUES (1, 'Bar'), (2, 'Line');

@@ -5,6 +5,8 @@ using System.Runtime.Serialization;
 using Base.Business.Entities;
 using Project947.Business.Entities;
 using Base.Service.Client;
+using Base.Data.DataAccess;
+using Welravia.Web.Utils;
 
 namespace Project947.Business.Entities
 {
@@ -105,20 +107,34 @@ namespace Project947.Service.Client
         }
         /// <summary>
         /// The countries that match the filters (0, -1 or null: any): currency, name (exact), search (in the name), having
-        /// products, submissions, customers, stakeholder maps or engagement plans, in the user's primary country, in a region
-        /// of the given publicity, sorted and paged.
+        /// products, submissions, customers, stakeholder maps or engagement plans, to which the user (0: the signed-in one) has
+        /// view or edit access (UserGlobalAccess947, UserCountryAccess947), in the user's primary country, in a region of the
+        /// given publicity, sorted and paged.
         /// </summary>
         public CECountry947s GetByForeignKey(int CurrencyID = 0, string Search = null, string Name = null, int IsFilterProductCountryExist = -1, int IsFilterHasSubmission = -1, int IsFilterHasCustomer = -1, int IsFilterHasStakeholderMap = -1, int IsFilterHasEngagementPlan = -1, int IsFilterViewAccess = -1, int IsFilterEditAccess = -1, int UserID = 0, int FilterContextClassificationID = 0, int IsPublicRegion = -1, int IsFilterPrimaryCountry = -1, int FilterContextPlatformID = 0, int IsFilterHasClaim = -1, int CanAdminPermission = -1, enColCountry947 SortColumn = enColCountry947.Name, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
             CECountry947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "CurrencyID", CurrencyID, "Name", Name);
             HashSet<int> allowed = CSCProject947.RegionCountryIDs(0, IsPublicRegion, IsFilterPrimaryCountry);
+            int user = UserID > 0 ? UserID : CUtils.GetUser().AuthUserID;
             return PageBase(all.Where(o => (string.IsNullOrEmpty(Search) || Contains(o.Name, Search))
                 && (allowed == null || allowed.Contains(o.CountryID))
                 && CSCProject947.HasRow(IsFilterProductCountryExist, "ProductCountry947", "CountryID", o.CountryID)
                 && CSCProject947.HasRow(IsFilterHasSubmission, "Submission947", "CountryID", o.CountryID)
                 && CSCProject947.HasRow(IsFilterHasCustomer, "Customer947", "CountryID", o.CountryID)
-                && CSCProject947.HasRow(IsFilterHasStakeholderMap, "Stakeholder947", "CountryID", o.CountryID)
-                && CSCProject947.HasRow(IsFilterHasEngagementPlan, "Stakeholder947", "CountryID", o.CountryID)), PageSize, PageNum);
+                && Has(IsFilterHasStakeholderMap, "\"StakeholderMap947\" m JOIN \"Stakeholder947\" s ON s.\"StakeholderID\" = m.\"StakeholderID\" WHERE s.\"CountryID\" = @p0", o.CountryID, 0)
+                && Has(IsFilterHasEngagementPlan, "\"Stakeholder947\" WHERE \"HasEngagementPlan\" AND \"CountryID\" = @p0", o.CountryID, 0)
+                && Has(IsFilterViewAccess, CountryAccessSQL, o.CountryID, user)
+                && Has(IsFilterEditAccess, CountryAccessSQL, o.CountryID, user)), PageSize, PageNum);
+        }
+
+        /// <summary>The rows that give the user (@p1) access to the country (@p0): global access, or access to that country.</summary>
+        private const string CountryAccessSQL = "(SELECT \"UserID\", 0 AS \"CountryID\" FROM \"UserGlobalAccess947\" UNION ALL SELECT \"UserID\", \"CountryID\" FROM \"UserCountryAccess947\") a"
+            + " WHERE a.\"UserID\" = @p1 AND a.\"CountryID\" IN (0, @p0)";
+
+        /// <summary>True when the filter is -1 (any), or whether rows FROM the SQL (@p0 the country, @p1 the user) exist matches it (1 has, 0 has not).</summary>
+        private static bool Has(int filter, string sql, int CountryID, int UserID)
+        {
+            return filter < 0 || (Convert.ToInt32(CDAEntityMap.Scalar("SELECT COUNT(*)::int FROM " + sql, CountryID, UserID)) > 0) == (filter == 1);
         }
     }
 }

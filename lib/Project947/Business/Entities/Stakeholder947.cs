@@ -259,14 +259,15 @@ namespace Project947.Service.Client
         }
         /// <summary>
         /// The stakeholders that match the filters (0, -1 or null: any): country, type, franchise, engagement plan, maps, files,
-        /// region (its countries, publicity, the user's primary country), saved temporary filter; sorted and paged.
+        /// region (its countries, publicity, the user's primary country), the selections saved under the temporary filter
+        /// (entity type 1 a category badge, any other the stakeholder, as StakeholderGetByForeignKey saves them); sorted and paged.
         /// </summary>
         public CEStakeholder947s GetByForeignKey(int CountryID = 0, int StakeholderTypeID = 0, int? ClassificationID = 0, int IsFilterHasEngagementPlan = -1, int IsFilterHasStakeholderMap = -1, int IsPublicRegion = -1, int IsFilterPrimaryCountry = -1, int RegionID = 0, string FilterID = null, int IsFilterHasFile = -1, int IsIncludeExtFilterBadgeID = -1, int IsIncludeExtFilterItemID = -1, int IsInclusiveModeCategoryBadgeFilter = -1, enColStakeholder947 SortColumn = enColStakeholder947.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
             CEStakeholder947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "CountryID", CountryID, "StakeholderTypeID", StakeholderTypeID, "ClassificationID", ClassificationID, "HasEngagementPlan", IsFilterHasEngagementPlan < 0 ? null : (object)(IsFilterHasEngagementPlan == 1));
             HashSet<int> allowed = CSCProject947.RegionCountryIDs(RegionID, IsPublicRegion, IsFilterPrimaryCountry);
             return PageBase(all.Where(o => (allowed == null || allowed.Contains(o.CountryID))
-                && CSCProject947.IsInFilter(FilterID, o.StakeholderID)
+                && CSCProject947.IsInFilter(FilterID, (type, value, text) => type == 1 ? CSCStakeholderCategoryBadge947.Instance().GetByForeignKey(o.StakeholderID).Any(b => b.CategoryBadgeID == value) : value == o.StakeholderID)
                 && CSCProject947.HasRow(IsFilterHasStakeholderMap, "StakeholderMap947", "StakeholderID", o.StakeholderID)
                 && CSCProject947.HasRow(IsFilterHasFile, "StakeholderFile947", "StakeholderID", o.StakeholderID)), PageSize, PageNum);
         }

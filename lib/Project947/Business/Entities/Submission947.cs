@@ -193,16 +193,39 @@ namespace Project947.Service.Client
         /// <summary>
         /// The submissions that match the filters (0, -1 or null: any): type, tender owner, country, currency, customer,
         /// status, product type, franchise, submitted between the dates, region (its countries, publicity, the user's primary
-        /// country), saved temporary filter; with the names of their lookups; sorted and paged.
+        /// country), the selections saved under the temporary filter (see IsFilterValue); with the names of their lookups; sorted and paged.
         /// </summary>
         public CESubmission947s GetByForeignKey(int SubmissionTypeID = 0, int TenderOwner = 0, int CountryID = 0, int CurrencyID = 0, int CustomerID = 0, int SubmissionStatusID = 0, int? ProductTypeID = 0, int ClassificationID = 0, DateTime? DateFrom = null, DateTime? DateTo = null, int IsPublicRegion = -1, int IsFilterPrimaryCountry = -1, int RegionID = 0, string FilterID = null, int HasExtendedFilters = 0, enColSubmission947 SortColumn = enColSubmission947.SubmissionDate, bool SortAscending = false, int PageSize = 0, int PageNum = 0)
         {
             CESubmission947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "SubmissionTypeID", SubmissionTypeID, "TenderOwnerUserID", TenderOwner, "CountryID", CountryID, "CurrencyID", CurrencyID, "CustomerID", CustomerID, "SubmissionStatusID", SubmissionStatusID, "ProductTypeID", ProductTypeID, "ClassificationID", ClassificationID);
             HashSet<int> allowed = CSCProject947.RegionCountryIDs(RegionID, IsPublicRegion, IsFilterPrimaryCountry);
             CESubmission947s retVal = PageBase(all.Where(o => (DateFrom == null || o.SubmissionDate >= DateFrom) && (DateTo == null || o.SubmissionDate <= DateTo)
-                && (allowed == null || allowed.Contains(o.CountryID)) && CSCProject947.IsInFilter(FilterID, o.SubmissionID)), PageSize, PageNum);
+                && (allowed == null || allowed.Contains(o.CountryID)) && CSCProject947.IsInFilter(FilterID, (type, value, text) => IsFilterValue(o, type, value, text))), PageSize, PageNum);
             FillNames(retVal);
             return retVal;
+        }
+
+        /// <summary>
+        /// True when the submission holds the filter value of the entity type (enCFilterSubmissionEntityType947): a product,
+        /// type, status, region of its country, country, currency, submission year (or day as yyyy-MM-dd), first or last day;
+        /// a value of another type is the submission's key.
+        /// </summary>
+        private static bool IsFilterValue(CESubmission947 item, int EntityTypeID, int? value, string text)
+        {
+            string day = item.SubmissionDate.ToString("yyyy-MM-dd");
+            switch ((enCFilterSubmissionEntityType947)EntityTypeID)
+            {
+                case enCFilterSubmissionEntityType947.Product: return CSCSubmissionProduct947.Instance().GetByForeignKey(item.SubmissionID).Any(o => o.ProductID == value);
+                case enCFilterSubmissionEntityType947.SubmissionType: return item.SubmissionTypeID == value;
+                case enCFilterSubmissionEntityType947.Status: return item.SubmissionStatusID == value;
+                case enCFilterSubmissionEntityType947.Region: return CSCRegionCountry947.Instance().GetByForeignKey(0, item.CountryID).Any(o => o.RegionID == value);
+                case enCFilterSubmissionEntityType947.Country: return item.CountryID == value;
+                case enCFilterSubmissionEntityType947.Currency: return item.CurrencyID == value;
+                case enCFilterSubmissionEntityType947.Date: return value.HasValue ? item.SubmissionDate.Year == value : day == text;
+                case enCFilterSubmissionEntityType947.DateRangeMin: return string.CompareOrdinal(day, text) >= 0;
+                case enCFilterSubmissionEntityType947.DateRangeMax: return string.CompareOrdinal(day, text) <= 0;
+                default: return item.SubmissionID == value;
+            }
         }
 
         /// <summary>Sets the names of the submissions' type, status, owner, country, currency and customer.</summary>

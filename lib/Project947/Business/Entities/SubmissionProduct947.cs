@@ -99,14 +99,14 @@ namespace Project947.Service.Client
     public class CSCSubmissionProduct947 : CSCBase<CSCSubmissionProduct947, CESubmissionProduct947, CESubmissionProduct947s, enColSubmissionProduct947>
     {
         /// <summary>
-        /// The products of the submission (0: any): only primary ones (1), of submissions in the franchise (0: any) or saved
-        /// temporary filter, active (1) or not (0); with the product names; sorted and paged.
+        /// The products of the submission (0: any): only primary ones (1), of submissions in the franchise (0: any) and saved
+        /// temporary filter (see CSCSubmission947.GetByForeignKey), active (1) or not (0); with the product names; sorted and paged.
         /// </summary>
         public CESubmissionProduct947s GetByForeignKey(int SubmissionID = 0, int IsPrimaryOnly = 0, int ClassificationID = 0, string FilterID = null, int IsActiveFlag = -1, int HasExtendedFilters = 0, enColSubmissionProduct947 SortColumn = enColSubmissionProduct947.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
             CESubmissionProduct947s all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "SubmissionID", SubmissionID, "IsPrimary", IsPrimaryOnly == 1 ? (object)true : null, "IsActive", IsActiveFlag < 0 ? null : (object)(IsActiveFlag == 1));
-            HashSet<int> submissions = ClassificationID == 0 ? null : new HashSet<int>(CSCSubmission947.Instance().GetByForeignKey(ClassificationID: ClassificationID).Select(o => o.SubmissionID));
-            CESubmissionProduct947s retVal = PageBase(all.Where(o => (submissions == null || submissions.Contains(o.SubmissionID)) && CSCProject947.IsInFilter(FilterID, o.SubmissionID)), PageSize, PageNum);
+            HashSet<int> submissions = ClassificationID == 0 && string.IsNullOrEmpty(FilterID) ? null : new HashSet<int>(CSCSubmission947.Instance().GetByForeignKey(ClassificationID: ClassificationID, FilterID: FilterID).Select(o => o.SubmissionID));
+            CESubmissionProduct947s retVal = PageBase(all.Where(o => submissions == null || submissions.Contains(o.SubmissionID)), PageSize, PageNum);
             Dictionary<int, CEProduct947> products = CSCProduct947.Instance().GetAll().ToDictionary(o => o.ProductID);
             foreach (CESubmissionProduct947 item in retVal)
             {

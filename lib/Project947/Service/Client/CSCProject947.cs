@@ -53,11 +53,11 @@ namespace Project947.Service.Client
             return Page<CEKeyOpinionLeaderEvents, CEKeyOpinionLeaderEvent>(all.Where(o => showFrontEndOnly != 1 || IsPublishedKOL(o.KeyOpinionLeaderID)), PageSize, PageNum);
         }
 
-        /// <summary>The KOLs of the company user (0: any) holding the search, with a development plan (-1: any), saved under the FilterID (null: any); showDeletedItems 0 keeps only published ones (1, -1: any).</summary>
+        /// <summary>The KOLs of the company user (0: any) holding the search, with a development plan (-1: any), in the selections saved under the FilterID (null: any; see IsKOLFilterValue); showDeletedItems 0 keeps only published ones (1, -1: any).</summary>
         public CEKeyOpinionLeaders KeyOpinionLeaderGetByForeignKey(int? CompanyUserID, string Search, int HasDevelopmentPlan, string FilterID, int showDeletedItems, enColKeyOpinionLeader SortColumn, bool SortAscending, int PageSize, int PageNum)
         {
             CEKeyOpinionLeaders all = CSCKeyOpinionLeader.Instance().GetByForeignKey(CompanyUserID, Search, HasDevelopmentPlan, SortColumn, SortAscending);
-            return Page<CEKeyOpinionLeaders, CEKeyOpinionLeader>(all.Where(o => IsInFilter(FilterID, o.KeyOpinionLeaderID) && (showDeletedItems != 0 || o.IsPublished)), PageSize, PageNum);
+            return Page<CEKeyOpinionLeaders, CEKeyOpinionLeader>(all.Where(o => IsInFilter(FilterID, (type, value, text) => IsKOLFilterValue(o.KeyOpinionLeaderID, type, value, text)) && (showDeletedItems != 0 || o.IsPublished)), PageSize, PageNum);
         }
 
         /// <summary>The claims of the filters (0: any), of the selected country (0: any) or global ones when IsGlobal.</summary>
@@ -323,13 +323,14 @@ namespace Project947.Service.Client
             return Page<CEStudyUser947s, CEStudyUser947>(SortAscending ? retVal.ToList() : retVal.AsEnumerable().Reverse().ToList(), PageSize, PageNum);
         }
 
-        /// <summary>Per franchise and product (0: any): the number of submissions holding the product.</summary>
+        /// <summary>Per franchise (with its display name) and product (0: any): the number of submissions holding the product.</summary>
         public CSubmissionClassificationProductSummary947s SubmissionClassificationProductSummaryList(int ClassificationID = 0, int ProductID = 0)
         {
             CSubmissionClassificationProductSummary947s retVal = new CSubmissionClassificationProductSummary947s();
-            CDAEntityMap.Query("SELECT s.\"ClassificationID\", p.\"ProductID\", COUNT(DISTINCT s.\"SubmissionID\")::int AS \"NumSubmissions\" FROM \"SubmissionProduct947\" p"
-                + " JOIN \"Submission947\" s ON s.\"SubmissionID\" = p.\"SubmissionID\" WHERE (@p0 = 0 OR s.\"ClassificationID\" = @p0) AND (@p1 = 0 OR p.\"ProductID\" = @p1)"
-                + " GROUP BY s.\"ClassificationID\", p.\"ProductID\" ORDER BY 1, 2", new object[] { ClassificationID, ProductID }, typeof(CSubmissionClassificationProductSummary947), retVal);
+            CDAEntityMap.Query("SELECT s.\"ClassificationID\", c.\"DisplayName\" AS \"ClassificationDisplayName\", p.\"ProductID\", COUNT(DISTINCT s.\"SubmissionID\")::int AS \"NumSubmissions\" FROM \"SubmissionProduct947\" p"
+                + " JOIN \"Submission947\" s ON s.\"SubmissionID\" = p.\"SubmissionID\" LEFT JOIN \"Classification\" c ON c.\"ClassificationID\" = s.\"ClassificationID\""
+                + " WHERE (@p0 = 0 OR s.\"ClassificationID\" = @p0) AND (@p1 = 0 OR p.\"ProductID\" = @p1)"
+                + " GROUP BY s.\"ClassificationID\", c.\"DisplayName\", p.\"ProductID\" ORDER BY 1, 3", new object[] { ClassificationID, ProductID }, typeof(CSubmissionClassificationProductSummary947), retVal);
             return retVal;
         }
 
@@ -381,6 +382,16 @@ namespace Project947.Service.Client
         internal static bool IsInFilter(string FilterID, int key)
         {
             return string.IsNullOrEmpty(FilterID) || LinkedIDs("EditorTempUserFilterValue", "FilterID", FilterID, "FilterValueNumeric").Contains(key);
+        }
+
+        /// <summary>
+        /// True when no FilterID is given, or for each entity type saved under that temporary user filter one of its values
+        /// matches the row: matches(entity type, numeric value, text value).
+        /// </summary>
+        internal static bool IsInFilter(string FilterID, Func<int, int?, string, bool> matches)
+        {
+            return string.IsNullOrEmpty(FilterID) || CSCEditorTempUserFilterValue.Instance().GetByForeignKey(0, FilterID).GroupBy(o => o.EntityTypeID)
+                .All(g => g.Any(o => matches(g.Key, o.FilterValueNumeric, o.FilterValueText)));
         }
 
         /// <summary>The name of the key in the lookup, or null.</summary>
@@ -494,6 +505,38 @@ namespace Project947.Service.Client
         {
             CEKeyOpinionLeader kol = CSCKeyOpinionLeader.Instance().GetByPrimaryKey(KeyOpinionLeaderID);
             return kol != null && kol.IsPublished;
+        }
+
+        /// <summary>
+        /// The KOL's field (the FROM clause of its rows up to the column) of each entity type that KOL_SaveFilterSelections saves
+        /// (enCEFilterGroupDetailEntityTypeKOL947).
+        /// </summary>
+        private static readonly Dictionary<int, string> KOLFilterFields = new Dictionary<int, string>()
+        {
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.Region, "\"KeyOpinionLeaderDetail947\" WHERE \"RegionID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.Country, "\"KeyOpinionLeaderDetail947\" WHERE \"CountryID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.City, "\"KeyOpinionLeaderDetail947\" WHERE \"City\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.StateProvince, "\"KeyOpinionLeaderDetail947\" WHERE \"StateProvince\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.Organization, "\"KeyOpinionLeader\" WHERE \"Organization\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.CompanyRelationshipOwner, "\"KeyOpinionLeader\" WHERE \"CompanyUserID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.PracticeSetting, "\"KeyOpinionLeaderPracticeSetting947\" WHERE \"PracticeSettingID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.Role, "\"KeyOpinionLeaderRoleDetail947\" WHERE \"KeyOpinionLeaderRoleID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.EmploymentStatus, "\"KeyOpinionLeaderEmploymentStatus947\" WHERE \"EmploymentStatusID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.AreaExpertise, "\"KeyOpinionLeaderAreaExpertise947\" WHERE \"AreaExpertiseID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.InfluenceLevel, "\"KeyOpinionLeaderInfluenceLevel947\" WHERE \"InfluenceLevelID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.Platform, "\"KeyOpinionLeaderPlatform\" WHERE \"PlatformID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.Type, "\"KeyOpinionLeaderTypeDetail947\" WHERE \"KeyOpinionLeaderTypeID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.Language, "\"KeyOpinionLeaderLanguage947\" WHERE \"LanguageID\"" },
+            { (int)enCEFilterGroupDetailEntityTypeKOL947.ActivityType, "\"KeyOpinionLeaderActivity\" a JOIN \"ActivityTypeDetail947\" t ON t.\"ActivityID\" = a.\"ActivityID\" WHERE t.\"ActivityTypeID\"" }
+        };
+
+        /// <summary>True when the KOL holds the filter value in the field of the entity type (KOLFilterFields); a value of another type is the KOL's key.</summary>
+        private static bool IsKOLFilterValue(int KeyOpinionLeaderID, int EntityTypeID, int? value, string text)
+        {
+            string field;
+            return KOLFilterFields.TryGetValue(EntityTypeID, out field)
+                ? Convert.ToInt32(CDAEntityMap.Scalar("SELECT COUNT(*)::int FROM " + field + "::text = @p1 AND \"KeyOpinionLeaderID\" = @p0", KeyOpinionLeaderID, value.HasValue ? value.ToString() : text)) > 0
+                : value == KeyOpinionLeaderID;
         }
 
         /// <summary>True when the claim is marked global.</summary>
