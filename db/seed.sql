@@ -6,12 +6,15 @@ INSERT INTO "User" ("UserID", "Username", "Email", "FirstName", "LastName", "Pas
 VALUES (1, 'admin', 'admin@welravia.local', 'Site', 'Administrator', 'oOhZpWf3JFou04E0pqcFJe83AZ6V4ayAUT5zVMExgj4fCQhSmRggi9a21bcJzM+3', 1, '1');
 SELECT setval(pg_get_serial_sequence('"User"', 'UserID'), 1);
 INSERT INTO "UserRole" ("UserID", "RoleID") VALUES (1, 1);
+-- Module types: 4 is a plugin (CModuleManager.GetAllPluginModules), 1 any other module.
+INSERT INTO "ModuleType" ("ModuleTypeID", "Name") VALUES (1, 'Module'), (4, 'Plugin');
+SELECT setval(pg_get_serial_sequence('"ModuleType"', 'ModuleTypeID'), 4);
 -- The platform modules whose settings CModuleManager reads (ModuleID = enCEModule; no Arguments: default settings).
-INSERT INTO "Module" ("ModuleID", "Name", "DisplayName", "ModuleSettingsClass") VALUES
-    (2, 'Site', 'Site', 'Base.Business.Entities.ModuleSetting.CMSSite'),
-    (4, 'Splash', 'Splash', 'Base.Business.Entities.ModuleSetting.CMSSplash'),
-    (6, 'OnlineModel', 'Online model', 'Base.Business.Entities.ModuleSetting.CMSOnlineModel'),
-    (10, 'PluginEditor', 'Plugin editor', 'Base.Business.Entities.ModuleSetting.CMSPluginEditor');
+INSERT INTO "Module" ("ModuleID", "ModuleTypeID", "Name", "DisplayName", "ModuleSettingsClass") VALUES
+    (2, 1, 'Site', 'Site', 'Base.Business.Entities.ModuleSetting.CMSSite'),
+    (4, 1, 'Splash', 'Splash', 'Base.Business.Entities.ModuleSetting.CMSSplash'),
+    (6, 1, 'OnlineModel', 'Online model', 'Base.Business.Entities.ModuleSetting.CMSOnlineModel'),
+    (10, 1, 'PluginEditor', 'Plugin editor', 'Base.Business.Entities.ModuleSetting.CMSPluginEditor');
 
 -- Lookup rows of entitiesA: configuration versions (enCEConfiguration), token and subsection types (enCEExternalTokenType, enCEExternalSubsectionType)
 INSERT INTO "Configuration" ("ConfigurationID", "Name", "Version") VALUES (1, 'AppVersion', '1.0.0.0'), (2, 'ProjectCacheVersion', '1.0.0.0') ON CONFLICT DO NOTHING;
@@ -31,6 +34,11 @@ SELECT setval(pg_get_serial_sequence('"Role"', 'RoleID'), 4);
 -- Share types of model scenarios (enCEModelScenarioShareType).
 INSERT INTO "ShareType" ("ShareTypeID", "Name") VALUES (1, 'Personal'), (2, 'Default'), (100, 'Public');
 SELECT setval(pg_get_serial_sequence('"ShareType"', 'ShareTypeID'), 100);
+-- Kinds of model scenario content (enCEModelContentType) and the model's entities (the script lookup enCEModelEntityTypeLookup).
+INSERT INTO "ModelContentType" ("ModelContentTypeID", "Name") VALUES (1, 'Text'), (2, 'JSON');
+INSERT INTO "ModelEntityType" ("ModelEntityTypeID", "Name") VALUES (1, 'ModelScenario'), (2, 'ModelProperty');
+SELECT setval(pg_get_serial_sequence('"ModelContentType"', 'ModelContentTypeID'), 2);
+SELECT setval(pg_get_serial_sequence('"ModelEntityType"', 'ModelEntityTypeID'), 2);
 
 -- Project 10: no lookup rows yet (p10).
 
@@ -100,9 +108,15 @@ SELECT setval(pg_get_serial_sequence('"AccountStatus974"', 'AccountStatusID'), 3
 -- The system user role (-1000): the platform operator's own role, above System Administrator (1); only it may read the
 -- configuration rows and active sessions, restart the application and export placeholder charts (wsGlobal).
 INSERT INTO "Role" ("RoleID", "Name", "IsAdministratorBase", "IsActive", "SortIndex") VALUES (-1000, 'System User', true, true, 40);
+-- The system account that holds it (no web method grants it): username system, password System#2026, encrypted as the
+-- first administrator's password is.
+INSERT INTO "User" ("UserID", "Username", "Email", "FirstName", "LastName", "PasswordEncrypted", "LoginNum", "UserRolesStr")
+VALUES (2, 'system', 'system@welravia.local', 'System', 'User', 'kYqyH70qlmi2EcyOadw7ngdQTU7aQE5mWN9dHwLTabJeGMyTx7TMcSlDphD2C/es', 1, '-1000');
+SELECT setval(pg_get_serial_sequence('"User"', 'UserID'), 2);
+INSERT INTO "UserRole" ("UserID", "RoleID") VALUES (2, -1000);
 
--- r8 (issue 8): project 1024 signs in only users whose UserDetail1024 account status is Active (2): the first administrator's.
-INSERT INTO "UserDetail1024" ("UserID", "AccountStatusID") VALUES (1, 2);
+-- r8 (issue 8): project 1024 signs in only users whose UserDetail1024 account status is Active (2): the first administrator's and the system account's.
+INSERT INTO "UserDetail1024" ("UserID", "AccountStatusID") VALUES (1, 2), (2, 2);
 
 -- Lookup rows of issue 9 (plugin editor, 947): the KOL types that users rate KOLs by.
 INSERT INTO "KeyOpinionLeaderType947" ("Name", "Description", "IsActive") VALUES ('Scientific expertise', 'Depth of knowledge in the therapy area', true), ('Influence', 'Reach among peers and payers', true);
@@ -117,6 +131,9 @@ INSERT INTO "Component" ("ComponentID", "Name", "DisplayName") VALUES
     (1, 'iDossier', 'iDossier'), (4, 'EvidenceRoadmap', 'Evidence Roadmap'), (5, 'BestPractices', 'Best Practices'),
     (7, 'MarketAccessToolsResources', 'Tools & Resources')
 ON CONFLICT DO NOTHING;
+-- Each editor component on each platform of the classification.
+INSERT INTO "ClassificationPlatformComponent" ("ClassificationPlatformID", "PlatformID", "ComponentID", "ComponentLabelName")
+SELECT cp."ID", cp."PlatformID", c."ComponentID", c."DisplayName" FROM "ClassificationPlatform" cp, "Component" c WHERE cp."ClassificationID" = 2 AND c."ComponentID" IN (1, 4, 5, 7) ORDER BY 1, 3;
 INSERT INTO "ClassificationPlatformRole" ("RoleID", "ClassificationID", "PlatformID", "Name") VALUES (1, 2, 1, 'Market Access Editor') ON CONFLICT DO NOTHING;
 INSERT INTO "ClassificationPlatformRoleComponent" ("RoleID", "ComponentID", "UserRoleID", "IsActive") VALUES (1, 1, 3, true), (1, 4, 3, true), (1, 5, 3, true), (1, 7, 3, true);
 INSERT INTO "UserClassificationPlatformRole" ("UserID", "RoleID", "ClassificationID", "PlatformID") VALUES (1, 1, 2, 1);
@@ -260,8 +277,8 @@ INSERT INTO "PatientSegmentTypeStrategy10" ("PatientSegmentTypeStrategyID") SELE
 INSERT INTO "Currency10" ("CurrencyID") VALUES (1), (2);
 SELECT setval(pg_get_serial_sequence('"' || t || '"', k), 20) FROM (VALUES ('MarketCostType10', 'MarketCostTypeID'), ('PopulationGroup10', 'PopulationGroupID'), ('EvidenceType10', 'EvidenceTypeID'), ('RiskType10', 'RiskTypeID'), ('OverviewCategory10', 'OverviewCategoryID'), ('PatientSegmentTypeStrategy10', 'PatientSegmentTypeStrategyID'), ('Currency10', 'CurrencyID')) AS s(t, k);
 
--- Lookup rows of issue 12 (projects 948 and 1010). 948 signs in only approved users: the first administrator is approved.
-INSERT INTO "UserDetail948" ("UserID", "IsApproved", "IsRecieveRequests", "UserEmail") VALUES (1, true, true, 'admin@welravia.local');
+-- Lookup rows of issue 12 (projects 948 and 1010). 948 signs in only approved users: the first administrator and the system account are approved.
+INSERT INTO "UserDetail948" ("UserID", "IsApproved", "IsRecieveRequests", "UserEmail") VALUES (1, true, true, 'admin@welravia.local'), (2, true, false, 'system@welravia.local');
 
 -- Lookup rows of projects 993, 895, 984 that jobs 67-80 need (r13)
 INSERT INTO "State993" ("StateID", "Name", "ShortName") VALUES (1, 'New York', 'NY'), (2, 'California', 'CA'), (3, 'Washington', 'WA');
@@ -298,5 +315,5 @@ SELECT setval(pg_get_serial_sequence('"Facility865"', 'FacilityID'), 2);
 -- r14: project 922's report sections (the chart groups ws922 exports: budget impact and fracture).
 INSERT INTO "Section922" ("SectionID", "Name") VALUES (1, 'Budget Impact'), (2, 'Fracture Estimator');
 SELECT setval(pg_get_serial_sequence('"Section922"', 'SectionID'), 2);
--- r14: project 932 signs in only users whose UserDetail932 is Active (2) and activated within 30 days: the first administrator, activated as the database is made.
-INSERT INTO "UserDetail932" ("UserID", "AccountStatusID", "LastActivated") VALUES (1, 2, now());
+-- r14: project 932 signs in only users whose UserDetail932 is Active (2) and activated within 30 days: the first administrator and the system account, activated as the database is made.
+INSERT INTO "UserDetail932" ("UserID", "AccountStatusID", "LastActivated") VALUES (1, 2, now()), (2, 2, now());

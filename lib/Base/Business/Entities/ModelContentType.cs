@@ -40,7 +40,9 @@ namespace Base.Business.Entities
     /// </summary>
     public enum enCEModelContentType
     {
-        None = 0
+        None = 0,
+        Text = 1,
+        JSON = 2
     }
 }
 
