@@ -41,14 +41,10 @@ namespace Welravia.Tests
             return (int)admin.Call(G + "UserSave", new { User = user, ValidationSetting = validation, DeepSave = true })["Data"]["UserID"];
         }
 
-        /// <summary>Signs in a new user of the system user role (-1000), which no administrator may grant: set in the database.</summary>
-        private static TestSite SystemUser(TestSite admin)
+        /// <summary>Signs in the seeded system account (role -1000, which no administrator may grant; named in the README).</summary>
+        private static TestSite SystemUser()
         {
-            string name = NewName("sys");
-            CEUserRole role = CSCUserRole.Instance().GetByForeignKey(AddUser(admin, name, 2)).First();
-            role.RoleID = -1000;
-            CSCUserRole.Instance().Save(null, role);
-            return new TestSite(name, Password);
+            return new TestSite("system", "System#2026");
         }
 
         /// <summary>A file of the site this test checkout serves.</summary>
@@ -144,7 +140,7 @@ namespace Welravia.Tests
                 Assert.True(Guid.TryParse((string)admin.Call(G + "NewGUID"), out _));
                 Assert.True((bool)admin.Call(G + "ClearAppCache"));
                 Assert.Equal(60, (int)admin.Call(G + "ConfigurationGetByForeignKey", Page)["ErrorType"]);
-                using (TestSite system = SystemUser(admin))
+                using (TestSite system = SystemUser())
                 {
                     Assert.Contains(system.Call(G + "ConfigurationGetByForeignKey", Page)["Data"]["List"], c => (string)c["Name"] == "AppVersion");
                     Assert.Contains(system.Call(G + "SessionActiveList", new { methodRequest = (object)null })["Data"], s => (string)s["Username"] == "admin");
@@ -164,6 +160,8 @@ namespace Welravia.Tests
                 Assert.Equal(80, (int)admin.Call(G + "ClassificationPlatformRoleSave", save)["ErrorType"]);
                 admin.Call(G + "PlatformDefaultRequestRoleSave", new { Item = new { PlatformID = (int)cp["PlatformID"], RoleID = 2 }, DeepSave = false });
                 Assert.Equal(2, (int)admin.Call(G + "PlatformDefaultRequestRoleGetByPrimaryKey", new { PlatformID = (int)cp["PlatformID"] })["Data"]["RoleID"]);
+                var components = new { ClassificationPlatformID = 1, PlatformID = 0, HasMultipleEditorGroups = -1, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 };
+                Assert.Contains(admin.Call(G + "ClassificationPlatformComponentGetByForeignKey", components)["Data"]["List"], c => (string)c["ComponentLabelName"] == "iDossier");
             }
         }
 
@@ -207,7 +205,7 @@ namespace Welravia.Tests
                 int tokenID = (int)admin.Call(G + "ExternalTokenSave", new { ExternalTokenItem = new { TokenTypeID = 1, Name = name }, DeepSave = false })["Data"]["TokenID"];
                 Assert.Equal(80, (int)admin.Call(G + "ExternalTokenSave", new { ExternalTokenItem = new { TokenTypeID = 1, Name = name }, DeepSave = false })["ErrorType"]);
                 Assert.True((bool)admin.Call(G + "ExternalTokenDelete", new { Item = new { TokenID = tokenID } })["Data"]);
-                using (TestSite system = SystemUser(admin))
+                using (TestSite system = SystemUser())
                 {
                     string svg = "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"200\" height=\"100\"><rect width=\"80\" height=\"60\" fill=\"red\"/></svg>";
                     var charts = new Dictionary<string, string> { { name, svg } };
@@ -228,6 +226,7 @@ namespace Welravia.Tests
                 Assert.Contains("\"ForceWebFormSplashMode\":true", (string)admin.Call(G + "ModuleGetByPrimaryKey", new { ModuleID = 4, DeepLoad = false })["Data"]["ArgumentsJSON"]);
                 admin.Call(G + "ModelDeleteSetting", new { ModuleIDs = new[] { 4 } });
                 Assert.Null((string)admin.Call(G + "ModuleGetByPrimaryKey", new { ModuleID = 4, DeepLoad = false })["Data"]["ArgumentsJSON"]);
+                Assert.Contains(admin.Call(G + "ModuleTypeGetByForeignKey", new { SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 })["Data"], t => (int)t["ModuleTypeID"] == 4);
             }
         }
 
@@ -243,6 +242,11 @@ namespace Welravia.Tests
                 Assert.Equal(scenarioID, (int)admin.Call(G + "GetSharedModelScenarios", shared)["Data"]["List"].Single()["ScenarioID"]);
                 Assert.True((bool)admin.Call(G + "DeleteScenario", new { ModelScenario = new { ScenarioID = scenarioID } }));
                 Assert.Equal(JTokenType.Null, admin.Call(G + "ModelScenarioGetByPrimaryKey", new { ScenarioID = scenarioID, DeepLoad = false }).Type);
+                var module = new { ModuleID = 6, Name = "OnlineModel", DisplayName = "Online model", ModuleSettingsClass = "Base.Business.Entities.ModuleSetting.CMSOnlineModel" };
+                admin.Call(G + "ModuleSave", new { Module = module, ModuleSettings = new { ToggleDynamicContent = true }, IsSaveSettings = true, DeepSave = false });
+                Assert.Contains(admin.Call(G + "ModelContentTypeGetByForeignKey", Page)["Data"]["List"], t => (string)t["Name"] == "Text");
+                Assert.Contains(admin.Call(G + "ModelEntityTypeGetByForeignKey", Page)["Data"]["List"], t => (string)t["Name"] == "ModelScenario");
+                admin.Call(G + "ModelDeleteSetting", new { ModuleIDs = new[] { 6 } });
             }
         }
 

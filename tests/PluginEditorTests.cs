@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -51,7 +52,7 @@ namespace Welravia.Tests
 
         private static int Kol(TestSite site, string name, bool hasDevelopmentPlan = false)
         {
-            return (int)Act(site, "KeyOpinionLeaderSave", new { Item = Json(new { Name = name, HasDevelopmentPlan = hasDevelopmentPlan }) })["KeyOpinionLeaderID"];
+            return (int)Act(site, "KeyOpinionLeaderSave", new { Item = Json(new { Name = name, Organization = name, HasDevelopmentPlan = hasDevelopmentPlan }) })["KeyOpinionLeaderID"];
         }
 
         [Fact]
@@ -274,7 +275,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>List filters: -1 means any, a flag filters, a saved temp filter keeps only its items.</summary>
+        /// <summary>List filters: -1 means any, a flag filters, a saved filter selection keeps the KOLs holding its value in its field.</summary>
         [Fact]
         public void KolListFiltersHonourAnyAndFlags()
         {
@@ -287,6 +288,9 @@ namespace Welravia.Tests
                 Assert.Equal(new[] { withPlan, withoutPlan }, Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name, HasDevelopmentPlan = -1 })["List"].Select(o => (int)o["KeyOpinionLeaderID"]).OrderBy(o => o));
                 Assert.Equal(withPlan, (int)Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name, HasDevelopmentPlan = 1 })["List"].Single()["KeyOpinionLeaderID"]);
                 Assert.Equal(withoutPlan, (int)Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name, HasDevelopmentPlan = 0 })["List"].Single()["KeyOpinionLeaderID"]);
+                string filter = Guid.NewGuid().ToString("N");
+                Act(site, "KOL_SaveFilterSelections", new { FilterID = filter, Item = new Dictionary<string, string[]> { { "12", new[] { name + " B" } } } }); // 12: Organization
+                Assert.Equal(withoutPlan, (int)Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name, FilterID = filter })["List"].Single()["KeyOpinionLeaderID"]);
             }
         }
     }

@@ -49,6 +49,14 @@ namespace Welravia.Tests
             return (int)Ws(site, "CountrySave", new { Country = new { Name = name + m_key, RegionCountries = regions }, DeepSave = true })["CountryID"];
         }
 
+        /// <summary>The names of this test's countries (CountryGetByForeignKeyV2) with the filters given, the others -1 (any).</summary>
+        private string[] CountryNames(TestSite site, int UserID = 0, int IsFilterHasStakeholderMap = -1, int IsFilterHasEngagementPlan = -1, int IsFilterViewAccess = -1)
+        {
+            var args = new { MethodRequest = Request, CurrencyID = 0, Name = (string)null, Search = m_key, IsFilterProductCountryExist = -1, IsFilterHasSubmission = -1, IsFilterHasCustomer = -1, IsFilterHasStakeholderMap,
+                IsFilterHasEngagementPlan, IsFilterViewAccess, IsFilterEditAccess = -1, UserID, IsPublicRegion = -1, IsFilterPrimaryCountry = -1, IsFilterHasClaim = -1, CanAdminPermission = -1, SortColumn = "Name", SortAscending = true };
+            return Ws(site, "CountryGetByForeignKeyV2", args)["List"].Select(o => (string)o["Name"]).ToArray();
+        }
+
         private static object AccessOf(int userID)
         {
             return new { UserID = userID, CountryID = 0, SortColumn = "None", SortAscending = true, PageSize = 0, PageNum = 0 };
@@ -112,7 +120,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 31: countries by currency and a user's own value of a global setting.</summary>
+        /// <summary>Job 31: countries by currency and by a user's country access; the default global setting and a user's own value of a setting.</summary>
         [Fact]
         public void CountriesByCurrency_AndUserSetting()
         {
@@ -122,6 +130,11 @@ namespace Welravia.Tests
                 Ws(site, "CountrySave", new { Country = new { Name = "Land" + m_key, CurrencyID = currencyID }, DeepSave = false });
                 JToken countries = Ws(site, "CountryGetByForeignKey", new { CurrencyID = currencyID, Name = (string)null, SortColumn = "Name", SortAscending = true, PageSize = 0, PageNum = 0 });
                 Assert.Equal("Land" + m_key, (string)countries["List"].Single()["Name"]);
+                int userID = NewUser(site);
+                Ws(site, "UserCountryAccessSave", new { UserCountry = new { UserID = userID, CountryID = NewCountry(site, "Access") }, DeepSave = false });
+                Assert.Equal(new[] { "Access" + m_key }, CountryNames(site, UserID: userID, IsFilterViewAccess: 1));
+
+                Assert.Equal("15", (string)Ws(site, "GlobalSettingGetByPrimaryKey", new { GlobalSettingID = 1, DeepLoad = false })["Value"]);
 
                 int settingID = (int)Ws(site, "GlobalSettingSave", new { GlobalSetting = new { Value = "1" }, DeepSave = false })["GlobalSettingID"];
                 Ws(site, "UserGlobalSettingSave", new { UserGlobalSetting = new { GlobalSettingID = settingID, UserID = 1, Value = "2" } });
@@ -147,7 +160,10 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 33: a submission for a customer, listed with its names; the customer counts as one with submissions.</summary>
+        /// <summary>
+        /// Job 33: a submission for a customer, listed with its names and by a saved country selection; the customer counts as
+        /// one with submissions; its product counts under its franchise.
+        /// </summary>
         [Fact]
         public void Submission_ListedForCustomer()
         {
@@ -155,8 +171,10 @@ namespace Welravia.Tests
             {
                 int countryID = NewCountry(site, "Land");
                 int customerID = (int)Ws(site, "CustomerSave", new { Customer = new { Name = "Hospital" + m_key, CountryID = countryID }, DeepSave = false })["CustomerID"];
-                var submission = new { SubmissionTypeID = 1, SubmissionStatusID = 1, TenderOwnerUserID = 1, CountryID = countryID, CustomerID = customerID, SubmissionDate = new DateTime(2026, 3, 1) };
-                Ws(site, "SubmissionSave", new { Submission = submission, ModuleID = 0, DeepSave = true });
+                int productID = (int)Ws(site, "ProductSave", new { Item = JsonConvert.SerializeObject(new { Name = "Glove" + m_key }), DeepSave = false, ModuleID = 0 })["ProductID"];
+                var submission = new { SubmissionTypeID = 1, SubmissionStatusID = 1, TenderOwnerUserID = 1, CountryID = countryID, CustomerID = customerID, ClassificationID = 2,
+                    SubmissionDate = new DateTime(2026, 3, 1), SubmissionProducts = new[] { new { ProductID = productID, IsPrimary = true, IsActive = true } } };
+                int submissionID = (int)Ws(site, "SubmissionSave", new { Submission = submission, ModuleID = 0, DeepSave = true })["SubmissionID"];
 
                 JToken list = Ws(site, "SubmissionGetByForeignKey", new { CustomerID = customerID, IsPublicRegion = -1, IsFilterPrimaryCountry = -1, SortColumn = "None", SortAscending = true, HasExtendedFilters = -1 });
                 JToken found = list["List"].Single();
@@ -166,6 +184,10 @@ namespace Welravia.Tests
                 JToken customers = Ws(site, "CustomerGetByForeignKey", new { CountryID = countryID, IsFilterHasSubmission = 1, Search = (string)null, SortColumn = "Name", SortAscending = true, PageSize = 0, PageNum = 0 });
                 Assert.Equal(customerID, (int)customers["List"].Single()["CustomerID"]);
                 Assert.Contains(2026, Act(site, "SubmissionYearList", new { }).Select(o => (int)o));
+                Act(site, "SubmissionFilterViewEntitySelections", new { FilterID = m_key, EntityType = 10, Selections = new[] { countryID } }); // 10: Country
+                var filtered = new { FilterID = m_key, IsPublicRegion = -1, IsFilterPrimaryCountry = -1, SortColumn = "None", SortAscending = true, HasExtendedFilters = -1 };
+                Assert.Equal(submissionID, (int)Ws(site, "SubmissionGetByForeignKey", filtered)["List"].Single()["SubmissionID"]);
+                Assert.Equal("Global", (string)Act(site, "SubmissionClassificationProductSummaryList", new { ClassificationID = 0, ProductID = productID })["List"].Single()["ClassificationDisplayName"]);
             }
         }
 
@@ -220,7 +242,10 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 37: a mapped stakeholder gets an engagement plan, found by the plan filter; deleting the plan keeps the mapped stakeholder.</summary>
+        /// <summary>
+        /// Job 37: a mapped stakeholder gets an engagement plan, found by the plan filter and a saved badge selection; deleting
+        /// the plan keeps the mapped stakeholder, and its country counts as one with a map and without a plan.
+        /// </summary>
         [Fact]
         public void EngagementPlan_OnMappedStakeholder()
         {
@@ -228,15 +253,19 @@ namespace Welravia.Tests
             {
                 int countryID = NewCountry(site, "Land");
                 var maps = new[] { new { DisplayOrder = 1, FileOriginalName = "map.png" } };
-                int stakeholderID = (int)Ws(site, "StakeholderMappingSave", new { Stakeholder = new { CountryID = countryID, StakeholderTypeID = 1, StakeholderMaps = maps } })["StakeholderID"];
+                var badges = new[] { new { CategoryBadgeID = m_number } };
+                int stakeholderID = (int)Ws(site, "StakeholderMappingSave", new { Stakeholder = new { CountryID = countryID, StakeholderTypeID = 1, StakeholderMaps = maps, StakeholderCategoryBadges = badges } })["StakeholderID"];
                 Ws(site, "EngagementPlanSave", new { Stakeholder = new { StakeholderID = stakeholderID, CountryID = countryID, StakeholderTypeID = 1, HasEngagementPlan = true, Tools = "Dossier" } });
 
                 JToken plans = Act(site, "StakeholderGetByForeignKey", new { CountryID = countryID, IsFilterHasEngagementPlan = 1 });
                 Assert.Equal("Dossier", (string)plans["List"].Single()["Tools"]);
+                var byBadge = new { FilterID = m_key, FilterCategoryBadgeID = new[] { m_number }, IsFilterDirtyState = true };
+                Assert.Equal(stakeholderID, (int)Act(site, "StakeholderGetByForeignKey", byBadge)["List"].Single()["StakeholderID"]);
                 Ws(site, "EngagementPlanDelete", new { StakeholderID = stakeholderID });
                 JToken stakeholder = Act(site, "StakeholderGetByPrimaryKey", new { ItemID = stakeholderID, DeepLoad = true });
                 Assert.False((bool)stakeholder["HasEngagementPlan"]);
                 Assert.Single(stakeholder["StakeholderMaps"]);
+                Assert.Equal(new[] { "Land" + m_key }, CountryNames(site, IsFilterHasStakeholderMap: 1, IsFilterHasEngagementPlan: 0));
             }
         }
 

@@ -69,15 +69,11 @@ namespace Welravia.Tests
         {
             int valueMessageID = new Random().Next(100000, 900000);
             CSCValueMessage984.Instance().Save(null, new CEValueMessage984 { ValueMessageID = valueMessageID, Name = "Orphan" });
-            string name = Projects.Unique("sys");
             using (var admin = new TestSite())
             {
                 Assert.Contains("not allowed", (string)admin.Call("ws984.asmx/GenerateValueMessages", new { methodRequest = (object)null })["ErrorMessage"]);
-                CEUserRole role = CSCUserRole.Instance().GetByForeignKey(Register(name)).First();
-                role.RoleID = -1000;
-                CSCUserRole.Instance().Save(null, role);
             }
-            using (var system = new TestSite(name, Password))
+            using (var system = new TestSite("system", "System#2026"))
             {
                 Assert.Contains("REMOVED", (string)system.Data("ws984.asmx/GenerateValueMessages", new { methodRequest = (object)null }));
                 Assert.Empty(system.Data("ws984.asmx/ValueMessageGetByForeignKey", Args(new { ValueMessageID = valueMessageID, IsGenerated = -1 }))["List"]);
