@@ -193,7 +193,8 @@ namespace Project947.Service.Client
         /// <summary>
         /// The submissions that match the filters (0, -1 or null: any): type, tender owner, country, currency, customer,
         /// status, product type, franchise, submitted between the dates, region (its countries, publicity, the user's primary
-        /// country), the selections saved under the temporary filter (see IsFilterValue); with the names of their lookups; sorted and paged.
+        /// country), the selections saved under the temporary filter (see IsFilterValue); with the names of their lookups;
+        /// sorted and paged.
         /// </summary>
         public CESubmission947s GetByForeignKey(int SubmissionTypeID = 0, int TenderOwner = 0, int CountryID = 0, int CurrencyID = 0, int CustomerID = 0, int SubmissionStatusID = 0, int? ProductTypeID = 0, int ClassificationID = 0, DateTime? DateFrom = null, DateTime? DateTo = null, int IsPublicRegion = -1, int IsFilterPrimaryCountry = -1, int RegionID = 0, string FilterID = null, int HasExtendedFilters = 0, enColSubmission947 SortColumn = enColSubmission947.SubmissionDate, bool SortAscending = false, int PageSize = 0, int PageNum = 0)
         {

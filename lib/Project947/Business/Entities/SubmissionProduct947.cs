@@ -100,7 +100,8 @@ namespace Project947.Service.Client
     {
         /// <summary>
         /// The products of the submission (0: any): only primary ones (1), of submissions in the franchise (0: any) and saved
-        /// temporary filter (see CSCSubmission947.GetByForeignKey), active (1) or not (0); with the product names; sorted and paged.
+        /// temporary filter (see CSCSubmission947.GetByForeignKey), active (1) or not (0); with the product names; sorted and
+        /// paged.
         /// </summary>
         public CESubmissionProduct947s GetByForeignKey(int SubmissionID = 0, int IsPrimaryOnly = 0, int ClassificationID = 0, string FilterID = null, int IsActiveFlag = -1, int HasExtendedFilters = 0, enColSubmissionProduct947 SortColumn = enColSubmissionProduct947.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
