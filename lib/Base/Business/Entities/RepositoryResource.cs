@@ -128,9 +128,10 @@ namespace Base.Service.Client
         /// <summary>Deletes the document; unless IsForceDelete (which removes its links first), the database refuses it while an entity links to it.</summary>
         public bool Delete(CEAppSettings appSettings, CERepositoryResource item, bool IsForceDelete = false)
         {
-            foreach (string link in IsForceDelete ? new[] { "RepositoryResourceActivity", "RepositoryResourceEvent", "RepositoryResourceKeyOpinionLeader", "RepositoryResourceStudy" } : new string[0])
+            if (IsForceDelete)
             {
-                ScalarBase("DELETE FROM \"" + link + "\" WHERE \"ResourceID\" = @p0", item.ResourceID);
+                ScalarBase("DELETE FROM \"RepositoryResourceActivity\" WHERE \"ResourceID\" = @p0; DELETE FROM \"RepositoryResourceEvent\" WHERE \"ResourceID\" = @p0;"
+                    + " DELETE FROM \"RepositoryResourceKeyOpinionLeader\" WHERE \"ResourceID\" = @p0; DELETE FROM \"RepositoryResourceStudy\" WHERE \"ResourceID\" = @p0", item.ResourceID);
             }
             return DeleteBase(item);
         }

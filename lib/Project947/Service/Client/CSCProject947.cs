@@ -178,12 +178,12 @@ namespace Project947.Service.Client
                     prop.SetValue(summary, prop.GetValue(item));
                 }
                 bool isActivity = (ViewType ?? "").Split('|').Last().Equals("Activity", StringComparison.OrdinalIgnoreCase);
-                CEEventDetail947 venue = isActivity ? null : CSCEventDetail947.Instance().GetByPrimaryKey(item.EntityID);
-                CEActivityDetail947 place = isActivity ? CSCActivityDetail947.Instance().GetByPrimaryKey(item.EntityID) : null;
-                summary.Address = venue != null ? string.Join(", ", new[] { venue.AddressLine1, venue.AddressLine2 }.Where(o => !string.IsNullOrEmpty(o)))
-                    : place != null ? string.Join(", ", new[] { place.AddressLine1, place.AddressLine2 }.Where(o => !string.IsNullOrEmpty(o))) : null;
-                summary.City = venue != null ? venue.City : place != null ? place.City : null;
-                summary.StateProvince = venue != null ? venue.StateProvince : place != null ? place.StateProvince : null;
+                string[] venue = isActivity
+                    ? (CSCActivityDetail947.Instance().GetByPrimaryKey(item.EntityID) is CEActivityDetail947 a ? new[] { a.AddressLine1, a.AddressLine2, a.City, a.StateProvince } : null)
+                    : (CSCEventDetail947.Instance().GetByPrimaryKey(item.EntityID) is CEEventDetail947 e ? new[] { e.AddressLine1, e.AddressLine2, e.City, e.StateProvince } : null);
+                summary.Address = venue == null ? null : string.Join(", ", venue.Take(2).Where(o => !string.IsNullOrEmpty(o)));
+                summary.City = venue?[2];
+                summary.StateProvince = venue?[3];
                 retVal.Add(summary);
             }
             retVal.NumItems = retVal.Count;
