@@ -1131,6 +1131,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlanRiskCategory10" (
     "Name" text,
     "AccessPlanID" integer
 );
+ALTER TABLE "AccessPlanRisk10" ADD FOREIGN KEY ("RiskCategoryID") REFERENCES "AccessPlanRiskCategory10" ON DELETE CASCADE;
 
 CREATE TABLE IF NOT EXISTS "AccessPlanSectionComment10" (
     "CommentID" serial PRIMARY KEY,
@@ -1235,7 +1236,7 @@ CREATE TABLE IF NOT EXISTS "AccessPlanStrategyEvidenceDetail10" (
     "AccessPlanStrategyEvidenceDetailID" serial PRIMARY KEY,
     "EvidenceTypeID" integer,
     "ReferenceID" integer,
-    "StrategyEvidenceID" integer,
+    "StrategyEvidenceID" integer REFERENCES "AccessPlanStrategyEvidence10" ON DELETE CASCADE,
     "PlanEvidenceGroupID" integer,
     "IsLocal" boolean,
     "AccessPlanID" integer

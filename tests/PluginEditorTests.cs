@@ -207,6 +207,11 @@ namespace Welravia.Tests
                 Assert.Equal(1, (int)Act(site, "StudyGetDefaultCurrentUser", new { })["UserID"]);
                 Assert.Equal(before + 1, (int)Act(site, "StudyHomeViewGroupSummaries", home)["List"].Single(o => (string)o["GroupName"] == "In progress")["NumItems"]);
                 Assert.Equal("2032", (string)Act(site, "StudyHomeViewGroupDetailList", new { GroupID = 2, home.ClassificationID, home.ComponentID })["List"].Single(o => (string)o["Name"] == name)["PublicationDateStr"]);
+
+                int other = (int)Act(site, "StudySave", new { _EditorGroupID = group, DeepSave = true, Item = Json(new { Name = Unique("Other platform study"), EditorGroupID = group, StudyPlatforms = new[] { new { PlatformID = PLATFORM_WITHOUT_ROLE } } }) })["StudyID"];
+                Assert.Equal(60, (int)Result(site, "StudyDeleteV2", new { home.ClassificationID, home.ComponentID, Item = Json(new { StudyID = other }) })["ErrorType"]);
+                Act(site, "StudyDeleteV2", new { home.ClassificationID, home.ComponentID, Item = Json(new { StudyID = (int)study["StudyID"] }) });
+                Assert.DoesNotContain(Act(site, "StudyGetByForeignKey", new { _EditorGroupID = group })["List"], o => (string)o["Name"] == name);
             }
         }
 

@@ -81,8 +81,11 @@ namespace Welravia.Tests
 
                 int categoryID = (int)Ws(site, "AccessPlanRiskCategorySave", new { RiskCategory = new { RiskCategoryID = 0, AccessPlanID = planID, Name = "Pricing" }, DeepSave = false, IsAccessPlanSave = true })["RiskCategoryID"];
                 Assert.Equal(categoryID, (int)Plan(site, planID)["PlanRisks"].Single()["RiskCategoryID"]);
+                Ws(site, "AccessPlanRiskSave", new { Risk = new { RiskID = 0, RiskCategoryID = categoryID, AccessPlanID = planID, Issue = "Parallel imports" }, DeepSave = false });
                 Ws(site, "AccessPlanRiskCategoryDelete", new { AccessPlanRiskCategoryID = categoryID });
-                Assert.Empty(Plan(site, planID)["PlanRiskCategories"]);
+                JToken plan = Plan(site, planID);
+                Assert.Empty(plan["PlanRiskCategories"]);
+                Assert.Empty(plan["PlanRisks"]);
             }
         }
 
@@ -104,6 +107,12 @@ namespace Welravia.Tests
                 Assert.Contains("Reimbursed at launch", plan["PlanStrategies"].Select(o => (string)o["Objectives"]));
                 JToken tab = Ws(site, "PlannerGetAccessPlan", new { PlanID = planID, DeepLoad = false, DeepLoadSectionID = 35 });
                 Assert.Equal(new[] { "Summary 1", "Summary 2" }, tab["PlanStrategies"].Select(o => (string)o["Objectives"]).ToArray());
+
+                int evidenceID = (int)Ws(site, "AccessPlanStrategyEvidenceSave", new { AccessPlanStrategyEvidence = new { StrategyEvidenceID = 0, AccessPlanID = planID, CustomComparatorTreatment = "Standard care",
+                    PlanStrategyEvidenceDetails = new[] { new { EvidenceTypeID = 1, IsLocal = true, AccessPlanID = planID } } }, DeepSave = true })["StrategyEvidenceID"];
+                Assert.Single(Plan(site, planID)["PlanStrategyEvidenceDetails"]);
+                Ws(site, "AccessPlanStrategyEvidenceDelete", new { AccessPlanStrategyEvidenceID = evidenceID });
+                Assert.Empty(Plan(site, planID)["PlanStrategyEvidenceDetails"]);
             }
         }
 

@@ -144,6 +144,9 @@ namespace Welravia.Tests
                 JToken r1 = site.Call("ws948.asmx/RegionSave", new { Region = new { Name = "R1" + tag, RegionCountries = regionCountries, RegionPermissions = regionPermissions }, DeepSave = true })["Data"];
                 JToken r2 = site.Call("ws948.asmx/RegionSave", new { Region = new { Name = "R2" + tag }, DeepSave = false })["Data"];
                 Assert.Equal((int)r1["DisplayOrder"] + 1, (int)r2["DisplayOrder"]);
+                Assert.Contains("must be unique", (string)site.Call("ws948.asmx/RegionSave", new { Region = new { Name = "r1" + tag }, DeepSave = false })["ErrorMessage"]);
+                site.Call("ws948.asmx/ProductSave", new { Product = new { Name = "P" + tag }, DeepSave = false });
+                Assert.Contains("must be unique", (string)site.Call("ws948.asmx/ProductSave", new { Product = new { Name = "p" + tag }, DeepSave = false })["ErrorMessage"]);
                 site.Call("ws948.asmx/RegionSetDisplayOrder", new { Region = r2, IsMoveUp = true });
                 Assert.Equal((int)r2["DisplayOrder"], (int)site.Call("ws948.asmx/RegionGetByPrimaryKey", new { RegionID = (int)r1["RegionID"], DeepLoad = false })["Data"]["DisplayOrder"]);
                 Assert.Single(List(site, "RegionCountryGetByForeignKey", new { RegionID = (int)r1["RegionID"], CountryID = 0, IsFilterUserPermission = -1, PermissionID = 0, FilterUserID = 0, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 }));

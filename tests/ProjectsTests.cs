@@ -620,12 +620,8 @@ namespace Welravia.Tests
                 HttpResponseMessage ppt = site.Export(50, new Dictionary<string, string> { { "ReportFormat", "10" } });
                 Assert.Contains("Aspose licence", ppt.Content.ReadAsStringAsync().Result);
 
-                foreach (string module in new[] { "CORE_MODEL", "WebApplicationBase" })
-                {
-                    File.WriteAllText(Path.Combine(Projects.AppData("files/modules/" + module + "/www/model/languages"), "en-us.xml"), "<root><Export_Title>Scenario report</Export_Title></root>");
-                }
                 string entities = site.Client.GetStringAsync(TestSite.Url + "/DYNAMIC_Entities.generated").Result;
-                Assert.Contains("LANGUAGE_TRANSLATION_EN_US = { Export_Title : \"Scenario report\"}", entities);
+                Assert.Contains("LANGUAGE_TRANSLATION_EN_US = { PerTube : \"per tube\"}", entities);
             }
         }
     }

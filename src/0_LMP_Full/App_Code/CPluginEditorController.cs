@@ -263,7 +263,7 @@ namespace Controller
         }
 
         [WebMethod(EnableSession = true)]
-        [CAttributeClassificationComponentUserAccess(enCAttributeActionType.LoadItem, typeof(CEStudy), enColStudy.IntroSplashMediaFile)]
+        [CAttributeClassificationComponentUserAccess(enCAttributeActionType.LoadItem, typeof(CEStudy), enColStudy.StudyID)]
         public virtual CEStudy StudyGetByPrimaryKeyV2(int ClassificationID = 0, int ComponentID = 0, int ItemID = 0, bool DeepLoad = false, string From = null)
         {
             return StudyGetByPrimaryKeyBase(ItemID, DeepLoad, From);
@@ -312,7 +312,7 @@ namespace Controller
         }
 
         [WebMethod(EnableSession = true)]
-        [CAttributeClassificationComponentUserAccess(enCAttributeActionType.Save, typeof(CEStudy), enColStudy.IntroSplashMediaFile)]
+        [CAttributeClassificationComponentUserAccess(enCAttributeActionType.Save, typeof(CEStudy), enColStudy.StudyID)]
         public virtual CEStudy StudySaveV2(int ClassificationID = 0, int ComponentID = 0, int _EditorGroupID = 0, string Item = null, bool DeepSave = false)
         {
             return StudySaveBase(Item, DeepSave);
@@ -346,7 +346,7 @@ namespace Controller
         /// Facility the delete (remove) of the study
         /// </summary>
         /// <returns>sucess or fail response</returns>
-        [CAttributeClassificationComponentUserAccess(enCAttributeActionType.Delete, typeof(CEStudy), enColStudy.IntroSplashMediaFile)]
+        [CAttributeClassificationComponentUserAccess(enCAttributeActionType.Delete, typeof(CEStudy), enColStudy.StudyID)]
         [WebMethod(EnableSession = true)]
         public virtual bool StudyDeleteV2(int ClassificationID = 0, int ComponentID = 0, string Item = null)
         {

@@ -75,7 +75,7 @@ namespace Project948.Service.Client
         /// </summary>
         public CEProduct948s GetByForeignKey(string Name = null, int PermissionID = 0, int IsActive = -1, int IsFilterDisplayOrder = -1, int SearchDisplayOrder = -1, int DisplayOrder = 0, enColProduct948 SortColumn = enColProduct948.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            CEProduct948s retVal = QueryBase("SELECT p.* FROM \"Product948\" p WHERE (@p0 = '' OR p.\"Name\" = @p0)"
+            CEProduct948s retVal = QueryBase("SELECT p.* FROM \"Product948\" p WHERE (@p0 = '' OR lower(p.\"Name\") = lower(@p0))"
                 + " AND (@p1 = 0 OR EXISTS (SELECT 1 FROM \"ProductPermission948\" pp WHERE pp.\"ProductID\" = p.\"ProductID\" AND pp.\"PermissionID\" = @p1 AND pp.\"IsActive\"))"
                 + " AND (@p2 = -1 OR p.\"IsActive\" = (@p2 = 1))"
                 + " AND (@p3 <> 1 OR (@p4 = 1 AND p.\"DisplayOrder\" < @p5) OR (@p4 = 2 AND p.\"DisplayOrder\" > @p5)) ORDER BY p.\"ProductID\"",

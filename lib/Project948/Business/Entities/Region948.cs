@@ -84,7 +84,7 @@ namespace Project948.Service.Client
         /// </summary>
         public CERegion948s GetByForeignKey(string Name = null, int PermissionID = 0, int IsActive = -1, int IsFilterDisplayOrder = -1, int SearchDisplayOrder = -1, int DisplayOrder = 0, enColRegion948 SortColumn = enColRegion948.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            CERegion948s retVal = QueryBase("SELECT r.* FROM \"Region948\" r WHERE (@p0 = '' OR r.\"Name\" = @p0)"
+            CERegion948s retVal = QueryBase("SELECT r.* FROM \"Region948\" r WHERE (@p0 = '' OR lower(r.\"Name\") = lower(@p0))"
                 + " AND (@p1 = 0 OR EXISTS (SELECT 1 FROM \"RegionPermission948\" p WHERE p.\"RegionID\" = r.\"RegionID\" AND p.\"PermissionID\" = @p1 AND p.\"IsActive\"))"
                 + " AND (@p2 = -1 OR r.\"IsActive\" = (@p2 = 1))"
                 + " AND (@p3 <> 1 OR (@p4 = 1 AND r.\"DisplayOrder\" < @p5) OR (@p4 = 2 AND r.\"DisplayOrder\" > @p5)) ORDER BY r.\"RegionID\"",
