@@ -633,7 +633,7 @@ public class ws974 : CBaseWebService
         try {
             WebClient wClient = new WebClient();
             // overwrite the file automatically
-            wClient.DownloadFile(System.Configuration.ConfigurationManager.AppSettings["ExternalModelResourceURL"] ?? "http://pi.example/data_stream.asp?product_group=1915&p=pi&language=E", ProjectHandler.GetModelDocumentFilePath());
+            wClient.DownloadFile(CAppManager.GetApplicationSetting("ExternalModelResourceURL", "http://pi.example/data_stream.asp?product_group=1915&p=pi&language=E"), ProjectHandler.GetModelDocumentFilePath());
 
             r.Data = ProjectHandler.GetModelDocumentDetail();
         } catch (Exception ex) {

@@ -72,7 +72,7 @@ public class ws968 : CBaseWebService {
 
     try {
       WebClient webClient = new WebClient();
-      webClient.DownloadFile(System.Configuration.ConfigurationManager.AppSettings["ExternalModelResourceURL"] ?? "http://files.example/files/uspi_lumacaftor_ivacaftor.pdf", ProjectHandler.GetModelDocumentFilePath());
+      webClient.DownloadFile(CAppManager.GetApplicationSetting("ExternalModelResourceURL", "http://files.example/files/uspi_lumacaftor_ivacaftor.pdf"), ProjectHandler.GetModelDocumentFilePath());
       xServiceResult.Data = ProjectHandler.GetModelDocumentDetail();
     }
     catch (Exception ex) {

@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using Base.Business.Entities;
 using Project947.Business.Entities;
 using Base.Service.Client;
-using Base.Data.DataAccess;
 using Welravia.Web.Utils;
 
 namespace Project947.Business.Entities
@@ -121,20 +120,14 @@ namespace Project947.Service.Client
                 && CSCProject947.HasRow(IsFilterProductCountryExist, "ProductCountry947", "CountryID", o.CountryID)
                 && CSCProject947.HasRow(IsFilterHasSubmission, "Submission947", "CountryID", o.CountryID)
                 && CSCProject947.HasRow(IsFilterHasCustomer, "Customer947", "CountryID", o.CountryID)
-                && Has(IsFilterHasStakeholderMap, "\"StakeholderMap947\" m JOIN \"Stakeholder947\" s ON s.\"StakeholderID\" = m.\"StakeholderID\" WHERE s.\"CountryID\" = @p0", o.CountryID, 0)
-                && Has(IsFilterHasEngagementPlan, "\"Stakeholder947\" WHERE \"HasEngagementPlan\" AND \"CountryID\" = @p0", o.CountryID, 0)
-                && Has(IsFilterViewAccess, CountryAccessSQL, o.CountryID, user)
-                && Has(IsFilterEditAccess, CountryAccessSQL, o.CountryID, user)), PageSize, PageNum);
+                && CSCProject947.HasRows(IsFilterHasStakeholderMap, "\"StakeholderMap947\" m JOIN \"Stakeholder947\" s ON s.\"StakeholderID\" = m.\"StakeholderID\" WHERE s.\"CountryID\" = @p0", o.CountryID)
+                && CSCProject947.HasRows(IsFilterHasEngagementPlan, "\"Stakeholder947\" WHERE \"HasEngagementPlan\" AND \"CountryID\" = @p0", o.CountryID)
+                && CSCProject947.HasRows(IsFilterViewAccess, CountryAccessSQL, o.CountryID, user)
+                && CSCProject947.HasRows(IsFilterEditAccess, CountryAccessSQL, o.CountryID, user)), PageSize, PageNum);
         }
 
         /// <summary>The rows that give the user (@p1) access to the country (@p0): global access, or access to that country.</summary>
         private const string CountryAccessSQL = "(SELECT \"UserID\", 0 AS \"CountryID\" FROM \"UserGlobalAccess947\" UNION ALL SELECT \"UserID\", \"CountryID\" FROM \"UserCountryAccess947\") a"
             + " WHERE a.\"UserID\" = @p1 AND a.\"CountryID\" IN (0, @p0)";
-
-        /// <summary>True when the filter is -1 (any), or whether rows FROM the SQL (@p0 the country, @p1 the user) exist matches it (1 has, 0 has not).</summary>
-        private static bool Has(int filter, string sql, int CountryID, int UserID)
-        {
-            return filter < 0 || (Convert.ToInt32(CDAEntityMap.Scalar("SELECT COUNT(*)::int FROM " + sql, CountryID, UserID)) > 0) == (filter == 1);
-        }
     }
 }

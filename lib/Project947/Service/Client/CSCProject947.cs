@@ -429,7 +429,13 @@ namespace Project947.Service.Client
         /// <summary>True when the filter is -1 (any), or whether the table has a row with the column's value matches it (1 has, 0 has not).</summary>
         internal static bool HasRow(int filter, string table, string column, int value)
         {
-            return filter < 0 || (Convert.ToInt32(CDAEntityMap.Scalar(string.Format("SELECT COUNT(*)::int FROM {0} WHERE {1} = @p0", CDAEntityMap.Quote(table), CDAEntityMap.Quote(column)), value)) > 0) == (filter == 1);
+            return HasRows(filter, string.Format("{0} WHERE {1} = @p0", CDAEntityMap.Quote(table), CDAEntityMap.Quote(column)), value);
+        }
+
+        /// <summary>True when the filter is -1 (any), or whether rows FROM the SQL (parameters @p0, @p1...) exist matches it (1 has, 0 has not).</summary>
+        internal static bool HasRows(int filter, string from, params object[] parameters)
+        {
+            return filter < 0 || (Convert.ToInt32(CDAEntityMap.Scalar("SELECT COUNT(*)::int FROM " + from, parameters)) > 0) == (filter == 1);
         }
 
         /// <summary>Throws InvalidOperationException when a row of the references ("Table.Column") refers to the key.</summary>
