@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 
@@ -84,8 +85,9 @@ namespace Base.Service.Client
         /// <summary>The rows that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEExternalSectionSubsections GetByForeignKey(int SectionID = 0, int SubsectionID = 0, int SubsectionTypeID = 0, int PresentationVersionID = 0, enColExternalSectionSubsection SortColumn = enColExternalSectionSubsection.OrderNoASC_DisplayOrderASC, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            object sort = SortColumn == enColExternalSectionSubsection.OrderNoASC_DisplayOrderASC ? enColExternalSectionSubsection.OrderNo : SortColumn;
-            return GetByForeignKeyBase(sort, SortAscending, PageSize, PageNum, "SectionID", SectionID, "SubsectionID", SubsectionID, "SubsectionTypeID", SubsectionTypeID, "PresentationVersionID", PresentationVersionID);
+            bool isOrderNoDisplayOrder = SortColumn == enColExternalSectionSubsection.OrderNoASC_DisplayOrderASC;
+            CEExternalSectionSubsections all = GetByForeignKeyBase(SortColumn, SortAscending, isOrderNoDisplayOrder ? 0 : PageSize, PageNum, "SectionID", SectionID, "SubsectionID", SubsectionID, "SubsectionTypeID", SubsectionTypeID, "PresentationVersionID", PresentationVersionID);
+            return isOrderNoDisplayOrder ? PageBase(all.OrderBy(o => o.OrderNo).ThenBy(o => o.DisplayOrder), PageSize, PageNum) : all;
         }
     }
 }
