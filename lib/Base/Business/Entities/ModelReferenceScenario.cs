@@ -127,9 +127,9 @@ namespace Base.Service.Client
             if (retVal != null && (item.SetIsCurrentFlag && item.IsCurrent || item.SetIsDefaultFlag && item.IsDefault))
             {
                 foreach (CEModelReferenceScenario other in GetByForeignKey(item.SetIsDefaultFlag ? 0 : item.UserID, 0, item.ModelID, -1, -1, item.Tag)
-                    .Where(o => o.ScenarioID != retVal.ScenarioID && (item.SetIsCurrentFlag && o.IsCurrent || item.SetIsDefaultFlag && o.IsDefault)))
+                    .Where(o => o.ScenarioID != retVal.ScenarioID && (item.SetIsCurrentFlag && o.IsCurrent && o.UserID == item.UserID || item.SetIsDefaultFlag && o.IsDefault)))
                 {
-                    other.IsCurrent = other.IsCurrent && !item.SetIsCurrentFlag;
+                    other.IsCurrent = other.IsCurrent && !(item.SetIsCurrentFlag && other.UserID == item.UserID);
                     other.IsDefault = other.IsDefault && !item.SetIsDefaultFlag;
                     SaveBase(other, false);
                 }
