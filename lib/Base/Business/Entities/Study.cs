@@ -131,7 +131,7 @@ namespace Base.Service.Client
         {
             bool anyDueDate = !DueDate.HasValue || DueDate.Value <= new DateTime(1900, 1, 1);
             HashSet<int> platformStudies = FilterPlatformID == 0 && ClassificationID == 0 && ComponentID == 0 ? null : new HashSet<int>(QueryBase("SELECT DISTINCT sp.\"StudyID\" FROM \"StudyPlatform\" sp"
-                + " JOIN \"ClassificationPlatform\" cp ON cp.\"PlatformID\" = sp.\"PlatformID\" WHERE (@p0 = 0 OR sp.\"PlatformID\" = @p0) AND (@p1 = 0 OR cp.\"ClassificationID\" = @p1)"
+                + " LEFT JOIN \"ClassificationPlatform\" cp ON cp.\"PlatformID\" = sp.\"PlatformID\" WHERE (@p0 = 0 OR sp.\"PlatformID\" = @p0) AND (@p1 = 0 OR cp.\"ClassificationID\" = @p1)"
                 + " AND (@p2 = 0 OR EXISTS (SELECT 1 FROM \"ClassificationPlatformComponent\" c WHERE c.\"ClassificationPlatformID\" = cp.\"ID\" AND c.\"ComponentID\" = @p2))",
                 FilterPlatformID, ClassificationID, ComponentID).Select(o => o.StudyID));
             return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "IsCompleted", IsCompleted)
