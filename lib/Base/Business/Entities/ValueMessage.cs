@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 
@@ -54,7 +56,10 @@ namespace Base.Service.Client
         /// <summary>The rows that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEValueMessages GetByForeignKey(int FilterEditorCriteriaID = 0, int FilterPermissionEditorGroupID = 0, int FilterAllCriteriaEditorGroupID = 0, enColValueMessage SortColumn = enColValueMessage.CaseInsensitiveNameASC, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "EditorCriteriaID", FilterEditorCriteriaID);
+            CEValueMessages all = GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "EditorCriteriaID", FilterEditorCriteriaID);
+            HashSet<int> criteria = FilterPermissionEditorGroupID == 0 && FilterAllCriteriaEditorGroupID == 0 ? null : new HashSet<int>(CSCEditorCriteria.Instance()
+                .GetByForeignKey(FilterEditorGroupID: FilterAllCriteriaEditorGroupID, FilterPermissionEditorGroupID: FilterPermissionEditorGroupID).Select(o => o.EditorCriteriaID));
+            return PageBase(all.Where(o => criteria == null || criteria.Contains(o.EditorCriteriaID)), PageSize, PageNum);
         }
 
         /// <summary>The value message with this key (FilteredStatementID is applied by the caller), or null.</summary>
