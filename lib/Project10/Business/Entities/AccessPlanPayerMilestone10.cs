@@ -93,7 +93,7 @@ namespace Project10.Service.Client
         /// <summary>The access plan payer milestones that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEAccessPlanPayerMilestone10s GetByForeignKey(int AccessPlanID = 0, int Filter1 = -1, enColAccessPlanPayerMilestone10 SortColumn = enColAccessPlanPayerMilestone10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID);
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID, "MilestoneTypeID", Filter1);
         }
     }
 
