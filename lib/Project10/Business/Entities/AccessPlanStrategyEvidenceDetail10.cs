@@ -71,7 +71,7 @@ namespace Project10.Service.Client
         /// <summary>The access plan strategy evidence details that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEAccessPlanStrategyEvidenceDetail10s GetByForeignKey(int Filter0 = -1, int Filter1 = -1, int Filter2 = -1, int Filter3 = -1, int AccessPlanID = 0, enColAccessPlanStrategyEvidenceDetail10 SortColumn = enColAccessPlanStrategyEvidenceDetail10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "AccessPlanID", AccessPlanID);
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "EvidenceTypeID", Filter0, "ReferenceID", Filter1, "StrategyEvidenceID", Filter2, "PlanEvidenceGroupID", Filter3, "AccessPlanID", AccessPlanID);
         }
 
         /// <summary>Inserts or updates the access plan strategy evidence detail; returns it with its key.</summary>
