@@ -59,7 +59,7 @@ namespace Project10.Service.Client
         /// <summary>The profile field item dependencys that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEProfileFieldItemDependency10s GetByForeignKey(int ProfileFieldID = 0, int LinkProfileFieldID_01 = 0, int LinkProfileFieldID_02 = 0, enColProfileFieldItemDependency10 SortColumn = enColProfileFieldItemDependency10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ProfileFieldID", ProfileFieldID);
+            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ProfileFieldID", ProfileFieldID, "LinkProfileFieldID01", LinkProfileFieldID_01, "LinkProfileFieldID02", LinkProfileFieldID_02);
         }
     }
 }
