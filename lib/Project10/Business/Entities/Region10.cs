@@ -85,7 +85,7 @@ namespace Project10.Service.Client
         public CERegion10s GetByForeignKey(string Name = null, int PermissionID = 0, int IsActive = -1, int Filter3 = -1, int Filter4 = -1, int DisplayOrder = 0, int FilterUserID = 0, int IsFilterUserRegionPermission = -1, int IsRequireRegionCountryPermissionExist = -1, int IsFilterAccessPlanPermission = -1, int IsFilterArchivedAccessPlan = -1, enColRegion10 SortColumn = enColRegion10.Unknown, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
             bool isFilterCountries = IsFilterUserRegionPermission == 1 || IsFilterAccessPlanPermission == 1;
-            CERegion10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, isFilterCountries ? 0 : PageSize, PageNum, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
+            CERegion10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, isFilterCountries || Filter3 == 1 ? 0 : PageSize, PageNum, "Name", Name, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1));
 
             if (isFilterCountries)
             {
@@ -94,11 +94,11 @@ namespace Project10.Service.Client
                 CECountry10s countries = CSCCountry10.Instance().GetByForeignKey(IsFilterUserRegionPermission, PermissionID, FilterUserID, IsFilterAccessPlanPermission, IsFilterArchivedAccessPlan);
                 CERegionCountry10s regionCountries = CSCRegionCountry10.Instance().GetByForeignKey();
                 retVal = PageBase(retVal.Where(o => regionCountries.Any(c => c.RegionID == o.RegionID && countries.Any(p => p.CountryID == c.CountryID))
-                    || (IsRequireRegionCountryPermissionExist != 1 && !regionCountries.Any(c => c.RegionID == o.RegionID))), PageSize, PageNum);
+                    || (IsRequireRegionCountryPermissionExist != 1 && !regionCountries.Any(c => c.RegionID == o.RegionID))), Filter3 == 1 ? 0 : PageSize, PageNum);
             }
 
             // Filter3 1: the regions before (Filter4 1) or after (Filter4 0) the display order, as a move swaps with them
-            return Filter3 != 1 ? retVal : PageBase(retVal.Where(o => Filter4 == 1 ? o.DisplayOrder < DisplayOrder : o.DisplayOrder > DisplayOrder), 0, 0);
+            return Filter3 != 1 ? retVal : PageBase(retVal.Where(o => Filter4 == 1 ? o.DisplayOrder < DisplayOrder : o.DisplayOrder > DisplayOrder), PageSize, PageNum);
         }
 
         /// <summary>Inserts or updates the region; returns it with its key.</summary>
