@@ -105,6 +105,10 @@ namespace Project1047.Service.Client
                 {
                     item.ScenarioID = 0;
                 }
+                if (stored != null)
+                {
+                    item.UserID = stored.UserID;
+                }
                 if (authUserID != 0 && ((item.ScenarioID == 0 && item.UserID == authUserID) || (stored != null && stored.UserID == authUserID)))
                 {
                     retVal.Add(CSCModelScenario.Instance().Save(appSettings, item, "offline sync"));
