@@ -135,7 +135,7 @@ namespace Project947.Service.Client
             List<CProductAddResult947> retVal = new List<CProductAddResult947>();
             foreach (CEProduct947 product in Products ?? new CEProduct947s())
             {
-                CEProduct947 existing = GetByForeignKey(name: product.Name, pageSize: 1, pageNum: 1).FirstOrDefault();
+                CEProduct947 existing = GetByForeignKey(name: product.Name, ClassificationID: ClassificationID, pageSize: 1, pageNum: 1).FirstOrDefault();
                 CProductAddResult947 result = new CProductAddResult947() { Item = existing ?? product, ResultType = existing != null ? enCProductAddResultType947.ExistingProduct : enCProductAddResultType947.NewProduct };
                 if (existing == null && !IsVerifyMode)
                 {
