@@ -38,6 +38,7 @@ namespace Project947.Business.Service
                     && (CountryID == 0 || primary == CountryID)
                     && (regionCountries == null || regionCountries.Contains(primary))
                     && (PlatformID == 0 || platforms.Contains(PlatformID))
+                    && (ClassificationID == 0 || CSCApplicationBase.Instance().EffectiveUserPermissions(user.UserID).Any(o => o.ClassificationID == ClassificationID))
                     && (string.IsNullOrEmpty(Search) || new[] { user.Username, user.FirstName, user.LastName, user.Email }.Any(s => CSCProject947.Contains(s, Search)));
                 if (!matches)
                 {
