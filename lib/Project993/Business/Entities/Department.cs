@@ -132,7 +132,7 @@ namespace Project993.Service.Client
             foreach (CEDepartment993_Sync item in items)
             {
                 item.DepartmentID = 0;
-                item.UpdateToken = item.SyncDetail.TokenID;
+                item.UpdateToken = item.SyncDetail != null ? item.SyncDetail.TokenID : item.UpdateToken;
                 retVal.Add(SaveBase(item, false));
                 if (item.SyncDetail != null && item.DepartmentID != 0)
                 {
