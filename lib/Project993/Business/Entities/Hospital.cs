@@ -192,7 +192,7 @@ namespace Project993.Service.Client
             foreach (CEHospital993_Sync item in items)
             {
                 item.HospitalID = 0;
-                item.UpdateToken = item.SyncDetail.TokenID;
+                item.UpdateToken = item.SyncDetail != null ? item.SyncDetail.TokenID : item.UpdateToken;
                 retVal.Add(SaveBase(item, false));
                 if (item.SyncDetail != null && item.HospitalID != 0)
                 {
