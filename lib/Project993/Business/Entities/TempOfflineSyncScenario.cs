@@ -75,7 +75,7 @@ namespace Project993.Service.Client
         /// <summary>The rows matching the filters (0, -1 or null: any), sorted and paged.</summary>
         public CETempOfflineSyncScenario993s GetByForeignKey(int TokenID = 0, int IsMapped = -1, enColTempOfflineSyncScenario993 SortColumn = enColTempOfflineSyncScenario993.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "TokenID", TokenID, "MappedHospitalID", null);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "TokenID", TokenID).Where(o => IsMapped < 0 || o.MappedHospitalID.HasValue == (IsMapped == 1)), PageSize, PageNum);
         }
     }
 }
