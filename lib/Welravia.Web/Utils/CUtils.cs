@@ -169,7 +169,7 @@ namespace Welravia.Web.Utils
         {
             double retVal;
             string text = CLibraryUtils.ForceString(value).Trim();
-            if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out retVal)
+            if (double.TryParse(text, NumberStyles.Any & ~NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out retVal)
                 || double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out retVal))
             {
                 return retVal;
