@@ -229,8 +229,8 @@ public partial class CPresentationBuilder10
             case enCEPopulationGroup10.T1DMBasalBolus:
             case enCEPopulationGroup10.T2DMBasalBolus:
                 enCEPopulationGroup10 populationSource4 = (populationGroupID == enCEPopulationGroup10.T1DMInsulinNaiveBasalOnly || populationGroupID == enCEPopulationGroup10.T1DMBasalBolus) ?
-                    enCEPopulationGroup10.T2DMSubOptimallyControlled :
-                    enCEPopulationGroup10.T2DMOptimallyControlled;
+                    enCEPopulationGroup10.T1DMSubOptimallyControlled :
+                    enCEPopulationGroup10.T2DMSubOptimallyControlled;
                 double populationSource5 = populationInformationCalculateNumPatients(populationSource4, populationDetails, totalPatients);
                 result = populationSource5 * pctDivided100;
                 break;
