@@ -147,7 +147,9 @@ public class CTableTokenTemplate : CTokenTemplateBase
                 {
                     if (i >= templateRow.Cells.Count)
                     {
-                        templateRow.InsertBefore(templateRow.Cells[i - 1].Clone(false), templateRow.Cells[i - 1]);
+                        Cell newCell = (Cell)templateRow.Cells[i - 1].Clone(false);
+                        newCell.EnsureMinimum();
+                        templateRow.InsertBefore(newCell, templateRow.Cells[i - 1]);
                     }
                 }
             }

@@ -90,6 +90,15 @@ namespace Aspose.Words.Tables
             return retVal;
         }
 
+        /// <summary>Adds an empty paragraph when the cell holds none.</summary>
+        public void EnsureMinimum()
+        {
+            if (GetChild(NodeType.Paragraph, 0, false) == null)
+            {
+                AppendChild(new Paragraph(null));
+            }
+        }
+
         internal override NodeType? Type
         {
             get { return NodeType.Cell; }
