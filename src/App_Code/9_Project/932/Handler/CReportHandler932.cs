@@ -101,7 +101,7 @@ namespace Project932
                     }
                     catch (Exception ex)
                     {
-
+                        throw;
                     }
                 }
                 else
