@@ -146,7 +146,7 @@ public partial class CProjectHandler10 : CProjectHandlerBase
     protected override List<CResourceIncludeFileBase> ConfigureGlobalIncludeFileVersion(ref List<CResourceIncludeFileBase> list, enCResourceIncludeType resourceType, string versionNo, bool? canEmbedExt = null)
     {
         var fileList = base.ConfigureGlobalIncludeFileVersion(ref list, resourceType, versionNo, canEmbedExt);
-        this.ConfigureGlobalIncludeFileVersion(ref fileList, enCResourceIncludeType.CKEditor, "4.5.11", null);
+        base.ConfigureGlobalIncludeFileVersion(ref fileList, enCResourceIncludeType.CKEditor, "4.5.11", null);
         return fileList;
     }
 }
