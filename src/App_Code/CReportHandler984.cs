@@ -532,10 +532,7 @@ public class CReportHandler984 : CReportHandlerBase
         {
             CUtils.Log(ex);
 
-            if (CProjectHandler984.IS_DEBUG_EXPORT)
-            {
-                throw;
-            }
+            throw;
         }
     }
 
