@@ -378,7 +378,7 @@ public partial class CPresentationBuilder10 : CPresentationBuilderBase10
         {
             _row = new CTableTemplateRow10(enCTableRowType.Header);
 
-            for (var j = 0; j < _row.Cells.Count; j++)
+            for (var j = 0; j < _maxColumnCount; j++)
             {
                 _row.Cells.Add("");
             }
