@@ -197,6 +197,8 @@ public class CReportHandler10 : CReportHandlerBase
                     }
                     catch (Exception ex)
                     {
+                        CUtils.Log(ex, false);
+                        throw;
                     }
                 }
                 else
