@@ -114,7 +114,7 @@ public static class CModuleManager
     {
         object retInstance = GetSettingsByModuleID(moduleID);
 
-        if(settings != null && settings is Dictionary<string, object>)
+        if(settings != null && retInstance != null && settings is Dictionary<string, object>)
         {
             Dictionary<string, object> props = (Dictionary<string, object>)settings;
             Type retType = retInstance.GetType();

@@ -4894,8 +4894,8 @@ public class wsGlobal : CBaseWebService
                 {
                     var o = CModuleManager.ApplyModuleSetting((enCEModule)Module.ModuleID, ModuleSettings);
 
-                    Module.Arguments = CLibraryUtils.Serialize<object>(o);
-                    Module.ArgumentsJSON = CUtils.SerializeToJSON(o, o.GetType());
+                    Module.Arguments = o != null ? CLibraryUtils.Serialize<object>(o) : null;
+                    Module.ArgumentsJSON = o != null ? CUtils.SerializeToJSON(o, o.GetType()) : null;
                 }
                 else
                 {
