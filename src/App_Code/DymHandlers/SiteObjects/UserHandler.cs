@@ -232,7 +232,7 @@ public class CUserHandler
         CCacheManager.ClearAllByMatchPartialPrefix(string.Format
         (
             "CLASS_PLATFORM_ROLE_User_{0}_",
-            CAppManager.ProjectHandler.AuthUserID
+            item.UserID
         ));
 
         return result;
