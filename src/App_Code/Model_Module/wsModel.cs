@@ -375,7 +375,7 @@ public class wsModel : CBaseWebService
             if (ModelReferenceScenario.ScenarioID == 0 || IsSaveReferences)
             {
                 CReferences p_references = getUserModel(Detail).References;
-                ModelReferenceScenario.ModelID = Detail.ModelID;
+                ModelReferenceScenario.ModelID = ProjectHandler.ModelManager.ForceModelID(Detail.ModelID);
                 ModelReferenceScenario.Tag = Detail.Tag;
                 ModelReferenceScenario.ScenarioBinaryText = CReferences.ToBinaryString(p_references);
                 ModelReferenceScenario.VersionNo = p_references.versionNumber;
