@@ -413,7 +413,10 @@ public class CDataImportDefinition932
             }
             catch (Exception)
             {
-                mapping.PropertyColumnExtEnumValue = (int)Enum.Parse(colExtEnum, mapping.PropertyName);
+                if (colExtEnum != null)
+                {
+                    mapping.PropertyColumnExtEnumValue = (int)Enum.Parse(colExtEnum, mapping.PropertyName);
+                }
             }
         }
         mapping.IsLookup = getBooleanAttribute(mappingChildNode, "is-lookup", false);
