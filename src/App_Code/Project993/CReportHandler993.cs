@@ -414,7 +414,7 @@ namespace Project993
             {
                 if (IsSingleAnalysis)
                 {
-                    CEScenario993 singleAnalysis = ExportScenarios.FirstOrDefault();
+                    CEScenario993 singleAnalysis = ExportScenarios.FirstOrDefault() ?? new CEScenario993();
 
                     row = new CTableTemplateRow();
                     row.Cells.AddRange(new string[] { "Department", singleAnalysis.DepartmentIDName.ForceString() });
@@ -511,7 +511,7 @@ namespace Project993
             }
             else
             {
-                CEScenario993 singleAnalysis = ExportScenarios.FirstOrDefault();
+                CEScenario993 singleAnalysis = ExportScenarios.FirstOrDefault() ?? new CEScenario993();
 
                 row = new CTableTemplateRow();
                 row.Cells.AddRange(new string[] { "Analysis Name", singleAnalysis.Name.ForceString() });
