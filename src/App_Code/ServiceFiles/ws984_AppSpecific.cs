@@ -515,6 +515,11 @@ public class ws984 : CBaseWebService
 
         try
         {
+            if (UserPayerType != null && UserPayerType.UserID != AuthUserID)
+            {
+                throw new CRequestValidationEx("The User Payer Type is not allowed to be saved as the current user.");
+            }
+
             CEUserPayerType984 _saved = CSCUserPayerType984.Instance().Save(CAppManager.AppSettings, UserPayerType, "save", DeepSave);
 
             ret.Data = _saved;
@@ -1059,8 +1064,10 @@ public class ws984 : CBaseWebService
             {
                 //we will still update the admin's view of who is currently not registered
                 //due to the record can be out-of-sync!
+                bool _is_code_valid = _userDetail.UserID != 0 &&
+                    VerificationCode.Equals(_userDetail.VerificationCode, StringComparison.InvariantCulture);
 
-                if (IsGrantAccess == enCETriState.YES)
+                if (IsGrantAccess == enCETriState.YES && _is_code_valid)
                 {
                     _userDetail.RegistrationCode = null;
                     _userDetail.VerificationCode = null;
@@ -1068,7 +1075,7 @@ public class ws984 : CBaseWebService
 
                     _userDetail = CSCUserDetail984.Instance().Save(CAppManager.AppSettings, _userDetail, "Process Registration - approved");
                 }
-                else if (IsGrantAccess == enCETriState.NO)
+                else if (IsGrantAccess == enCETriState.NO && _is_code_valid)
                 {
                     _userDetail.RegistrationCode = null;
                     _userDetail.VerificationCode = null;
@@ -1275,7 +1282,11 @@ public class ws984 : CBaseWebService
     [WebMethod(EnableSession = true)]
     public CServiceResult UserDetailSave(CEUserDetail984_JSON userDetail)
     {
-        CServiceResult ret = new CServiceResult();
+        CServiceResult ret = GetServiceResult();
+        if (IsServiceResultError(ret))
+        {
+            return ret;
+        }
 
         try
         {
@@ -1296,7 +1307,11 @@ public class ws984 : CBaseWebService
     [WebMethod(EnableSession = true)]
     public CServiceResult UserDetailGetByPrimaryKey(int UserID)
     {
-        CServiceResult ret = new CServiceResult();
+        CServiceResult ret = GetServiceResult();
+        if (IsServiceResultError(ret))
+        {
+            return ret;
+        }
 
         CEUserDetail984 _val = null;
         try
