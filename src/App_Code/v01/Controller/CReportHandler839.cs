@@ -97,9 +97,11 @@ public class CReportHandler887 : CReportHandlerBase
         this.FieldIDs.AddRange(this.getKeyDelimitedList(Fields));
         int k = 0;
         List<string> sValues = new List<string>();
-        sValues.AddRange(this.getKeyDelimitedList(Values));
+        sValues.AddRange(Values.Split(new char[] { ';' }));
         foreach (var s in sValues)
         {
+            if (k >= this.FieldIDs.Count)
+                break;
             this.ReportFields.Add(this.FieldIDs[k++], CLibraryUtils.HtmlDecode(CLibraryUtils.ForceString(s)));
         }
 
