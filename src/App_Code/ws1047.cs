@@ -182,6 +182,10 @@ public class ws1047 : CBaseWebService
                 CEModelScenario scenarioInDDBB = CSCModelScenario.Instance().GetByPrimaryKey(Scenario.ScenarioID, false);
                 if (scenarioInDDBB != null)
                 {
+                    if (scenarioInDDBB.UserID != this.AuthUserID)
+                    {
+                        throw new CRequestValidationEx("You are not authorized to save this analysis.");
+                    }
                     Scenario.TransactionID = scenarioInDDBB.TransactionID;
                 }
             }
@@ -218,7 +222,7 @@ public class ws1047 : CBaseWebService
                 Scenarios = new CEModelScenarioJSON[0];
             }
             int _currentUser = this.AuthUserID;
-            if (Scenarios.Any(o => o.UserID != _currentUser))
+            if (Scenarios.Any(o => o.UserID != _currentUser || ScenarioOwnedByOther(o.ScenarioID, _currentUser)))
             {
                 throw new CRequestValidationEx("You are not authorized to delete one or more analysis.");
             }
@@ -233,6 +237,12 @@ public class ws1047 : CBaseWebService
         }
 
         return serviceResult;
+    }
+
+    private static bool ScenarioOwnedByOther(int scenarioID, int userID)
+    {
+        CEModelScenario stored = CSCModelScenario.Instance().GetByPrimaryKey(scenarioID, false);
+        return stored != null && stored.UserID != userID;
     }
 
     [WebMethod(EnableSession = true)]
