@@ -84,14 +84,14 @@ public partial class ws947 : CBaseWebService {
                 if (CLibraryUtils.ForceString(UploadFileName) != "") {
                     //If attchment responsibility falls to us, move it so people can access it
                     string filesSubPath;
-                    attachmentFileName = attachmentPathBase + UploadFileName;
+                    attachmentFileName = attachmentPathBase + Path.GetFileName(UploadFileName);
                     if (File.Exists(attachmentFileName)) {
                         CUtils.EmptyDirectoryContents(Path.Combine(attachmentPathBase, "Contact"));
                         UploadOriginalFileName = CLibraryUtils.ForceString(UploadOriginalFileName).Trim();
                         if (UploadOriginalFileName != "" && !UploadOriginalFileName.Equals(UploadFileName, StringComparison.InvariantCultureIgnoreCase)) {
                             filesSubPath = Path.Combine(Path.GetDirectoryName(attachmentFileName), "Contact");
                             if (!Directory.Exists(filesSubPath)) { Welravia.Web.Utils.CUtils.CreateDirectory(filesSubPath); }
-                            filesSubPath = Path.Combine(filesSubPath, UploadOriginalFileName);
+                            filesSubPath = Path.Combine(filesSubPath, Path.GetFileName(UploadOriginalFileName));
                             File.Move(attachmentFileName, filesSubPath);
                             attachmentFileName = filesSubPath;
                         }
@@ -197,7 +197,7 @@ public partial class ws947 : CBaseWebService {
             }
 
             rows.Add(new CEmailTableRow947("Comments", CLibraryUtils.ForceString(ProfileChangeRequest.Comments)
-                .Replace("\n", System.Environment.NewLine).Trim()) { IsContentHTML = true });
+                .Replace("\n", System.Environment.NewLine).Trim()) { IsContentHTML = false });
             
             foreach (var row in rows) {
                 row.HeadingCellCss = "width: 125px; font-weight: bold;";
