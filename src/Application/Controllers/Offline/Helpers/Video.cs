@@ -105,7 +105,7 @@ public class CVideoPlayerSetting
     var sAns = new StringBuilder();
     var collToks = new NameValueCollection();
 
-    sAns.AppendLine("<video id='" + GetVideoElementID() + "' class='video-js vjs-default-skin' " + STR_SETTING_OPTIONS + " width='" + STR_SETTING_WIDTH + "' height='" + STR_SETTING_HEIGHT + "' preload='auto'>");
+    sAns.AppendLine("<video id='" + HttpUtility.HtmlEncode(GetVideoElementID()) + "' class='video-js vjs-default-skin' " + STR_SETTING_OPTIONS + " width='" + STR_SETTING_WIDTH + "' height='" + STR_SETTING_HEIGHT + "' preload='auto'>");
 
     if (CLibraryUtils.ForceString(SourceURL_MP4) != "") sAns.AppendLine("<source src='" + STR_SETTING_SOURCE_MP4 + "' type='video/mp4' />");
     if (CLibraryUtils.ForceString(SourceURL_WEBM) != "") sAns.AppendLine("<source src='" + STR_SETTING_SOURCE_WEBM + "' type='video/webm' />");
@@ -115,10 +115,10 @@ public class CVideoPlayerSetting
 
     sAns.AppendLine("<script type='text/javascript'>" +
                     "    var m_playerInstance = null; "+
-                    "    var _videoContainer = $('#" + GetVideoElementID() + "');"+
+                    "    var _videoContainer = $('#" + HttpUtility.JavaScriptStringEncode(GetVideoElementID()) + "');"+
                     "    _videoContainer.bind('ended', function(){ " + (CLibraryUtils.ForceString(CallbackVideoEndJS) != "" ? CallbackVideoEndJS : "") +
                     "    }); " +
-                    "videojs('" + GetVideoElementID() + "').ready(function(){ " +
+                    "videojs('" + HttpUtility.JavaScriptStringEncode(GetVideoElementID()) + "').ready(function(){ " +
                     " m_playerInstance = this; " +
                     (CLibraryUtils.ForceString(CallbackVideoPlayerOnReadyJS) != "" ? CallbackVideoPlayerOnReadyJS : "") + "}); </script>"
                     );
@@ -133,9 +133,9 @@ public class CVideoPlayerSetting
     collToks.Add(STR_SETTING_WIDTH, Width.ToString());
     collToks.Add(STR_SETTING_HEIGHT, Height.ToString());
     collToks.Add(STR_SETTING_OPTIONS, sOptions.Trim());
-    collToks.Add(STR_SETTING_SOURCE_MP4, CLibraryUtils.ForceString(SourceURL_MP4));
-    collToks.Add(STR_SETTING_SOURCE_WEBM, CLibraryUtils.ForceString(SourceURL_WEBM));
-    collToks.Add(STR_SETTING_SOURCE_OGG, CLibraryUtils.ForceString(SourceURL_OGG));
+    collToks.Add(STR_SETTING_SOURCE_MP4, HttpUtility.HtmlEncode(CLibraryUtils.ForceString(SourceURL_MP4)));
+    collToks.Add(STR_SETTING_SOURCE_WEBM, HttpUtility.HtmlEncode(CLibraryUtils.ForceString(SourceURL_WEBM)));
+    collToks.Add(STR_SETTING_SOURCE_OGG, HttpUtility.HtmlEncode(CLibraryUtils.ForceString(SourceURL_OGG)));
 
     return CUtils.ReplaceToks(sAns.ToString(), collToks);
   }
