@@ -186,6 +186,13 @@ namespace Controller
                     CCacheManager.SetAbsoluteCacheItemEntity<CLookupUserPlatformAccess>( userPlatformAccess, lookupKey );
                 }
 
+                // Context Component must be one of the listed components.
+                if ( IsContextComponentAccess
+                && !ComponentListID.Contains( obj.ComponentID ) )
+                {
+                    throw new UnauthorizedAccessException();
+                }
+
                 // Check each component ID.
                 foreach ( Int32 componentID in ComponentListID )
                 {
