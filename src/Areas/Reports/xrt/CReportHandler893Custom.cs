@@ -615,6 +615,10 @@ public class CReportHandler893 : CReportHandlerBase
                         if (permission.PermissionTypeID == permissionTypeId)
                         {
                             result = permission;
+                            if (permission.CanView || permission.CanEdit)
+                            {
+                                return result;
+                            }
                             break;
                         }
                     }
