@@ -171,6 +171,7 @@ namespace Controller
             else if (t.IsGenericType && (t.GetGenericTypeDefinition().Equals(typeof(Nullable<>))))
             {
                 t = Nullable.GetUnderlyingType(t);
+                val = (val == null) ? null : Convert.ChangeType(val, t);
             }
 			else
 			{
