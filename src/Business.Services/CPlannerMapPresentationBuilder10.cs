@@ -17,6 +17,8 @@ public class CPlannerMapPresentationBuilder10 : CPresentationBuilder10
 
     protected int LegendTemplateSlideIndex { get; set; }
 
+    private int legendItemIndex;
+
     #endregion
 
     #region [Constructor ...]
@@ -82,6 +84,7 @@ public class CPlannerMapPresentationBuilder10 : CPresentationBuilder10
             Render(ref newSlide, null, legend, ref offset);
 
             //configure:
+            legendItemIndex = 0;
             configureLegendSlide(newSlide, itemList);
             for (int i = initialOffset + 1; i <= offset; i++)
             {
@@ -165,7 +168,7 @@ public class CPlannerMapPresentationBuilder10 : CPresentationBuilder10
 
             //configure template type if template contains new legend slide:
             var offset = (LegendTemplateSlideIndex < 0) ? 0 : 1;
-            IsTableLegendFormat = (offset != 0);
+            IsTableLegendFormat = (offset == 0);
 
             //append/add if map exists:
             Slide newSlide = null;
@@ -218,7 +221,7 @@ public class CPlannerMapPresentationBuilder10 : CPresentationBuilder10
         {
             int rowCnt = legendTable.RowsNumber;
             int colCnt = legendTable.ColumnsNumber;
-            int itemCount = 0;
+            int itemCount = legendItemIndex;
 
             for (int i = 0; i < rowCnt; i++)
             {
@@ -265,6 +268,8 @@ public class CPlannerMapPresentationBuilder10 : CPresentationBuilder10
                     }
                 }
             }
+
+            legendItemIndex = itemCount;
 
             //remove last seperator cell:
             legendTable.DeleteRow(rowCnt - 1);
