@@ -264,8 +264,8 @@ namespace Project947
                 messageBody.AppendLine("");
                 messageBody.AppendLine("");
                 string paraStyle = "<p style='margin-top: 3.0pt'><span style='font-weight: bold; color:#f76e17'>{0}</span><br /><span>{1}</span></p>";
-                messageBody.Append(string.Format(paraStyle, "Module", moduleDesc));
-                messageBody.Append(string.Format(paraStyle, "Details", details));
+                messageBody.Append(string.Format(paraStyle, "Module", CLibraryUtils.ForceString(moduleDesc).Replace("{", "{{").Replace("}", "}}")));
+                messageBody.Append(string.Format(paraStyle, "Details", details.Replace("{", "{{").Replace("}", "}}")));
                 messageBody.Append(getEmailSignoffText(true, ""));
 
                 string strMasterBody = ("<div style='font-family: Helvetica Neue,Helvetica,Arial,sans-serif'>" + messageBody.ToString().Replace(Environment.NewLine, "<br />") + "</div>");
