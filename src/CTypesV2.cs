@@ -296,7 +296,7 @@ public enum enColCRegistrationUserDetail895
 
     Email = 8,
 
-    IsAddNew = 6,
+    IsAddNew = 10,
 }
 
 [Serializable]
@@ -378,7 +378,7 @@ public enum enColCRegistrationUserDetail948
 
     Email = 8,
 
-    IsAddNew = 6,
+    IsAddNew = 10,
 }
 
 [Serializable]
@@ -458,7 +458,7 @@ public enum enColCProductGroupItem895
 
     Strength = 4,
 
-    Abbreviation = 4,
+    Abbreviation = 6,
 }
 
 [Serializable]
