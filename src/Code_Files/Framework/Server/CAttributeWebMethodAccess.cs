@@ -60,7 +60,7 @@ using Base.Business.Entities;
 
         instance.ProjectID = webMethodRequest.ProjectID;
         instance.ModuleID = webMethodRequest.ModuleID;
-        instance.ModuleViewTypeID = webMethodRequest.ModuleID;
+        instance.ModuleViewTypeID = webMethodRequest.ModuleViewTypeID;
         instance.ControlName = webMethodRequest.ControlName;
 
         if (Session != null)
