@@ -644,7 +644,7 @@ namespace Controller
                             identifiedCount = kols.NumItems;
                         }
                         //unidentified
-                        kols = CSCKeyOpinionLeader.Instance().GetByForeignKey(0, Search, -1, enColKeyOpinionLeader.None, true, 1, 1);
+                        kols = CSCKeyOpinionLeader.Instance().GetByForeignKey(0, Search, 0, enColKeyOpinionLeader.None, true, 1, 1);
                         if (kols != null)
                         {
                             unidentifiedCount = kols.NumItems;
