@@ -102,8 +102,8 @@ namespace Controller
         [WebMethod]
         public CEOfflineSyncToken OfflineSyncTokenGetByPrimaryKey(int TokenID, bool DeepLoad = false)
         {
-            CEOfflineSyncToken resItem = CSCOfflineSyncToken.Instance().GetByPrimaryKey(CAppManager.AppSettings, TokenID, DeepLoad);
-            if (resItem == null)
+            CEOfflineSyncToken resItem = this.SessionIsUserLoggedIn ? CSCOfflineSyncToken.Instance().GetByPrimaryKey(CAppManager.AppSettings, TokenID, DeepLoad) : null;
+            if (resItem == null || resItem.UserID != this.AuthUserID)
             {
                 resItem = new CEOfflineSyncToken();
             }
@@ -117,7 +117,8 @@ namespace Controller
         {
             CEOfflineSyncToken UpdateToken = this.DeserializeParam<CEOfflineSyncToken>(Item);
             this.OnInitializeOfflineSyncToken(UpdateToken);
-            if (UpdateToken != null && UpdateToken.UserID != 0)
+            if (UpdateToken != null && UpdateToken.UserID != 0 && this.SessionIsUserLoggedIn && UpdateToken.UserID == this.AuthUserID
+                && (UpdateToken.TokenID == 0 || this.OfflineSyncTokenGetByPrimaryKey(UpdateToken.TokenID).TokenID == UpdateToken.TokenID))
             {
                 UpdateToken = CSCOfflineSyncToken.Instance().Save(CAppManager.AppSettings, UpdateToken, "save", DeepSave);
                 if (DeepSave)
