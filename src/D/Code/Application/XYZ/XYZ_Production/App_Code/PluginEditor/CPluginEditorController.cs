@@ -675,7 +675,7 @@ namespace Controller
                                         for (int j = 0; j < bridgeValues_length; j++)
                                         {
                                             object bridgeValue = bridgeValues.ElementAt(j);
-                                            if (i == 0 && this.PropertyBridgeValue == null)
+                                            if (this.PropertyBridgeValue == null)
                                             {
                                                 lock (this)
                                                 {
