@@ -204,7 +204,7 @@ public static class CSecurity
                 _isValidEmail = false;
             }
 
-            if ((!_isValidEmail) && (_strLen > MAX_EMAIL_LENGTH))
+            if ((!_isValidEmail) || (_strLen > MAX_EMAIL_LENGTH))
             {
                 isValid = false;
             }
@@ -679,6 +679,11 @@ public static class CSecurity
                                     _result = groupID;
                                     break;
                                 }
+                            }
+
+                            if (_result != null)
+                            {
+                                break;
                             }
                         }
                     }
