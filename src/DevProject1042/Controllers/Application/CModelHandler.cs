@@ -168,6 +168,7 @@ public class CModelHandler
             catch (Exception)
             {
                 refs = null;
+                forceModelDefault = true;
             }
         }
 
@@ -245,7 +246,7 @@ public class CModelHandler
         {
             userModel.References.LoadFromExternal();
             userScenarioTemp.UserID = AuthUserID;
-            userScenarioTemp.ModelID = detail.ModelID;
+            userScenarioTemp.ModelID = ForceModelID(detail.ModelID);
             userScenarioTemp.Tag = detail.Tag;
             userScenarioTemp.ScenarioText = CReferences.ToBinaryString(userModel.References);
             userScenarioTemp = CSCModelScenarioTemp.Instance().Save(CAppManager.AppSettings, userScenarioTemp, "save");
@@ -324,7 +325,7 @@ public class CModelHandler
                     if (userScenarioTemp == null)
                         userScenarioTemp = new CEModelScenarioTemp();
 
-                    userScenarioTemp.ModelID = detail.ModelID;
+                    userScenarioTemp.ModelID = ForceModelID(detail.ModelID);
                     userScenarioTemp.Tag = detail.Tag;
                     userScenarioTemp.UserID = AuthUserID;
                     userScenarioTemp.ScenarioText = scenario.ScenarioBinaryText;
@@ -439,7 +440,7 @@ public class CModelHandler
         {
             // Try a temp scenario... this is a backup if IsCurrent was not set for the user
             CEModelScenarioTemp userScenarioTemp = CSCModelScenarioTemp.Instance().GetByPrimaryKey(
-                detail.ModelID, detail.Tag, AuthUserID);
+                ForceModelID(detail.ModelID), detail.Tag, AuthUserID);
             if (userScenarioTemp != null)
             {
                 if ((userScenarioTemp.ScenarioID != null) && (userScenarioTemp.ScenarioID != 0))
