@@ -170,7 +170,7 @@ namespace Utils
                             output.WriteAttribute(key, CustomAttributes[key] );
                         }
 
-                    if (OnclickJS.Length > 0)
+                    if (OnclickJS.Length > 0 && !(IsConfirm && !String.IsNullOrEmpty(ConfirmMsg)))
                         output.WriteAttribute("onclick", OnclickJS);
 
                     output.WriteAttribute("class", this.CSSClass);
@@ -189,7 +189,10 @@ namespace Utils
 
                     if (IsConfirm && !String.IsNullOrEmpty(ConfirmMsg))
                     {
-                        output.WriteAttribute("onclick", "return confirm('" + Welravia.Web.Utils.CUtils.JSEncode(ConfirmMsg) + "')");
+                        if (OnclickJS.Length > 0)
+                            output.WriteAttribute("onclick", "if (!confirm('" + Welravia.Web.Utils.CUtils.JSEncode(ConfirmMsg) + "')) return false; " + OnclickJS);
+                        else
+                            output.WriteAttribute("onclick", "return confirm('" + Welravia.Web.Utils.CUtils.JSEncode(ConfirmMsg) + "')");
                     }
 
                     if (ImageSrc.Length > 0 && IsActive)
