@@ -345,6 +345,11 @@ namespace Controller
                     DeepLoad
                 );
                 
+                if (editorSituation != null && editorSituation.ClassificationID != _ClassificationID)
+                {
+                    throw new UnauthorizedAccessException();
+                }
+                
                 if (editorSituation != null)
                 {
                     item.Add(editorSituation);
