@@ -41,10 +41,7 @@ namespace Controller
             {
                 if (bool.TryParse(strVal, out outVal))
                 {
-                    if (outVal == true)
-                    {
-                        returnVal = outVal;
-                    }
+                    returnVal = outVal;
                 }
             }
             return returnVal;
