@@ -55,6 +55,7 @@ public partial class CPresentationBuilder10
         if (_milestones == null) { _milestones = new CEAccessPlanActionMilestone10[0]; }
         if (_rbms == null) { _rbms = new CEAccessPlanPriceRbmAccess10[0]; }
         if (_pvps == null) { _pvps = new CEAccessPlanValueMessage10[0]; }
+        if (_unmetNeed == null) { _unmetNeed = new CEAccessPlanUnmetNeed10[0]; }
         if (_ambitionAccess == null) { _ambitionAccess = new CEAccessPlanAmbitionAccess10(); }
         if (_ambitionPrice == null) { _ambitionPrice = new CEAccessPlanAmbitionPrice10(); }
 
