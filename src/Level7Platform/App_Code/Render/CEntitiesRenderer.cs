@@ -489,14 +489,14 @@ public class CEntitiesRenderer : CDynamicRendererBase
                     // Only include module which has its settings created or is required
                     if (includeInResult == true)
                     {
-                        Type settingType = settings.GetType();
-                        var settingJSON = CUtils.SerializeToJSON(settings, settingType);
+                        Type settingType = settings?.GetType();
+                        var settingJSON = settings == null ? "null" : CUtils.SerializeToJSON(settings, settingType);
                         if (isFirst)
                         { isFirst = false; }
                         else
                         { outputString.Append(", "); }
 
-                        outputString.Append(String.Format("{0} : {{ Setting: {1}, SettingMetadata: {2} }}", ((int)moduleID), settingJSON, CUtils.SerializeToJSON<CPropertyDetails>(CUtils.GetPropertyDetailListForType(settingType))));
+                        outputString.Append(String.Format("{0} : {{ Setting: {1}, SettingMetadata: {2} }}", ((int)moduleID), settingJSON, settingType == null ? "null" : CUtils.SerializeToJSON<CPropertyDetails>(CUtils.GetPropertyDetailListForType(settingType))));
                     }
                 }
             }
