@@ -85,6 +85,11 @@ namespace Project993
                             userScenarioSummaryObj = new Project993.Business.Entities.CEScenarioWorkflowSummary993();
                         }
 
+                        if (compScenarioSummaryObj == null)
+                        {
+                            compScenarioSummaryObj = new Project993.Business.Entities.CEScenarioWorkflowSummary993();
+                        }
+
                         switch (type)
                         {
                             case enCWorkflowExportRowType.NumSteps:
