@@ -190,7 +190,7 @@ public class HttpFileHandler : IHttpHandler, IRequiresSessionState
 
             if (uriFileExt == ".html" || uriFileExt == ".htm")
             {
-                if (uriFilePath.Equals(projPath + "www/index.html", StringComparison.InvariantCultureIgnoreCase))
+                if (uriFilePath.Replace('\\', '/').Equals((projPath + "www/index.html").Replace('\\', '/'), StringComparison.InvariantCultureIgnoreCase))
                 {
                     CUtils.PrepareResponseForExport(
                         Response,
@@ -341,7 +341,7 @@ public class HttpFileHandler : IHttpHandler, IRequiresSessionState
 
                     if (isForcePreview == enCETriState.Yes)
                     {
-                        string[] pathArr = filePathDynamic.Split(new string[] { "/" }, StringSplitOptions.None);
+                        string[] pathArr = filePathDynamic.Split(new string[] { "/", "\\" }, StringSplitOptions.None);
 
                         if ((pathArr != null) && (pathArr.Length >= 4) && pathArr[1].Equals("token", StringComparison.InvariantCultureIgnoreCase))
                         {
