@@ -327,7 +327,7 @@ public class CPresentation
 
                                 if (keyvalue.Key == "%%SLIDENOTES%%")
                                 {
-                                    slide.Notes.Text = keyvalue.Value;
+                                    (slide.Notes ?? slide.AddNotes()).Text = keyvalue.Value;
                                 }
 
                                 if (keyvalue.Key == tableID + "_ROWS")
@@ -338,7 +338,7 @@ public class CPresentation
                                 {
                                     Column = short.Parse(keyvalue.Value);
                                 }
-                                else if (keyvalue.Key.Contains(tableID))
+                                else if (keyvalue.Key.StartsWith(tableID + "_COL"))
                                 {
                                     cells.Add(keyvalue.Key, keyvalue.Value);
                                 }
@@ -436,6 +436,8 @@ public class CPresentation
                                         {
                                             table.DeleteColumn(col);
                                             col--;
+                                            ro = table.RowsNumber;
+                                            break;
                                         }
                                     }
                                 }
