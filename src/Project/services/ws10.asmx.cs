@@ -112,7 +112,7 @@ public partial class ws10 : CBaseWebService {
         if (parentCheck == null) { parentCheck = new CESearchTermDictionaryAbbr10s(); }
         if (parentCheck.Count > 0) {
           foreach (CESearchTermDictionaryAbbr10 searchTermDictionaryAbbr in parentCheck) {
-            if (searchTermDictionaryAbbr.Name.Equals ( SearchTermDictionaryAbbr.Name )) {
+            if (searchTermDictionaryAbbr.TermAbbrID != SearchTermDictionaryAbbr.TermAbbrID && searchTermDictionaryAbbr.Name.Equals ( SearchTermDictionaryAbbr.Name )) {
               throw new CRequestValidationEx("The specified Replacement Term already exists. The Replacement Term must be unique.");
             }
           }
@@ -252,7 +252,7 @@ public partial class ws10 : CBaseWebService {
         if (parentCheck == null) { parentCheck = new CESearchTermDictionary10s(); }
         if (parentCheck.Count > 0) {
           foreach (CESearchTermDictionary10 searchTermDictionary in parentCheck) {
-            if (searchTermDictionary.Name.Equals ( SearchTermDictionary.Name )) {
+            if (searchTermDictionary.TermID != SearchTermDictionary.TermID && searchTermDictionary.Name.Equals ( SearchTermDictionary.Name )) {
               throw new CRequestValidationEx("The specified name already exists. The SearchTermDictionary name must be unique.");
             }
           }
