@@ -23,7 +23,7 @@ public partial class CProjectHandler10 : CProjectHandlerBase
 
         int accessPlanID = item.AccessPlanID;
 
-        if (isExisting)
+        if (isExisting && (isReset || restoreSection == enCESection10.MarketDetails))
         {
             //Market Cost
             if (item.MarketCosts != null)
