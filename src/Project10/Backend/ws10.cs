@@ -126,7 +126,7 @@ public partial class ws10 : CBaseWebService
             CEProfileFieldItem10s profileFieldItemResults = new CEProfileFieldItem10s();
             const int NotSet = -1;
 
-            if (ProfileFieldTypeID == NotSet && IsActive == NotSet && IsNumericBase == NotSet && IsCalculated == NotSet)
+            if (ProfileFieldTypeID == NotSet && IsActive == NotSet && IsNumericBase == NotSet && IsCalculated == NotSet && string.IsNullOrEmpty(Name))
             {
                 profileFieldItemResults = CSCProfileFieldItem10.Instance().GetAll();
                 profileFieldItemResults.Sort(SortColumn);
