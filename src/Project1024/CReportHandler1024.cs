@@ -604,7 +604,7 @@ namespace Project1024
                                         }
 
                                         txtFrm.Paragraphs.Add(para);
-                                        if (txtFrm.Y + txtFrm.Height > yBottom)
+                                        if (txtFrm.Y + txtFrm.Height > yBottom && txtFrm.Paragraphs.Count > 1)
                                         {
                                             txtFrm.Paragraphs.RemoveAt(txtFrm.Paragraphs.Count - 1);
                                             moveOverflow = true;
