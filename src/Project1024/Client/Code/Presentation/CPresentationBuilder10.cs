@@ -307,7 +307,7 @@ public partial class CPresentationBuilder10 {
 						templateSlideDetail.TemplateType = enCSlideTemplateType10.GanttTimeline;
 					}
 					else {
-						PopulateSlideTemplateToken(noteType, slide);
+						PopulateSlideTemplateToken(templateType, slide);
 					}
 
 					if (templateSlideDetail != null) {
@@ -590,6 +590,7 @@ public partial class CPresentationBuilder10 {
 							Aspose.Slides.Pptx.PresentationEx sectionFilePresentation = new Aspose.Slides.Pptx.PresentationEx(path);
 
 							for (int k = 0; k < sectionFilePresentation.Slides.Count; k++) {
+								int slideCountBefore = srcPresentation.Slides.Count;
 								try {
 									Aspose.Slides.Pptx.SlideEx sourceSlide = sectionFilePresentation.Slides[k];
 
@@ -648,7 +649,7 @@ public partial class CPresentationBuilder10 {
 									slidesAppended += 1;
 								}
 								catch (Exception) {
-									slidesAppended -= 1;
+									slidesAppended += srcPresentation.Slides.Count - slideCountBefore;
 								}
 							}
 						}
