@@ -197,7 +197,7 @@ namespace Project947
         FirstName = 4,
         LastName = 6,
         Email = 8,
-        IsAddNew = 6
+        IsAddNew = 10
     }
 }
 
