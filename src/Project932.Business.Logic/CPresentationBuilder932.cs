@@ -593,11 +593,13 @@ namespace Project932
                     hospitalRow.AddCell(hospital.Name);
                 }                
                 
-                if (isFirstElement)
+                if (isFirstElement || rowItems.Count < numRows)
                 {
-                    for (int i = 0; i < numRows; i++)
+                    for (int i = rowItems.Count; i < numRows; i++)
                     {
-                        rowItems.Add(new List<string>());
+                        // a row the earlier hospitals lack: its header, then a blank cell for each of them
+                        rowItems.Add(isFirstElement ? new List<string>() : new[] { CLibraryUtils.ForceString(ReportHandlerInstance.GetReportField(string.Format("{0}Row_{1}_Header", tablePrefix, i + 1))) }
+                            .Concat(Enumerable.Repeat("", hosptials.IndexOf(hospital))).ToList());
                     }
                 }
                 for (int i = 0; i < numRows; i++)
@@ -1043,7 +1045,7 @@ namespace Project932
             else
             {
                 Slide emptySlide = Presentation.AddEmptySlide();
-                slide = cloneSlide(emptySlide.SlidePosition, insertIndex);
+                slide = cloneSlide(emptySlide.SlidePosition - 1, insertIndex);
                 Presentation.Slides.Remove(emptySlide);
             }
             offset++;
