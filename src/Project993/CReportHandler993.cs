@@ -109,7 +109,7 @@ namespace Project993
                         Dictionary<int, bool> participantsDict = new Dictionary<int, bool>();
 
                         decimal totalWorkflowStepsSecsDuration = 0;
-                        foreach (CEScenarioWorkflowStep993 workflowStep in scenario.WorkflowSteps)
+                        foreach (CEScenarioWorkflowStep993 workflowStep in scenario.WorkflowSteps ?? new CEScenarioWorkflowStep993[0])
                         {
                             int sectionId = ((CEScenarioWorkflowStep993Base)workflowStep).SectionID;
 
@@ -341,6 +341,7 @@ namespace Project993
                 int idx = pres.Slides.IndexOf(workflowMinimalSummaryPPTStepsDetailsSlide) + 1; //gets the INDEX of the slide so a position comparison can be conducted
 
                 Dictionary<string, List<object>> stepsDict = new Dictionary<string, List<object>>(); //key = section, value = list of CEScenarioWorkflowStep (object type) objects
+                if (workflowScenario.WorkflowSteps != null)
                 foreach (CEScenarioWorkflowStep993 workflowStep in workflowScenario.WorkflowSteps)
                 {
                     int sectionId = ((CEScenarioWorkflowStep993Base)workflowStep).SectionID;
