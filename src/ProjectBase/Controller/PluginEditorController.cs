@@ -75,12 +75,12 @@ namespace Controller
         {
             if (UserID == 0) UserID = AuthUserID;
 
-            CEUserClassificationPlatformRoles CacheUserRolesCurrent = CCacheManager.GetCacheItemEntity<CEUserClassificationPlatformRoles>("EffectivePermissions_UserRoles");
+            CEUserClassificationPlatformRoles CacheUserRolesCurrent = CCacheManager.GetCacheItemEntity<CEUserClassificationPlatformRoles>(String.Format("EffectivePermissions_UserRoles_{0}", UserID));
             if (CacheUserRolesCurrent == null)
             {
                 CacheUserRolesCurrent = CSCUserClassificationPlatformRole.Instance().GetByForeignKey(UserID, 0, 0, 0);
                 if (CacheUserRolesCurrent == null) CacheUserRolesCurrent = new CEUserClassificationPlatformRoles();
-                CCacheManager.SetAbsoluteCacheItemEntity<CEUserClassificationPlatformRoles>(CacheUserRolesCurrent, "EffectivePermissions_UserRoles");
+                CCacheManager.SetAbsoluteCacheItemEntity<CEUserClassificationPlatformRoles>(CacheUserRolesCurrent, String.Format("EffectivePermissions_UserRoles_{0}", UserID));
             }
 
             return new {
@@ -271,6 +271,8 @@ namespace Controller
         public virtual CEUserContentExports UserContentSaveAll(string Item)
         {
             CEUserContentExports items = DeserializeParam<CEUserContentExports>(Item);
+            if (items != null)
+                foreach (CEUserContentExport item in items) item.UserID = this.AuthUserID;
 
             items = CSCUserContentExport.Instance().SaveAll(CAppManager.AppSettings, items, "save all");
 
