@@ -88,7 +88,7 @@ namespace Project947
                         if (strImageStateType == "")
                             strImageStateType = "_up.png";
 
-                        retValue.FilePath = string.Format("{0}PresentationLogo/btn_portal_{1}{2}", CAppManager.ProjectFilePathBase, (presVersionID != 0 ? presVersionID.ToString() : strName), strImageStateType);
+                        retValue.FilePath = string.Format("{0}PresentationLogo/btn_portal_{1}{2}", CAppManager.ProjectFilePathBase, (presVersionID != 0 ? presVersionID.ToString() : Path.GetFileName(strName)), Path.GetFileName(strImageStateType));
                     }
                     break;
 
@@ -102,7 +102,7 @@ namespace Project947
                     break;
 
                 case "TutorialVideo":
-                    string fileName = CLibraryUtils.ForceString(HttpContext.Current.Request.QueryString["FN"], "");
+                    string fileName = Path.GetFileName(CLibraryUtils.ForceString(HttpContext.Current.Request.QueryString["FN"], ""));
                     if (fileName != "")
                     {
                         retValue = new CFileDownloadDetail();
