@@ -92,8 +92,8 @@ public class CReportHandler895 : CReportHandlerBase
         fields.Add("COMPARISON_COL0_ROW0_TC7FFFFFFF_BG7FCEB966_CMT", "Trial");
 
         bool highlightHighLow = ToggleHighLowHighlight == enCETriState.True;
-        double? lowestResult = 0d;
-        double? highestResult = 0d;
+        double? lowestResult = double.MaxValue;
+        double? highestResult = double.MinValue;
         int placeboProductID = 32;
 
         if (highlightHighLow)
@@ -107,6 +107,8 @@ public class CReportHandler895 : CReportHandlerBase
                         productResults = productService.AnalysisStudyProductResults(scenarioID, scenarioEndPoints.First().EndPointID, product.ProductID, study.StudyTypeID, 1, enCComparisonResultFilter895.Placebo, false).Data as CEStudyProductResult895[];
                     else
                         productResults = productService.AnalysisStudyProductResults(scenarioID, scenarioEndPoints.First().EndPointID, product.ProductID, study.StudyTypeID, 1, enCComparisonResultFilter895.None, false).Data as CEStudyProductResult895[];
+                    if (productResults == null)
+                        productResults = new CEStudyProductResult895[0];
 
                     foreach (CEStudyProductResult895 productResult in productResults)
                     {
@@ -275,6 +277,8 @@ public class CReportHandler895 : CReportHandlerBase
         {
             int scenarioID = scenario.ScenarioID;
             List<CEStudy895> studies = service.AnalysisAllStudyByScenario(scenarioID, 0, 1).Data as List<CEStudy895>;
+            if (studies == null)
+                studies = new List<CEStudy895>();
             CEProduct895s products = service.AnalysisAllProductByScenario(scenarioID, 1, ComparisonResultFilterType).Data as CEProduct895s;
             CEEndPoint895 endPoint = new CEEndPoint895();
             Dictionary<string, string> notes = new Dictionary<string, string>();
@@ -531,7 +535,7 @@ public class CReportHandler895 : CReportHandlerBase
         string[,] cells = new string[rowCount + 1, columnCount + 1];
         foreach (KeyValuePair<string, string> field in ReportFields)
         {
-            if (field.Key != "COMPARISON_COLS" && field.Key != "COMPARISON_ROWS" && field.Key != "LBL_SCENARIO")
+            if (field.Key != "COMPARISON_COLS" && field.Key != "COMPARISON_ROWS" && field.Key != "LBL_SCENARIO" && field.Key != "%%SLIDENOTES%%")
             {
                 Regex regex = new Regex("_COL(.*)_ROW");
                 Match match = regex.Match(field.Key);
