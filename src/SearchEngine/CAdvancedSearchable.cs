@@ -89,7 +89,7 @@ public class CAdvancedSearchable : CSearchable
 
     public CESlideText10s getAdvancedSearch (CESlideText10s slides)
     {
-        List<CESlideText10> initList = slides;
+        List<CESlideText10> initList = new List<CESlideText10>(slides);
         List<List<CESlideText10>> listList = new List<List<CESlideText10>>();
 
         foreach (CAdvancedSearchTerm term in SearchTerms)
