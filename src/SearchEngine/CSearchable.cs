@@ -49,6 +49,8 @@ public class CSearchable
             // for each term determine how many times and where it is found in the content of the post
             foreach (string term in this.SearchTerms)
             {
+                if (term.Length == 0) continue;
+                int before = Rank.Occurance;
                 foreach (string field in this.SearchPoint.Columns)
                 {
                     int index = 0;
@@ -63,7 +65,7 @@ public class CSearchable
                     } while (index != -1);
                 }
 
-                if (Rank.Occurance > 0)
+                if (Rank.Occurance > before)
                 {
                     Rank.Variance += 1;
                 }
