@@ -838,7 +838,7 @@ public class ws948 : CBaseWebService
         string fileName = null;
         if (article != null)
         {
-            fileName = string.Format("{0}{1}", GetArticleDirectoryPath(), Filename);
+            fileName = string.Format("{0}{1}", GetArticleDirectoryPath(), Path.GetFileName(CLibraryUtils.ForceString(Filename)));
 
         }
         return fileName;
@@ -1955,7 +1955,9 @@ public class ws948 : CBaseWebService
     public CServiceResult UserDetailSave(CEUserDetail948_JSON userDetail)
     {
 
-        CServiceResult ret = new CServiceResult();
+        CServiceResult ret = GetServiceResult();
+        if (IsServiceResultError(ret))
+            return ret;
 
         try
         {
@@ -2008,7 +2010,9 @@ public class ws948 : CBaseWebService
     [WebMethod(EnableSession = true)]
     public CServiceResult UserRegistrationDetailGetAll(bool IsApprovedIncluded)
     {
-        CServiceResult ret = new CServiceResult();
+        CServiceResult ret = GetServiceResult();
+        if (IsServiceResultError(ret))
+            return ret;
 
         CServiceDataEnumerable retDataEnum = new CServiceDataEnumerable();
         CEUserDetail948s allUserDetails = CSCUserDetail948.Instance().GetAll();
@@ -2411,7 +2415,8 @@ public class ws948 : CBaseWebService
             }
             else
             {
-                if (IsGrantAccess == enCETriState.Yes)
+                if (IsGrantAccess == enCETriState.Yes && userDetail.UserID != 0
+                    && VerificationCode.Equals(userDetail.VerificationCode, StringComparison.InvariantCulture))
                 {
                     userDetail.RegistrationCode = null;
                     userDetail.VerificationCode = null;
@@ -4093,7 +4098,7 @@ public class ws948 : CBaseWebService
                     var entFound = ents.OrderBy(o => o.DisplayOrder)
                         .AsEnumerable<CEDepartment948>()
                         .Where(o2 => o2.DepartmentID != Department.DepartmentID
-                            && !(o2.DisplayOrder == Department.DisplayOrder));
+                            && (IsMoveUp ? o2.DisplayOrder < Department.DisplayOrder : o2.DisplayOrder > Department.DisplayOrder));
 
                     CEDepartment948 updateRecord = null;
                     if (entFound.Any())
@@ -4202,7 +4207,7 @@ public class ws948 : CBaseWebService
 
         ret.Data = true;
 
-        string path = UserExportPathBase + name + "." + extension;
+        string path = UserExportPathBase + Path.GetFileName(name + "." + extension);
 
         byte[] bytes = null;
 
