@@ -467,7 +467,7 @@ namespace Controller
             if (dataList == null)
                 dataList = new List<object>();
 
-            string exportCacheKey = string.Format("EditorExportReport_Cache_{0}_{1}", (int)reportID, entityType.Name);
+            string exportCacheKey = string.Format("EditorExportReport_Cache_{0}_{1}_{2}", (int)reportID, entityType.Name, instance.GetReportField("EntityTypeID"));
             CExportCacheEditorSummary exportCache = CCacheManager.GetCacheItem(exportCacheKey) as CExportCacheEditorSummary;
             if (exportCache == null)
             {
