@@ -317,7 +317,7 @@ return item;
 		            }
 		            else if (Action == "list_item_delete")
 		            {
-                        announcement = DeserializeParam<CEEditorAnnouncement>(Item);
+                        announcement = EditorAnnouncementGetByPrimaryKey(ItemID, true);
 		            }
 
 		            switch (Action)
@@ -382,6 +382,10 @@ return item;
 		                    if (Action == "list_item_delete")
 		                    {
 		                        if (announcement == null || announcement.AnnouncementID == 0)
+		                            break;
+
+		                        if (!ProjectHandler.UserManager.IsAdmin(MyUser) &&
+		                            CLibraryUtils.ForceInt(announcement.UserID, 0) != AuthUserID)
 		                            break;
                             
 		                        CSCEditorAnnouncement.Instance().Delete(CAppManager.AppSettings, announcement);
