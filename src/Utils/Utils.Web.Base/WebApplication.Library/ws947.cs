@@ -201,7 +201,7 @@ public partial class ws947 : CBaseWebService
         }
         catch (InvalidOperationException ex)
         {            
-	        throw new CRequestValidationEx(ex.Message, ex);
+	        ConfigureExceptionResult(new CRequestValidationEx(ex.Message, ex), oResult, false);
         }
         catch (Exception ex)
         {            
