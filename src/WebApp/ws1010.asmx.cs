@@ -147,7 +147,6 @@ public class ws1010 : CBaseWebService
                 _body.Append("<br />");
 
                 string _text = _body.ToString();
-                _text = CUtils.HtmlEncode(_text, true);
 
                 _email.ToEmailList = new string[] { email };
                 if (ScenarioApproved)
@@ -626,10 +625,17 @@ public class ws1010 : CBaseWebService
     [WebMethod(EnableSession = true)]
     public CServiceResult ForceProcessRegistrationRequest(int UserID, enCETriState IsGrantAccess, enCETriState IsUserActivation)
     {
+        CServiceResult _ret = GetServiceResult();
+
+        if (IsServiceResultError(_ret))
+        {
+            return _ret;
+        }
+
         // get user's verification code (force api call)
         CEUserDetail1010 _detail = CSCUserDetail1010.Instance().GetByPrimaryKey(UserID);
 
-        return ProcessRegistrationRequest(UserID, _detail.VerificationCode, IsGrantAccess, IsUserActivation, MyUser.Email);
+        return ProcessRegistrationRequest(UserID, (_detail == null ? null : _detail.VerificationCode), IsGrantAccess, IsUserActivation, MyUser.Email);
     }
 
     [WebMethod(EnableSession = true)]
