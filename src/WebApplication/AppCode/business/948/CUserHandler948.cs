@@ -85,6 +85,7 @@ public class CUserHandler948 : CUserHandler
             if (userDetail == null)
             {
                 userDetail = new CEUserDetail948();
+                userDetail.UserID = UserID;
             }
 
             userDetail.LastActivated = DateTime.Now;
