@@ -40,7 +40,7 @@ public partial class ws10 : CBaseWebService
             CEProfileScenarioDetail10s profileScenarioDetails = new CEProfileScenarioDetail10s();
 
             profileScenarioDetails = CSCProfileScenarioDetail10.Instance().GetByForeignKey(
-                UserID,
+                AuthUserID,
                 BasedOnScenarioID,
                 IsTemp,
                 SortColumn,
@@ -119,6 +119,16 @@ public partial class ws10 : CBaseWebService
         if (IsServiceResultError(result)) return result;
         try
         {
+            if (ProfileScenarioDetail.ScenarioID != 0)
+            {
+                CEProfileScenarioDetail10 existingScenario = CSCProfileScenarioDetail10.Instance()
+                                                            .GetByPrimaryKey(ProfileScenarioDetail.ScenarioID);
+                if (existingScenario != null && existingScenario.UserID != AuthUserID)
+                {
+                    throw (new CRequestValidationEx("The specified scenario cannot be saved."));
+                }
+            }
+
             result.Data = CSCProfileScenarioDetail10.Instance()
                             .Save(
                                 CAppManager.AppSettings,
