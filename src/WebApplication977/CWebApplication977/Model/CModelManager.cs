@@ -53,13 +53,16 @@ public class CModelManager
 
     public static void ClearPooler()
     {
-        if (m_pooler != null)
+        lock (m_lock)
         {
-            foreach (string k in m_pooler.Keys)
+            if (m_pooler != null)
             {
-                m_pooler[k].Clear();
+                foreach (string k in m_pooler.Keys)
+                {
+                    m_pooler[k].Clear();
+                }
+                m_pooler.Clear();
             }
-            m_pooler.Clear();
         }
     }
     #endregion
