@@ -473,7 +473,7 @@ public partial class ws10 : CBaseWebService{
 			}
             catch (InvalidOperationException e)
             {
-				throw new CRequestValidationEx(e.Message, e);
+				ConfigureExceptionResult(new CRequestValidationEx(e.Message, e), lServiceResult);
             }
 			catch (Exception e)
 			{
