@@ -2058,7 +2058,7 @@ public class ws895 : CBaseWebService  {
         {
                 List<CRegistrationUserDetail895> result = new List<CRegistrationUserDetail895>();
 
-                string uploadFilePath = Path.Combine(CAppManager.ProjectFileUploadsPathBase + AuthUserID, UploadFileName);
+                string uploadFilePath = Path.Combine(CAppManager.ProjectFileUploadsPathBase + AuthUserID, Path.GetFileName(UploadFileName));
                 if( File.Exists(uploadFilePath) ) {
                     CExcel cExcel = new CExcel(uploadFilePath);
                     var activeSheet = cExcel.GetWorksheetByIndex(0);
