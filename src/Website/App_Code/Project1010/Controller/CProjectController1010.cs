@@ -225,7 +225,7 @@ namespace Project1010
         public object ImportReagentPrices(int CountryID, string UploadFileName, string OriginalFileName = null, string ScreenID = "import", string TokenImportID = null, bool IsCleanupImportFile = true)
         {
             object _result = null;
-            string _uploadPathFile = Path.Combine(CAppManager.ProjectFileUploadsPathBase, AuthUserID.ToString(), UploadFileName);
+            string _uploadPathFile = Path.Combine(CAppManager.ProjectFileUploadsPathBase, AuthUserID.ToString(), Path.GetFileName(UploadFileName));
             CECountry1010 _country = CountryID != 0 ? CSCCountry1010.Instance().GetByPrimaryKey(CountryID) : null;
             bool _isAdministrator = false;
             
@@ -636,7 +636,7 @@ namespace Project1010
             {
                 if (AuthUserID != 0 && CLibraryUtils.ForceString(FileName) != "")
                 {
-                    string _tempImportPath = Path.Combine(ConstructPriceImportReportFilePathBase(AuthUserID), FileName);
+                    string _tempImportPath = Path.Combine(ConstructPriceImportReportFilePathBase(AuthUserID), Path.GetFileName(FileName));
                     
                     CUtils.DeleteFile(_tempImportPath);
                 }
