@@ -176,6 +176,12 @@ public class CRoleHandler : CCacheBase
             if (activeRoles != null && activeRoles.Any())
             {
                 bool isCheckingCriticalRole = CriticalRoles != null && CriticalRoles.Any();
+                CERole criticalRole = isCheckingCriticalRole ? list.FirstOrDefault(r => CriticalRoles.Contains(r.RoleID)) : null;
+                if (criticalRole != null)
+                {
+                    throw new InvalidOperationException(string.Format(
+                            @"The role ""{0}"" is critical to the application functionality and cannot be deleted.", criticalRole.Name));
+                }
                 foreach (CERole _role in list)
                 {
                     foreach (CERole activeRole in activeRoles)
