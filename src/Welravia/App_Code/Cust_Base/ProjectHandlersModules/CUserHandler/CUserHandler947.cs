@@ -242,7 +242,7 @@ namespace Project947
                     bLoop = false;
                     if (userData == null)
                     {
-                        userData = new CEUserDetail947();
+                        userData = new CEUserDetail947 { UserID = UserID };
                     }
                     userData.LastActivated = DateTime.Now;
                     CSCUserDetail947.Instance().Save(CAppManager.AppSettings, userData,"save - userDetail");
