@@ -195,6 +195,8 @@ public class BasePage : Welravia.Web.Base.CBasePage
 
 	protected override void OnInit(EventArgs e)
 	{
+		base.OnInit(e);
+
 		this.SetPageTitle(this.PageTitle);
 
 		if (this.PageHeaderText == null)
@@ -227,7 +229,7 @@ public class BasePage : Welravia.Web.Base.CBasePage
 			if (this.Session == null 
 				|| this.Session.Count == 0)
 			{
-				this.GoToURL(loginPage);
+				this.GoToURL(loginPage, true);
 			}
 			else if (this.AuthUserID == 0 || this.MyUser.IsDeleted || this.MyUser.IsLocked)
 			{
