@@ -774,9 +774,8 @@ public partial class ws947 : CBaseWebService
 
             string savedFileThumbnailFullPath = GetMarketAccessToolThumbnailFileFullPath(saveMarketAccessTool);
 
-            if (System.IO.File.Exists(uploadedFileFullWebPath) && uploadedFileFullWebPath != savedFileFullPath
-                && System.IO.File.Exists(uploadedFileThumbnailFullWebPath) && uploadedFileThumbnailFullWebPath != savedFileThumbnailFullPath
-                )
+            bool filesMoved = false;
+            if (System.IO.File.Exists(uploadedFileFullWebPath) && uploadedFileFullWebPath != savedFileFullPath)
             {
                 if (!System.IO.Directory.Exists(savedFileFullPath))
                 {
@@ -786,13 +785,27 @@ public partial class ws947 : CBaseWebService
                 System.IO.File.Copy(uploadedFileFullWebPath, savedFileFullPath, true);
                 CUtils.DeleteFile(uploadedFileFullWebPath);
 
-                //Thumbnail
+                MarketAccessTool.AttachmentFilePath = GetMarketAccessToolRelativeFilePath(saveMarketAccessTool);
+                filesMoved = true;
+            }
+
+            //Thumbnail
+            if (System.IO.File.Exists(uploadedFileThumbnailFullWebPath) && uploadedFileThumbnailFullWebPath != savedFileThumbnailFullPath)
+            {
+                if (!System.IO.Directory.Exists(savedFileThumbnailFullPath))
+                {
+                    CUtils.CreateDirectory(Path.GetDirectoryName(savedFileThumbnailFullPath));
+                }
+
                 System.IO.File.Copy(uploadedFileThumbnailFullWebPath, savedFileThumbnailFullPath, true);
                 CUtils.DeleteFile(uploadedFileThumbnailFullWebPath);
 
-                MarketAccessTool.AttachmentFilePath = GetMarketAccessToolRelativeFilePath(saveMarketAccessTool);
                 MarketAccessTool.ThumbnailFilePath = GetMarketAccessToolRelativeThumbnailFilePath(saveMarketAccessTool);
+                filesMoved = true;
+            }
 
+            if (filesMoved)
+            {
                 saveMarketAccessTool = CSCMarketAccessTool947.Instance().Save(CAppManager.AppSettings, MarketAccessTool, "save");
             }
 
