@@ -279,10 +279,10 @@ namespace Project932
             }
 
             #region Setup initial global params
-            int totalRows = sheet.UsedRange.RowCount;
-            int totalCols = sheet.UsedRange.ColumnCount;
+            int totalRows = sheet.UsedRange.Row + sheet.UsedRange.RowCount;
+            int totalCols = sheet.UsedRange.Column + sheet.UsedRange.ColumnCount;
 
-            Summary.TotalRowCount = totalRows;
+            Summary.TotalRowCount = sheet.UsedRange.RowCount;
 
             // SET THE HEADING ROW IF USED RANGE HAS AND STARTING ROW
             if (DataDefinition.OffsetHeadingRowIndex == 0 && sheet.UsedRange.Row > 0)
@@ -524,8 +524,23 @@ namespace Project932
                             sYear = CLibraryUtils.ForceString(sheet.Cells[i, identifierMapping.ColumnIndex].Text).Trim();    // always trim
                         }
 
-                        if (sYear != "")
-                            parentYear = short.Parse(sYear);
+                        short parsedYear;
+                        if (sYear != "" && short.TryParse(sYear, out parsedYear))
+                            parentYear = parsedYear;
+                    }
+
+                    if (!parentYear.HasValue && key != typeof(CEHospital932))
+                    {
+                        CDataImportValidationResult932 yearResult = getValidationResult(i, identifierMapping != null ? identifierMapping.ColumnIndex : -1,
+                            "Blank/invalid year value specified.", identifierMapping);
+                        if (Summary.IsImportValidation || importErrorCount + 1 <= MAX_IMPORT_ERRORS)
+                        {
+                            validationResults.Add(yearResult);
+                            importErrorCount++;
+                        }
+                        if (Summary.IsImportValidation)
+                            Summary.SetInvalidRow(i);
+                        continue;
                     }
 
                     CDataImportValidationResult932s results = null;
