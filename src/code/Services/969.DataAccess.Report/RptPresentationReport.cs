@@ -161,7 +161,7 @@ public class CReportHandler969 : CReportHandlerBase
 
         if (IsExportWebsitePath == enCETriState.Yes)
         {
-            exportResult.ExportDownloadPath = Path.GetFileName(exportResult.ExportDownloadPath);
+            exportResult.ExportDownloadPath = Path.GetFileName(exportDownloadPath);
             exportResult.IsFilePathExport = false;
         }
         else
