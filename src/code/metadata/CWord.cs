@@ -384,7 +384,7 @@ public class CWord : CExportBase
             foreach (CReportMergeField field in MergeFields.Where(o => o.FieldType == enCReportMergeFieldType.PostProcess))
             {
                 wordDoc.MoveToMergeField(field.FieldName);
-                PopulateMergeField.Invoke(field, this, wordDoc);
+                if (PopulateMergeField != null) PopulateMergeField.Invoke(field, this, wordDoc);
             }
         }
         SaveOptions saveOptions = null;
@@ -549,10 +549,11 @@ public class CWord : CExportBase
             else
             {
                 // no explicit values, resize according to resizeFactor
-                imgWidth = (imgWidth > 0) ? imgWidth : image.Width;
-                imgWidth *= .48;
-                resizeFactor = imgWidth / image.Width;
-                imgHeight = image.Height * .8;
+                if (imgWidth <= 0 && imgHeight <= 0)
+                {
+                    imgWidth = image.Width * resizeFactor;
+                    imgHeight = image.Height * resizeFactor;
+                }
             }
 
             //resize to require width and height
