@@ -208,6 +208,10 @@ public class ws974 : CBaseWebService
 
     [WebMethod(EnableSession = true)]
     public CServiceResult ForceProcessRegistrationRequest(int UserID, enCETriState IsGrantAccess, enCETriState IsUserActivation) {
+        CServiceResult authResult = GetServiceResult(true);
+        if (IsServiceResultError(authResult)) {
+            return authResult;
+        }
         CEUser currUser = CSCUser.Instance().GetByPrimaryKey(AuthUserID);
         CEUserDetail974 userDetail = CSCUserDetail974.Instance().GetByPrimaryKey(UserID);
 
@@ -299,6 +303,10 @@ public class ws974 : CBaseWebService
                     PatronDataResult.Message = String.Format("The user ({0}) has been {1} access, however unable to send a confirmation email to the user due to an unexpected error.", patron.Email, approved);
                 }
             } else {
+                CServiceResult authResult = GetServiceResult(true);
+                if (IsServiceResultError(authResult)) {
+                    return authResult;
+                }
                 if (IsGrantAccess == enCETriState.Yes) {
                     patronData974.RegistrationCode = null;    // make sure we remove it so they do not need to go through the registration process again!
                     patronData974.VerificationCode = null;
@@ -330,7 +338,7 @@ public class ws974 : CBaseWebService
 
         try {
             List<CEUser> users = new List<CEUser>();
-            string filePath = String.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, UploadFileName);
+            string filePath = String.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(UploadFileName));
             if (File.Exists(filePath)) {
                 CExcel excel = new CExcel(filePath);
                 IWorksheet ws = excel.GetWorksheetByIndex(0);
@@ -449,7 +457,10 @@ public class ws974 : CBaseWebService
 
     [WebMethod(EnableSession = true)]
     public CServiceResult UserDetailSave(CEUserDetail974_JSON userDetail, bool deepSave) {
-        CServiceResult r = new CServiceResult();
+        CServiceResult r = GetServiceResult(true);
+        if (IsServiceResultError(r)) {
+            return r;
+        }
         try {
             CEUserDetail974 saved = CSCUserDetail974.Instance().Save(CAppManager.AppSettings, userDetail, "save - userDetail", deepSave);
             r.Data = saved;
@@ -554,7 +565,10 @@ public class ws974 : CBaseWebService
     
     [WebMethod(EnableSession = true)]
     public CServiceResult SaveAdminScenario(CEModelScenarioJSON ModelScenario, string ModelID) {
-        CServiceResult r = new CServiceResult();
+        CServiceResult r = GetServiceResult(true);
+        if (IsServiceResultError(r)) {
+            return r;
+        }
         r.Data = null;
 
         try {
