@@ -110,7 +110,10 @@ namespace Controller
 
 					default:
 						_shape = _slide.Shapes.AddRectangle((int)args["X"], (int)args["Y"], (int)args["Width"], (int)args["Height"]);
-						_shape.ZOrder(Aspose.Slides.ZOrderCmd.SendBackward);
+						for (int _z = 0; _z < _slideShapes.Count; _z++)
+						{
+							_shape.ZOrder(Aspose.Slides.ZOrderCmd.SendBackward);
+						}
 						_shape.FillFormat.Type = Aspose.Slides.FillType.Solid;
 						_shape.FillFormat.ForeColor = GetExportCacheColorFromHTML(exportCache, _odd ? "TableRowOdd" : "TableRowEven", _odd ? "#FAFAFA" : "#F0F0F0");
 						_shape.LineFormat.ForeColor = GetExportCacheColorFromHTML(exportCache, "DividerColor", "#CCCCCC");
@@ -465,7 +468,7 @@ namespace Controller
 								_slideIndex = (int)renderArgs["Position"];
 								_overlapRowShape = renderArgs["LastRenderedTextShape"] as Aspose.Slides.Shape;
 
-								if (_overlapRowShape != null)
+								if (_overlapRowShape != null && _backgroundStyle == "content_underline")
 								{
 									Dictionary<string, object> _hrArgs = new Dictionary<string, object>();
 
@@ -554,6 +557,7 @@ namespace Controller
 					renderArgs["Position"] = _slideIndex;
 
 					OnRenderPowerPointPropertyRow(builder, exportCache, field, dataItem, value, renderArgs);
+					renderArgs.Remove("IsRecursiveCall");
 
 					_slideIndex = (int)renderArgs["Position"];
 				}
