@@ -305,7 +305,7 @@ namespace EditorExporter
                 if (hasTitle && hasSubTitle == true)
                 {
                     shapeTitle.TextFrame.FitShapeToText = true;
-                    shapeTitle.TextFrame.FitShapeToText = true;
+                    shapeSubTitle.TextFrame.FitShapeToText = true;
                     int heightTitleSub = shapeTitle.Height + shapeSubTitle.Height;
                     if (heightTitleSub > layout.Size.Height)
                     {
