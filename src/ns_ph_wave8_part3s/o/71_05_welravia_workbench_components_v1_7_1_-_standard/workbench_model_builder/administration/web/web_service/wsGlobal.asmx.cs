@@ -237,7 +237,7 @@ public class wsGlobal : CBaseWebService
                 string curFilePath;
                 foreach (string fileName in fileNames)
                 {
-                    curFilePath = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, fileName);
+                    curFilePath = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(fileName));
                     CUtils.DeleteFile(curFilePath);
                 }
             }
@@ -2065,7 +2065,7 @@ public class wsGlobal : CBaseWebService
 
         try
         {
-            bool testIsDebug = true;
+            bool testIsDebug = false;
             bool testIsFileMissing = false;
             StringBuilder sbOut = new StringBuilder();
             string folderExternalSource = CAppManager.ProjectFilePathBase + "external/";
@@ -2597,7 +2597,7 @@ public class wsGlobal : CBaseWebService
 
                                 if (CLibraryUtils.ForceString(uploadFileName) != "")
                                 {
-                                    string renameFileTmp = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, this.AuthUserID, uploadFileName);
+                                    string renameFileTmp = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, this.AuthUserID, Path.GetFileName(uploadFileName));
                                     if (File.Exists(renameFileTmp))
                                     {
                                         var sourcFileInfo = new FileInfo(renameFileTmp);
@@ -5014,7 +5014,7 @@ public class wsGlobal : CBaseWebService
             }
             else
             {
-                nvParams = HttpUtility.ParseQueryString(URL);
+                nvParams = HttpUtility.ParseQueryString(URL.Contains("?") ? URL.Substring(URL.IndexOf('?')) : URL);
             }
 
             if (CLibraryUtils.ForceString(Name) == "")
@@ -5544,7 +5544,7 @@ public class wsGlobal : CBaseWebService
         {
             foreach (CEShareType type in oShareTypes)
             {
-                if (type.ShareTypeID == -1000)
+                if (type.ShareTypeID != -1000)
                 {   
                     sharedTypes.Add(type.ShareTypeID.ToString(), type.Name);
                 }
