@@ -445,7 +445,9 @@ namespace Controller
             }
             else
             {
-                _CUserList = CSCUser.Instance().GetByForeignKey(IsDeleted, null, null, -1, (enColUser)SortColumn, SortAscending, (int)PageSize, (int)PageNum);
+                CEUsers _users = CSCUser.Instance().GetByForeignKey(IsDeleted, null, null, -1, (enColUser)SortColumn, SortAscending, 0, 0);
+                _users.SetSortedEntityList(o => 0, _users.Where(o => string.IsNullOrEmpty(Search) || new[] { o.Username, o.FirstName, o.LastName, o.Email }.Any(s => s != null && s.IndexOf(Search, StringComparison.OrdinalIgnoreCase) >= 0)), true, PageNum, PageSize, 1, true);
+                _CUserList = _users;
             }
 
             if (_CUserList == null)
