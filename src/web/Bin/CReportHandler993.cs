@@ -623,7 +623,7 @@ namespace Project993
                 {
                     pres.Slides.Remove(slideOverviewConf5);
                     pres.Slides.Remove(slideOverviewConf6);
-                    pres.Slides.Remove(slideOverviewConf7);
+                    pres.Slides.Remove(invoiceInterval == 3 ? slideOverviewConf8 : slideOverviewConf7);
                 }
 
                 populateMergeFieldsFromTemplate(pres, ReportFields, ChartFileLookup);
