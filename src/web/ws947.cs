@@ -420,7 +420,7 @@ public partial class ws947 : CBaseWebService
             List<CRegistrationUserDetail947> usersToSave = new List<CRegistrationUserDetail947>();
 
             // get the full path of the file that was uploaded
-            string fileFullPath = CAppManager.ProjectFileUploadsPathBase + this.AuthUserID + "/" + UploadFileName;
+            string fileFullPath = CAppManager.ProjectFileUploadsPathBase + this.AuthUserID + "/" + Path.GetFileName(UploadFileName);
 
             // check that the file exists
             if (File.Exists(fileFullPath))
