@@ -470,8 +470,14 @@ public partial class ws10 : CBaseWebService {
     public CServiceResult SaveImage(string img, string name, string extension)
     {
         CServiceResult result = this.GetServiceResult();
+        if (this.IsServiceResultError(result))
+        {
+            return result;
+        }
         result.Data = true;
         String basePath = CAppManager.ProjectFilePathBase;
+        name = System.IO.Path.GetFileName(name);
+        extension = System.IO.Path.GetFileName(extension);
         string fileName = basePath + String.Format(@"Temp/User/{0}/Gantt_Images/", AuthUserID) + name + "." + extension;
 
         byte[] bytes = null;
