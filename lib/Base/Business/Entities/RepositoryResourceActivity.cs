@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.Serialization;
 using Base.Business.Entities;
 
@@ -74,7 +75,8 @@ namespace Base.Service.Client
         /// <summary>The rows that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CERepositoryResourceActivitys GetByForeignKey(int ResourceID = 0, int ActivityID = 0, int PlatformID = 0, string Search = null, int CanAdmin = -1, enColRepositoryResourceActivity SortColumn = enColRepositoryResourceActivity.ActivityDate, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            return GetByForeignKeyBase(SortColumn, SortAscending, PageSize, PageNum, "ResourceID", ResourceID, "ActivityID", ActivityID, "PlatformID", PlatformID);
+            return PageBase(GetByForeignKeyBase(SortColumn, SortAscending, 0, 0, "ResourceID", ResourceID, "ActivityID", ActivityID, "PlatformID", PlatformID)
+                .Where(o => string.IsNullOrEmpty(Search) || Contains(o.ResourceIDName, Search) || Contains(o.RepositoryResourceFileDisplayName, Search)), PageSize, PageNum);
         }
     }
 }
