@@ -48,7 +48,7 @@ namespace Project993
             {
                 if (IsSingleAnalysis)
                 {
-                    workflowScenario = CSCScenario993.Instance().GetByPrimaryKey(ExportScenarios.FirstOrDefault().ScenarioID, true);
+                    workflowScenario = CSCScenario993.Instance().GetByPrimaryKey((ExportScenarios.FirstOrDefault() ?? new CEScenario993()).ScenarioID, true) ?? new CEScenario993();
 
                     //determine the number of participants involved during the workflow analysis through WorkflowParticipantBreakdown list
                     ExportNumParticipantsInvolved = 0;
