@@ -47,7 +47,7 @@ namespace Project993
             Dictionary<int, CEScenarioWorkflowStep993s> scenarioWorkflowStepSectionDictionary = new Dictionary<int, CEScenarioWorkflowStep993s>();
 
             CEScenarioWorkflowStep993s _temp;
-            foreach (CEScenarioWorkflowStep993 item in scenario.WorkflowSteps)
+            foreach (CEScenarioWorkflowStep993 item in scenario.WorkflowSteps ?? new CEScenarioWorkflowStep993[0])
             {
                 _temp = null;
                 if (scenarioWorkflowStepSectionDictionary.ContainsKey(item.SectionID))
