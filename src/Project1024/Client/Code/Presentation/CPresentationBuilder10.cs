@@ -470,7 +470,7 @@ public partial class CPresentationBuilder10 {
 		}
 		else {
 			Slide slide = Presentation.AddEmptySlide();
-			newSlide = cloneSlide(slide.SlidePosition, insertIndex);
+			newSlide = cloneSlide(slide.SlidePosition - 1, insertIndex);
 			Presentation.Slides.Remove(slide);
 		}
 
