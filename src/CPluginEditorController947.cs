@@ -74,8 +74,8 @@ namespace Project947
                         }
                         else if (Action == DataItemAction.list_item_delete.ToString())
                         {
-                            var _item = this.DeserializeParam<Project947.Business.Entities.CEAnnouncement947>(Item);
-                            if (_item == null || _item.AnnouncementID == 0)
+                            var _item = Project947.Service.Client.CSCAnnouncement947.Instance().GetByPrimaryKey(ItemID);
+                            if (_item == null || _item.AnnouncementID == 0 || (!ProjectHandler.UserManager.IsAdmin(MyUser) && _item.UserID != AuthUserID))
                             {
                                 // invalid event...
                             }
