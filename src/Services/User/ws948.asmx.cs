@@ -1985,7 +1985,9 @@ public class ws948 : CBaseWebService
     public CServiceResult UserDetailGetByPrimaryKey(int UserID)
     {
 
-        CServiceResult ret = new CServiceResult();
+        CServiceResult ret = GetServiceResult();
+        if (IsServiceResultError(ret))
+            return ret;
         CEUserDetail948 userDetailResult = null;
 
         try
@@ -2463,7 +2465,7 @@ public class ws948 : CBaseWebService
             List<CRegistrationUserDetail948> users = new List<CRegistrationUserDetail948>();
 
             //resolve and construct absolute path
-            string path = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, UploadFileName);
+            string path = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(UploadFileName));
             if (File.Exists(path))
             {
                 //Read excel file
