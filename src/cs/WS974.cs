@@ -215,7 +215,7 @@ public class ws974 : CBaseWebService
         CEUser currUser = CSCUser.Instance().GetByPrimaryKey(AuthUserID);
         CEUserDetail974 userDetail = CSCUserDetail974.Instance().GetByPrimaryKey(UserID);
 
-        return ProcessRegistrationRequest(UserID, userDetail.VerificationCode, currUser.Email, IsGrantAccess, IsUserActivation);
+        return ProcessRegistrationRequest(UserID, userDetail == null ? null : userDetail.VerificationCode, currUser.Email, IsGrantAccess, IsUserActivation);
     }
 
     [WebMethod(EnableSession = true)]
@@ -472,7 +472,10 @@ public class ws974 : CBaseWebService
 
     [WebMethod(EnableSession = true)]
     public CServiceResult UserDetailGetByPrimaryKey(int UserID, bool DeepLoad) {
-        CServiceResult r = new CServiceResult();
+        CServiceResult r = GetServiceResult(true);
+        if (IsServiceResultError(r)) {
+            return r;
+        }
 
         CEUserDetail974 patron = null;
         try {
