@@ -255,6 +255,7 @@ namespace Welravia.Tests
                 var shared = new { methodRequest = (object)null, ModelID = modelID, SortColumn = 0, SortAscending = true, PageSize = 0, PageNum = 0 };
                 Assert.Equal(scenarioID, (int)admin.Call(G + "GetSharedModelScenarios", shared)["Data"]["List"].Single()["ScenarioID"]);
                 Assert.True((bool)admin.Call(G + "DeleteScenario", new { ModelScenario = new { ScenarioID = scenarioID } }));
+                Assert.NotNull(admin.Call(G + "GetAllShareTypes")["100"]);
                 Assert.Equal(JTokenType.Null, admin.Call(G + "ModelScenarioGetByPrimaryKey", new { ScenarioID = scenarioID, DeepLoad = false }).Type);
                 var module = new { ModuleID = 6, Name = "OnlineModel", DisplayName = "Online model", ModuleSettingsClass = "Base.Business.Entities.ModuleSetting.CMSOnlineModel" };
                 admin.Call(G + "ModuleSave", new { Module = module, ModuleSettings = new { ToggleDynamicContent = true }, IsSaveSettings = true, DeepSave = false });

@@ -227,9 +227,15 @@ namespace Welravia.Tests
                 Act(site, "NotificationDataItemAction", new { list.EntityType, ClassificationPlatformID = PLATFORM_WITH_ROLE, list.ComponentID, ItemID = id, Action = "list_item_dismiss", Item = (string)null });
                 Assert.Empty(Act(site, "NotificationUserList", list)["List"]);
 
+                // a project announcement whose details hold braces is emailed too
+                Act(site, "NotificationDataItemAction", new { EntityType = "project_announcement", ClassificationPlatformID = 0, ComponentID = 0, ItemID = 0, Action = "add_new",
+                    Item = Json(new { Name = name, Details = "Budget {2025} " + name }), ExtendedFilters = new { ConfirmationResult = "save_email" } });
+
                 string mail = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../site/App_Data/mail"));
-                Assert.Contains(Directory.GetFiles(mail, "*.eml").Select(File.ReadAllText).Where(o => o.Contains("To: admin@welravia.local") && o.Contains("Subject: New Announcement")),
-                    o => Encoding.UTF8.GetString(Convert.FromBase64String(o.Substring(o.IndexOf("\r\n\r\n", StringComparison.Ordinal) + 4))).Contains(name));
+                Func<string, IEnumerable<string>> bodies = subject => Directory.GetFiles(mail, "*.eml").Select(File.ReadAllText).Where(o => o.Contains("To: admin@welravia.local") && o.Contains("Subject: " + subject))
+                    .Select(o => Encoding.UTF8.GetString(Convert.FromBase64String(o.Substring(o.IndexOf("\r\n\r\n", StringComparison.Ordinal) + 4))));
+                Assert.Contains(bodies("New Announcement"), o => o.Contains(name));
+                Assert.Contains(bodies("New General Announcement"), o => o.Contains("Budget {2025} " + name));
             }
         }
 
@@ -348,6 +354,9 @@ namespace Welravia.Tests
                 Assert.Equal(kol, (int)PluginEditorTests.Act(site, "KeyOpinionLeaderGetByForeignKey", new { Search = name })["List"].Single()["KeyOpinionLeaderID"]);
                 Assert.Single(PluginEditorTests.Act(site, "EventGetByForeignKey", new { Search = name })["List"]);
                 Assert.Single(PluginEditorTests.Act(site, "KeyOpinionLeaderEventGetByForeignKey", new { KeyOpinionLeaderID = kol })["List"]);
+                JToken users = PluginEditorTests.Act(site, "UserCompanySearch", new { Search = "dmin" })["List"];
+                Assert.Contains(users, o => (string)o["Username"] == "admin");
+                Assert.DoesNotContain(users, o => (string)o["Username"] == "system");
             }
         }
     }

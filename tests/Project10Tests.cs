@@ -305,6 +305,7 @@ namespace Welravia.Tests
                 // an abbreviation finds its term's slides; deleting the term takes its abbreviations along
                 string abbr = "X" + word.Substring(2, 4).ToUpper();
                 int termID = (int)Ws(site, "SearchTermDictionarySave", new { SearchTermDictionary = new { TermID = 0, Name = word }, DeepSave = false })["TermID"];
+                Ws(site, "SearchTermDictionarySave", new { SearchTermDictionary = new { TermID = termID, Name = word }, DeepSave = false });
                 Ws(site, "SearchTermDictionaryAbbrSave", new { TermID = termID, SearchTermDictionaryAbbr = new { TermAbbrID = 0, Name = abbr, TermID = termID }, DeepSave = false });
                 Assert.Equal(new[] { twice, once }, Ws(site, "essPresent_getSearch", new { Search = abbr })["List"].Select(o => (int)o["SlideID"]).ToArray());
                 Ws(site, "SearchTermDictionaryDelete", new { SearchTermDictionaryIDs = new[] { termID } });

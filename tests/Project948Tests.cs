@@ -111,6 +111,7 @@ namespace Welravia.Tests
             {
                 JToken first = site.Call("ws948.asmx/DepartmentSave", new { Department = new { Name = "D" + Guid.NewGuid().ToString("N") }, DeepSave = false })["Data"];
                 JToken second = site.Call("ws948.asmx/DepartmentSave", new { Department = new { Name = "D" + Guid.NewGuid().ToString("N") }, DeepSave = false })["Data"];
+                site.Call("ws948.asmx/DepartmentSave", new { Department = new { Name = "D" + Guid.NewGuid().ToString("N") }, DeepSave = false });
                 Assert.Equal((int)first["DisplayOrder"] + 1, (int)second["DisplayOrder"]);
                 Assert.Equal((int)first["DisplayOrder"], (int)site.Call("ws948.asmx/DepartmentSetDisplayOrder", new { Department = second, IsMoveUp = true })["Data"]["DisplayOrder"]);
 

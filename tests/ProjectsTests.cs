@@ -580,6 +580,18 @@ namespace Welravia.Tests
                 sheet.Cell(4, 1).Value = name + "C";
                 book.SaveAs(Path.Combine(Projects.AppData("files/932/FileUploads/User/1"), name + ".xlsx"));
             }
+            using (var book = new XLWorkbook())
+            {
+                // the same table below a blank row and right of a blank column
+                IXLWorksheet sheet = book.AddWorksheet("Hospitals");
+                sheet.Cell(2, 2).Value = "Provider No";
+                sheet.Cell(2, 3).Value = "Name";
+                sheet.Cell(3, 2).Value = name + "D";
+                sheet.Cell(3, 3).Value = "East General";
+                sheet.Cell(4, 2).Value = name + "E";
+                sheet.Cell(4, 3).Value = "West General";
+                book.SaveAs(Path.Combine(Projects.AppData("files/932/FileUploads/User/1"), name + "-shifted.xlsx"));
+            }
             using (var site = new TestSite())
             {
                 JToken validated = site.Data("ws932.asmx/DataImport", new { ImportType = 1, UploadFileName = name + ".xlsx", IsValidate = true });
@@ -590,6 +602,8 @@ namespace Welravia.Tests
                 JToken imported = site.Data("ws932.asmx/DataImport", new { ImportType = 1, UploadFileName = name + ".xlsx", IsValidate = false });
                 Assert.True((bool)imported["Success"]);
                 Assert.Contains("*Hospital: 2 new item(s), 0 update item(s).", (string)imported["Message"]);
+                JToken shifted = site.Data("ws932.asmx/DataImport", new { ImportType = 1, UploadFileName = name + "-shifted.xlsx", IsValidate = false });
+                Assert.Contains("*Hospital: 2 new item(s), 0 update item(s).", (string)shifted["Message"]);
             }
         }
     }

@@ -16,6 +16,7 @@ namespace Welravia.Tests
                 HttpResponseMessage response = client.GetAsync(TestSite.Url + "/default.aspx").Result;
                 Assert.Equal(HttpStatusCode.Found, response.StatusCode);
                 Assert.EndsWith("/global/login.aspx", response.Headers.Location.ToString());
+                Assert.DoesNotContain("Signed in as", response.Content.ReadAsStringAsync().Result);
             }
         }
     }
