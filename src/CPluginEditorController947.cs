@@ -74,8 +74,8 @@ namespace Project947
                         }
                         else if (Action == DataItemAction.list_item_delete.ToString())
                         {
-                            var _item = this.DeserializeParam<Project947.Business.Entities.CEAnnouncement947>(Item);
-                            if (_item == null || _item.AnnouncementID == 0)
+                            var _item = Project947.Service.Client.CSCAnnouncement947.Instance().GetByPrimaryKey(ItemID);
+                            if (_item == null || _item.AnnouncementID == 0 || (!ProjectHandler.UserManager.IsAdmin(MyUser) && _item.UserID != AuthUserID))
                             {
                                 // invalid event...
                             }
@@ -264,8 +264,8 @@ namespace Project947
                 messageBody.AppendLine("");
                 messageBody.AppendLine("");
                 string paraStyle = "<p style='margin-top: 3.0pt'><span style='font-weight: bold; color:#f76e17'>{0}</span><br /><span>{1}</span></p>";
-                messageBody.Append(string.Format(paraStyle, "Module", moduleDesc));
-                messageBody.Append(string.Format(paraStyle, "Details", details));
+                messageBody.Append(string.Format(paraStyle, "Module", CLibraryUtils.ForceString(moduleDesc).Replace("{", "{{").Replace("}", "}}")));
+                messageBody.Append(string.Format(paraStyle, "Details", details.Replace("{", "{{").Replace("}", "}}")));
                 messageBody.Append(getEmailSignoffText(true, ""));
 
                 string strMasterBody = ("<div style='font-family: Helvetica Neue,Helvetica,Arial,sans-serif'>" + messageBody.ToString().Replace(Environment.NewLine, "<br />") + "</div>");

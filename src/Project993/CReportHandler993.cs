@@ -48,7 +48,7 @@ namespace Project993
             {
                 if (IsSingleAnalysis)
                 {
-                    workflowScenario = CSCScenario993.Instance().GetByPrimaryKey(ExportScenarios.FirstOrDefault().ScenarioID, true);
+                    workflowScenario = CSCScenario993.Instance().GetByPrimaryKey((ExportScenarios.FirstOrDefault() ?? new CEScenario993()).ScenarioID, true) ?? new CEScenario993();
 
                     //determine the number of participants involved during the workflow analysis through WorkflowParticipantBreakdown list
                     ExportNumParticipantsInvolved = 0;
@@ -109,7 +109,7 @@ namespace Project993
                         Dictionary<int, bool> participantsDict = new Dictionary<int, bool>();
 
                         decimal totalWorkflowStepsSecsDuration = 0;
-                        foreach (CEScenarioWorkflowStep993 workflowStep in scenario.WorkflowSteps)
+                        foreach (CEScenarioWorkflowStep993 workflowStep in scenario.WorkflowSteps ?? new CEScenarioWorkflowStep993[0])
                         {
                             int sectionId = ((CEScenarioWorkflowStep993Base)workflowStep).SectionID;
 
@@ -341,6 +341,7 @@ namespace Project993
                 int idx = pres.Slides.IndexOf(workflowMinimalSummaryPPTStepsDetailsSlide) + 1; //gets the INDEX of the slide so a position comparison can be conducted
 
                 Dictionary<string, List<object>> stepsDict = new Dictionary<string, List<object>>(); //key = section, value = list of CEScenarioWorkflowStep (object type) objects
+                if (workflowScenario.WorkflowSteps != null)
                 foreach (CEScenarioWorkflowStep993 workflowStep in workflowScenario.WorkflowSteps)
                 {
                     int sectionId = ((CEScenarioWorkflowStep993Base)workflowStep).SectionID;

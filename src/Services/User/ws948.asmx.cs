@@ -838,7 +838,7 @@ public class ws948 : CBaseWebService
         string fileName = null;
         if (article != null)
         {
-            fileName = string.Format("{0}{1}", GetArticleDirectoryPath(), Filename);
+            fileName = string.Format("{0}{1}", GetArticleDirectoryPath(), Path.GetFileName(CLibraryUtils.ForceString(Filename)));
 
         }
         return fileName;
@@ -1955,7 +1955,9 @@ public class ws948 : CBaseWebService
     public CServiceResult UserDetailSave(CEUserDetail948_JSON userDetail)
     {
 
-        CServiceResult ret = new CServiceResult();
+        CServiceResult ret = GetServiceResult();
+        if (IsServiceResultError(ret))
+            return ret;
 
         try
         {
@@ -1983,7 +1985,9 @@ public class ws948 : CBaseWebService
     public CServiceResult UserDetailGetByPrimaryKey(int UserID)
     {
 
-        CServiceResult ret = new CServiceResult();
+        CServiceResult ret = GetServiceResult();
+        if (IsServiceResultError(ret))
+            return ret;
         CEUserDetail948 userDetailResult = null;
 
         try
@@ -2008,7 +2012,9 @@ public class ws948 : CBaseWebService
     [WebMethod(EnableSession = true)]
     public CServiceResult UserRegistrationDetailGetAll(bool IsApprovedIncluded)
     {
-        CServiceResult ret = new CServiceResult();
+        CServiceResult ret = GetServiceResult();
+        if (IsServiceResultError(ret))
+            return ret;
 
         CServiceDataEnumerable retDataEnum = new CServiceDataEnumerable();
         CEUserDetail948s allUserDetails = CSCUserDetail948.Instance().GetAll();
@@ -2411,7 +2417,8 @@ public class ws948 : CBaseWebService
             }
             else
             {
-                if (IsGrantAccess == enCETriState.Yes)
+                if (IsGrantAccess == enCETriState.Yes && userDetail.UserID != 0
+                    && VerificationCode.Equals(userDetail.VerificationCode, StringComparison.InvariantCulture))
                 {
                     userDetail.RegistrationCode = null;
                     userDetail.VerificationCode = null;
@@ -2458,7 +2465,7 @@ public class ws948 : CBaseWebService
             List<CRegistrationUserDetail948> users = new List<CRegistrationUserDetail948>();
 
             //resolve and construct absolute path
-            string path = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, UploadFileName);
+            string path = string.Format("{0}{1}/{2}", CAppManager.ProjectFileUploadsPathBase, AuthUserID, Path.GetFileName(UploadFileName));
             if (File.Exists(path))
             {
                 //Read excel file
@@ -4093,7 +4100,7 @@ public class ws948 : CBaseWebService
                     var entFound = ents.OrderBy(o => o.DisplayOrder)
                         .AsEnumerable<CEDepartment948>()
                         .Where(o2 => o2.DepartmentID != Department.DepartmentID
-                            && !(o2.DisplayOrder == Department.DisplayOrder));
+                            && (IsMoveUp ? o2.DisplayOrder < Department.DisplayOrder : o2.DisplayOrder > Department.DisplayOrder));
 
                     CEDepartment948 updateRecord = null;
                     if (entFound.Any())
@@ -4202,7 +4209,7 @@ public class ws948 : CBaseWebService
 
         ret.Data = true;
 
-        string path = UserExportPathBase + name + "." + extension;
+        string path = UserExportPathBase + Path.GetFileName(name + "." + extension);
 
         byte[] bytes = null;
 
