@@ -1,6 +1,6 @@
 -- Tables of the stored entities (PostgreSQL 15): one per entity, the columns the code uses; quoted names keep the class's case.
 
--- Tables of entitiesA (Base.Business.Entities, stems A-L); PostgreSQL 15
+-- Tables of the Base entities (Base.Business.Entities, stems A-L); PostgreSQL 15
 
 CREATE TABLE IF NOT EXISTS "Activity" (
     "ActivityID" serial PRIMARY KEY,
@@ -483,7 +483,7 @@ CREATE TABLE IF NOT EXISTS "KeyOpinionLeaderStudy" (
     "StudyID" integer NOT NULL DEFAULT 0
 );
 
--- Tables of the entities of entitiesB (Base.Business.Entities, stems M-Z).
+-- Tables of the Base entities (Base.Business.Entities, stems M-Z).
 CREATE TABLE "ModelContentType" (
     "ModelContentTypeID" serial PRIMARY KEY,
     "Name" text
@@ -810,8 +810,8 @@ CREATE TABLE "ValueMessageStatement" (
 );
 CREATE UNIQUE INDEX ON "UserContentExport" ("ClassificationPlatformID", "UserID", "EditorGroupID", "ContentID", "ValueMessageID", "StatementID");
 
--- Data layer (id data); PostgreSQL 15. Goes after entitiesA's part (it alters "EditorTempUserFilterValue").
--- CPluginEditorController.RepositoryResourceUserViewList (job 18) builds a filter subquery in SQL Server naming:
+-- Data layer (id data); PostgreSQL 15. Goes after the Base entities A-L (it alters "EditorTempUserFilterValue").
+-- CPluginEditorController.RepositoryResourceUserViewList builds a filter subquery in SQL Server naming:
 -- euf.[User_ID], [Filter_ID], [Entity_Type_ID], [Filter_Value_Numeric], [Filter_Value_Text]; CSCDynamicSQL turns the
 -- brackets into quotes, and these generated columns give those names to the entity's columns.
 ALTER TABLE "EditorTempUserFilterValue"
@@ -3624,7 +3624,7 @@ CREATE TABLE "ModelScenarioReference979" (
     "Content" text
 );
 
--- Tables of issue 11 (project 10): the countries and field items of a profile scenario (ProfileScenarioDetail10's child lists).
+-- Tables of project 10: the countries and field items of a profile scenario (ProfileScenarioDetail10's child lists).
 
 CREATE TABLE IF NOT EXISTS "ProfileScenarioDetailCountry10" (
     "ProfileScenarioDetailCountryID" serial PRIMARY KEY,

@@ -16,7 +16,7 @@ INSERT INTO "Module" ("ModuleID", "ModuleTypeID", "Name", "DisplayName", "Module
     (6, 1, 'OnlineModel', 'Online model', 'Base.Business.Entities.ModuleSetting.CMSOnlineModel'),
     (10, 1, 'PluginEditor', 'Plugin editor', 'Base.Business.Entities.ModuleSetting.CMSPluginEditor');
 
--- Lookup rows of entitiesA: configuration versions (enCEConfiguration), token and subsection types (enCEExternalTokenType, enCEExternalSubsectionType)
+-- Lookup rows of the Base entities (stems A-L): configuration versions (enCEConfiguration), token and subsection types (enCEExternalTokenType, enCEExternalSubsectionType)
 INSERT INTO "Configuration" ("ConfigurationID", "Name", "Version") VALUES (1, 'AppVersion', '1.0.0.0'), (2, 'ProjectCacheVersion', '1.0.0.0') ON CONFLICT DO NOTHING;
 INSERT INTO "ExternalTokenType" ("TokenTypeID", "Name") VALUES (1, 'Content'), (2, 'Reference') ON CONFLICT DO NOTHING;
 INSERT INTO "ExternalSubsectionType" ("SubsectionTypeID", "Name") VALUES (1, 'Content'), (2, 'Reference') ON CONFLICT DO NOTHING;
@@ -129,10 +129,10 @@ VALUES (2, 'system', 'system@welravia.local', 'System', 'User', 'kYqyH70qlmi2Ecy
 SELECT setval(pg_get_serial_sequence('"User"', 'UserID'), 2);
 INSERT INTO "UserRole" ("UserID", "RoleID") VALUES (2, -1000);
 
--- r8 (issue 8): project 1024 signs in only users whose UserDetail1024 account status is Active (2): the first administrator's and the system account's.
+-- Project 1024 signs in only users whose UserDetail1024 account status is Active (2): the first administrator's and the system account's.
 INSERT INTO "UserDetail1024" ("UserID", "AccountStatusID") VALUES (1, 2), (2, 2);
 
--- Lookup rows of issue 9 (plugin editor, 947): the KOL types that users rate KOLs by.
+-- Lookup rows of the 947 plugin editor: the KOL types that users rate KOLs by.
 INSERT INTO "KeyOpinionLeaderType947" ("Name", "Description", "IsActive") VALUES ('Scientific expertise', 'Depth of knowledge in the therapy area', true), ('Influence', 'Reach among peers and payers', true);
 -- The 947 security structure that the editor modules check (CAttributeEditorPermission*947): one classification (2: 947
 -- keeps classification 1 for external presenters, CPluginEditorController947.EffectivePermissionSummaryUserPlatformRoles) with two
@@ -198,7 +198,7 @@ INSERT INTO "MarketAccessToolType947" ("TypeID", "Name") VALUES
 ON CONFLICT DO NOTHING;
 SELECT setval(pg_get_serial_sequence('"MarketAccessToolType947"', 'TypeID'), GREATEST(3, (SELECT MAX("TypeID") FROM "MarketAccessToolType947")));
 
--- Lookup rows of issue 11 (project 10): the planner sections (the keys of enCESection10), the status a plan is activated to (enCEStatus10.Active) and the two critical statuses every plan template must hold (CProjectHandler10.PlannerCriticalStatusIDs 3, 4).
+-- Lookup rows of project 10: the planner sections (the keys of enCESection10), the status a plan is activated to (enCEStatus10.Active) and the two critical statuses every plan template must hold (CProjectHandler10.PlannerCriticalStatusIDs 3, 4).
 INSERT INTO "Section10" ("SectionID", "IsActive", "HasContent", "IsEditable", "DisplayName", "Name", "OrderText", "Order") VALUES
 (1, true, true, true, 'Email Executive Summary', 'EmailExecutiveSummary', '01', 1),
 (2, true, true, true, 'Data SWOT', 'Data_SWOT', '02', 2),
@@ -326,7 +326,7 @@ INSERT INTO "ProfileCategoryField10" ("ProfileFieldID", "CategoryID")
 SELECT setval(pg_get_serial_sequence('"' || t || '"', k), n) FROM (VALUES ('LocalizationType10', 'LocalizationTypeID', 2), ('ProfileFieldType10', 'ProfileFieldTypeID', 5),
     ('ProfileField10', 'ProfileFieldID', 37), ('ProfileCategory10', 'ProfileCategoryID', 5)) AS s(t, k, n);
 
--- Lookup rows of issue 12 (projects 948 and 1010). 948 signs in only approved users: the first administrator and the system account are approved.
+-- Lookup rows of projects 948 and 1010. 948 signs in only approved users: the first administrator and the system account are approved.
 INSERT INTO "UserDetail948" ("UserID", "IsApproved", "IsRecieveRequests", "UserEmail") VALUES (1, true, true, 'admin@welravia.local'), (2, true, false, 'system@welravia.local');
 
 -- Lookup rows of projects 993, 895, 984 that jobs 67-80 need (r13)
@@ -344,7 +344,7 @@ SELECT setval(pg_get_serial_sequence('"' || t || '"', k), 100) FROM (VALUES ('Pa
 INSERT INTO "Country984" ("CountryID", "Name") VALUES (1, 'Canada'), (2, 'United States');
 SELECT setval(pg_get_serial_sequence('"Country984"', 'CountryID'), 100);
 
--- r14 (issue 14): project 893's permission group and the permission types its comparator report checks (names of enCEPermissionType).
+-- Project 893's permission group and the permission types its comparator report checks (names of enCEPermissionType).
 INSERT INTO "PermissionGroupType893" ("PermissionGroupTypeID", "Name") VALUES (1, 'PowerPoint export');
 INSERT INTO "PermissionType893" ("PermissionTypeID", "PermissionGroupTypeID", "Name", "ProjectID", "ShowType") VALUES
     (1, 1, 'PPT_All_AEDetectionCost', 893, 1), (2, 1, 'PPT_All_ARC20_163', 893, 1), (3, 1, 'PPT_All_ARC20_PCTWEEK24', 893, 1),

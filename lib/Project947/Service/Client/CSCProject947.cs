@@ -92,7 +92,7 @@ namespace Project947.Service.Client
             return Page<CEClassificationPlatformRoles, CEClassificationPlatformRole>(all.Where(o => roles == null || roles.Contains(o.RoleID)), PageSize, PageNum);
         }
 
-        /// <summary>The announcements as the platform lists them; EditorNotificationEntityTypeID (0: any) keeps those of that notification type.</summary>
+        /// <summary>The announcements as the platform lists them; IsAdministrator and EditorNotificationEntityTypeID do not filter them, as an announcement holds no notification type.</summary>
         public CEEditorAnnouncements EditorAnnouncementGetByForeignKey(int? UserID, int? ClassificationID, int? ContextClassificationPlatformID, int? ClassificationPlatformComponentID, int? ContentID, string Search, int IsViewed, int IsFilterExpireDate, int ClassificationPlatformID, int IsFilterUserPermission, int IsAdministrator, int EditorNotificationEntityTypeID, enColEditorAnnouncement SortColumn, bool SortAscending, int PageSize, int PageNum)
         {
             return CSCEditorAnnouncement.Instance().GetByForeignKey(UserID ?? 0, ClassificationID ?? 0, ContextClassificationPlatformID ?? 0, ClassificationPlatformComponentID ?? 0, ContentID ?? 0, Search, IsViewed, IsFilterExpireDate, ClassificationPlatformID, IsFilterUserPermission, SortColumn: SortColumn, SortAscending: SortAscending, PageSize: PageSize, PageNum: PageNum);
