@@ -10,7 +10,7 @@ namespace Welravia.Tests
     [Trait("Project", "P10")]
     public class ExportTests
     {
-        /// <summary>Job 95: the export page hands the posted form to the project's report handler; an Excel export gives a real workbook to download.</summary>
+        /// <summary>The export page hands the posted form to the project's report handler; an Excel export gives a real workbook to download.</summary>
         [Fact]
         public void ExcelExport_GivesAWorkbookToDownload()
         {
@@ -34,7 +34,7 @@ namespace Welravia.Tests
     [Trait("Project", "P947")]
     public class ListExportTests947
     {
-        /// <summary>Job 27: the plugin editor's KOL export (RouteName PluginEditor, handed on as ReportExportType Dynamic); the 947
+        /// <summary>The plugin editor's KOL export (RouteName PluginEditor, handed on as ReportExportType Dynamic); the 947
         /// report handler sets the Aspose.Slides licence when made, so Excel and PowerPoint alike stop at the licence check.</summary>
         [Fact]
         public void KolExport_StopsAtTheAsposeLicence()

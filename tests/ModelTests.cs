@@ -8,7 +8,7 @@ using Xunit;
 namespace Welravia.Tests
 {
     /// <summary>
-    /// Jobs 13 and 14: the online model of project 922 (site/App_Data/files/922/Model/model.xls: "Fx Estimator Options"!B15,
+    /// The online model of project 922 (site/App_Data/files/922/Model/model.xls: "Fx Estimator Options"!B15,
     /// the pharmacy cost, is population 'BIM Inputs'!B5 x 0.1 treated x 2 a day x 365 days; model_china.xls, of the MODEL_CHINA
     /// tag, adds the female populations of 'Fx Estimator Inputs'!B34:E69 and its mode D4).
     /// </summary>
@@ -41,7 +41,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job13_ReadCells_SetInput_ReadsRecalculatedResult()
+        public void ReadCells_SetInput_ReadsRecalculatedResult()
         {
             using (var site = new TestSite())
             {
@@ -65,7 +65,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job14_SaveShareDefaultScenario_LoadsItBack()
+        public void SaveShareDefaultScenario_LoadsItBack()
         {
             using (var site = new TestSite())
             {
@@ -105,7 +105,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job94_ServesGeneratedScriptsManifestAndOnlineAppFiles()
+        public void ServesGeneratedScriptsManifestAndOnlineAppFiles()
         {
             using (var site = new TestSite())
             {
@@ -123,7 +123,7 @@ namespace Welravia.Tests
         }
     }
 
-    /// <summary>Job 93 on project 1047: the offline database controller (route "OfflineDatabase" through wsGlobal.Action) and ws1047.</summary>
+    /// <summary>Project 1047: the offline database controller (route "OfflineDatabase" through wsGlobal.Action) and ws1047.</summary>
     [Trait("Project", "P1047")]
     public class OfflineTests
     {
@@ -147,7 +147,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job93_SyncOfflineScenario_ThenLogInFromTheCachedLogin()
+        public void SyncOfflineScenario_ThenLogInFromTheCachedLogin()
         {
             using (var site = new TestSite())
             {

@@ -60,7 +60,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job01_ForgotPassword_MailsResetCode_ResetOnce_LoginLogout_RequestAccessMailed()
+        public void ForgotPassword_MailsResetCode_ResetOnce_LoginLogout_RequestAccessMailed()
         {
             DateTime start = DateTime.Now.AddSeconds(-1);
             using (var admin = new TestSite())
@@ -88,7 +88,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job02_ShellLogin_SessionStateNamesTheUser()
+        public void ShellLogin_SessionStateNamesTheUser()
         {
             using (var shell = new TestSite(null))
             {
@@ -102,7 +102,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job03_IntegratedLoginOff_NoWindowsIdentity_AdMappingKept()
+        public void IntegratedLoginOff_NoWindowsIdentity_AdMappingKept()
         {
             using (var admin = new TestSite())
             {
@@ -115,7 +115,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job04_RoleDeleteAndReassign_MovesUsersToUserRole_DeletedUserNotListed()
+        public void RoleDeleteAndReassign_MovesUsersToUserRole_DeletedUserNotListed()
         {
             using (var admin = new TestSite())
             {
@@ -136,7 +136,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job05_AppInfo_ForAll_ConfigurationAndSessions_OnlyForTheSystemUser()
+        public void AppInfo_ForAll_ConfigurationAndSessions_OnlyForTheSystemUser()
         {
             using (var admin = new TestSite())
             {
@@ -163,7 +163,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job06_ClassificationPlatformRole_UniqueName_DefaultRequestRoleOfPlatform()
+        public void ClassificationPlatformRole_UniqueName_DefaultRequestRoleOfPlatform()
         {
             using (var admin = new TestSite())
             {
@@ -180,7 +180,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job07_ValueMessageEditor_CriteriaJoinsAndLeavesEditorGroup()
+        public void ValueMessageEditor_CriteriaJoinsAndLeavesEditorGroup()
         {
             using (var admin = new TestSite())
             {
@@ -199,7 +199,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job08_ExternalPresentationVersion_ListedUnderItsPresentation()
+        public void ExternalPresentationVersion_ListedUnderItsPresentation()
         {
             using (var admin = new TestSite())
             {
@@ -211,7 +211,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job09_ExternalTokensNeedUniqueNames_ChartSvgBecomesPngPlaceholder()
+        public void ExternalTokensNeedUniqueNames_ChartSvgBecomesPngPlaceholder()
         {
             using (var admin = new TestSite())
             {
@@ -231,7 +231,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job10_ModuleSettings_SavedThenDeleted()
+        public void ModuleSettings_SavedThenDeleted()
         {
             using (var admin = new TestSite())
             {
@@ -245,7 +245,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job11_OnlineModelScenarios_DefaultSharedThenDeleted()
+        public void OnlineModelScenarios_DefaultSharedThenDeleted()
         {
             using (var admin = new TestSite())
             {
@@ -266,7 +266,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job12_Action_RoutesToControllerMethod_BindsArgumentsByName()
+        public void Action_RoutesToControllerMethod_BindsArgumentsByName()
         {
             using (var admin = new TestSite())
             {
@@ -283,7 +283,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job104_SamlOffByDefault_ModulePathSignsNobodyIn_PasswordLoginAllowed()
+        public void SamlOffByDefault_ModulePathSignsNobodyIn_PasswordLoginAllowed()
         {
             using (var visitor = new TestSite(null))
             {
@@ -293,9 +293,9 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Jobs 105, 106, 108: the client log lands in the application log, which the download page sends to signed-in users only.</summary>
+        /// <summary>The client log lands in the application log, which the download page sends to signed-in users only.</summary>
         [Fact]
-        public void Job105_106_108_ClientLogWritten_DownloadPageOnlyForSignedInUsers()
+        public void ClientLogWritten_DownloadPageOnlyForSignedInUsers()
         {
             using (var admin = new TestSite())
             using (var visitor = new TestSite(null))
@@ -312,7 +312,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job107_Translations_UnknownLanguageFallsBackToDefault()
+        public void Translations_UnknownLanguageFallsBackToDefault()
         {
             using (var admin = new TestSite())
             {
@@ -360,15 +360,15 @@ namespace Welravia.Tests
         }
     }
 
-    /// <summary>The platform core where the 947 project handler takes part (jobs 7 and 106).</summary>
+    /// <summary>The platform core where the 947 project handler takes part.</summary>
     [Trait("Project", "P947")]
     public class PlatformTests947
     {
         private const string G = "WebService/global/wsGlobal.asmx/";
 
-        /// <summary>Job 7: a new iDossier group keeps the tabs, template blocks (under their tab) and criteria that the 947 plugin builds for it.</summary>
+        /// <summary>A new iDossier group keeps the tabs, template blocks (under their tab) and criteria that the 947 plugin builds for it.</summary>
         [Fact]
-        public void Job07_NewDossierGroup_SavesItsTabsTemplatesAndCriteria()
+        public void NewDossierGroup_SavesItsTabsTemplatesAndCriteria()
         {
             using (var admin = new TestSite())
             {
@@ -383,9 +383,9 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 106: a download type's file is served from the site's file folder, and nothing outside it.</summary>
+        /// <summary>A download type's file is served from the site's file folder, and nothing outside it.</summary>
         [Fact]
-        public void Job106_DownloadType_ServesItsFile_NothingOutsideTheFileFolder()
+        public void DownloadType_ServesItsFile_NothingOutsideTheFileFolder()
         {
             using (var admin = new TestSite())
             {

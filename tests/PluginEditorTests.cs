@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Welravia.Tests
 {
-    /// <summary>The plugin editor modules (jobs 15-26) as the 947 front end calls them: wsGlobal.Action, route "PluginEditor".</summary>
+    /// <summary>The plugin editor modules as the 947 front end calls them: wsGlobal.Action, route "PluginEditor".</summary>
     [Trait("Project", "P947")]
     public class PluginEditorTests
     {
@@ -280,7 +280,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 26: the basket's export is handed to the extension exporter (a stand-in, which stops at the Aspose.Slides
+        /// <summary>The basket's export is handed to the extension exporter (a stand-in, which stops at the Aspose.Slides
         /// licence) with the 947 handler class, unless its PowerPoint is already in the content export cache.</summary>
         [Fact]
         public void BasketExportGoesToTheExporterUnlessCached()

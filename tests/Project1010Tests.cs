@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Welravia.Tests
 {
-    /// <summary>Project 1010 (lab reagent pricing model): jobs 61-66 and 100 through ws1010, the "Project" controller and the export page.</summary>
+    /// <summary>Project 1010 (lab reagent pricing model) through ws1010, the "Project" controller and the export page.</summary>
     [Trait("Project", "P1010")]
     public class Project1010Tests
     {
@@ -60,7 +60,7 @@ namespace Welravia.Tests
             return (int)site.Call("ws1010.asmx/ModelScenarioGetByPrimaryKey", new { ScenarioID = scenarioID, DeepLoad = true, IsLoadLookups = false })["Data"]["Detail"]["StatusID"];
         }
 
-        /// <summary>Job 61: a saved scenario is listed among the user's scenarios with its country; a customer who posts it with their own UserID cannot delete it; its owner deletes it.</summary>
+        /// <summary>A saved scenario is listed among the user's scenarios with its country; a customer who posts it with their own UserID cannot delete it; its owner deletes it.</summary>
         [Fact]
         public void ModelScenario_SaveListDelete()
         {
@@ -83,7 +83,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 62: an administrator's submission makes the scenario submitted; a delete request marks it for deletion.</summary>
+        /// <summary>An administrator's submission makes the scenario submitted; a delete request marks it for deletion.</summary>
         [Fact]
         public void ScenarioSubmission_AndDeleteRequest()
         {
@@ -128,7 +128,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 63: a self-registered user waits for approval; the forced approval activates the account, and the user accepts the terms.</summary>
+        /// <summary>A self-registered user waits for approval; the forced approval activates the account, and the user accepts the terms.</summary>
         [Fact]
         public void Registration_ApprovalAndTerms()
         {
@@ -150,7 +150,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 63: the Excel user list: a test run lists the valid rows, the real run creates the users.</summary>
+        /// <summary>The Excel user list: a test run lists the valid rows, the real run creates the users.</summary>
         [Fact]
         public void UserListUpload_CreatesUsers()
         {
@@ -167,7 +167,7 @@ namespace Welravia.Tests
         }
 
         /// <summary>
-        /// Job 64: a representative saved with a primary and a second country is found by either country and loaded with them;
+        /// A representative saved with a primary and a second country is found by either country and loaded with them;
         /// a customer is no administrator; when the representative becomes a customer, their customers no longer name them.
         /// </summary>
         [Fact]
@@ -197,7 +197,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 65: institution types, functions and countries are saved, listed and deleted; a country's active product types are listed.</summary>
+        /// <summary>Institution types, functions and countries are saved, listed and deleted; a country's active product types are listed.</summary>
         [Fact]
         public void ReferenceData_SaveListDelete()
         {
@@ -221,7 +221,7 @@ namespace Welravia.Tests
         }
 
         /// <summary>
-        /// Job 66: an administrator of Germany imports a price list; the prices show in the country's summary and in the liquid
+        /// An administrator of Germany imports a price list; the prices show in the country's summary and in the liquid
         /// panel prices. A representative's import is no administrator's and stores nothing; afterwards the administrator still saves a representative.
         /// </summary>
         [Fact]
@@ -279,7 +279,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 106: the download page sends the file that the 1010 handler maps a download type to (the price import
+        /// <summary>The download page sends the file that the 1010 handler maps a download type to (the price import
         /// template; the validation report in the test above); a report name that leaves the user's folder is not found.</summary>
         [Fact]
         public void DownloadTypes_SendTheMappedFile()
@@ -295,7 +295,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 100: the scenario report (PowerPoint) stops at the Aspose licence check, which refuses.</summary>
+        /// <summary>The scenario report (PowerPoint) stops at the Aspose licence check, which refuses.</summary>
         [Fact]
         public void ScenarioReport_StopsAtLicenceCheck()
         {

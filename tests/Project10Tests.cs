@@ -47,7 +47,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job39_PlanIsCreatedArchivedAndDeleted()
+        public void PlanIsCreatedArchivedAndDeleted()
         {
             using (var site = new TestSite())
             {
@@ -70,7 +70,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job40_PayerTypeDetailIsSavedOnThePlan()
+        public void PayerTypeDetailIsSavedOnThePlan()
         {
             using (var site = new TestSite())
             {
@@ -90,7 +90,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job41_AmbitionAndStrategyAreLoadedWithThePlan()
+        public void AmbitionAndStrategyAreLoadedWithThePlan()
         {
             using (var site = new TestSite())
             {
@@ -117,7 +117,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job42_LocalMilestoneIsSavedAndDeleted()
+        public void LocalMilestoneIsSavedAndDeleted()
         {
             using (var site = new TestSite())
             {
@@ -131,7 +131,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job43_SectionCommentIsListedForItsSection()
+        public void SectionCommentIsListedForItsSection()
         {
             using (var site = new TestSite())
             {
@@ -144,7 +144,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job44_QuestionIsAnsweredAndListedAsSectionFAQ()
+        public void QuestionIsAnsweredAndListedAsSectionFAQ()
         {
             using (var site = new TestSite())
             {
@@ -159,7 +159,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job45_TemplateLimitsThePlannerStatusList()
+        public void TemplateLimitsThePlannerStatusList()
         {
             using (var site = new TestSite())
             {
@@ -175,7 +175,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job46_ProductIsSavedWithItsPermissions()
+        public void ProductIsSavedWithItsPermissions()
         {
             using (var site = new TestSite())
             {
@@ -187,7 +187,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job47_RegionHoldsItsCountriesUntilDeleted()
+        public void RegionHoldsItsCountriesUntilDeleted()
         {
             using (var site = new TestSite())
             {
@@ -201,7 +201,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job48_UserLocalizationIsKeptPerUser()
+        public void UserLocalizationIsKeptPerUser()
         {
             using (var site = new TestSite())
             {
@@ -213,7 +213,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job49_ProfileCategoryIsSavedAndFoundByName()
+        public void ProfileCategoryIsSavedAndFoundByName()
         {
             using (var site = new TestSite())
             {
@@ -225,7 +225,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job50_CountryPriceProfileIsSavedAndRead()
+        public void CountryPriceProfileIsSavedAndRead()
         {
             using (var site = new TestSite())
             {
@@ -238,7 +238,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job51_ScenarioKeepsItsCountriesAndFields()
+        public void ScenarioKeepsItsCountriesAndFields()
         {
             using (var site = new TestSite())
             {
@@ -253,7 +253,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job52_ReaderRatesAnArticleOnce()
+        public void ReaderRatesAnArticleOnce()
         {
             using (var site = new TestSite())
             {
@@ -267,7 +267,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job53_PresentationListsItsSlidesAndTakesThemAlongWhenDeleted()
+        public void PresentationListsItsSlidesAndTakesThemAlongWhenDeleted()
         {
             using (var site = new TestSite())
             {
@@ -288,7 +288,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job54_SearchRanksSlideTextsByTheirHits()
+        public void SearchRanksSlideTextsByTheirHits()
         {
             using (var site = new TestSite())
             {
@@ -314,7 +314,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job55_UsersRatingIsReplacedInTheAverage()
+        public void UsersRatingIsReplacedInTheAverage()
         {
             using (var site = new TestSite())
             {
@@ -328,7 +328,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job56_ProfileTableExportsToExcelWithItsGanttImage()
+        public void ProfileTableExportsToExcelWithItsGanttImage()
         {
             using (var site = new TestSite())
             {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Welravia.Tests
 {
-    /// <summary>Jobs 71-76 of project 895: reference data, studies, comparative analysis, user scenarios, registration and the comparison export.</summary>
+    /// <summary>Project 895: reference data, studies, comparative analysis, user scenarios, registration and the comparison export.</summary>
     [Trait("Project", "P895")]
     public class Project895Tests
     {
@@ -33,7 +33,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job71_ReferenceData_IsSavedListedAndUnique()
+        public void ReferenceData_IsSavedListedAndUnique()
         {
             using (var site = new TestSite())
             {
@@ -50,7 +50,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job72_StudyWithResultsAndLabels_IsSavedAndRead()
+        public void StudyWithResultsAndLabels_IsSavedAndRead()
         {
             using (var site = new TestSite())
             {
@@ -71,7 +71,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job73_Analysis_GroupsProductsAndListsStudyProducts()
+        public void Analysis_GroupsProductsAndListsStudyProducts()
         {
             using (var site = new TestSite())
             {
@@ -93,7 +93,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job74_Scenarios_SaveAsSetCurrentAndDeleteUnlinks()
+        public void Scenarios_SaveAsSetCurrentAndDeleteUnlinks()
         {
             using (var site = new TestSite())
             {
@@ -112,7 +112,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job75_Registration_MailsTheAdminWhoseLinkGrantsAccess()
+        public void Registration_MailsTheAdminWhoseLinkGrantsAccess()
         {
             string name = Projects.Unique("reg");
             string mail = Projects.AppData("mail");
@@ -135,7 +135,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job75_ApprovedUserUpload_AddsTheValidRows()
+        public void ApprovedUserUpload_AddsTheValidRows()
         {
             string name = Projects.Unique("up");
             using (var book = new XLWorkbook())
@@ -156,7 +156,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job76_ComparisonExportStopsAtTheLicence_WelcomeFilesDownload()
+        public void ComparisonExportStopsAtTheLicence_WelcomeFilesDownload()
         {
             using (var site = new TestSite())
             {

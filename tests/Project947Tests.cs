@@ -10,7 +10,7 @@ using Xunit;
 namespace Welravia.Tests
 {
     /// <summary>
-    /// The project 947 portal (ws947, CProjectController947 route "Project"), jobs 28-38, called over HTTP as the
+    /// The project 947 portal (ws947, CProjectController947 route "Project"), called over HTTP as the
     /// front end calls them (every argument posted). Each test makes its own rows, named with a fresh key.
     /// </summary>
     [Trait("Project", "P947")]
@@ -62,7 +62,7 @@ namespace Welravia.Tests
             return new { UserID = userID, CountryID = 0, SortColumn = "None", SortAscending = true, PageSize = 0, PageNum = 0 };
         }
 
-        /// <summary>Job 28: an admin creates an account, it waits for approval; activation emails the user, who then signs in.</summary>
+        /// <summary>An admin creates an account, it waits for approval; activation emails the user, who then signs in.</summary>
         [Fact]
         public void UserAccount_PendingThenActivated()
         {
@@ -81,7 +81,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 29: the approval link grants the platform's default request role and removes the pending request.</summary>
+        /// <summary>The approval link grants the platform's default request role and removes the pending request.</summary>
         [Fact]
         public void RegistrationRequest_Granted()
         {
@@ -104,7 +104,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 30: access to all countries of a region, then removal of one country's access.</summary>
+        /// <summary>Access to all countries of a region, then removal of one country's access.</summary>
         [Fact]
         public void CountryAccess_AllCountriesOfRegion()
         {
@@ -120,7 +120,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 31: countries by currency and by a user's country access; the default global setting and a user's own value of a setting.</summary>
+        /// <summary>Countries by currency and by a user's country access; the default global setting and a user's own value of a setting.</summary>
         [Fact]
         public void CountriesByCurrency_AndUserSetting()
         {
@@ -142,7 +142,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 32: a product saved with its category and countries, found by the submission product search and add-new check.</summary>
+        /// <summary>A product saved with its category and countries, found by the submission product search and add-new check.</summary>
         [Fact]
         public void Product_SavedAndSearched()
         {
@@ -161,7 +161,7 @@ namespace Welravia.Tests
         }
 
         /// <summary>
-        /// Job 33: a submission for a customer, listed with its names and by a saved country selection; the customer counts as
+        /// A submission for a customer, listed with its names and by a saved country selection; the customer counts as
         /// one with submissions; its product counts under its franchise.
         /// </summary>
         [Fact]
@@ -191,7 +191,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 34: an announcement the user marked viewed leaves the unviewed list.</summary>
+        /// <summary>An announcement the user marked viewed leaves the unviewed list.</summary>
         [Fact]
         public void Announcement_MarkedViewed()
         {
@@ -207,7 +207,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 35: each recorded view of a subsection counts, per user and overall.</summary>
+        /// <summary>Each recorded view of a subsection counts, per user and overall.</summary>
         [Fact]
         public void SubsectionViews_Counted()
         {
@@ -225,7 +225,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 36: the user's export selection comes back in its order; building the presentations stops at the Aspose licence.</summary>
+        /// <summary>The user's export selection comes back in its order; building the presentations stops at the Aspose licence.</summary>
         [Fact]
         public void ExportSelection_InOrder()
         {
@@ -243,7 +243,7 @@ namespace Welravia.Tests
         }
 
         /// <summary>
-        /// Job 37: a mapped stakeholder gets an engagement plan, found by the plan filter and a saved badge selection; deleting
+        /// A mapped stakeholder gets an engagement plan, found by the plan filter and a saved badge selection; deleting
         /// the plan keeps the mapped stakeholder, and its country counts as one with a map and without a plan.
         /// </summary>
         [Fact]
@@ -269,7 +269,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 38: a market access tool keeps the countries of its last save.</summary>
+        /// <summary>A market access tool keeps the countries of its last save.</summary>
         [Fact]
         public void MarketAccessTool_Countries()
         {

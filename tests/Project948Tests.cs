@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Welravia.Tests
 {
-    /// <summary>Project 948 (literature library portal): jobs 57-60 through ws948.</summary>
+    /// <summary>Project 948 (literature library portal) through ws948.</summary>
     [Trait("Project", "P948")]
     public class Project948Tests
     {
@@ -32,7 +32,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 57: an article with its uploaded file and countries, a public comment, a rating of each of two users and a favourite.</summary>
+        /// <summary>An article with its uploaded file and countries, a public comment, a rating of each of two users and a favourite.</summary>
         [Fact]
         public void LiteratureLibrary_ArticleWithFileCommentRating()
         {
@@ -61,7 +61,7 @@ namespace Welravia.Tests
         }
 
         /// <summary>
-        /// Job 58 and its rule: a registered user cannot sign in until an administrator grants the request with its
+        /// A registered user cannot sign in until an administrator grants the request with its
         /// verification code; then the user can.
         /// </summary>
         [Fact]
@@ -81,7 +81,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 58: the Excel list of pre-approved users ("Last, First" and e-mail): a test run lists them, the real run registers them approved.</summary>
+        /// <summary>The Excel list of pre-approved users ("Last, First" and e-mail): a test run lists them, the real run registers them approved.</summary>
         [Fact]
         public void ApprovedUsersUpload_RegistersApprovedUsers()
         {
@@ -103,7 +103,7 @@ namespace Welravia.Tests
             }
         }
 
-        /// <summary>Job 59: departments get a display order that moving up swaps, a user's department is listed by name, and a user's permissions keep their roles and countries.</summary>
+        /// <summary>Departments get a display order that moving up swaps, a user's department is listed by name, and a user's permissions keep their roles and countries.</summary>
         [Fact]
         public void Departments_OrderAndUserDepartment()
         {
@@ -127,7 +127,7 @@ namespace Welravia.Tests
         }
 
         /// <summary>
-        /// Job 60: a saved country is loaded back; a new region takes the next display order and moving it up swaps; a region's
+        /// A saved country is loaded back; a new region takes the next display order and moving it up swaps; a region's
         /// countries with an active permission make the countries of an active access plan; sections and currencies are listed;
         /// SaveImage writes the posted image.
         /// </summary>

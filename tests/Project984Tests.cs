@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Welravia.Tests
 {
-    /// <summary>Jobs 77-80 of project 984: payer types, hurdles and value messages, user payer types, registration and activation, the dossier export.</summary>
+    /// <summary>Project 984: payer types, hurdles and value messages, user payer types, registration and activation, the dossier export.</summary>
     [Trait("Project", "P984")]
     public class Project984Tests
     {
@@ -48,7 +48,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job77_HurdleValueMessages_AreListedByPayerType()
+        public void HurdleValueMessages_AreListedByPayerType()
         {
             int valueMessageID = new Random().Next(100000, 900000);
             CSCValueMessage984.Instance().Save(null, new CEValueMessage984 { ValueMessageID = valueMessageID, Name = "Improves outcomes" });
@@ -65,7 +65,7 @@ namespace Welravia.Tests
 
         /// <summary>Regeneration keeps the value messages of the external subsections: one whose subsection is gone is removed (system user only).</summary>
         [Fact]
-        public void Job77_GenerateValueMessages_RemovesMessagesWithoutSubsection()
+        public void GenerateValueMessages_RemovesMessagesWithoutSubsection()
         {
             int valueMessageID = new Random().Next(100000, 900000);
             CSCValueMessage984.Instance().Save(null, new CEValueMessage984 { ValueMessageID = valueMessageID, Name = "Orphan" });
@@ -81,7 +81,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job78_UserPayerTypes_AreTheUsersOwnAndChangeTheKey()
+        public void UserPayerTypes_AreTheUsersOwnAndChangeTheKey()
         {
             using (var site = new TestSite())
             {
@@ -105,7 +105,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job79_Registration_IsApprovedThroughTheAdminLinkAndReactivated()
+        public void Registration_IsApprovedThroughTheAdminLinkAndReactivated()
         {
             string name = Projects.Unique("reg");
             int userID = Register(name);
@@ -127,7 +127,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job80_DossierExport_ListsSectionsAndStopsAtTheLicence()
+        public void DossierExport_ListsSectionsAndStopsAtTheLicence()
         {
             using (var site = new TestSite())
             {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Welravia.Tests
 {
-    /// <summary>Jobs 67-70 and 93 of project 993: hospitals, products and vendors, workflow scenarios and their export, offline sync; the guarded deletion they rest on.</summary>
+    /// <summary>Project 993: hospitals, products and vendors, workflow scenarios and their export, offline sync; the guarded deletion they rest on.</summary>
     [Trait("Project", "P993")]
     public class Project993Tests
     {
@@ -40,7 +40,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job67_HospitalWithDepartment_IsListedAndAssignedToTheUser()
+        public void HospitalWithDepartment_IsListedAndAssignedToTheUser()
         {
             using (var site = new TestSite())
             {
@@ -62,7 +62,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job68_ProductsAndVendors_NeedUniqueNamesAndAreSearched()
+        public void ProductsAndVendors_NeedUniqueNamesAndAreSearched()
         {
             using (var site = new TestSite())
             {
@@ -78,7 +78,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job69_ScenarioSteps_AreReorderedAndSummarisedPerSection()
+        public void ScenarioSteps_AreReorderedAndSummarisedPerSection()
         {
             using (var site = new TestSite())
             {
@@ -104,7 +104,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job70_WorkflowSummaryExport_ListsSectionsAndStopsAtTheLicence()
+        public void WorkflowSummaryExport_ListsSectionsAndStopsAtTheLicence()
         {
             using (var site = new TestSite())
             {
@@ -119,7 +119,7 @@ namespace Welravia.Tests
 
         /// <summary>A hospital, department, their link and a scenario made offline (negative keys, staged in the token's detail) are stored and listed.</summary>
         [Fact]
-        public void Job93_OfflineSync_SavesTheStagedLinkAndScenarioAndListsTheHospital()
+        public void OfflineSync_SavesTheStagedLinkAndScenarioAndListsTheHospital()
         {
             using (var site = new TestSite())
             {

@@ -75,12 +75,12 @@ namespace Welravia.Tests
         }
     }
 
-    /// <summary>Jobs 81 and 82: registration, account status and admin scenarios of project 974.</summary>
+    /// <summary>Registration, account status and admin scenarios of project 974.</summary>
     [Trait("Project", "P974")]
     public class Project974Tests
     {
         [Fact]
-        public void Job81_Registration_MailsTheAdminAndIsApproved()
+        public void Registration_MailsTheAdminAndIsApproved()
         {
             using (var site = new TestSite())
             {
@@ -103,7 +103,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job81_UserUpload_AddsTheValidRowsAsApprovedUsers()
+        public void UserUpload_AddsTheValidRowsAsApprovedUsers()
         {
             string name = Projects.Unique("up");
             using (var book = new XLWorkbook())
@@ -127,7 +127,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job82_AdminScenario_ReplacesTheDefault()
+        public void AdminScenario_ReplacesTheDefault()
         {
             using (var site = new TestSite())
             {
@@ -141,7 +141,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job82_ModelResource_IsServedAndSyncedFromItsAddress()
+        public void ModelResource_IsServedAndSyncedFromItsAddress()
         {
             File.WriteAllText(Path.Combine(Projects.AppData("files/modules/Core/www/model/media/files"), "Teflaro_Prescribing_Information.pdf"), "%PDF-1.4");
             File.WriteAllText(Path.Combine(Projects.SiteFolder("resources"), "model_resource.pdf"), "%PDF-1.4 synced");
@@ -156,7 +156,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job97_TemplateExport_StopsAtTheLicenceCheck()
+        public void TemplateExport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -168,12 +168,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Jobs 82 and 97 on project 968: account activation wrappers, the model's external resource, the template export.</summary>
+    /// <summary>Project 968: account activation wrappers, the model's external resource, the template export.</summary>
     [Trait("Project", "P968")]
     public class Project968Tests
     {
         [Fact]
-        public void Job82_ActivationAndModelResource()
+        public void ActivationAndModelResource()
         {
             File.WriteAllText(Path.Combine(Projects.AppData("files/modules/Core/www/model/media/files"), "ORKAMBI_Prescribing_Information.pdf"), "%PDF-1.4");
             File.WriteAllText(Path.Combine(Projects.SiteFolder("resources"), "model_resource.pdf"), "%PDF-1.4 synced");
@@ -190,7 +190,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job97_TemplateExport_StopsAtTheLicenceCheck()
+        public void TemplateExport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -199,12 +199,12 @@ namespace Welravia.Tests
         }
     }
 
-    /// <summary>Jobs 83 and 97 on project 979: scenario reference sets, activation wrappers, the template export.</summary>
+    /// <summary>Project 979: scenario reference sets, activation wrappers, the template export.</summary>
     [Trait("Project", "P979")]
     public class Project979Tests
     {
         [Fact]
-        public void Job83_SavingReferences_ReplacesTheSet()
+        public void SavingReferences_ReplacesTheSet()
         {
             using (var site = new TestSite())
             {
@@ -219,7 +219,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job97_TemplateExport_StopsAtTheLicenceCheck()
+        public void TemplateExport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -231,12 +231,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Jobs 84 and 97 on project 1047: disclaimer, users, scenarios, product resources, the template export.</summary>
+    /// <summary>Project 1047: disclaimer, users, scenarios, product resources, the template export.</summary>
     [Trait("Project", "P1047")]
     public class Project1047Tests
     {
         [Fact]
-        public void Job84_Disclaimer_IsFlaggedForTheSession()
+        public void Disclaimer_IsFlaggedForTheSession()
         {
             using (var site = new TestSite())
             {
@@ -247,7 +247,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job84_UserSave_IsFoundByTheFilter()
+        public void UserSave_IsFoundByTheFilter()
         {
             using (var site = new TestSite())
             {
@@ -262,7 +262,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job84_Scenarios_SaveListDelete()
+        public void Scenarios_SaveListDelete()
         {
             using (var site = new TestSite())
             {
@@ -276,7 +276,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job84_ProductResourceSync_DownloadsTheFile()
+        public void ProductResourceSync_DownloadsTheFile()
         {
             string source = Path.Combine(Path.GetTempPath(), Projects.Unique("pi") + ".pdf");
             File.WriteAllText(source, "%PDF-1.4");
@@ -290,7 +290,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job97_TemplateExport_StopsAtTheLicenceCheck()
+        public void TemplateExport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -302,12 +302,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Jobs 85, 86 and 98 on project 1024: model scenarios, registration and its approval, the multilingual report.</summary>
+    /// <summary>Project 1024: model scenarios, registration and its approval, the multilingual report.</summary>
     [Trait("Project", "P1024")]
     public class Project1024Tests
     {
         [Fact]
-        public void Job85_ModelScenarios_DefaultShareDelete()
+        public void ModelScenarios_DefaultShareDelete()
         {
             string name = Projects.Unique("s");
             CEModelScenario scenario = CSCModelScenario.Instance().Save(null, new CEModelScenario { ApplicationID = 1, ModelID = "", UserID = 1, ShareTypeID = 1, Name = name });
@@ -323,7 +323,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job86_Registration_IsPendingThenGranted()
+        public void Registration_IsPendingThenGranted()
         {
             string email = Projects.Unique("r") + "@example.com";
             using (var visitor = new TestSite(null))
@@ -349,7 +349,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job98_ModelReport_StopsAtTheLicenceCheck()
+        public void ModelReport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -361,12 +361,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Jobs 87 and 97 on project 1088: the contact-us email, the HTML-to-PDF report, the template export.</summary>
+    /// <summary>Project 1088: the contact-us email, the HTML-to-PDF report, the template export.</summary>
     [Trait("Project", "P1088")]
     public class Project1088Tests
     {
         [Fact]
-        public void Job87_ContactUs_MailsTheContactAddress()
+        public void ContactUs_MailsTheContactAddress()
         {
             using (var site = new TestSite(null))
             {
@@ -379,7 +379,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job87_PDFReport_StopsAtTheLicenceCheck()
+        public void PDFReport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite(null))
             {
@@ -389,7 +389,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job97_TemplateExport_StopsAtTheLicenceCheck()
+        public void TemplateExport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -410,12 +410,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Jobs 88 and 102 on project 893: permission types and role permissions, the permission-aware report.</summary>
+    /// <summary>Project 893: permission types and role permissions, the permission-aware report.</summary>
     [Trait("Project", "P893")]
     public class Project893Tests
     {
         [Fact]
-        public void Job88_RolePermissions_SaveAndFilter()
+        public void RolePermissions_SaveAndFilter()
         {
             using (var site = new TestSite())
             {
@@ -432,7 +432,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job102_ComparatorReport_StopsAtTheLicenceCheck()
+        public void ComparatorReport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -444,12 +444,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Job 89 on project 865: facilities, the user's facility selection, DRG estimates, role states (seeded states 1 Ohio and 2 Iowa).</summary>
+    /// <summary>Project 865: facilities, the user's facility selection, DRG estimates, role states (seeded states 1 Ohio and 2 Iowa).</summary>
     [Trait("Project", "P865")]
     public class Project865Tests
     {
         [Fact]
-        public void Job89_UserFacilities_FilterTheFacilityList()
+        public void UserFacilities_FilterTheFacilityList()
         {
             using (var site = new TestSite())
             {
@@ -464,7 +464,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job89_RoleStates_AllStateAccessFallsBackToEveryState()
+        public void RoleStates_AllStateAccessFallsBackToEveryState()
         {
             using (var site = new TestSite())
             {
@@ -481,12 +481,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Job 90 on project 922: chart images for the PowerPoint export, report sections, language folders.</summary>
+    /// <summary>Project 922: chart images for the PowerPoint export, report sections, language folders.</summary>
     [Trait("Project", "P922")]
     public class Project922Tests
     {
         [Fact]
-        public void Job90_ChartImages_AreRenderedThenThePresentationStopsAtTheLicence()
+        public void ChartImages_AreRenderedThenThePresentationStopsAtTheLicence()
         {
             using (var site = new TestSite())
             {
@@ -501,7 +501,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job90_SectionsAndLanguageFolders()
+        public void SectionsAndLanguageFolders()
         {
             using (var site = new TestSite())
             {
@@ -517,12 +517,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Job 91 on project 887: the costs email's Word attachment stops at the Aspose licence check.</summary>
+    /// <summary>Project 887: the costs email's Word attachment stops at the Aspose licence check.</summary>
     [Trait("Project", "P887")]
     public class Project887Tests
     {
         [Fact]
-        public void Job91_EmailCosts_StopsAtTheLicenceCheck()
+        public void EmailCosts_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -532,12 +532,12 @@ namespace Welravia.Tests
         }
     }
 
-    /// <summary>Job 92 on project 891: the user-admin PowerPoint report stops at the Aspose licence check.</summary>
+    /// <summary>Project 891: the user-admin PowerPoint report stops at the Aspose licence check.</summary>
     [Trait("Project", "P891")]
     public class Project891Tests
     {
         [Fact]
-        public void Job92_UserAdminReport_StopsAtTheLicenceCheck()
+        public void UserAdminReport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -550,12 +550,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Job 101 on project 932: the hospital comparison presentation stops at the Aspose licence check.</summary>
+    /// <summary>Project 932: the hospital comparison presentation stops at the Aspose licence check.</summary>
     [Trait("Project", "P932")]
     public class Project932Tests
     {
         [Fact]
-        public void Job101_ComparisonPresentation_StopsAtTheLicenceCheck()
+        public void ComparisonPresentation_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
@@ -565,7 +565,7 @@ namespace Welravia.Tests
         }
 
         [Fact]
-        public void Job103_HospitalImport_SavesTheGoodRowsAndReportsTheBadOne()
+        public void HospitalImport_SavesTheGoodRowsAndReportsTheBadOne()
         {
             string name = Projects.Unique("hosp");
             using (var book = new XLWorkbook())
@@ -611,12 +611,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Job 99 on project 969: the user scenario report to Excel (a real workbook), its PowerPoint form at the licence check, the model's translations.</summary>
+    /// <summary>Project 969: the user scenario report to Excel (a real workbook), its PowerPoint form at the licence check, the model's translations.</summary>
     [Trait("Project", "P969")]
     public class Project969Tests
     {
         [Fact]
-        public void Job99_UserScenarioExcel_ListsTheScenarios()
+        public void UserScenarioExcel_ListsTheScenarios()
         {
             string name = Projects.Unique("plan");
             CSCModelScenario.Instance().Save(null, new CEModelScenario { ApplicationID = 1, UserID = 1, ShareTypeID = 1, Name = name });
@@ -643,12 +643,12 @@ namespace Welravia.Tests
 
 namespace Welravia.Tests
 {
-    /// <summary>Job 97 on project 977: the template export stops at the Aspose licence check.</summary>
+    /// <summary>Project 977: the template export stops at the Aspose licence check.</summary>
     [Trait("Project", "P977")]
     public class Project977Tests
     {
         [Fact]
-        public void Job97_TemplateExport_StopsAtTheLicenceCheck()
+        public void TemplateExport_StopsAtTheLicenceCheck()
         {
             using (var site = new TestSite())
             {
