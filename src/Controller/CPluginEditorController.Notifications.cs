@@ -385,7 +385,7 @@ return item;
 		                            break;
 
 		                        if (!ProjectHandler.UserManager.IsAdmin(MyUser) &&
-		                            CLibraryUtils.ForceInt(announcement.UserID, 0) != AuthUserID)
+		                            announcement.UserID != AuthUserID)
 		                            break;
                             
 		                        CSCEditorAnnouncement.Instance().Delete(CAppManager.AppSettings, announcement);
