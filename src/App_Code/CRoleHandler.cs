@@ -205,14 +205,6 @@ public class CRoleHandler : CCacheBase
                             }
                         }
                     }
-
-                    #region Handle critical roles
-                    if (isCheckingCriticalRole && CriticalRoles.Any(o => o == _role.RoleID))
-                    {
-                        throw new InvalidOperationException(string.Format(
-                                @"The role ""{0}"" is critical to the application functionality and cannot be deleted.", _role.Name));
-                    }
-                    #endregion
                 }
             }
 

@@ -952,7 +952,7 @@ public class ws993 : CBaseWebService
             if (Scenarios.Any(o =>
             {
                 CEScenario993 _storedScenario = CSCScenario993.Instance().GetByPrimaryKey(o.ScenarioID);
-                return _storedScenario != null && _storedScenario.ScenarioID != 0 && _storedScenario.UserID != _currentUser;
+                return _storedScenario != null && _storedScenario.UserID != _currentUser;
             }))
             {
                 throw new CRequestValidationEx("You are not authorized to delete one or more analysis.");

@@ -92,7 +92,7 @@ namespace Project10.Service.Client
         /// <summary>The statuss that match the filters (0, -1 or null: any), sorted and paged.</summary>
         public CEStatus10s GetByForeignKey(int CanModifyRoleID = 0, int ViewPermissionsRoleID = 0, int IsActive = -1, int Filter3 = -1, int Filter4 = -1, int DisplayOrder = 0, string Name = null, enColStatus10 SortColumn = enColStatus10.None, bool SortAscending = true, int PageSize = 0, int PageNum = 0)
         {
-            CEStatus10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, Filter3 == 1 ? 0 : PageSize, Filter3 == 1 ? 0 : PageNum, "CanModifyRoleID", CanModifyRoleID, "ViewPermissionsRoleID", ViewPermissionsRoleID, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1), "Name", Name);
+            CEStatus10s retVal = GetByForeignKeyBase(SortColumn, SortAscending, Filter3 == 1 ? 0 : PageSize, PageNum, "CanModifyRoleID", CanModifyRoleID, "ViewPermissionsRoleID", ViewPermissionsRoleID, "IsActive", IsActive < 0 ? null : (object)(IsActive == 1), "Name", Name);
 
             // Filter3 1: the statuses before (Filter4 1) or after (Filter4 0) the display order, as a move swaps with them
             return Filter3 != 1 ? retVal : PageBase(retVal.Where(o => Filter4 == 1 ? o.DisplayOrder < DisplayOrder : o.DisplayOrder > DisplayOrder), PageSize, PageNum);
