@@ -160,6 +160,7 @@ namespace Welravia.Tests
                 int id = (int)Act(site, "EditorSituationSave", new { _EditorGroupID = group, Item = Json(new { Name = situation, ClassificationID = CLASSIFICATION }) })["SituationID"];
                 Act(site, "EditorSituationRationaleSave", new { _EditorGroupID = group, IsSaveReferenceList = true,
                     Item = Json(new { SituationID = id, ClassificationID = CLASSIFICATION, RationaleItem = new { Name = "Offer registry data", ClassificationID = CLASSIFICATION } }) });
+                Assert.Equal(60, (int)Result(site, "EditorSituationRationaleSave", new { _EditorGroupID = group, Item = Json(new { SituationID = id, ClassificationID = 1 }) })["ErrorType"]);
 
                 JToken saved = Act(site, "EditorSituationGetByForeignKey", new { _EditorGroupID = group, SituationID = id, DeepLoad = true })["List"].Single();
                 Assert.Equal(situation, (string)saved["Name"]);

@@ -650,13 +650,22 @@ namespace Controller
         [CAttributeEditorComponentUserRole(IsAdministratorBase = enCETriState.True)]
         public virtual CEEditorSituationRationale EditorSituationRationaleSave(
             int _EditorGroupID = 0,
+            [CAttributePopulateParameter(
+                ParamType = enCAttributeEditorComponentParamType.EditorGroupClassificationID
+            )]
+            int _ClassificationID = 0,
             string Item = null,
             Boolean DeepSave = false,
             Boolean IsSaveReferenceList = false
         )
         {
             CEEditorSituationRationale_JSON item = DeserializeParam<CEEditorSituationRationale_JSON>(Item);
-            
+
+            if (item != null && item.ClassificationID != _ClassificationID)
+            {
+                throw new UnauthorizedAccessException();
+            }
+
             item.IsSaveReferenceList = IsSaveReferenceList;
             ProjectHandler.PluginManager.OnPreSave(item, DeepSave);
                                     
@@ -676,11 +685,20 @@ namespace Controller
         [CAttributeEditorComponentUserRole(IsAdministratorBase = enCETriState.True)]
         public virtual bool EditorSituationRationaleDelete(
             int _EditorGroupID = 0,
+            [CAttributePopulateParameter(
+                ParamType = enCAttributeEditorComponentParamType.EditorGroupClassificationID
+            )]
+            int _ClassificationID = 0,
             string Item = null
         )
         {
             CEEditorSituationRationale_JSON item = DeserializeParam<CEEditorSituationRationale_JSON>(Item);
-                        
+
+            if (item != null && item.ClassificationID != _ClassificationID)
+            {
+                throw new UnauthorizedAccessException();
+            }
+
             Base.Service.Client.CSCEditorSituationRationale.Instance().Delete(
                 CAppManager.AppSettings,
                 item

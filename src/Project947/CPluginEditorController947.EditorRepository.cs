@@ -243,14 +243,14 @@ using Welravia.Library.Utils;
                 return base.EditorSituationDelete(_EditorGroupID, _ClassificationID, Item, IsCascadeDeleteRationale);
             }
             [CAttributeEditorPermissionBestPractice947(IsAdministratorBase = enCETriState.Yes)]
-            public override CEEditorSituationRationale EditorSituationRationaleSave(int _EditorGroupID = 0, String Item = null, bool DeepSave = false, bool IsSaveReferenceList = false)
+            public override CEEditorSituationRationale EditorSituationRationaleSave(int _EditorGroupID = 0, [CAttributePopulateParameter(ParamType = enCAttributeEditorComponentParamType.EditorGroupClassificationID)] int _ClassificationID = 0, String Item = null, bool DeepSave = false, bool IsSaveReferenceList = false)
             {
-                return base.EditorSituationRationaleSave(_EditorGroupID, Item, DeepSave, IsSaveReferenceList);
+                return base.EditorSituationRationaleSave(_EditorGroupID, _ClassificationID, Item, DeepSave, IsSaveReferenceList);
             }
             [CAttributeEditorPermissionBestPractice947(IsAdministratorBase = enCETriState.Yes)]
-            public override bool EditorSituationRationaleDelete(int _EditorGroupID = 0, String Item = null)
+            public override bool EditorSituationRationaleDelete(int _EditorGroupID = 0, [CAttributePopulateParameter(ParamType = enCAttributeEditorComponentParamType.EditorGroupClassificationID)] int _ClassificationID = 0, String Item = null)
             {
-                return base.EditorSituationRationaleDelete(_EditorGroupID, Item);
+                return base.EditorSituationRationaleDelete(_EditorGroupID, _ClassificationID, Item);
             }
 
 
