@@ -439,10 +439,18 @@ public class HttpFileHandler : IHttpHandler, IRequiresSessionState
                     {
                         moduleID = "null";
                     }
+                    else
+                    {
+                        moduleID = CLibraryUtils.ForceInt(moduleID, 0).ToString();
+                    }
 
                     if (moduleViewType == "")
                     {
                         moduleViewType = "null";
+                    }
+                    else
+                    {
+                        moduleViewType = CLibraryUtils.ForceInt(moduleViewType, 0).ToString();
                     }
 
                     if (moduleControllerName == "")
