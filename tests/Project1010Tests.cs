@@ -163,6 +163,10 @@ namespace Welravia.Tests
                 Assert.Empty(site.Call("ws1010.asmx/UserSearch", new { Search = tag })["Data"]["List"]);
                 site.Call("ws1010.asmx/UploadListUsers", new { UploadFileName = "users" + tag + ".xlsx", IsTestRun = false });
                 Assert.Equal(2, site.Call("ws1010.asmx/UserSearch", new { Search = tag })["Data"]["List"].Count());
+                using (var user = new TestSite(null))
+                {
+                    Assert.False((bool)user.Call("WebService/global/wsGlobal.asmx/LoginUser", new { Username = "ben" + tag + "@example.com", Password = "<generated-user-password>", RememberMe = false, KeepMeLoggedIn = false }));
+                }
             }
         }
 

@@ -887,7 +887,7 @@ public class ws1010 : CBaseWebService
                             _newUser.Email = _user.Email;
                             //  create username, password and verify code for activation and login
                             _newUser.Username = _newUser.Email;
-                            _newUser.PasswordEncrypted = CUtils.Encrypt("<generated-user-password>");
+                            _newUser.PasswordEncrypted = CUtils.Encrypt(Guid.NewGuid().ToString());
                             _newUser.IsDeleted = false;
                             _newUser.IsLocked = false;
                             CEUserRoles _roles = new CEUserRoles();

@@ -2178,7 +2178,7 @@ public class ws895 : CBaseWebService  {
                             user.LastName = item.LastName;
                             user.Email = item.Email;
                             user.Username = user.Email;
-                            user.PasswordEncrypted = CUtils.Encrypt("DEFAULT_PASSWORD_PLACEHOLDER");
+                            user.PasswordEncrypted = CUtils.Encrypt(Guid.NewGuid().ToString());
                             user.IsDeleted = false;
                             user.IsLocked = true;
 

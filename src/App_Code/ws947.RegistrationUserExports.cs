@@ -585,7 +585,7 @@ public partial class ws947 : CBaseWebService
                         user.Email = currentUser.Email;
                         user.Username = user.Email;
 
-                        user.PasswordEncrypted = CUtils.Encrypt("CHANGE_ME_DEFAULT_PASSWORD");
+                        user.PasswordEncrypted = CUtils.Encrypt(Guid.NewGuid().ToString());
 
                         user.IsDeleted = false;
                         user.IsLocked = true;

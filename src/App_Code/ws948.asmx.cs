@@ -2600,7 +2600,7 @@ public class ws948 : CBaseWebService
                         netUser.LastName = user.LastName;
                         netUser.Email = user.Email;
                         netUser.Username = netUser.Email;
-                        netUser.PasswordEncrypted = CUtils.Encrypt("<PREAPPROVED_USER_PASSWORD>");
+                        netUser.PasswordEncrypted = CUtils.Encrypt(Guid.NewGuid().ToString());
                         netUser.IsDeleted = false;
                         netUser.IsLocked = true;
 

@@ -426,7 +426,7 @@ public class ws974 : CBaseWebService
                         patron.LastName = user.LastName;
                         patron.Email = user.Email;
                         patron.Username = patron.Email;
-                        patron.PasswordEncrypted = CUtils.Encrypt("<placeholder-password>");    // this is not an actual password; however must be non-null in the database
+                        patron.PasswordEncrypted = CUtils.Encrypt(Guid.NewGuid().ToString());    // this is not an actual password; however must be non-null in the database
                         patron.IsDeleted = false;
                         patron.IsLocked = false;
 
