@@ -589,7 +589,7 @@ public class BasePage : Welravia.Web.Base.CBasePage
 				foreach (string c in allValues.Keys)
 				{
 					newCookie = BasePage.GetCookie(c, true, Request, Response);
-					ConfigureCookie(newCookie, allValues[c], false);
+					ConfigureCookie(newCookie, allValues[c], false, true);
 					BasePage.SetCookie(newCookie, Response);
 				}
 			}
