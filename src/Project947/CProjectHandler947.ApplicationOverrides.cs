@@ -116,7 +116,7 @@ namespace Project947
                     int userIDLocal = CLibraryUtils.ForceInt(HttpContext.Current.Request.QueryString["UserID"], 0);
                     int presVersionIDLocal = CLibraryUtils.ForceInt(HttpContext.Current.Request.QueryString["PresVersionID"], 0);
 
-                    bool valid = ((AuthUserID == 0 ? false : userIDLocal == AuthUserID) && subsectionIDLocal != 0);
+                    bool valid = ((AuthUserID == 0 ? false : userIDLocal == AuthUserID) && subsectionIDLocal != 0 && presVersionIDLocal != 0);
 
                     if (valid)
                     {
@@ -127,7 +127,7 @@ namespace Project947
                     if (valid)
                     {
                         subSection = CSCExternalSubsection.Instance().GetByPrimaryKey(subsectionIDLocal);
-                        valid = (subSection != null && subSection.SubsectionID != 0);
+                        valid = (subSection != null && subSection.SubsectionID != 0 && CSCExternalSectionSubsection.Instance().GetByForeignKey(0, subsectionIDLocal, 0, presVersionIDLocal).Any());
                     }
 
                     if (valid)
