@@ -79,7 +79,9 @@ namespace Welravia.Tests
                 Assert.True((bool)visitor.Call(G + "LoginUser", Login(name, "NewPass#2027y")));
                 Assert.Equal(id, (int)visitor.Call(G + "UserLoggedInID"));
                 Assert.True((bool)visitor.Call(G + "UserSessionStatus")["IsLoggedIn"]);
-                visitor.Call(G + "LogoutUser");
+                visitor.Call(G + "Action", new { c = "Framework", m = "SetSessionCookies", args = "{\"RememberMe\":true}" });
+                HttpResponseMessage logout = visitor.Client.PostAsync(TestSite.Url + "/" + G + "LogoutUser", new StringContent("{}", System.Text.Encoding.UTF8, "application/json")).Result;
+                Assert.Contains("HttpOnly", logout.Headers.GetValues("Set-Cookie").Last(c => c.Contains("_Password_")));
                 Assert.False((bool)visitor.Call(G + "IsUserLoggedIn"));
 
                 visitor.Call(G + "EmailRequestAccess", new { reason = "new starter" });
@@ -132,6 +134,7 @@ namespace Welravia.Tests
                 int freedRoleID = (int)admin.Call(G + "RoleSave", new { Role = new { Name = NewName("Reviewers"), IsActive = true }, DeepSave = false })["Data"]["RoleID"];
                 admin.Call(G + "UserDelete", new { UserIDs = new[] { AddUser(admin, NewName("u"), freedRoleID) } });
                 Assert.True((bool)admin.Call(G + "RoleDelete", new { RoleIDs = new[] { freedRoleID } })["Data"]);
+                Assert.Equal("Invalid token specified.", (string)admin.Call(G + "UserPresentationBuilderDetailRefresh", new { Token = "x", User = (object)null, MappingUserID = "", UpdateMapppedUser = (object)null })["ErrorMessage"]);
             }
         }
 

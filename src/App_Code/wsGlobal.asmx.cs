@@ -1613,7 +1613,6 @@ public class wsGlobal : CBaseWebService
         catch (Exception ex)
         {
             ConfigureExceptionResult(ex, oCSR);
-            oCSR.ErrorMessage = ex.StackTrace;
         }
 
         return oCSR;
