@@ -660,7 +660,7 @@ namespace Controller
         )
         {
             CEEditorSituationRationale_JSON item = DeserializeParam<CEEditorSituationRationale_JSON>(Item);
-
+            
             if (item != null && item.ClassificationID != _ClassificationID)
             {
                 throw new UnauthorizedAccessException();
@@ -693,7 +693,7 @@ namespace Controller
         )
         {
             CEEditorSituationRationale_JSON item = DeserializeParam<CEEditorSituationRationale_JSON>(Item);
-
+                        
             if (item != null && item.ClassificationID != _ClassificationID)
             {
                 throw new UnauthorizedAccessException();
