@@ -96,6 +96,11 @@ namespace Welravia.Tests
                 Assert.Contains((int)own["PayerTypeID"], list["List"].Select(o => (int)o["PayerTypeID"]));
                 Assert.NotEqual(key, (string)list["ModificationKey"]);
 
+                using (var other = new TestSite("system", "System#2026"))
+                {
+                    own["UserID"] = 2;
+                    Assert.Contains("not allowed", (string)other.Call("ws984.asmx/UserPayerTypeSave", new { UserPayerType = own, DeepSave = false })["ErrorMessage"]);
+                }
                 own["UserID"] = 99;
                 Assert.Contains("not allowed", (string)site.Call("ws984.asmx/UserPayerTypeDelete", new { UserPayerTypeList = new[] { own } })["ErrorMessage"]);
                 own["UserID"] = 1;

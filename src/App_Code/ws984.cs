@@ -515,7 +515,7 @@ public class ws984 : CBaseWebService
 
         try
         {
-            if (UserPayerType != null && UserPayerType.UserID != AuthUserID)
+            if (UserPayerType != null && (UserPayerType.UserID != AuthUserID || (CSCUserPayerType984.Instance().GetByPrimaryKey(UserPayerType.PayerTypeID) ?? UserPayerType).UserID != AuthUserID))
             {
                 throw new CRequestValidationEx("The User Payer Type is not allowed to be saved as the current user.");
             }
@@ -544,7 +544,7 @@ public class ws984 : CBaseWebService
         try
         {
             if (UserPayerTypeList != null &&
-                UserPayerTypeList.Any(o => o.UserID != AuthUserID))
+                UserPayerTypeList.Any(o => o.UserID != AuthUserID || (CSCUserPayerType984.Instance().GetByPrimaryKey(o.PayerTypeID) ?? o).UserID != AuthUserID))
             {
                 throw new CRequestValidationEx("One or more User Payer Types are not allowed to be deleted as the current user.");
             }
