@@ -308,8 +308,7 @@ INSERT INTO "Currency10" ("CurrencyID") VALUES (1), (2);
 SELECT setval(pg_get_serial_sequence('"' || t || '"', k), 20) FROM (VALUES ('MarketCostType10', 'MarketCostTypeID'), ('PopulationGroup10', 'PopulationGroupID'), ('EvidenceType10', 'EvidenceTypeID'), ('RiskType10', 'RiskTypeID'), ('OverviewCategory10', 'OverviewCategoryID'), ('PatientSegmentTypeStrategy10', 'PatientSegmentTypeStrategyID'), ('Currency10', 'CurrencyID')) AS s(t, k);
 -- The localization types the code names (enCLocalizationType10.English, enCEUserLocalizationType10.European), the profile field types
 -- CReportHandler10 formats (1 logical, 2 text, 3 numeric, 4 date, 5 calculated), the profile fields 1-37 that ProfileCategoryGetDataForCategory
--- maps and the categories its regions hold them in (price, regulation, market, submission info, reimbursement; not field 1, the local currency,
--- which it lists for every country under the same key).
+-- maps and the categories its regions hold them in (price, regulation, market, submission info, reimbursement).
 INSERT INTO "LocalizationType10" ("LocalizationTypeID", "Name") VALUES (1, 'English'), (2, 'European');
 INSERT INTO "ProfileFieldType10" ("ProfileFieldTypeID", "Name") VALUES (1, 'Logical'), (2, 'Text'), (3, 'Numeric'), (4, 'Date'), (5, 'Calculated');
 INSERT INTO "ProfileField10" ("ProfileFieldID", "DisplayName") VALUES
@@ -322,7 +321,7 @@ INSERT INTO "ProfileField10" ("ProfileFieldID", "DisplayName") VALUES
     (35, 'Formulary listed'), (36, 'Has coverage'), (37, 'Other comparator name');
 INSERT INTO "ProfileCategory10" ("ProfileCategoryID", "DisplayOrder", "Name") VALUES (1, 1, 'Price'), (2, 2, 'Regulation'), (3, 3, 'Market'), (4, 4, 'Submission info'), (5, 5, 'Reimbursement');
 INSERT INTO "ProfileCategoryField10" ("ProfileFieldID", "CategoryID")
-    SELECT f, CASE WHEN f <= 19 OR f = 37 THEN 1 WHEN f = 20 THEN 2 WHEN f <= 28 THEN 3 WHEN f <= 33 THEN 4 ELSE 5 END FROM generate_series(2, 37) AS f;
+    SELECT f, CASE WHEN f <= 19 OR f = 37 THEN 1 WHEN f = 20 THEN 2 WHEN f <= 28 THEN 3 WHEN f <= 33 THEN 4 ELSE 5 END FROM generate_series(1, 37) AS f;
 SELECT setval(pg_get_serial_sequence('"' || t || '"', k), n) FROM (VALUES ('LocalizationType10', 'LocalizationTypeID', 2), ('ProfileFieldType10', 'ProfileFieldTypeID', 5),
     ('ProfileField10', 'ProfileFieldID', 37), ('ProfileCategory10', 'ProfileCategoryID', 5)) AS s(t, k, n);
 

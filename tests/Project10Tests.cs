@@ -233,7 +233,9 @@ namespace Welravia.Tests
                 Ws(site, "ProfilePriceSave", new { ProfilePrice = new { ProfilePriceID = 0, CountryID = countryID, LocalCurrency = "SEK", NetPrice = 42.5 }, DeepSave = false });
 
                 Assert.Equal(42.5m, (decimal)Ws(site, "ProfilePriceGetByPrimaryKey", new { CountryID = countryID, DeepLoad = false })["NetPrice"]);
-                Assert.Equal(42.5m, (decimal)Ws(site, "ProfileCategoryGetDataForCategory", new { CountryIDs = new[] { countryID }, CategoryID = 1 })["List"].Single()["NetPrice"]["fv"]);
+                JToken price = Ws(site, "ProfileCategoryGetDataForCategory", new { CountryIDs = new[] { countryID }, CategoryID = 1 })["List"].Single();
+                Assert.Equal(42.5m, (decimal)price["NetPrice"]["fv"]);
+                Assert.Equal("SEK", (string)price["LocalCurrency"]["fv"]);
             }
         }
 

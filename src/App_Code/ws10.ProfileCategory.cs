@@ -63,7 +63,7 @@ public partial class ws10 : CBaseWebService
             object oValue;
 
             string[] strPropertyLookupCollection = new string[((List<Project10.Business.Entities.CEProfileField10>)ProfileFields).Count + 1];
-            string strLocalCurrencyLookupKey = Project10.Business.Entities.enColCountry10.LocalCurrency.ToString();
+            string strLocalCurrencyLookupKey = Project10.Business.Entities.enColCountry10.CountryID.ToString();
             strPropertyLookupCollection[((List<Project10.Business.Entities.CEProfileField10>)ProfileFields).Count] = strLocalCurrencyLookupKey;
 
             foreach (int iCountryID in CountryIDs)
