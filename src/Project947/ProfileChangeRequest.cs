@@ -83,10 +83,13 @@ namespace Project947
     [DataContract]
     public class CProfileChangeRequestField947
     {
+        [DataMember]
         public string FieldName { get; set; }
 
+        [DataMember]
         public string CurrentValue { get; set; }
 
+        [DataMember]
         public string NewValue { get; set; }
 
         public CProfileChangeRequestField947() 

@@ -528,7 +528,7 @@ namespace Project993
                     _prop.RenderDisplayOrder = 10;
                     _prop.IsRenderVisible = true;
                     _prop.DisplayName = "State";
-                    _prop.DataType = (enCDataFormat)OFFLINE_MAX_HOSPITALS;
+                    _prop.DataType = enCDataFormat.esint64;
                     _prop.Validation.IsRequired = true;
                     _prop.Validation.ExcludeLookupNumericDefault = true;
 

@@ -53,7 +53,7 @@ namespace Project10.Business.Logic
                     setPropertyDataType(ref propertyDetails, CUtils.GetPropertyName<CEStatus10>(o => o.ViewPermissions), enCDataFormat.Logical, enCDataFormat.LookupValue);
                     break;
                 case "SearchTermDictionaryEdit":
-                    propertyDetails = CUtils.GetPropertyDetailListForType(typeof(CEPresenterCategory10));
+                    propertyDetails = CUtils.GetPropertyDetailListForType(typeof(CESearchTermDictionary10));
                     break;
                 case "ProfileCategoryEdit":
                     propertyDetails = CUtils.GetPropertyDetailListForType(typeof(CEProfileCategory10));
