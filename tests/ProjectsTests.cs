@@ -383,8 +383,9 @@ namespace Welravia.Tests
         {
             using (var site = new TestSite(null))
             {
-                byte[] answer = Convert.FromBase64String((string)site.Action("Project", "GeneratePDFReport", new { html = "<p>Report</p>" }));
-                Assert.Contains("Aspose licence", System.Text.Encoding.UTF8.GetString(answer));
+                // the document can't be saved behind the licence check: an error, not the message's bytes as the PDF
+                var error = Assert.Throws<InvalidOperationException>(() => site.Action("Project", "GeneratePDFReport", new { html = "<p>Report</p>" }));
+                Assert.Contains("500 ", error.Message);
             }
         }
 

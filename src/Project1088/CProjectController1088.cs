@@ -160,6 +160,7 @@ namespace Project1088
                 }
                 catch 
                 { }
+                throw;
             }
 
             return outputStream.ToArray();
